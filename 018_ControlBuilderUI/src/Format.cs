@@ -1,0 +1,8 @@
+namespace ControlBuilder.UI {
+    /// <summary>
+    /// Number display format options.
+    /// </summary>
+    public enum Format {
+        WithoutZero,
+    }
+}

@@ -1,0 +1,11 @@
+namespace acObjectExtensions.acObjectExtensions
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    class LineWeigth
+    {
+        public LineWeigth()
+        { }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using System.IO.Compression;
+
+namespace ValraRia
+{
+  /// <summary>
+  /// An attribute with this name lets extension method syntax compile against .NET 2.0 or 3.0.
+  /// </summary>
+  [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Class | AttributeTargets.Method)]
+  public sealed class ExtensionAttribute : Attribute
+  {
+  }
+}

@@ -1,0 +1,47 @@
+using System;
+
+using System.Security.Cryptography;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.Runtime;
+namespace AcObjectExtensions
+{
+    internal static class _MText
+    {
+        /// <summary>
+        /// Backslashes are doubled so the result can be written back as contents without being read
+        /// as format codes; lines join with the paragraph code or nothing.
+        /// </summary>
+        internal static string dtGetTextSting(this MText _mText, bool _IncludeLineBreak)
+        {
+            string nString = "";
+            string mString = _mText.Text.Replace("\r", "");
+            string[] lines = mString.Split(new char[] { '\n' });
+            bool first = true;
+            foreach (string tString in lines) 
+            {
+                nString += (first ? "" : _IncludeLineBreak ? "\\P" : "") + tString.Replace(@"\", "\\\\");
+                first = false;
+            }
+            
+            return nString;
+        }
+        /// <summary>
+        /// The flag is ignored; the background is always removed along with all formatting.
+        /// </summary>
+        internal static void dtRemoveFormats(this MText _mText, bool _IncludeBackground)
+        {
+            // Contents are rebuilt from the plain text, dropping every inline format code but
+            // keeping line breaks.
+            _mText.Contents = dtGetTextSting(_mText, true);
+            _mText.dtRemoveBackground();
+
+        }
+        internal static void dtRemoveBackground(this MText _mText)
+        {
+            _mText.BackgroundFill = false;
+        }
+    }
+}

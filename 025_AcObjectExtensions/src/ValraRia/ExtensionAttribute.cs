@@ -1,0 +1,9 @@
+using System;
+
+namespace ValraRia
+{
+    [AttributeUsage(System.AttributeTargets.Assembly |
+                             System.AttributeTargets.Class |
+                             System.AttributeTargets.Method)]
+    public sealed class ExtensionAttribute : Attribute { }
+}

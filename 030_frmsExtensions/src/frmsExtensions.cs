@@ -1,0 +1,9 @@
+namespace frmsExtensions
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class frmsExtensions
+    {
+    }
+}
