@@ -40,18 +40,7 @@ using System.Security.Permissions;
 using AcObjectExtensions;     //Erweiterungsmethoden für AutoCADObjects
 using acMain;
 
-using mData = AcDeleteInvisibleObjects.ToolMain.mData;
-using mDataTools = AcDeleteInvisibleObjects.ToolMain.mDataTools;
-using mElements = AcDeleteInvisibleObjects.ToolMain.mElements;
-using mElementTools = AcDeleteInvisibleObjects.ToolMain.mElementTools;
-using mFile = AcDeleteInvisibleObjects.ToolMain.mFile;
-using mGallery = AcDeleteInvisibleObjects.ToolMain.mGallery;
 using mInitialize = AcDeleteInvisibleObjects.ToolMain.mInitialize;
-using mNavigator = AcDeleteInvisibleObjects.ToolMain.mNavigator;
-using mQuickAccessToolbar = AcDeleteInvisibleObjects.ToolMain.mQuickAccessToolbar;
-using mStates = AcDeleteInvisibleObjects.ToolMain.mStates;
-using mStartupDialog = AcDeleteInvisibleObjects.ToolMain.mStartupDialog;
-using mTa = AcDeleteInvisibleObjects.ToolMain.mTa;
 
 
 namespace AcDeleteInvisibleObjects

@@ -87,7 +87,7 @@ namespace ElroLor.PrisaLor
             Info infoDialog = new Info(
                 _toolName, 
                 LicenseInfo.licenseType,
-                Helper.getSerialnumber(Helper.getSerialnumberKey(LicenseInfo.key)).ToString(),
+                Helper.isValidKey(LicenseInfo.key) ? Helper.getSerialnumber(Helper.getSerialnumberKey(LicenseInfo.key)).ToString() : "",
                 LicenseInfo.validTo.ToString());
             infoDialog.ShowDialog();
         }
@@ -266,7 +266,7 @@ namespace ElroLor.PrisaLor
             string osVersion = Environment.OSVersion.VersionString;
 
             //show user only test license
-            if (LicenseInfo.licenseType.ToUpper() == "TESTLIZENZ")
+            if (LicenseInfo.licenseType.ToUpper() == "TESTLICENSE")
             {
                 showRegisterDialog(true, _toolName);
             }
