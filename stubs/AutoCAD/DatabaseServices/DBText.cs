@@ -46,7 +46,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Set("Normal", Normal.TransformBy(m).GetNormal());
             Set("Rotation", Seg.Norm(Math.Atan2(dir.DotProduct(Normal.CrossProduct(Normal.GetPerpendicularVector())), dir.DotProduct(Normal.GetPerpendicularVector()))));
         }
-        public bool HasFields => ExtensionDictionary.Target is DBDictionary d && d.Contains("ACAD_FIELD");
     }
 
     public partial class MText : Entity

@@ -121,6 +121,20 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
         }
 
+        /// <summary>The current layout ("Model" or a paper space layout); setting it switches TileMode.</summary>
+        internal string CurrentLayoutName
+        {
+            get => TileMode ? "Model" : ((Layout)((BlockTableRecord)CurrentSpaceId.Target).LayoutId.Target).LayoutName;
+            set
+            {
+                DBDictionary layouts = (DBDictionary)LayoutDictionaryId.Target;
+                if (!layouts.Contains(value)) throw new Runtime.Exception(ErrorStatus.InvalidInput, "No layout " + value);
+                Layout l = (Layout)layouts.GetAt(value).Target;
+                TileMode = l.ModelSpace;
+                if (!l.ModelSpace) SetHeader("CurrentLayoutBlock", l.BlockTableRecordId);
+            }
+        }
+
         #endregion
 
         /// <summary>Creates the tables, records and dictionaries every drawing has, where they are missing.</summary>

@@ -275,6 +275,20 @@ namespace Autodesk.AutoCAD.DatabaseServices
             throw new FormatException("Cannot read a " + t.Name + " from " + text);
         }
 
+        /// <summary>A read value whose type is not known yet, parsed only where it holds object references (#handle, lists of them, typed values).</summary>
+        internal static object ParseLoose(string text, Database db)
+        {
+            string t = text.Trim();
+            if (t.StartsWith("#")) return Parse(typeof(ObjectId), t, db);
+            if (t.StartsWith("[") && t.Contains("#"))
+            {
+                List<string> parts = SplitTop(Inner(t), ';').Where(x => x.Trim() != "").ToList();
+                if (parts.All(p => p.Trim().StartsWith("#"))) return Parse(typeof(List<ObjectId>), t, db);
+                if (parts.All(p => System.Text.RegularExpressions.Regex.IsMatch(p.Trim(), @"^-?\d+:"))) return Parse(typeof(TypedValue[]), t, db);
+            }
+            return new Raw(text);
+        }
+
         /// <summary>A value without a declared type (typed values): the group code decides between the number types.</summary>
         private static object ParseAny(string text, int code, Database db)
         {

@@ -29,6 +29,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Transparency Transparency { get => Get("Transparency", new Transparency(TransparencyMethod.ByLayer)); set => Set("Transparency", value); }
         public bool Visible { get => Get("Visible", true); set => Set("Visible", value); }
         public ObjectId BlockId => OwnerId;
+        public ObjectId PlotStyleNameId { get => Get("PlotStyleNameId", ObjectId.Null); set => Set("PlotStyleNameId", value); }
+        /// <summary>Takes layer, color, linetype, lineweight, transparency and visibility of another entity.</summary>
+        public void SetPropertiesFrom(Entity entity) { AssertWriteEnabled(); WithPropertiesOf<Entity>(entity); }
         public string BlockName => (OwnerId.Target as BlockTableRecord)?.Name ?? "";
 
         internal bool IsOnLockedLayer() => (_db?.Record(_db.LayerTableId, Layer) as LayerTableRecord)?.IsLocked ?? false;

@@ -11,6 +11,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private readonly long _handle;
 
         internal ObjectId(Database db, long handle) { _db = db; _handle = handle; }
+        /// <summary>The id an OldIdPtr value stands for (in the working database).</summary>
+        public ObjectId(IntPtr oldId) : this(HostApplicationServices.WorkingDatabase, oldId.ToInt64()) { }
         public static ObjectId Null => default(ObjectId);
         public bool IsNull => _handle == 0;
         public Database Database => _db;

@@ -14,12 +14,12 @@ namespace Autodesk.AutoCAD.Geometry
         public double this[int i] => i == 0 ? X : Y;
         public double[] ToArray() => new[] { X, Y };
         public Vector2d GetAsVector() => new Vector2d(X, Y);
-        public double DistanceTo(Point2d p) => (this - p).Length;
+        public double GetDistanceTo(Point2d p) => (this - p).Length;
         public Vector2d GetVectorTo(Point2d p) => p - this;
         public Point2d Add(Vector2d v) => this + v;
         public Point2d Subtract(Vector2d v) => this - v;
         public bool IsEqualTo(Point2d p) => IsEqualTo(p, Tolerance.Global);
-        public bool IsEqualTo(Point2d p, Tolerance t) => DistanceTo(p) <= t.EqualPoint;
+        public bool IsEqualTo(Point2d p, Tolerance t) => GetDistanceTo(p) <= t.EqualPoint;
         public static Point2d operator +(Point2d p, Vector2d v) => new Point2d(p.X + v.X, p.Y + v.Y);
         public static Point2d operator -(Point2d p, Vector2d v) => new Point2d(p.X - v.X, p.Y - v.Y);
         public static Vector2d operator -(Point2d a, Point2d b) => new Vector2d(a.X - b.X, a.Y - b.Y);

@@ -23,6 +23,8 @@ namespace Autodesk.AutoCAD.Geometry
         public Vector3d Negate() => new Vector3d(-X, -Y, -Z);
         public double DotProduct(Vector3d v) => X * v.X + Y * v.Y + Z * v.Z;
         public Vector3d CrossProduct(Vector3d v) => new Vector3d(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X);
+        public Vector3d Add(Vector3d v) => this + v;
+        public Vector3d Subtract(Vector3d v) => this - v;
         public Vector3d MultiplyBy(double f) => new Vector3d(X * f, Y * f, Z * f);
         public Vector3d DivideBy(double f) => new Vector3d(X / f, Y / f, Z / f);
         public Vector3d TransformBy(Matrix3d m) => m.Apply(this);

@@ -7,7 +7,7 @@ namespace Autodesk.AutoCAD.Runtime
         NullObjectId = 60, WasErased = 86, NotOpenForWrite = 84, InvalidOwnerObject = 95, DuplicateRecordName = 106,
         FileNotFound = 110, InvalidDwgVersion = 114, AlreadyInDb = 120, NotInDatabase = 129, NullObjectPointer = 138,
         WrongDatabase = 143, UnknownHandle = 197, NotThatKindOfClass = 124, LockViolation = 151, NoInputFiler = 137,
-        CannotBeErasedByCaller = 148, InvalidDxfCode = 102, WrongObjectType = 132, UserBreak = 195, NoActiveTransactions = 172, OnLockedLayer = 33, RegappIdNotFound = 200, NotApplicable = 202, NullExtents = 203, InvalidIndex = 204
+        CannotBeErasedByCaller = 148, InvalidDxfCode = 102, WrongObjectType = 132, UserBreak = 195, NoActiveTransactions = 172, OnLockedLayer = 33, RegappIdNotFound = 200, NotApplicable = 202, NullExtents = 203, InvalidIndex = 204, InvalidSymbolTableName = 205, UndefinedLineType = 206
     }
 
     public partial class Exception : System.Exception

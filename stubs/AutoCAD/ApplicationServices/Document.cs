@@ -1,0 +1,73 @@
+// Stand-in for the AutoCAD .NET API: Document, DocumentLock and the DocumentExtension methods.
+using System;
+using System.Collections;
+using System.Drawing;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+
+namespace Autodesk.AutoCAD.ApplicationServices
+{
+    public enum DocumentLockMode { NotLocked = 0, AutoWrite = 1, NotLockedAutoWrite = 2, Write = 4, ProtectedAutoWrite = 20, Read = 32, ExclusiveWrite = 64 }
+
+    public partial class Document
+    {
+        internal Document(Database db, string name, bool readOnly)
+        {
+            Database = db; Name = name; IsReadOnly = readOnly;
+            Editor = new Editor(this);
+        }
+        public Database Database { get; }
+        public Editor Editor { get; }
+        /// <summary>The drawing's full file name.</summary>
+        public string Name { get; internal set; }
+        public bool IsReadOnly { get; }
+        public bool IsActive => Core.Application.DocumentManager.MdiActiveDocument == this;
+        public Hashtable UserData { get; } = new Hashtable();
+        public DatabaseServices.TransactionManager TransactionManager => Database.TransactionManager;
+        public string CommandInProgress => AcadStub.CommandLine.CurrentCommand;
+
+        public event CommandEventHandler CommandWillStart;
+        public event CommandEventHandler CommandEnded;
+        public event CommandEventHandler CommandCancelled;
+        public event CommandEventHandler CommandFailed;
+        public event EventHandler BeginDocumentClose;
+        /// <summary>Raised by the host around each command it runs.</summary>
+        public void RaiseCommandEvent(string globalName, int stage)
+        {
+            var e = new CommandEventArgs(globalName);
+            (stage == 0 ? CommandWillStart : stage == 1 ? CommandEnded : stage == 2 ? CommandCancelled : CommandFailed)?.Invoke(this, e);
+        }
+
+        public DocumentLock LockDocument() => new DocumentLock();
+        public DocumentLock LockDocument(DocumentLockMode lockMode, string globalCommandName, string localCommandName, bool promptIfFails) => new DocumentLock();
+        /// <summary>Queues a command string as if typed; it runs after the current command.</summary>
+        public void SendStringToExecute(string command, bool activate, bool wrapUpInactiveDoc, bool echoCommand) => AcadStub.CommandLine.Send(command);
+        /// <summary>A preview of the drawing (blank: the stand-in draws nothing).</summary>
+        public Bitmap CapturePreviewImage(uint width, uint height)
+        {
+            Bitmap b = new Bitmap((int)width, (int)height);
+            using (Graphics g = Graphics.FromImage(b)) g.Clear(System.Drawing.Color.White);
+            return b;
+        }
+        internal void RaiseBeginClose() => BeginDocumentClose?.Invoke(this, EventArgs.Empty);
+    }
+
+    public partial class DocumentLock : IDisposable
+    {
+        internal DocumentLock() { }
+        public void Dispose() { }
+    }
+
+    public delegate void CommandEventHandler(object sender, CommandEventArgs e);
+    public partial class CommandEventArgs : EventArgs
+    {
+        internal CommandEventArgs(string globalName) { GlobalCommandName = globalName; }
+        public string GlobalCommandName { get; }
+    }
+
+    public static partial class DocumentExtension
+    {
+        public static void CloseAndDiscard(this Document doc) { doc.RaiseBeginClose(); Core.Application.DocumentManager.Close(doc); }
+        public static void CloseAndSave(this Document doc, string fileName) { doc.Database.SaveAs(fileName, DwgVersion.Current); doc.CloseAndDiscard(); }
+    }
+}

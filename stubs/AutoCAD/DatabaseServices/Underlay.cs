@@ -1,0 +1,43 @@
+// Stand-in for the AutoCAD .NET API: attached files — underlay definitions/references (PDF, DWF, DGN) and raster image definitions/images.
+using System;
+using System.Collections.Generic;
+using Autodesk.AutoCAD.Geometry;
+
+namespace Autodesk.AutoCAD.DatabaseServices
+{
+    public abstract partial class UnderlayDefinition : DBObject
+    {
+        public string SourceFileName { get => Get("SourceFileName", ""); set => Set("SourceFileName", value); }
+        public string ItemName { get => Get("ItemName", ""); set => Set("ItemName", value); }
+        /// <summary>The named objects dictionary entry that holds definitions of this kind.</summary>
+        public static string GetDictionaryKey(Type underlayDefinitionType) =>
+            "ACAD_" + underlayDefinitionType.Name.Replace("Definition", "").ToUpperInvariant() + "DEFINITIONS";
+    }
+    public partial class PdfDefinition : UnderlayDefinition { }
+    public partial class DwfDefinition : UnderlayDefinition { }
+    public partial class DgnDefinition : UnderlayDefinition { }
+
+    public abstract partial class UnderlayReference : Entity
+    {
+        public ObjectId DefinitionId { get => Get("DefinitionId", ObjectId.Null); set => Set("DefinitionId", value); }
+        public Point3d Position { get => Get("Position", Point3d.Origin); set => Set("Position", value); }
+        internal override IEnumerable<Point3d> ExtentPoints() { yield return Position; }
+        internal override void Transform(Matrix3d m) => Props["Position"] = Position.TransformBy(m);
+    }
+    public partial class PdfReference : UnderlayReference { }
+    public partial class DwfReference : UnderlayReference { }
+    public partial class DgnReference : UnderlayReference { }
+
+    public partial class RasterImageDef : DBObject
+    {
+        public string SourceFileName { get => Get("SourceFileName", ""); set => Set("SourceFileName", value); }
+    }
+
+    public partial class RasterImage : Entity
+    {
+        public ObjectId ImageDefId { get => Get("ImageDefId", ObjectId.Null); set => Set("ImageDefId", value); }
+        public Point3d Position { get => Get("Position", Point3d.Origin); set => Set("Position", value); }
+        internal override IEnumerable<Point3d> ExtentPoints() { yield return Position; }
+        internal override void Transform(Matrix3d m) => Props["Position"] = Position.TransformBy(m);
+    }
+}
