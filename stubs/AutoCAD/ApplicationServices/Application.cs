@@ -36,6 +36,7 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
                 case "DWGNAME": return System.IO.Path.GetFileName(doc.Name);
                 case "DWGPREFIX": return System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(doc.Name)) + System.IO.Path.DirectorySeparatorChar;
                 case "TILEMODE": return (short)(db.TileMode ? 1 : 0);
+                case "DBMOD": return (short)(db.Modified ? 1 : 0);
                 case "VIEWSIZE": return db.GetHeader("ViewSize", 100.0);
             }
             if (SysVars.TryGetValue(name, out object v)) return v;
@@ -49,7 +50,7 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
                 case "CTAB": db.CurrentLayoutName = (string)value; return;
                 case "CLAYER": db.Clayer = ((SymbolTable)db.LayerTableId.Target)[(string)value]; return;
                 case "TILEMODE": db.TileMode = Convert.ToInt32(value) != 0; return;
-                case "DWGNAME": case "DWGPREFIX": case "ACADVER": case "SCREENSIZE": throw new Runtime.Exception(ErrorStatus.InvalidInput, name + " is read-only");
+                case "DWGNAME": case "DWGPREFIX": case "DBMOD": case "ACADVER": case "SCREENSIZE": throw new Runtime.Exception(ErrorStatus.InvalidInput, name + " is read-only");
             }
             if (!SysVars.TryGetValue(name, out object old)) throw new Runtime.Exception(ErrorStatus.InvalidInput, "Unknown system variable " + name);
             SysVars[name] = old == null ? value : Convert.ChangeType(value, old.GetType(), System.Globalization.CultureInfo.InvariantCulture);

@@ -13,13 +13,14 @@ namespace Autodesk.AutoCAD.ApplicationServices
     {
         internal Document(Database db, string name, bool readOnly)
         {
-            Database = db; Name = name; IsReadOnly = readOnly;
+            Database = db; _name = name; IsReadOnly = readOnly;
             Editor = new Editor(this);
         }
         public Database Database { get; }
         public Editor Editor { get; }
-        /// <summary>The drawing's full file name.</summary>
-        public string Name { get; internal set; }
+        private readonly string _name;
+        /// <summary>The drawing's full file name (where it was last read or saved, else Drawing<n>.dwg in the current folder).</summary>
+        public string Name => Database.Filename != "" ? Database.Filename : _name;
         public bool IsReadOnly { get; }
         public bool IsActive => Core.Application.DocumentManager.MdiActiveDocument == this;
         public Hashtable UserData { get; } = new Hashtable();
@@ -38,6 +39,10 @@ namespace Autodesk.AutoCAD.ApplicationServices
             (stage == 0 ? CommandWillStart : stage == 1 ? CommandEnded : stage == 2 ? CommandCancelled : CommandFailed)?.Invoke(this, e);
         }
 
+        private readonly System.Collections.Generic.Stack<bool> _dbmod = new System.Collections.Generic.Stack<bool>();
+        /// <summary>Saves DBMOD; PopDbmod puts it back, so changes made in between do not mark the drawing as changed.</summary>
+        public void PushDbmod() => _dbmod.Push(Database.Modified);
+        public void PopDbmod() { if (_dbmod.Count > 0) Database.Modified = _dbmod.Pop(); }
         public DocumentLock LockDocument() => new DocumentLock();
         public DocumentLock LockDocument(DocumentLockMode lockMode, string globalCommandName, string localCommandName, bool promptIfFails) => new DocumentLock();
         /// <summary>Queues a command string as if typed; it runs after the current command.</summary>

@@ -49,6 +49,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             if (_open == 1) throw new Runtime.Exception(ErrorStatus.NotOpenForWrite);
             _db?.TransactionManager.BeforeModify(this);
+            if (_db != null) _db.Modified = true;
         }
         public void UpgradeOpen() { _open = 2; }
         public void DowngradeOpen() { _open = 1; }

@@ -29,6 +29,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public string Filename { get; internal set; } = "";
         public string OriginalFileName => Filename;
         public long Handseed => _handSeed;
+        /// <summary>Changed since read or saved (the DBMOD system variable).</summary>
+        internal bool Modified { get; set; }
 
         #region Objects and handles
 
@@ -194,6 +196,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             DwgFile.Read(this, fileName);
             Filename = Path.GetFullPath(fileName);
             EnsureDefaults();
+            Modified = false;
         }
         public void CloseInput(bool closeInput) { }
         public void SaveAs(string fileName, DwgVersion version) => SaveAs(fileName, false, version, null);
@@ -201,6 +204,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             DwgFile.Write(this, fileName);
             Filename = Path.GetFullPath(fileName);
+            Modified = false;
         }
         public void Save() => SaveAs(Filename, DwgVersion.Current);
 

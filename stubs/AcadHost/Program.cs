@@ -1,0 +1,203 @@
+// Stand-in for AutoCAD itself: creates the application, a document and its drawing, the HKCU product key, NETLOADs the
+// plug-in (calls its IExtensionApplication.Initialize), then runs the command line read from stdin:
+//   <command name>          runs the plug-in's [CommandMethod] (global name, any case, with or without leading "_" / ".")
+//                           or a built-in command (QSAVE, SAVEAS <file>, OPEN <file>, CLOSE, AUDIT, REGEN, SETVAR, QUIT);
+//                           the lines after it answer its prompts (an empty line is Enter, ESC cancels)
+//   (name args ...)         calls a [LispFunction] (or command, vl-cmdf, setvar, getvar) and prints the result
+// Strings sent with Document.SendStringToExecute run after the current command. At the end of input Terminate runs.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Runtime;
+using AcadStub;
+using CoreApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
+
+namespace AcadHost
+{
+    internal static class Program
+    {
+        private static readonly Dictionary<string, MethodInfo> Commands = new Dictionary<string, MethodInfo>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<string, MethodInfo> LispFunctions = new Dictionary<string, MethodInfo>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<string, Action<Document>> BuiltIns = new Dictionary<string, Action<Document>>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<KeyValuePair<Type, Document>, object> Instances = new Dictionary<KeyValuePair<Type, Document>, object>();
+        private static bool _quit;
+
+        [STAThread]
+        private static int Main(string[] args)
+        {
+            Console.OutputEncoding = new UTF8Encoding(false);
+            if (args.Length < 1 || !File.Exists(args[0]))
+            {
+                Console.Error.WriteLine("usage: AcadHost.exe <plugin.dll> [drawing]");
+                return 2;
+            }
+            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(HostApplicationServices.Current.RegistryProductRootKey).Dispose();
+            if (args.Length > 1)
+            {
+                try { CoreApp.DocumentManager.Open(args[1]); }
+                catch (System.Exception ex) { Console.Error.WriteLine("Cannot open " + args[1] + ": " + ex.Message); return 1; }
+            }
+            else CoreApp.DocumentManager.Add("acad.dwt");
+            BuiltInCommands();
+
+            IExtensionApplication app = NetLoad(Path.GetFullPath(args[0]));
+            while (!_quit)
+            {
+                CoreApp.RaiseIdle();
+                Console.Write("Command: ");
+                string line = CommandLine.ReadLine();
+                if (line == null) { Console.WriteLine(); break; }
+                Console.WriteLine(line);
+                line = line.Trim();
+                if (line == "") continue;
+                if (line.StartsWith("(")) { Console.WriteLine(Lisp.Print(Lisp.Eval(line))); CommandLine.CommandEnded(); }
+                else RunCommand(line);
+            }
+            CoreApp.RaiseQuitWillStart();
+            try { app?.Terminate(); }
+            catch (System.Exception ex) { Console.WriteLine("Terminate: " + Describe(ex)); }
+            return 0;
+        }
+
+        /// <summary>Loads the plug-in, registers its commands and LISP functions and runs Initialize.</summary>
+        private static IExtensionApplication NetLoad(string path)
+        {
+            Console.WriteLine("Command: NETLOAD " + path);
+            Assembly asm = Assembly.LoadFrom(path);
+            Type[] types;
+            try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
+            Type[] commandClasses = asm.GetCustomAttributes(typeof(CommandClassAttribute), false).Cast<CommandClassAttribute>().Select(a => a.Type).ToArray();
+            foreach (Type t in commandClasses.Length > 0 ? commandClasses : types)
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                {
+                    foreach (CommandMethodAttribute c in m.GetCustomAttributes(typeof(CommandMethodAttribute), false)) Commands[c.GlobalName] = m;
+                    foreach (LispFunctionAttribute l in m.GetCustomAttributes(typeof(LispFunctionAttribute), false)) LispFunctions[l.GlobalName] = m;
+                }
+            Type appType = asm.GetCustomAttributes(typeof(ExtensionApplicationAttribute), false).Cast<ExtensionApplicationAttribute>().Select(a => a.Type).FirstOrDefault()
+                           ?? types.FirstOrDefault(t => typeof(IExtensionApplication).IsAssignableFrom(t) && !t.IsAbstract);
+            if (appType == null) return null;
+            IExtensionApplication app = null;
+            try
+            {
+                app = (IExtensionApplication)Activator.CreateInstance(appType, true);
+                app.Initialize();
+            }
+            catch (System.Exception ex) { Console.WriteLine("Cannot load assembly. Error details: " + Describe(ex)); }
+            CommandLine.CommandEnded();
+            return app;
+        }
+
+        internal static void RunCommand(string input)
+        {
+            string name = input.TrimStart('_', '.');
+            Document doc = CoreApp.DocumentManager.MdiActiveDocument;
+            if (Commands.TryGetValue(name, out MethodInfo m))
+            {
+                string global = ((CommandMethodAttribute)m.GetCustomAttributes(typeof(CommandMethodAttribute), false).First(a => string.Equals(((CommandMethodAttribute)a).GlobalName, name, StringComparison.OrdinalIgnoreCase))).GlobalName;
+                CommandLine.CurrentCommand = global;
+                doc?.RaiseCommandEvent(global, 0);
+                int stage = 1;
+                try
+                {
+                    object target = null;
+                    if (!m.IsStatic)
+                    {
+                        var key = new KeyValuePair<Type, Document>(m.DeclaringType, doc);
+                        if (!Instances.TryGetValue(key, out target)) Instances[key] = target = Activator.CreateInstance(m.DeclaringType, true);
+                    }
+                    m.Invoke(target, null);
+                }
+                catch (System.Exception ex) { stage = 3; Console.WriteLine(); Console.WriteLine("Exception in command " + global + ": " + Describe(ex)); }
+                doc?.RaiseCommandEvent(global, stage);
+                CommandLine.CommandEnded();
+                return;
+            }
+            if (BuiltIns.TryGetValue(name, out Action<Document> builtIn))
+            {
+                CommandLine.CurrentCommand = name.ToUpperInvariant();
+                try { builtIn(doc); }
+                catch (System.Exception ex) { Console.WriteLine(name.ToUpperInvariant() + ": " + Describe(ex)); }
+                CommandLine.CommandEnded();
+                return;
+            }
+            Console.WriteLine("Unknown command \"" + name.ToUpperInvariant() + "\".  Press F1 for help.");
+        }
+
+        /// <summary>Calls a plug-in LISP function with its arguments as a ResultBuffer (null without arguments).</summary>
+        internal static bool TryLispFunction(string name, List<TypedValue> args, out object result)
+        {
+            result = null;
+            if (!LispFunctions.TryGetValue(name, out MethodInfo m)) return false;
+            object target = m.IsStatic ? null : Activator.CreateInstance(m.DeclaringType, true);
+            try { result = m.Invoke(target, m.GetParameters().Length == 0 ? null : new object[] { args.Count == 0 ? null : new ResultBuffer(args.ToArray()) }); }
+            catch (TargetInvocationException ex) { throw new LispError(Describe(ex)); }
+            return true;
+        }
+
+        internal static string Describe(System.Exception ex)
+        {
+            while (ex is TargetInvocationException && ex.InnerException != null) ex = ex.InnerException;
+            string where = ex.StackTrace?.Split('\n').FirstOrDefault()?.Trim() ?? "";
+            return ex.GetType().FullName + ": " + ex.Message + (where == "" ? "" : " (" + where + ")");
+        }
+
+        private static string Ask(string prompt) => CommandLine.Answer(prompt)?.Trim();
+
+        private static void BuiltInCommands()
+        {
+            BuiltIns["QSAVE"] = doc => { doc.Database.SaveAs(doc.Name, DwgVersion.Current); Console.WriteLine("Saved " + doc.Name); };
+            BuiltIns["SAVE"] = BuiltIns["SAVEAS"] = doc =>
+            {
+                string file = Ask("File name <" + doc.Name + ">: ");
+                if (file == null) return;
+                doc.Database.SaveAs(file != "" ? file : doc.Name, DwgVersion.Current);
+                Console.WriteLine("Saved " + doc.Name);
+            };
+            BuiltIns["OPEN"] = doc => { string file = Ask("File to open: "); if (!string.IsNullOrEmpty(file)) CoreApp.DocumentManager.Open(file); };
+            BuiltIns["CLOSE"] = doc => doc.CloseAndDiscard();
+            BuiltIns["QUIT"] = BuiltIns["EXIT"] = doc => _quit = true;
+            BuiltIns["REGEN"] = doc => Console.WriteLine("Regenerating model.");
+            BuiltIns["SETVAR"] = doc =>
+            {
+                string name = Ask("Enter variable name: ");
+                if (string.IsNullOrEmpty(name)) return;
+                string value = Ask("Enter new value for " + name.ToUpperInvariant() + " <" + CoreApp.GetSystemVariable(name) + ">: ");
+                if (!string.IsNullOrEmpty(value)) CoreApp.SetSystemVariable(name, value);
+            };
+            BuiltIns["AUDIT"] = doc =>
+            {
+                string fix = Ask("Fix any errors detected? [Yes/No] <N>: ") ?? "";
+                Console.WriteLine(Audit(doc.Database, fix.TrimStart('_').StartsWith("Y", StringComparison.OrdinalIgnoreCase)));
+            };
+        }
+
+        /// <summary>Checks that each entity's layer exists and each block reference names a block; fixes by falling back to layer 0 / erasing.</summary>
+        private static string Audit(Database db, bool fix)
+        {
+            int found = 0;
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var layers = (LayerTable)tr.GetObject(db.LayerTableId, OpenMode.ForRead);
+                var bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
+                foreach (ObjectId btrId in bt)
+                    foreach (ObjectId id in (BlockTableRecord)tr.GetObject(btrId, OpenMode.ForRead))
+                    {
+                        Entity e = (Entity)tr.GetObject(id, OpenMode.ForRead, false, true);
+                        bool badLayer = !layers.Has(e.Layer), badBlock = e is BlockReference br && !(br.BlockTableRecord.IsValid && !br.BlockTableRecord.IsErased);
+                        if (!badLayer && !badBlock) continue;
+                        found++;
+                        if (!fix) continue;
+                        e.UpgradeOpen();
+                        if (badBlock) e.Erase(); else e.Layer = "0";
+                    }
+                tr.Commit();
+            }
+            return "Total errors found " + found + " fixed " + (fix ? found : 0);
+        }
+    }
+}
