@@ -22,7 +22,7 @@ namespace AcObjectExtensions
             AcDeleteInvisibleObjects.ToolMain.mInitialize._doc = Application.DocumentManager.MdiActiveDocument;
             AcDeleteInvisibleObjects.ToolMain.mInitialize._ed = AcDeleteInvisibleObjects.ToolMain.mInitialize._doc.Editor;
 
-            _StatusDialog = new AcObjectExtensions.StatusDialog.StatusWindow(_DialogTitle, _Title, _tabTitle); 
+            _StatusDialog = new global::AcObjectExtensions.StatusDialog.StatusWindow(_DialogTitle, _Title, _tabTitle); 
         }
 
         internal static void _myInit(List<string> _StatusEntries)
@@ -31,7 +31,7 @@ namespace AcObjectExtensions
             AcDeleteInvisibleObjects.ToolMain.mInitialize._doc = Application.DocumentManager.MdiActiveDocument;
             AcDeleteInvisibleObjects.ToolMain.mInitialize._ed = AcDeleteInvisibleObjects.ToolMain.mInitialize._doc.Editor;
 
-            _StatusDialog = new AcObjectExtensions.StatusDialog.StatusWindow(_ApplicationNameDisplayed);
+            _StatusDialog = new global::AcObjectExtensions.StatusDialog.StatusWindow(_ApplicationNameDisplayed);
 
             foreach (string _Entry in _StatusEntries)
             {
@@ -49,7 +49,7 @@ namespace AcObjectExtensions
             AcDeleteInvisibleObjects.ToolMain.mInitialize._doc = Application.DocumentManager.MdiActiveDocument;
             AcDeleteInvisibleObjects.ToolMain.mInitialize._ed = AcDeleteInvisibleObjects.ToolMain.mInitialize._doc.Editor;
 
-            _StatusDialog = new AcObjectExtensions.StatusDialog.StatusWindow(_ApplicationNameDisplayed);
+            _StatusDialog = new global::AcObjectExtensions.StatusDialog.StatusWindow(_ApplicationNameDisplayed);
 
             foreach (KeyValuePair<string, int> _Entry in _StatusEntries)
             {

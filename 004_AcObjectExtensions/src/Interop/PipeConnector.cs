@@ -19,7 +19,7 @@ namespace Interop
 
             // Client and server must use the same length-prefixed UTF-16 framing from
             // PipeCommandString.
-            NamedPipeClientStream _pipeClient = new NamedPipeClientStream(".", _pipe, PipeDirection.InOut, TelteRa.None, TokenImpersonationLevel.Impersonation);
+            NamedPipeClientStream _pipeClient = new NamedPipeClientStream(".", _pipe, PipeDirection.InOut, PipeOptions.None, TokenImpersonationLevel.Impersonation);
             _pipeClient.Connect(TIMEOUT);
 
             PipeCommandString _pipeCommandString = new PipeCommandString(_pipeClient);

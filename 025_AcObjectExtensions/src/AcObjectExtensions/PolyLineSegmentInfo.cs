@@ -265,14 +265,14 @@ namespace AcObjectExtensions
                         var _ntoadd=_nor.MultiplyBy( _width1<_width2 ? _width1+ (_forLoop - _NoOfSegments)*_widInc : _width1 - (_forLoop - _NoOfSegments) * _widInc) ;
                         var _p = _ptExp.Add(_ntoadd);
                         var _ntoadd2 = _nor.Negate().MultiplyBy(_width1<_width2 ? _width1 + (_forLoop - _NoOfSegments)*_widInc : _width1 - (_forLoop - _NoOfSegments) * _widInc);
-                        var _p2 = _ptExp.Add(_ntoadd2);
+                        var _p3 = _ptExp.Add(_ntoadd2);
 
 
                         // _needReverse chooses which side gets the outward point, so each list
                         // stays on one side of the arc whichever way the arc bends.
-                        _Curve1Pts.Add(_needReverse ? _p : _p2);
+                        _Curve1Pts.Add(_needReverse ? _p : _p3);
 
-                        _Curve2Pts.Add(_needReverse ? _p2 : _p);
+                        _Curve2Pts.Add(_needReverse ? _p3 : _p);
                     }
 
                     catch 
