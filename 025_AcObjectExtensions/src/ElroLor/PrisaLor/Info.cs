@@ -20,6 +20,7 @@ namespace ElroLor.PrisaLor
             Controls.Add(p);
             AcceptButton = ok;
             AutoSize = true;
+            AutoSizeMode = AutoSizeMode.GrowAndShrink;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterScreen;
         }

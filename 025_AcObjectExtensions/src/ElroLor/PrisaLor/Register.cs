@@ -38,6 +38,7 @@ namespace ElroLor.PrisaLor
             CancelButton = cancel;
             Controls.Add(t);
             AutoSize = true;
+            AutoSizeMode = AutoSizeMode.GrowAndShrink;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterScreen;
         }

@@ -19,6 +19,7 @@ namespace ElroLor.PrisaLor
             p.SetFlowBreak(text, true);
             Controls.Add(p);
             AutoSize = true;
+            AutoSizeMode = AutoSizeMode.GrowAndShrink;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterScreen;
         }
