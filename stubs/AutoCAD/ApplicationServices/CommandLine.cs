@@ -17,11 +17,25 @@ namespace AcadStub
         /// <summary>The command running now ("" between commands).</summary>
         public static string CurrentCommand { get; set; } = "";
 
-        /// <summary>The next input item: sent strings first, then the next typed line; null at the end of input.</summary>
+        private static System.Collections.Concurrent.BlockingCollection<string> _typed;
+
+        /// <summary>The next input item: sent strings first, then the next typed line; null at the end of input.
+        /// While waiting for a typed line, open windows (palettes, modeless dialogs) keep working.</summary>
         public static string ReadLine()
         {
             if (Pending.Count > 0) { string s = Pending.First.Value; Pending.RemoveFirst(); return s; }
-            return Input.ReadLine();
+            if (_typed == null)
+            {
+                _typed = new System.Collections.Concurrent.BlockingCollection<string>();
+                TextReader input = Input;
+                new System.Threading.Thread(() => { string l; while ((l = input.ReadLine()) != null) _typed.Add(l); _typed.CompleteAdding(); }) { IsBackground = true }.Start();
+            }
+            while (true)
+            {
+                if (_typed.TryTake(out string line, 50)) return line;
+                if (_typed.IsCompleted) return null;
+                if (System.Windows.Forms.Application.OpenForms.Count > 0) System.Windows.Forms.Application.DoEvents();
+            }
         }
         /// <summary>Reads an answer to a prompt and echoes it after the prompt, as the command line shows it.</summary>
         public static string Answer(string prompt)
