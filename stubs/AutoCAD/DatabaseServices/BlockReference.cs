@@ -66,6 +66,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             if (!IsDynamicBlock) throw new Runtime.Exception(ErrorStatus.NotApplicable, "Not a dynamic block reference");
             AssertWriteEnabled();
+            return AsSystem(() => CopyBlock(name));
+        }
+        private ObjectId CopyBlock(string name)
+        {
             BlockTable bt = (BlockTable)_db.BlockTableId.Target;
             if (name != null && bt.Has(name)) throw new Runtime.Exception(ErrorStatus.DuplicateRecordName, name);
             BlockTableRecord from = Block, copy = new BlockTableRecord { Name = name ?? _db.NextAnonymousName("*U") };

@@ -39,12 +39,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public partial class Database
     {
         public void DeepCloneObjects(ObjectIdCollection identifiers, ObjectId id, IdMapping mapping, bool deferXlation) =>
-            new Cloner(this, id.Database, mapping).Run(identifiers, id, DuplicateRecordCloning.Ignore);
+            DBObject.AsSystem(() => new Cloner(this, id.Database, mapping).Run(identifiers, id, DuplicateRecordCloning.Ignore));
         public void WblockCloneObjects(ObjectIdCollection identifiers, ObjectId id, IdMapping mapping, DuplicateRecordCloning cloning, bool deferTranslation) =>
-            new Cloner(this, id.Database, mapping).Run(identifiers, id, cloning);
+            DBObject.AsSystem(() => new Cloner(this, id.Database, mapping).Run(identifiers, id, cloning));
 
         /// <summary>Defines (or redefines) a block from the model space of another drawing.</summary>
-        public ObjectId Insert(string blockName, Database dataBase, bool preserveSourceDatabase)
+        public ObjectId Insert(string blockName, Database dataBase, bool preserveSourceDatabase) => DBObject.AsSystem(() => InsertBlock(blockName, dataBase));
+        private ObjectId InsertBlock(string blockName, Database dataBase)
         {
             BlockTable bt = (BlockTable)BlockTableId.Target;
             BlockTableRecord btr;
@@ -230,6 +231,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     object v = c.Props[k] is DwgFile.Raw raw ? DwgFile.ParseLoose(raw.Text, _src) : c.Props[k];
                     c.Props[k] = Xlate(v);
                 }
+                if (_src != _dst)
+                    foreach (TypedValue tv in c.Get<TypedValue[]>("XData") ?? new TypedValue[0])
+                        if (tv.TypeCode == (short)DxfCode.ExtendedDataRegAppName) ByName(_src.RegAppTableId, _dst.RegAppTableId, (string)tv.Value);
                 if (c is Entity e && _src != _dst)
                 {
                     ByName(_src.LayerTableId, _dst.LayerTableId, e.Layer);

@@ -45,9 +45,18 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public bool IsModified => true;
         public bool IsAProxy => false;
 
+        [ThreadStatic] private static int _system;
+        /// <summary>Runs work the database does itself (cloning, block conversion, ...): objects the caller opened for read may change.</summary>
+        internal static T AsSystem<T>(Func<T> work)
+        {
+            _system++;
+            try { return work(); } finally { _system--; }
+        }
+        internal static void AsSystem(Action work) => AsSystem(() => { work(); return 0; });
+
         public void AssertWriteEnabled()
         {
-            if (_open == 1) throw new Runtime.Exception(ErrorStatus.NotOpenForWrite);
+            if (_open == 1 && _system == 0) throw new Runtime.Exception(ErrorStatus.NotOpenForWrite);
             _db?.TransactionManager.BeforeModify(this);
             if (_db != null) _db.Modified = true;
         }

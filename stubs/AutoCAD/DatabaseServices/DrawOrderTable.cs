@@ -12,7 +12,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             BlockTableRecord b = Block;
             if (ids.Cast<ObjectId>().Any(i => !b.Entities.Contains(i))) throw new Runtime.Exception(ErrorStatus.InvalidInput, "Not in this block");
-            b.AssertWriteEnabled();
+            AsSystem(() => b.AssertWriteEnabled());
             var moved = b.Entities.Where(ids.Contains).ToList();
             b.Entities.RemoveAll(ids.Contains);
             b.Entities.InsertRange(top ? b.Entities.Count : 0, moved);
@@ -30,11 +30,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
             get
             {
                 if (ExtensionDictionary.Target is DBDictionary d && d.Contains("ACAD_SORTENTS")) return d.GetAt("ACAD_SORTENTS");
-                int open = _open; _open = 2;
-                CreateExtensionDictionary();
-                ObjectId id = ((DBDictionary)ExtensionDictionary.Target).SetAt("ACAD_SORTENTS", new DrawOrderTable());
-                _open = open;
-                return id;
+                return AsSystem(() =>
+                {
+                    CreateExtensionDictionary();
+                    return ((DBDictionary)ExtensionDictionary.Target).SetAt("ACAD_SORTENTS", new DrawOrderTable());
+                });
             }
         }
     }

@@ -51,7 +51,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
         public void ResolveXrefs(bool useThreadEngine, bool doNewOnly) => ReloadXrefs(new ObjectIdCollection(Xrefs().Select(b => b.ObjectId).ToArray()));
         /// <summary>Reads each xref's drawing again into its block.</summary>
-        public void ReloadXrefs(ObjectIdCollection xrefIds)
+        public void ReloadXrefs(ObjectIdCollection xrefIds) => DBObject.AsSystem(() => Reload(xrefIds));
+        private void Reload(ObjectIdCollection xrefIds)
         {
             foreach (ObjectId id in xrefIds)
             {
@@ -75,7 +76,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
         }
         /// <summary>Makes xrefs ordinary blocks; their layers lose the "xref|" prefix (insert) or become "xref$0$layer" (bind).</summary>
-        public void BindXrefs(ObjectIdCollection xrefIds, bool insertBind)
+        public void BindXrefs(ObjectIdCollection xrefIds, bool insertBind) => DBObject.AsSystem(() => Bind(xrefIds, insertBind));
+        private void Bind(ObjectIdCollection xrefIds, bool insertBind)
         {
             foreach (ObjectId id in xrefIds)
             {
@@ -97,11 +99,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
         }
         /// <summary>Erases the xref block and its references.</summary>
-        public void DetachXref(ObjectId xrefId)
+        public void DetachXref(ObjectId xrefId) => DBObject.AsSystem(() =>
         {
             foreach (ObjectId r in ((BlockTableRecord)xrefId.Target).GetBlockReferenceIds(true, false)) r.Target.Erase();
             xrefId.Target.Erase();
-        }
+        });
 
         /// <summary>Loads a linetype (by name, wildcards allowed) from a .lin file: "*NAME,description" then the pattern line.</summary>
         public void LoadLineTypeFile(string ltypeName, string filename)
@@ -117,10 +119,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 if (!EditorInput.SelectionFilter.WildcardMatch(head[0].Trim(), ltypeName)) continue;
                 found = true;
                 if (t.Has(head[0].Trim())) throw new Runtime.Exception(ErrorStatus.DuplicateRecordName, head[0]);
-                t.AssertWriteEnabled();
                 var r = new LinetypeTableRecord { Name = head[0].Trim(), AsciiDescription = head.Length > 1 ? head[1].Trim() : "" };
                 r.Props["Pattern"] = i + 1 < lines.Length ? lines[i + 1].Trim() : "";
-                t.Add(r);
+                DBObject.AsSystem(() => t.Add(r));
             }
             if (!found) throw new Runtime.Exception(ErrorStatus.UndefinedLineType, ltypeName);
         }
