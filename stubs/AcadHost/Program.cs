@@ -58,7 +58,6 @@ namespace AcadHost
                 if (line.StartsWith("(")) { Console.WriteLine(Lisp.Print(Lisp.Eval(line))); CommandLine.CommandEnded(); }
                 else RunCommand(line);
             }
-            CoreApp.RaiseQuitWillStart();
             try { app?.Terminate(); }
             catch (System.Exception ex) { Console.WriteLine("Terminate: " + Describe(ex)); }
             return 0;
@@ -100,8 +99,6 @@ namespace AcadHost
             {
                 string global = ((CommandMethodAttribute)m.GetCustomAttributes(typeof(CommandMethodAttribute), false).First(a => string.Equals(((CommandMethodAttribute)a).GlobalName, name, StringComparison.OrdinalIgnoreCase))).GlobalName;
                 CommandLine.CurrentCommand = global;
-                doc?.RaiseCommandEvent(global, 0);
-                int stage = 1;
                 try
                 {
                     object target = null;
@@ -112,8 +109,7 @@ namespace AcadHost
                     }
                     m.Invoke(target, null);
                 }
-                catch (System.Exception ex) { stage = 3; Console.WriteLine(); Console.WriteLine("Exception in command " + global + ": " + Describe(ex)); }
-                doc?.RaiseCommandEvent(global, stage);
+                catch (System.Exception ex) { Console.WriteLine(); Console.WriteLine("Exception in command " + global + ": " + Describe(ex)); }
                 CommandLine.CommandEnded();
                 return;
             }

@@ -11,10 +11,8 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
     {
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
         public static event EventHandler Idle;
-        public static event EventHandler QuitWillStart;
         /// <summary>Raised by the host whenever the command line waits for input, and when it quits.</summary>
         public static void RaiseIdle() => Idle?.Invoke(null, EventArgs.Empty);
-        public static void RaiseQuitWillStart() => QuitWillStart?.Invoke(null, EventArgs.Empty);
         public static Version Version => new Version(24, 0);
 
         private static readonly Dictionary<string, object> SysVars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
@@ -74,7 +72,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
     {
         public static DocumentCollection DocumentManager => Core.Application.DocumentManager;
         public static event EventHandler Idle { add => Core.Application.Idle += value; remove => Core.Application.Idle -= value; }
-        public static event EventHandler QuitWillStart { add => Core.Application.QuitWillStart += value; remove => Core.Application.QuitWillStart -= value; }
         public static Version Version => Core.Application.Version;
         public static object GetSystemVariable(string name) => Core.Application.GetSystemVariable(name);
         public static void SetSystemVariable(string name, object value) => Core.Application.SetSystemVariable(name, value);
@@ -87,18 +84,13 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public static void ShowModelessDialog(IWin32Window owner, Form formToShow, bool persistSizeAndPosition) => Core.Application.ShowModelessDialog(owner, formToShow, persistSizeAndPosition);
 
         /// <summary>Context menu items registered by plug-ins: the default menu and the menus per object class.</summary>
-        public static List<Windows.ContextMenuExtension> DefaultContextMenus { get; } = new List<Windows.ContextMenuExtension>();
-        public static Dictionary<RXClass, List<Windows.ContextMenuExtension>> ObjectContextMenus { get; } = new Dictionary<RXClass, List<Windows.ContextMenuExtension>>();
+        internal static List<Windows.ContextMenuExtension> DefaultContextMenus { get; } = new List<Windows.ContextMenuExtension>();
+        internal static Dictionary<RXClass, List<Windows.ContextMenuExtension>> ObjectContextMenus { get; } = new Dictionary<RXClass, List<Windows.ContextMenuExtension>>();
         public static void AddDefaultContextMenuExtension(Windows.ContextMenuExtension extension) => DefaultContextMenus.Add(extension);
-        public static void RemoveDefaultContextMenuExtension(Windows.ContextMenuExtension extension) => DefaultContextMenus.Remove(extension);
         public static void AddObjectContextMenuExtension(RXClass runtimeClass, Windows.ContextMenuExtension extension)
         {
             if (!ObjectContextMenus.TryGetValue(runtimeClass, out var l)) ObjectContextMenus[runtimeClass] = l = new List<Windows.ContextMenuExtension>();
             l.Add(extension);
-        }
-        public static void RemoveObjectContextMenuExtension(RXClass runtimeClass, Windows.ContextMenuExtension extension)
-        {
-            if (ObjectContextMenus.TryGetValue(runtimeClass, out var l)) l.Remove(extension);
         }
     }
 

@@ -27,18 +27,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public DatabaseServices.TransactionManager TransactionManager => Database.TransactionManager;
         public string CommandInProgress => AcadStub.CommandLine.CurrentCommand;
 
-        public event CommandEventHandler CommandWillStart;
-        public event CommandEventHandler CommandEnded;
-        public event CommandEventHandler CommandCancelled;
-        public event CommandEventHandler CommandFailed;
-        public event EventHandler BeginDocumentClose;
-        /// <summary>Raised by the host around each command it runs.</summary>
-        public void RaiseCommandEvent(string globalName, int stage)
-        {
-            var e = new CommandEventArgs(globalName);
-            (stage == 0 ? CommandWillStart : stage == 1 ? CommandEnded : stage == 2 ? CommandCancelled : CommandFailed)?.Invoke(this, e);
-        }
-
         private readonly System.Collections.Generic.Stack<bool> _dbmod = new System.Collections.Generic.Stack<bool>();
         /// <summary>Saves DBMOD; PopDbmod puts it back, so changes made in between do not mark the drawing as changed.</summary>
         public void PushDbmod() => _dbmod.Push(Database.Modified);
@@ -54,7 +42,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
             using (Graphics g = Graphics.FromImage(b)) g.Clear(System.Drawing.Color.White);
             return b;
         }
-        internal void RaiseBeginClose() => BeginDocumentClose?.Invoke(this, EventArgs.Empty);
     }
 
     public partial class DocumentLock : IDisposable
@@ -63,16 +50,8 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public void Dispose() { }
     }
 
-    public delegate void CommandEventHandler(object sender, CommandEventArgs e);
-    public partial class CommandEventArgs : EventArgs
-    {
-        internal CommandEventArgs(string globalName) { GlobalCommandName = globalName; }
-        public string GlobalCommandName { get; }
-    }
-
     public static partial class DocumentExtension
     {
-        public static void CloseAndDiscard(this Document doc) { doc.RaiseBeginClose(); Core.Application.DocumentManager.Close(doc); }
-        public static void CloseAndSave(this Document doc, string fileName) { doc.Database.SaveAs(fileName, DwgVersion.Current); doc.CloseAndDiscard(); }
+        public static void CloseAndDiscard(this Document doc) => Core.Application.DocumentManager.Close(doc);
     }
 }

@@ -27,15 +27,12 @@ namespace Autodesk.AutoCAD.ApplicationServices
             get => _active;
             set { _active = value; HostApplicationServices.WorkingDatabase = value?.Database; DocumentActivated?.Invoke(this, new DocumentCollectionEventArgs(value)); }
         }
-        public Document CurrentDocument => _active;
         public int Count => _docs.Count;
-        public bool IsApplicationContext => AcadStub.CommandLine.CurrentCommand == "";
         public IEnumerator GetEnumerator() => _docs.ToList().GetEnumerator();
 
         public event DocumentCollectionEventHandler DocumentCreated;
         public event DocumentCollectionEventHandler DocumentActivated;
         public event DocumentCollectionEventHandler DocumentToBeDestroyed;
-        public event DocumentCollectionEventHandler DocumentDestroyed;
 
         /// <summary>Opens a drawing file as a new, active document.</summary>
         public Document Open(string fileName) => Open(fileName, false);
@@ -65,8 +62,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
             DocumentToBeDestroyed?.Invoke(this, new DocumentCollectionEventArgs(doc));
             _docs.Remove(doc);
             if (_active == doc) MdiActiveDocument = _docs.Count > 0 ? _docs[_docs.Count - 1] : null;
-            DocumentDestroyed?.Invoke(this, new DocumentCollectionEventArgs(doc));
         }
-        public Document GetDocument(Database db) => _docs.Find(d => d.Database == db);
     }
 }

@@ -16,10 +16,8 @@ namespace Autodesk.AutoCAD.Colors
         public byte Blue { get; }
         public bool IsByLayer => ColorMethod == ColorMethod.ByLayer;
         public bool IsByBlock => ColorMethod == ColorMethod.ByBlock;
-        public bool IsByAci => ColorMethod == ColorMethod.ByAci;
         public bool IsNone => ColorMethod == ColorMethod.None;
         public string ColorName => IsByLayer ? "BYLAYER" : IsByBlock ? "BYBLOCK" : ColorMethod == ColorMethod.ByColor ? Red + "," + Green + "," + Blue : ColorIndex.ToString();
-        public string ColorNameForDisplay => ColorName;
         public System.Drawing.Color ColorValue => System.Drawing.Color.FromArgb(Red, Green, Blue);
 
         public static Color FromColorIndex(ColorMethod method, short index)
@@ -84,8 +82,6 @@ namespace Autodesk.AutoCAD.Colors
         public bool IsByAlpha => TransparencyMethod == TransparencyMethod.ByAlpha;
         public bool IsByLayer => TransparencyMethod == TransparencyMethod.ByLayer;
         public bool IsByBlock => TransparencyMethod == TransparencyMethod.ByBlock;
-        public bool IsClear => IsByAlpha && Alpha == 0;
-        public bool IsSolid => IsByAlpha && Alpha == 255;
         public override string ToString() => IsByAlpha ? Alpha.ToString() : TransparencyMethod.ToString();
     }
 }

@@ -50,15 +50,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         internal List<DynProp> DynProps => List<DynProp>("DynamicProperties");
         public ObjectId DynamicBlockTableRecord => Block != null && !Block.DynamicBlock.IsNull ? Block.DynamicBlock : BlockTableRecord;
-        public ObjectId AnonymousBlockTableRecord => Block != null && !Block.DynamicBlock.IsNull ? BlockTableRecord : ObjectId.Null;
         public bool IsDynamicBlock => (DynamicBlockTableRecord.Target as BlockTableRecord)?.IsDynamicBlock ?? false;
         public DynamicBlockReferencePropertyCollection DynamicBlockReferencePropertyCollection =>
             new DynamicBlockReferencePropertyCollection(IsDynamicBlock ? DynProps.Select((p, i) => new DynamicBlockReferenceProperty(this, i)) : Enumerable.Empty<DynamicBlockReferenceProperty>());
-        public void ResetBlock()
-        {
-            AssertWriteEnabled();
-            Props["DynamicProperties"] = DynProps.Select(p => p.WithValue(p.Default)).ToList();
-        }
         /// <summary>Makes the reference use a static copy of its current block (a named block, or a new anonymous one).</summary>
         public ObjectId ConvertToStaticBlock(string newBlockName) => MakeStatic(newBlockName);
         public void ConvertToStaticBlock() => MakeStatic(null);
@@ -173,7 +167,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         internal string Name, Description = "";
         internal short TypeCode;
-        internal object Value, Default;
+        internal object Value;
         internal object[] Allowed = new object[0];
         internal bool ReadOnly;
         internal static Type TypeOf(short code) => code == 1 ? typeof(double) : code == 2 ? typeof(int) : code == 3 ? typeof(short) : code == 12 ? typeof(Point3d) : typeof(string);
@@ -186,7 +180,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             object v = DwgFile.Parse(t, f[2], db);
             return new DynProp
             {
-                Name = (string)DwgFile.Parse(typeof(string), f[0], db), TypeCode = code, Value = v, Default = v,
+                Name = (string)DwgFile.Parse(typeof(string), f[0], db), TypeCode = code, Value = v,
                 Allowed = f.Count > 3 ? DwgFile.SplitTop(DwgFile.Inner(f[3]), ';').Where(x => x.Trim() != "").Select(x => DwgFile.Parse(t, x, db)).ToArray() : new object[0],
                 ReadOnly = f.Count > 4 && bool.Parse(f[4].Trim()),
                 Description = f.Count > 5 ? (string)DwgFile.Parse(typeof(string), f[5], db) : ""
@@ -207,9 +201,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public string Description => P.Description;
         public short PropertyTypeCode => P.TypeCode;
         public bool ReadOnly => P.ReadOnly;
-        public bool Show => true;
-        public bool VisibleInCurrentVisibilityState => true;
-        public object[] GetAllowedValues() => (object[])P.Allowed.Clone();
         /// <summary>Setting checks read-only and the allowed values, then stores the value on the reference.</summary>
         public object Value
         {

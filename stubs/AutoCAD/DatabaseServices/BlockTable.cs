@@ -18,16 +18,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal List<ObjectId> Entities => List<ObjectId>("_Entities");
 
         public Point3d Origin { get => Get("Origin", Point3d.Origin); set => Set("Origin", value); }
-        public string Comments { get => Get("Comments", ""); set => Set("Comments", value); }
         public ObjectId LayoutId { get => Get("LayoutId", ObjectId.Null); set => Set("LayoutId", value); }
         public bool IsLayout => Name.StartsWith(ModelSpace, StringComparison.OrdinalIgnoreCase) || Name.StartsWith(PaperSpace, StringComparison.OrdinalIgnoreCase);
         public bool IsAnonymous => Name.StartsWith("*") && !IsLayout;
         public string PathName { get => Get("PathName", ""); set => Set("PathName", value); }
         public bool IsFromExternalReference => PathName != "" && !IsFromOverlayReference;
         public bool IsFromOverlayReference { get => Get("IsFromOverlayReference", false); set => Set("IsFromOverlayReference", value); }
-        public bool HasAttributeDefinitions => this.Cast<ObjectId>().Any(id => id.Target is AttributeDefinition);
-        public bool Explodable { get => Get("Explodable", true); set => Set("Explodable", value); }
-        public UnitsValue Units { get => Get("Units", UnitsValue.Undefined); set => Set("Units", value); }
         /// <summary>A dynamic block definition (its anonymous representations point back at it).</summary>
         public bool IsDynamicBlock { get => Get("IsDynamicBlock", false); set => Set("IsDynamicBlock", value); }
         /// <summary>For an anonymous representation of a dynamic block: the dynamic definition.</summary>
@@ -71,5 +67,4 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public enum UnitsValue { Undefined = 0, Inches = 1, Feet = 2, Miles = 3, Millimeters = 4, Centimeters = 5, Meters = 6, Kilometers = 7 }
 }

@@ -27,7 +27,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public sealed partial class IdMapping : IEnumerable, IDisposable
     {
         private readonly Dictionary<ObjectId, IdPair> _pairs = new Dictionary<ObjectId, IdPair>();
-        public Database OriginalDatabase { get; internal set; }
         public Database DestinationDatabase { get; set; }
         public IdPair this[ObjectId key] => _pairs.TryGetValue(key, out IdPair p) ? p : throw new Runtime.Exception(ErrorStatus.KeyNotFound);
         public void Add(IdPair pair) => _pairs[pair.Key] = pair;
@@ -38,8 +37,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public partial class Database
     {
-        public void DeepCloneObjects(ObjectIdCollection identifiers, ObjectId id, IdMapping mapping, bool deferXlation) =>
-            DBObject.AsSystem(() => new Cloner(this, id.Database, mapping).Run(identifiers, id, DuplicateRecordCloning.Ignore));
         public void WblockCloneObjects(ObjectIdCollection identifiers, ObjectId id, IdMapping mapping, DuplicateRecordCloning cloning, bool deferTranslation) =>
             DBObject.AsSystem(() => new Cloner(this, id.Database, mapping).Run(identifiers, id, cloning));
 
@@ -113,7 +110,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal Cloner(Database src, Database dst, IdMapping map)
         {
             _src = src; _dst = dst; _map = map;
-            map.OriginalDatabase = src; map.DestinationDatabase = dst;
+            map.DestinationDatabase = dst;
         }
 
         internal void Run(ObjectIdCollection ids, ObjectId owner, DuplicateRecordCloning cloning)

@@ -173,7 +173,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
             return EndParam;
         }
-        public Point3d GetPointAtDist(double value) => GetPointAtParameter(GetParameterAtDistance(value));
         public double GetDistAtPoint(Point3d point) => GetDistanceAtParameter(GetParameterAtPoint(point));
         public Vector3d GetFirstDerivative(double value) { Locate(value, out int i, out double t); return Segs()[i].D1(t) / (ParamOf(i, 1) - ParamOf(i, 0)); }
         public Vector3d GetFirstDerivative(Point3d point) => GetFirstDerivative(GetParameterAtPoint(point));

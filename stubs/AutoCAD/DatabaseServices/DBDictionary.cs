@@ -7,7 +7,6 @@ using Autodesk.AutoCAD.Runtime;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    public enum DictionaryCloningType { NotApplicable = 0, KeepExisting = 1, UseClone = 2, XrefValue = 3, Value = 4 }
 
     /// <summary>Named entries owning objects; names compare case-insensitively and list in sorted order; erased objects drop out.</summary>
     public partial class DBDictionary : DBObject, IEnumerable
@@ -18,7 +17,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public bool Contains(string entryName) => IndexOf(entryName) >= 0;
         public bool Contains(ObjectId id) => Entries.Any(e => e.Value == id && !id.IsErased);
         public int Count => Entries.Count(e => !e.Value.IsErased);
-        public bool TreatElementsAsHard { get => Get("TreatElementsAsHard", false); set => Set("TreatElementsAsHard", value); }
         public ObjectId GetAt(string entryName)
         {
             int i = IndexOf(entryName);
@@ -57,12 +55,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (Entries.RemoveAll(e => e.Value == id) == 0) throw new Runtime.Exception(ErrorStatus.KeyNotFound);
         }
         public string NameAt(ObjectId id) => Entries.FirstOrDefault(e => e.Value == id).Key;
-        public void SetName(string oldName, string newName)
-        {
-            ObjectId id = GetAt(oldName);
-            Remove(oldName);
-            Insert(newName, id);
-        }
         public IEnumerator GetEnumerator() => Entries.Where(e => !e.Value.IsErased).Select(e => new DBDictionaryEntry(e.Key, e.Value)).ToList().GetEnumerator();
         internal override IEnumerable<KeyValuePair<string, ObjectId>> Children() => base.Children().Concat(Entries);
         internal override void AddChild(DBObject child, string key)
@@ -86,7 +78,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             get { TypedValue[] d = Get<TypedValue[]>("Data"); return d == null ? null : new ResultBuffer(d); }
             set => Set("Data", value?.AsArray());
         }
-        public bool XlateReferences { get => Get("XlateReferences", false); set => Set("XlateReferences", value); }
     }
 
     public partial class DBObject

@@ -39,10 +39,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Database Database => _db;
         public ObjectId OwnerId { get => _owner; set { AssertWriteEnabled(); _owner = value; } }
         public bool IsErased => _erased;
-        public bool IsNewObject => _db == null;
         public bool IsWriteEnabled => _open != 1;
-        public bool IsReadEnabled => true;
-        public bool IsModified => true;
         public bool IsAProxy => false;
 
         [ThreadStatic] private static int _system;
@@ -99,11 +96,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             DBDictionary d = new DBDictionary();
             _db.AddObject(d, ObjectId);
             Props["_ExtDict"] = d.ObjectId;
-        }
-        public void ReleaseExtensionDictionary()
-        {
-            AssertWriteEnabled();
-            Props.Remove("_ExtDict");
         }
 
         /// <summary>All XData; setting merges per application (an application with no data is removed).</summary>

@@ -9,7 +9,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 {
     public enum TextHorizontalMode { TextLeft = 0, TextCenter = 1, TextRight = 2, TextAlign = 3, TextMid = 4, TextFit = 5 }
     public enum TextVerticalMode { TextBase = 0, TextBottom = 1, TextVerticalMid = 2, TextTop = 3 }
-    public enum AttachmentPoint { TopLeft = 1, TopCenter = 2, TopRight = 3, MiddleLeft = 4, MiddleCenter = 5, MiddleRight = 6, BottomLeft = 7, BottomCenter = 8, BottomRight = 9 }
 
     public partial class DBText : Entity
     {
@@ -19,7 +18,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Height { get => Get("Height", 2.5); set => Set("Height", value); }
         public double Rotation { get => Get("Rotation", 0.0); set => Set("Rotation", value); }
         public double WidthFactor { get => Get("WidthFactor", 1.0); set => Set("WidthFactor", value); }
-        public double Oblique { get => Get("Oblique", 0.0); set => Set("Oblique", value); }
         public Vector3d Normal { get => Get("Normal", Vector3d.ZAxis); set => Set("Normal", value); }
         public TextHorizontalMode HorizontalMode { get => Get("HorizontalMode", TextHorizontalMode.TextLeft); set => Set("HorizontalMode", value); }
         public TextVerticalMode VerticalMode { get => Get("VerticalMode", TextVerticalMode.TextBase); set => Set("VerticalMode", value); }
@@ -58,7 +56,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Width { get => Get("Width", 0.0); set => Set("Width", value); }
         public double Rotation { get => Get("Rotation", 0.0); set => Set("Rotation", value); }
         public Vector3d Normal { get => Get("Normal", Vector3d.ZAxis); set => Set("Normal", value); }
-        public AttachmentPoint Attachment { get => Get("Attachment", AttachmentPoint.TopLeft); set => Set("Attachment", value); }
         public bool BackgroundFill { get => Get("BackgroundFill", false); set => Set("BackgroundFill", value); }
         public ObjectId TextStyleId
         {
@@ -89,8 +86,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public string Prompt { get => Get("Prompt", ""); set => Set("Prompt", value); }
         public bool Constant { get => Get("Constant", false); set => Set("Constant", value); }
         public bool Invisible { get => Get("Invisible", false); set => Set("Invisible", value); }
-        public bool Verifiable { get => Get("Verifiable", false); set => Set("Verifiable", value); }
-        public bool Preset { get => Get("Preset", false); set => Set("Preset", value); }
         public bool LockPositionInBlock { get => Get("LockPositionInBlock", false); set => Set("LockPositionInBlock", value); }
     }
 
@@ -104,7 +99,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void SetAttributeFromBlock(AttributeDefinition definition, Matrix3d blockTransform)
         {
             AssertWriteEnabled();
-            foreach (var p in definition.Props.Where(p => !p.Key.StartsWith("_") && p.Key != "XData" && p.Key != "Prompt" && p.Key != "Preset" && p.Key != "Verifiable" && p.Key != "Constant"))
+            foreach (var p in definition.Props.Where(p => !p.Key.StartsWith("_") && p.Key != "XData" && p.Key != "Prompt" && p.Key != "Constant"))
                 Props[p.Key] = CloneValue(p.Value);
             Props["IsConstant"] = definition.Constant;
             Transform(blockTransform);

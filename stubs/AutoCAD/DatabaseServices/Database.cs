@@ -27,8 +27,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public TransactionManager TransactionManager { get; }
         public string Filename { get; internal set; } = "";
-        public string OriginalFileName => Filename;
-        public long Handseed => _handSeed;
+        internal long Handseed => _handSeed;
         /// <summary>Changed since read or saved (the DBMOD system variable).</summary>
         internal bool Modified { get; set; }
 
@@ -58,7 +57,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
         internal void Remove(DBObject o) { if (Find(o._handle) == o) _objects.Remove(o._handle); }
 
-        public ObjectId AddDBObject(DBObject o) => AddObject(o, ObjectId.Null);
         public ObjectId GetObjectId(bool createIfNotFound, Handle handle, int reserved)
         {
             if (Find(handle.Value) != null) return new ObjectId(this, handle.Value);
@@ -94,9 +92,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId UcsTableId => TableId("UcsTableId");
         public ObjectId NamedObjectsDictionaryId => TableId("NamedObjectsDictionaryId");
         public ObjectId LayoutDictionaryId => NamedEntry("ACAD_LAYOUT");
-        public ObjectId GroupDictionaryId => NamedEntry("ACAD_GROUP");
         public ObjectId PlotSettingsDictionaryId => NamedEntry("ACAD_PLOTSETTINGS");
-        public ObjectId PlotStyleNameDictionaryId => NamedEntry("ACAD_PLOTSTYLENAME");
         private ObjectId NamedEntry(string name) =>
             NamedObjectsDictionaryId.Target is DBDictionary nod && nod.Contains(name) ? nod.GetAt(name) : ObjectId.Null;
 

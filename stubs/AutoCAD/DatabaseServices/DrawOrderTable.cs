@@ -19,7 +19,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
         public void MoveToTop(ObjectIdCollection objectIds) { AssertWriteEnabled(); Move(objectIds, true); }
         public void MoveToBottom(ObjectIdCollection objectIds) { AssertWriteEnabled(); Move(objectIds, false); }
-        public ObjectIdCollection GetFullDrawOrder(byte honorSortentsMask) => new ObjectIdCollection(Block.Entities.Where(i => !i.IsErased).ToArray());
     }
 
     public partial class BlockTableRecord

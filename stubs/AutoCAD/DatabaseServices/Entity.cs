@@ -24,11 +24,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
             get => _db?.Record(_db.LinetypeTableId, Linetype)?.ObjectId ?? ObjectId.Null;
             set => Linetype = ((LinetypeTableRecord)value.Target).Name;
         }
-        public double LinetypeScale { get => Get("LinetypeScale", 1.0); set => Set("LinetypeScale", value); }
         public LineWeight LineWeight { get => Get("LineWeight", LineWeight.ByLayer); set => Set("LineWeight", value); }
         public Transparency Transparency { get => Get("Transparency", new Transparency(TransparencyMethod.ByLayer)); set => Set("Transparency", value); }
         public bool Visible { get => Get("Visible", true); set => Set("Visible", value); }
-        public ObjectId BlockId => OwnerId;
         public ObjectId PlotStyleNameId { get => Get("PlotStyleNameId", ObjectId.Null); set => Set("PlotStyleNameId", value); }
         /// <summary>Takes layer, color, linetype, lineweight, transparency and visibility of another entity.</summary>
         public void SetPropertiesFrom(Entity entity) { AssertWriteEnabled(); WithPropertiesOf<Entity>(entity); }
@@ -62,12 +60,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>Moves/rotates/scales the entity's own geometry.</summary>
         internal virtual void Transform(Matrix3d m) { }
         public void TransformBy(Matrix3d transform) { AssertWriteEnabled(); Transform(transform); }
-        public Entity GetTransformedCopy(Matrix3d transform)
-        {
-            Entity c = (Entity)Clone();
-            c.Transform(transform);
-            return c;
-        }
         /// <summary>Splits the entity into simpler entities (not added to any database).</summary>
         public void Explode(DBObjectCollection entitySet)
         {
@@ -79,7 +71,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>Copies layer, color, linetype and visibility from another entity.</summary>
         internal T WithPropertiesOf<T>(Entity from) where T : Entity
         {
-            foreach (string k in new[] { "Layer", "Color", "Linetype", "LinetypeScale", "LineWeight", "Transparency", "Visible" })
+            foreach (string k in new[] { "Layer", "Color", "Linetype", "LineWeight", "Transparency", "Visible" })
                 if (from.Props.TryGetValue(k, out object v)) Props[k] = v;
             return (T)this;
         }

@@ -12,7 +12,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Field() { }
         public Field(string value) { Props["FieldCode"] = value; }
         public string GetFieldCode() => Get("FieldCode", "");
-        public void SetFieldCode(string fieldCode) => Set("FieldCode", fieldCode);
         public string Value => Get("Value", "");
         /// <summary>Evaluates the code in the database and puts the result into the text that owns the field.</summary>
         public void Evaluate(int context, Database db)

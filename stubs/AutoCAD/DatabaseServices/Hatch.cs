@@ -67,11 +67,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public partial class Hatch : Entity
     {
         internal List<HatchLoop> Loops => List<HatchLoop>("Loops");
-        public string PatternName => Get("PatternName", "SOLID");
-        public HatchPatternType PatternType => Get("PatternType", HatchPatternType.PreDefined);
         public void SetHatchPattern(HatchPatternType patternType, string patternName) { Set("PatternType", patternType); Set("PatternName", patternName); }
         public double PatternScale { get => Get("PatternScale", 1.0); set => Set("PatternScale", value); }
-        public double PatternAngle { get => Get("PatternAngle", 0.0); set => Set("PatternAngle", value); }
         public bool Associative { get => Get("Associative", false); set => Set("Associative", value); }
         public double Elevation { get => Get("Elevation", 0.0); set => Set("Elevation", value); }
         public Vector3d Normal { get => Get("Normal", Vector3d.ZAxis); set => Set("Normal", value); }

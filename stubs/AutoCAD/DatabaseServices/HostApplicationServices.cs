@@ -14,15 +14,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>The HKCU key of the product (the host creates it).</summary>
         public string RegistryProductRootKey => @"Software\Autodesk\AutoCAD\R24.0\ACAD-5001:407";
         public string MachineRegistryProductRootKey => RegistryProductRootKey;
-        public string UserRegistryProductRootKey => RegistryProductRootKey;
-        public string Product => "AutoCAD";
-        public string CompanyName => "Autodesk";
-        public string ProductVersion => "24.0";
-        /// <summary>Looks for a file as given, next to the drawing, in the current folder and along the support path (ACADPREFIX-style, from the host).</summary>
+        /// <summary>Looks for a file as given, next to the drawing, and in the current folder.</summary>
         public string FindFile(string fileName, Database database, FindFileHint hint)
         {
             string[] dirs = new[] { "", database == null || database.Filename == "" ? null : Path.GetDirectoryName(database.Filename), Environment.CurrentDirectory }
-                .Concat(SupportPath.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)).Where(d => d != null).ToArray();
+                .Where(d => d != null).ToArray();
             foreach (string d in dirs)
             {
                 string p = d == "" ? fileName : Path.Combine(d, fileName);
@@ -30,7 +26,5 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
             throw new Runtime.Exception(Runtime.ErrorStatus.FileNotFound, fileName);
         }
-        /// <summary>Folders searched by FindFile, separated by ';'.</summary>
-        public static string SupportPath { get; set; } = "";
     }
 }

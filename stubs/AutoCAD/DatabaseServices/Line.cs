@@ -15,9 +15,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Vector3d Normal { get => Get("Normal", Vector3d.ZAxis); set => Set("Normal", value); }
         public double Thickness { get => Get("Thickness", 0.0); set => Set("Thickness", value); }
         public double Length => StartPoint.DistanceTo(EndPoint);
-        public Vector3d Delta => EndPoint - StartPoint;
         /// <summary>Angle of the line in the XY plane, 0 to 2 pi.</summary>
-        public double Angle => new Vector2d(Delta.X, Delta.Y).Angle;
+        public double Angle => new Vector2d(EndPoint.X - StartPoint.X, EndPoint.Y - StartPoint.Y).Angle;
         internal override Seg[] Segs() => new[] { Seg.Line(StartPoint, EndPoint) };
         internal override double ParamOf(int i, double t) => t * Length;
         internal override void Locate(double param, out int i, out double t) { i = 0; t = Length == 0 ? 0 : param / Length; }
@@ -34,7 +33,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Radius { get => Get("Radius", 1.0); set => Set("Radius", value); }
         public Vector3d Normal { get => Get("Normal", Vector3d.ZAxis); set => Set("Normal", value); }
         public double Thickness { get => Get("Thickness", 0.0); set => Set("Thickness", value); }
-        public double Diameter { get => 2 * Radius; set => Radius = value / 2; }
         public double Circumference => 2 * Math.PI * Radius;
         public override bool Closed => true;
         internal override Seg[] Segs() => new[] { Seg.Arc(Center, Radius, 0, 2 * Math.PI, Normal) };

@@ -20,17 +20,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal DBObject Target => _db == null ? null : _db.Find(_handle);
         public bool IsValid => Target != null;
         public bool IsErased => Target?.IsErased ?? false;
-        public bool IsEffectivelyErased
-        {
-            get
-            {
-                for (DBObject o = Target; o != null; o = o.OwnerId.Target) if (o.IsErased) return true;
-                return false;
-            }
-        }
-        public bool IsResident => Target != null;
         public RXClass ObjectClass => Target == null ? null : Target.GetRXClass();
-        public IntPtr OldIdPtr => new IntPtr(_handle);
 
         /// <summary>Opens the object in the top transaction of its database.</summary>
         public DBObject GetObject(OpenMode mode) => GetObject(mode, false, false);

@@ -10,7 +10,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 {
     public enum Poly2dType { SimplePoly = 0, FitCurvePoly = 1, QuadSplinePoly = 2, CubicSplinePoly = 3 }
     public enum Poly3dType { SimplePoly = 0, QuadSplinePoly = 1, CubicSplinePoly = 2 }
-    public enum SegmentType { Line = 0, Arc = 1, Coincident = 2, Point = 3, Empty = 4 }
 
     /// <summary>One polyline vertex; written as x,y,z,bulge,startWidth,endWidth (trailing zeros may be left out).</summary>
     internal sealed class PolyVertex
@@ -88,7 +87,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal override void Retransform(Matrix3d m) => Props["Normal"] = Normal.TransformBy(m).GetNormal();
 
         public int NumberOfVertices => Vertices.Count;
-        public bool HasBulges => Vertices.Any(v => v.Bulge != 0);
         public double ConstantWidth
         {
             get => Vertices.Count == 0 ? 0 : Vertices[0].StartWidth;
@@ -102,24 +100,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void RemoveVertexAt(int index) { AssertWriteEnabled(); Vertices.RemoveAt(index); }
         private void Edit(int i, Action<PolyVertex> change) { AssertWriteEnabled(); PolyVertex v = V(i).Copy(); change(v); Vertices[i] = v; }
         private PolyVertex V(int i) => i >= 0 && i < Vertices.Count ? Vertices[i] : throw new Runtime.Exception(ErrorStatus.InvalidIndex);
-        public Point2d GetPoint2dAt(int index) => new Point2d(V(index).P.X, V(index).P.Y);
         public Point3d GetPoint3dAt(int index) => World(V(index));
-        public void SetPointAt(int index, Point2d pt) => Edit(index, v => v.P = new Point3d(pt.X, pt.Y, 0));
         public double GetBulgeAt(int index) => V(index).Bulge;
         public void SetBulgeAt(int index, double bulge) => Edit(index, v => v.Bulge = bulge);
         public double GetStartWidthAt(int index) => V(index).StartWidth;
         public double GetEndWidthAt(int index) => V(index).EndWidth;
-        public void SetStartWidthAt(int index, double w) => Edit(index, v => v.StartWidth = w);
-        public void SetEndWidthAt(int index, double w) => Edit(index, v => v.EndWidth = w);
-        public SegmentType GetSegmentType(int index)
-        {
-            int n = Vertices.Count;
-            if (n == 1) return SegmentType.Point;
-            if (index >= n - 1 && !Closed) return SegmentType.Empty;
-            PolyVertex a = V(index), b = Vertices[(index + 1) % n];
-            if (a.P.IsEqualTo(b.P)) return SegmentType.Coincident;
-            return a.Bulge == 0 ? SegmentType.Line : SegmentType.Arc;
-        }
     }
 
     public partial class Polyline2d : PolylineBase
@@ -133,7 +118,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 P = new Point3d(p.X, p.Y, elevation), Bulge = bulges != null && i < bulges.Count ? bulges[i] : 0, StartWidth = startWidth, EndWidth = endWidth
             }).ToList();
         }
-        public Poly2dType PolyType { get => Get("PolyType", Poly2dType.SimplePoly); set => Set("PolyType", value); }
         public double Elevation { get => Get("Elevation", 0.0); set => Set("Elevation", value); }
         public Vector3d Normal { get => Get("Normal", Vector3d.ZAxis); set => Set("Normal", value); }
         internal override Vector3d PlaneNormal => Normal;
@@ -147,6 +131,5 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Props["PolyType"] = type; Props["Closed"] = closed;
             Props["Vertices"] = vertices.Cast<Point3d>().Select(p => new PolyVertex { P = p }).ToList();
         }
-        public Poly3dType PolyType { get => Get("PolyType", Poly3dType.SimplePoly); set => Set("PolyType", value); }
     }
 }

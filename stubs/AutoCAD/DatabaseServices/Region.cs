@@ -32,7 +32,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return Math.Abs(a);
         }
         public double Area => Loops.Sum(l => LoopArea(LoopSegs(l, Normal), Normal)) - Holes.Sum(l => LoopArea(LoopSegs(l, Normal), Normal));
-        public double Perimeter => Loops.Concat(Holes).Sum(l => LoopSegs(l, Normal).Sum(s => s.Length));
         internal override IEnumerable<Point3d> ExtentPoints() => Loops.SelectMany(l => LoopSegs(l, Normal)).SelectMany(s => new[] { s.A, s.B, s.At(0.5) });
         internal override IEnumerable<Entity> ExplodeParts() =>
             Loops.Concat(Holes).SelectMany(l => LoopSegs(l, Normal)).Select(s => (Entity)new Line().FromSegsSimple(s).WithPropertiesOf<Entity>(this)).ToList();

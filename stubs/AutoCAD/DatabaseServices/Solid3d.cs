@@ -33,18 +33,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Solid3d() { }
         /// <summary>Extrudes the region's outer loop along its normal (the taper angle is not applied).</summary>
         public void Extrude(Region region, double height, double taperAngle) => SetProfile(region, region.Normal * height);
-        public void ExtrudeAlongPath(Region region, Curve path, double taperAngle) => SetProfile(region, path.EndPoint - path.StartPoint);
-        public double Volume => Region.LoopArea(Enumerable.Range(0, Profile.Count).Select(i => Seg.Line(Profile[i], Profile[(i + 1) % Profile.Count])).ToArray(), Normal) * Math.Abs(Path.DotProduct(Normal));
-        internal Vector3d Normal
-        {
-            get
-            {
-                var p = Profile;
-                Vector3d n = new Vector3d(0, 0, 0);
-                for (int i = 0; i < p.Count; i++) n += (p[i] - p[0]).CrossProduct(p[(i + 1) % p.Count] - p[0]);
-                return n.IsZeroLength() ? Vector3d.ZAxis : n.GetNormal();
-            }
-        }
     }
 
     public partial class SweepOptions : IDisposable
@@ -70,8 +58,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Solid(Point3d pointer1, Point3d pointer2, Point3d pointer3) : this(pointer1, pointer2, pointer3, pointer3) { }
         public Solid(Point3d pointer1, Point3d pointer2, Point3d pointer3, Point3d pointer4) { Props["Points"] = new List<Point3d> { pointer1, pointer2, pointer3, pointer4 }; }
         internal List<Point3d> Points => Get<List<Point3d>>("Points") ?? new List<Point3d> { Point3d.Origin, Point3d.Origin, Point3d.Origin, Point3d.Origin };
-        public Point3d GetPointAt(short index) => Points[index];
-        public void SetPointAt(short index, Point3d point) { AssertWriteEnabled(); var p = Points.ToList(); p[index] = point; Props["Points"] = p; }
         public Vector3d Normal { get => Get("Normal", Vector3d.ZAxis); set => Set("Normal", value); }
         public double Thickness { get => Get("Thickness", 0.0); set => Set("Thickness", value); }
         internal override IEnumerable<Point3d> ExtentPoints() => Points;
@@ -88,8 +74,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Props["EdgesVisible"] = new List<bool> { e0Visible, e1Visible, e2Visible, e3Visible };
         }
         internal List<Point3d> Points => Get<List<Point3d>>("Points") ?? new List<Point3d> { Point3d.Origin, Point3d.Origin, Point3d.Origin, Point3d.Origin };
-        public Point3d GetVertexAt(short index) => Points[index];
-        public void SetVertexAt(short index, Point3d point) { AssertWriteEnabled(); var p = Points.ToList(); p[index] = point; Props["Points"] = p; }
         internal override IEnumerable<Point3d> ExtentPoints() => Points;
         internal override void Transform(Matrix3d m) => Props["Points"] = Points.Select(p => p.TransformBy(m)).ToList();
     }

@@ -11,13 +11,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal List<KeyValuePair<string, string>> Custom;
         private string V(string k) => Values != null && Values.TryGetValue(k, out string v) ? v : "";
         public string Title => V("Title");
-        public string Subject => V("Subject");
         public string Author => V("Author");
         public string Keywords => V("Keywords");
         public string Comments => V("Comments");
-        public string LastSavedBy => V("LastSavedBy");
-        public string RevisionNumber => V("RevisionNumber");
-        public string HyperlinkBase => V("HyperlinkBase");
         public IDictionaryEnumerator CustomProperties
         {
             get
@@ -57,13 +53,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
         private string V(string k) => _values.TryGetValue(k, out string v) ? v : "";
         public string Title { get => V("Title"); set => _values["Title"] = value; }
-        public string Subject { get => V("Subject"); set => _values["Subject"] = value; }
         public string Author { get => V("Author"); set => _values["Author"] = value; }
         public string Keywords { get => V("Keywords"); set => _values["Keywords"] = value; }
         public string Comments { get => V("Comments"); set => _values["Comments"] = value; }
-        public string LastSavedBy { get => V("LastSavedBy"); set => _values["LastSavedBy"] = value; }
-        public string RevisionNumber { get => V("RevisionNumber"); set => _values["RevisionNumber"] = value; }
-        public string HyperlinkBase { get => V("HyperlinkBase"); set => _values["HyperlinkBase"] = value; }
         public IDictionary CustomPropertyTable { get; }
         public DatabaseSummaryInfo ToDatabaseSummaryInfo() => new DatabaseSummaryInfo
         {

@@ -68,21 +68,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
         /// <summary>Records that come from an external reference are named "xref|name".</summary>
         public bool IsDependent => Name.Contains("|");
-        public bool IsResolved => true;
     }
 
     public partial class TextStyleTable : SymbolTable { }
     public partial class TextStyleTableRecord : SymbolTableRecord
     {
-        public string FileName { get => Get("FileName", "txt"); set => Set("FileName", value); }
-        public double TextSize { get => Get("TextSize", 0.0); set => Set("TextSize", value); }
-        public double XScale { get => Get("XScale", 1.0); set => Set("XScale", value); }
     }
     public partial class LinetypeTable : SymbolTable { }
     public partial class LinetypeTableRecord : SymbolTableRecord
     {
         public string AsciiDescription { get => Get("AsciiDescription", ""); set => Set("AsciiDescription", value); }
-        public string Comments { get => Get("Comments", ""); set => Set("Comments", value); }
     }
     public partial class RegAppTable : SymbolTable { }
     public partial class RegAppTableRecord : SymbolTableRecord { }

@@ -15,9 +15,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal Database Database { get; }
 
         public Transaction TopTransaction => _active.Count == 0 ? null : _active[_active.Count - 1];
-        public int NumberOfActiveTransactions => _active.Count;
         public virtual Transaction StartTransaction() { var t = new Transaction(this); _active.Add(t); return t; }
-        public OpenCloseTransaction StartOpenCloseTransaction() { var t = new OpenCloseTransaction(this); _active.Add(t); return t; }
         public DBObject GetObject(ObjectId id, OpenMode mode) => GetObject(id, mode, false, false);
         public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased) => GetObject(id, mode, openErased, false);
         public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased, bool forceOpenOnLockedLayer)
@@ -27,7 +25,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
         public void AddNewlyCreatedDBObject(DBObject obj, bool add) => TopTransaction?.AddNewlyCreatedDBObject(obj, add);
         public void QueueForGraphicsFlush() { }
-        public void FlushGraphics() { }
 
         internal void BeforeModify(DBObject o) { if (TopTransaction != null && o._db == Database) TopTransaction.Remember(o); }
         internal void Created(DBObject o) { TopTransaction?.Created.Add(o); }
@@ -109,10 +106,5 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
             internal void Restore(DBObject o) { o.Props = _props; o._erased = _erased; o._owner = _owner; }
         }
-    }
-
-    public partial class OpenCloseTransaction : Transaction
-    {
-        internal OpenCloseTransaction(TransactionManager tm) : base(tm) { }
     }
 }

@@ -8,7 +8,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public abstract partial class UnderlayDefinition : DBObject
     {
         public string SourceFileName { get => Get("SourceFileName", ""); set => Set("SourceFileName", value); }
-        public string ItemName { get => Get("ItemName", ""); set => Set("ItemName", value); }
         /// <summary>The named objects dictionary entry that holds definitions of this kind.</summary>
         public static string GetDictionaryKey(Type underlayDefinitionType) =>
             "ACAD_" + underlayDefinitionType.Name.Replace("Definition", "").ToUpperInvariant() + "DEFINITIONS";

@@ -8,8 +8,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Point2d CenterPoint { get => Get("CenterPoint", Point2d.Origin); set => Set("CenterPoint", value); }
         public double Height { get => Get("Height", 1.0); set => Set("Height", value); }
         public double Width { get => Get("Width", 1.0); set => Set("Width", value); }
-        public Point3d Target { get => Get("Target", Point3d.Origin); set => Set("Target", value); }
-        public Vector3d ViewDirection { get => Get("ViewDirection", Vector3d.ZAxis); set => Set("ViewDirection", value); }
     }
 
     public partial class ViewTableRecord : AbstractViewTableRecord

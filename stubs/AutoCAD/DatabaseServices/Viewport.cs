@@ -27,13 +27,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             AssertWriteEnabled();
             while (layerIds.MoveNext()) if (!Frozen.Contains((ObjectId)layerIds.Current)) Frozen.Add((ObjectId)layerIds.Current);
         }
-        public void ThawLayersInViewport(IEnumerator layerIds)
-        {
-            AssertWriteEnabled();
-            while (layerIds.MoveNext()) Frozen.Remove((ObjectId)layerIds.Current);
-        }
-        public void ThawAllLayersInViewport() { AssertWriteEnabled(); Frozen.Clear(); }
-        public bool IsLayerFrozenInViewport(ObjectId layerId) => Frozen.Contains(layerId);
         internal override IEnumerable<Point3d> ExtentPoints()
         {
             yield return CenterPoint - new Vector3d(Width / 2, Height / 2, 0);

@@ -30,7 +30,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         internal XrefGraph(XrefGraphNode root) { RootNode = root; }
         public XrefGraphNode RootNode { get; }
-        public XrefGraphNode HostDrawing => RootNode;
     }
 
     public partial class Database

@@ -14,13 +14,10 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         internal Editor(Document doc) { Document = doc; }
         public Document Document { get; }
-        public Matrix3d CurrentUserCoordinateSystem { get; set; } = Matrix3d.Identity;
 
         public void WriteMessage(string message, params object[] parameter) =>
             Console.Write(parameter == null || parameter.Length == 0 ? message : string.Format(message, parameter));
         public void Regen() { }
-        public void UpdateScreen() { }
-        public void PostCommandPrompt() { }
         public void SetCurrentView(ViewTableRecord value) => Document.Database.SetHeader("ViewSize", value.Height);
 
         #region Reading answers
@@ -80,7 +77,6 @@ namespace Autodesk.AutoCAD.EditorInput
                 }
                 Keyword k = options.Keywords.Match(s);
                 if (k != null) return new PromptResult(PromptStatus.OK, k.GlobalName);
-                if (options.AllowArbitraryInput && s != "") return new PromptResult(PromptStatus.OK, s);
                 Console.WriteLine("Invalid option keyword.");
                 return null;
             }, () => new PromptResult(PromptStatus.Cancel, ""));
@@ -127,8 +123,6 @@ namespace Autodesk.AutoCAD.EditorInput
                 Console.WriteLine("Invalid point.");
                 return null;
             }, () => new PromptPointResult(PromptStatus.Cancel, Point3d.Origin, ""));
-        public PromptPointResult GetCorner(PromptCornerOptions o) => GetPoint(o);
-        public PromptPointResult GetCorner(string message, Point3d basePoint) => GetPoint(new PromptCornerOptions(message, basePoint));
 
         /// <summary>An object is answered by its handle (e.g. 2A) or by a point inside it.</summary>
         public PromptEntityResult GetEntity(string message) => GetEntity(new PromptEntityOptions(message));

@@ -64,15 +64,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public KeywordCollection Keywords { get; } = new KeywordCollection();
         public bool AppendKeywordsToMessage { get; set; }
         public bool IsReadOnly => false;
-        public void SetMessageAndKeywords(string messageAndKeywords, string globalKeywords)
-        {
-            int b = messageAndKeywords.IndexOf('[');
-            Message = b < 0 ? messageAndKeywords : messageAndKeywords.Substring(0, b);
-            if (b < 0) return;
-            string[] local = messageAndKeywords.Substring(b + 1, messageAndKeywords.IndexOf(']') - b - 1).Split('/');
-            string[] global = globalKeywords.Split(' ');
-            for (int i = 0; i < local.Length; i++) Keywords.Add(i < global.Length ? global[i] : local[i], local[i]);
-        }
         /// <summary>The prompt as the command line shows it.</summary>
         internal virtual string Text(string defaultText)
         {
@@ -94,9 +85,7 @@ namespace Autodesk.AutoCAD.EditorInput
     public partial class PromptKeywordOptions : PromptOptions
     {
         public PromptKeywordOptions(string message) : base(message) { }
-        public PromptKeywordOptions(string messageAndKeywords, string globalKeywords) : base("") { SetMessageAndKeywords(messageAndKeywords, globalKeywords); }
         public bool AllowNone { get; set; }
-        public bool AllowArbitraryInput { get; set; }
         internal override string Text(string d) => base.Text(Keywords.Default);
     }
 
@@ -107,7 +96,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public bool AllowZero { get; set; } = true;
         public bool AllowNegative { get; set; } = true;
         public bool UseDefaultValue { get; set; }
-        public bool AllowArbitraryInput { get; set; }
         public UserInputControls UserInputControls
         {
             get => (AllowNone ? UserInputControls.NullResponseAccepted : 0) | (AllowZero ? 0 : UserInputControls.NoZeroResponseAccepted) | (AllowNegative ? 0 : UserInputControls.NoNegativeResponseAccepted);
@@ -131,18 +119,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public double DefaultValue { get => _default; set { _default = value; UseDefaultValue = true; } }
     }
 
-    public partial class PromptDistanceOptions : PromptDoubleOptions
-    {
-        public PromptDistanceOptions(string message) : base(message) { }
-        public Point3d BasePoint { get; set; }
-        public bool UseBasePoint { get; set; }
-    }
-
-    public partial class PromptAngleOptions : PromptDoubleOptions
-    {
-        public PromptAngleOptions(string message) : base(message) { }
-    }
-
     public partial class PromptPointOptions : PromptOptions
     {
         public PromptPointOptions(string message) : base(message) { }
@@ -150,11 +126,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public Point3d BasePoint { get; set; }
         public bool UseBasePoint { get; set; }
         public bool UseDashedLine { get; set; }
-    }
-
-    public partial class PromptCornerOptions : PromptPointOptions
-    {
-        public PromptCornerOptions(string message, Point3d basePoint) : base(message) { BasePoint = basePoint; UseBasePoint = true; }
     }
 
     public partial class PromptEntityOptions : PromptOptions
@@ -166,7 +137,6 @@ namespace Autodesk.AutoCAD.EditorInput
         internal string RejectMessage { get; private set; } = "";
         public void SetRejectMessage(string message) => RejectMessage = message;
         public void AddAllowedClass(Type type, bool exactMatch) => _allowed.Add(new KeyValuePair<Type, bool>(type, exactMatch));
-        public void RemoveAllowedClass(Type type) => _allowed.RemoveAll(a => a.Key == type);
         /// <summary>Whether an entity of this type may be picked (with no allowed classes, any).</summary>
         internal bool Allows(Type t) => _allowed.Count == 0 || _allowed.Any(a => a.Value ? t == a.Key : a.Key.IsAssignableFrom(t));
     }
@@ -175,8 +145,6 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         public PromptNestedEntityOptions(string message) : base(message) { }
         public bool AllowNone { get; set; }
-        public Point3d NonInteractivePickPoint { get; set; }
-        public bool UseNonInteractivePickPoint { get; set; }
     }
 
     public partial class PromptResult

@@ -23,7 +23,7 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         private readonly List<SelectedObject> _items;
         private SelectionSet(IEnumerable<SelectedObject> items) { _items = items.ToList(); }
-        public static SelectionSet FromObjectIds(ObjectId[] ids) => new SelectionSet(ids.Select(i => new SelectedObject(i, SelectionMethod.NonGraphical, IntPtr.Zero)));
+        internal static SelectionSet FromObjectIds(ObjectId[] ids) => new SelectionSet(ids.Select(i => new SelectedObject(i, SelectionMethod.NonGraphical, IntPtr.Zero)));
         public int Count => _items.Count;
         public SelectedObject this[int index] => _items[index];
         public ObjectId[] GetObjectIds() => _items.Select(i => i.ObjectId).ToArray();
@@ -41,10 +41,6 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         public string MessageForAdding { get; set; } = "Select objects";
         public string MessageForRemoval { get; set; } = "Remove objects";
-        public bool SingleOnly { get; set; }
-        public bool SinglePickInSpace { get; set; }
-        public bool RejectObjectsOnLockedLayers { get; set; }
-        public bool AllowDuplicates { get; set; }
         public KeywordCollection Keywords { get; } = new KeywordCollection();
     }
 
@@ -163,9 +159,7 @@ namespace Autodesk.AutoCAD.EditorInput
                     return Result(InWindow(a, b, t[0].Equals("C", StringComparison.OrdinalIgnoreCase)), filter);
                 List<ObjectId> ids = t.Select(ById).ToList();
                 if (ids.Any(i => !(i.Target is Entity))) { Console.WriteLine("*Invalid selection*"); continue; }
-                PromptSelectionResult res = Result(ids.Select(i => (Entity)i.Target), filter);
-                if (options.SingleOnly && res.Value != null && res.Value.Count > 1) res = Result(new[] { (Entity)res.Value[0].ObjectId.Target }, null);
-                return res;
+                return Result(ids.Select(i => (Entity)i.Target), filter);
             }
         }
 

@@ -41,7 +41,6 @@ namespace Autodesk.AutoCAD.Geometry
                     for (int k = 0; k < 4; k++) r[i * 4 + j] += x[i * 4 + k] * y[k * 4 + j];
             return new Matrix3d(r);
         }
-        public Matrix3d PreMultiplyBy(Matrix3d left) => left * this;
         public Matrix3d PostMultiplyBy(Matrix3d right) => this * right;
 
         public static Matrix3d Displacement(Vector3d v) =>
@@ -59,19 +58,6 @@ namespace Autodesk.AutoCAD.Geometry
                 0, 0, 0, 1 });
             return Displacement(center.GetAsVector()) * r * Displacement(center.GetAsVector().Negate());
         }
-        public static Matrix3d Mirroring(Plane plane)
-        {
-            Vector3d n = plane.Normal;
-            Matrix3d r = new Matrix3d(new double[] {
-                1 - 2 * n.X * n.X, -2 * n.X * n.Y, -2 * n.X * n.Z, 0,
-                -2 * n.X * n.Y, 1 - 2 * n.Y * n.Y, -2 * n.Y * n.Z, 0,
-                -2 * n.X * n.Z, -2 * n.Y * n.Z, 1 - 2 * n.Z * n.Z, 0,
-                0, 0, 0, 1 });
-            Vector3d o = plane.PointOnPlane.GetAsVector();
-            return Displacement(o) * r * Displacement(o.Negate());
-        }
-        public static Matrix3d Mirroring(Line3d line) =>
-            Rotation(Math.PI, line.Direction, line.PointOnLine);
         /// <summary>Maps the plane's coordinate system onto the world system.</summary>
         public static Matrix3d PlaneToWorld(Plane plane)
         {

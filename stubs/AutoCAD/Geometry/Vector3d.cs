@@ -28,7 +28,6 @@ namespace Autodesk.AutoCAD.Geometry
         public Vector3d MultiplyBy(double f) => new Vector3d(X * f, Y * f, Z * f);
         public Vector3d DivideBy(double f) => new Vector3d(X / f, Y / f, Z / f);
         public Vector3d TransformBy(Matrix3d m) => m.Apply(this);
-        public Point3d ToPoint3d() => new Point3d(X, Y, Z);
         public Vector2d Convert2d(Plane plane) { Vector3d v = TransformBy(Matrix3d.WorldToPlane(plane)); return new Vector2d(v.X, v.Y); }
         public Vector3d RotateBy(double angle, Vector3d axis) => TransformBy(Matrix3d.Rotation(angle, axis, Point3d.Origin));
         /// <summary>The arbitrary axis rule of the drawing format: the X direction of a plane with this normal.</summary>
@@ -60,8 +59,6 @@ namespace Autodesk.AutoCAD.Geometry
         public bool IsParallelTo(Vector3d v, Tolerance t) => GetNormal().CrossProduct(v.GetNormal()).Length <= t.EqualVector;
         public bool IsCodirectionalTo(Vector3d v) => IsCodirectionalTo(v, Tolerance.Global);
         public bool IsCodirectionalTo(Vector3d v, Tolerance t) => IsParallelTo(v, t) && DotProduct(v) > 0;
-        public bool IsPerpendicularTo(Vector3d v) => IsPerpendicularTo(v, Tolerance.Global);
-        public bool IsPerpendicularTo(Vector3d v, Tolerance t) => Math.Abs(GetNormal().DotProduct(v.GetNormal())) <= t.EqualVector;
         public bool IsEqualTo(Vector3d v) => IsEqualTo(v, Tolerance.Global);
         public bool IsEqualTo(Vector3d v, Tolerance t) => (this - v).Length <= t.EqualVector;
         public static Vector3d operator +(Vector3d a, Vector3d b) => new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z);

@@ -6,6 +6,5 @@ namespace Autodesk.AutoCAD.GraphicsInterface
     public abstract partial class Drawable : Runtime.RXObject
     {
         public virtual ObjectId Id => ObjectId.Null;
-        public virtual bool IsPersistent => !Id.IsNull;
     }
 }

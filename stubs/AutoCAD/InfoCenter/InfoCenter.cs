@@ -28,10 +28,8 @@ namespace Autodesk.AutoCAD.AcInfoCenterConn
 
     public partial class PaletteManager
     {
-        public static Autodesk.Internal.InfoCenter.ResultItem LastBalloon { get; private set; }
         public void ShowBalloon(Autodesk.Internal.InfoCenter.ResultItem resultItem)
         {
-            LastBalloon = resultItem;
             Console.WriteLine("[InfoCenter] " + resultItem.Category + ": " + resultItem.Title + " (" + resultItem.TooltipText + ")");
         }
     }

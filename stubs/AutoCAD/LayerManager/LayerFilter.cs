@@ -11,7 +11,7 @@ namespace Autodesk.AutoCAD.LayerManager
 {
     public partial class LayerFilterTree
     {
-        public LayerFilterTree() : this(new LayerFilter { Name = "All", AllowDelete = false, AllowRename = false }, null) { }
+        public LayerFilterTree() : this(new LayerFilter { Name = "All", AllowDelete = false }, null) { }
         public LayerFilterTree(LayerFilter root, LayerFilter current) { Root = root; Current = current ?? root; }
         public LayerFilter Root { get; }
         public LayerFilter Current { get; set; }
@@ -34,12 +34,9 @@ namespace Autodesk.AutoCAD.LayerManager
         public string Name { get; set; } = "";
         public LayerFilter Parent { get; internal set; }
         public LayerFilterCollection NestedFilters { get; }
-        public bool AllowNested { get; set; } = true;
-        public bool AllowDelete { get; set; } = true;
-        public bool AllowRename { get; set; } = true;
+        internal bool AllowNested { get; set; } = true;
+        internal bool AllowDelete { get; set; } = true;
         public bool DynamicallyGenerated { get; internal set; }
-        public virtual bool IsIdFilter => false;
-        public bool IsProxy => false;
 
         public LayerFilter() { NestedFilters = new LayerFilterCollection(this); }
 
@@ -56,7 +53,7 @@ namespace Autodesk.AutoCAD.LayerManager
         internal LayerFilter Copy(LayerFilter parent, Dictionary<LayerFilter, LayerFilter> map)
         {
             LayerFilter c = (LayerFilter)Activator.CreateInstance(GetType());
-            c.Name = Name; c._expression = _expression; c.AllowNested = AllowNested; c.AllowDelete = AllowDelete; c.AllowRename = AllowRename;
+            c.Name = Name; c._expression = _expression; c.AllowNested = AllowNested; c.AllowDelete = AllowDelete;
             c.DynamicallyGenerated = DynamicallyGenerated; c.Parent = parent;
             if (this is LayerGroup g) foreach (ObjectId id in g.LayerIds) ((LayerGroup)c).LayerIds.Add(id);
             map[this] = c;
@@ -133,7 +130,6 @@ namespace Autodesk.AutoCAD.LayerManager
     public partial class LayerGroup : LayerFilter
     {
         public ObjectIdCollection LayerIds { get; } = new ObjectIdCollection();
-        public override bool IsIdFilter => true;
         public override bool Filter(LayerTableRecord layer) => LayerIds.Contains(layer.ObjectId);
     }
 

@@ -44,7 +44,6 @@ namespace Autodesk.Windows
         public double Height { get; set; }
         /// <summary>An image (a WPF ImageSource in the real API).</summary>
         public object Image { get; set; }
-        public object LargeImage { get; set; }
         public RibbonItemResizeStyles ResizeStyle { get; set; }
     }
 

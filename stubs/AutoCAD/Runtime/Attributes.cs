@@ -27,8 +27,6 @@ namespace Autodesk.AutoCAD.Runtime
         public string GlobalName { get; }
         public string LocalizedNameId { get; }
         public CommandFlags Flags { get; }
-        public string HelpTopic { get; set; }
-        public string HelpFileName { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]

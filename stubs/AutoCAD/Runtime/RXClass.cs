@@ -23,8 +23,6 @@ namespace Autodesk.AutoCAD.Runtime
         public static RXClass GetClass(Type type) => new RXClass(type);
         public string Name => (Type.Namespace != null && Type.Namespace.EndsWith("DatabaseServices") ? "AcDb" : "") + Type.Name;
         public string DxfName => DatabaseServices.DxfNames.Of(Type);
-        public RXClass MyParent => Type.BaseType == null ? null : GetClass(Type.BaseType);
-        public bool IsDerivedFrom(RXClass other) => other.Type.IsAssignableFrom(Type);
         public override bool Equals(object o) => o is RXClass c && c.Type == Type;
         public override int GetHashCode() => Type.GetHashCode();
         public static bool operator ==(RXClass a, RXClass b) => ReferenceEquals(a, null) ? ReferenceEquals(b, null) : a.Equals(b);

@@ -14,14 +14,11 @@ namespace Autodesk.AutoCAD.Windows
         public System.Drawing.Icon Icon { get; set; }
         public Collection<MenuItem> MenuItems { get; } = new Collection<MenuItem>();
         public event EventHandler Click;
-        /// <summary>Runs the item's Click handlers, as choosing it does.</summary>
-        public void PerformClick() => Click?.Invoke(this, EventArgs.Empty);
     }
 
     public partial class ContextMenuExtension
     {
         public string Title { get; set; } = "";
         public Collection<MenuItem> MenuItems { get; } = new Collection<MenuItem>();
-        public event EventHandler Popup;
     }
 }

@@ -10,12 +10,10 @@ namespace Autodesk.AutoCAD.DatabaseServices.Filters
         private readonly Point2d[] _points;
         public SpatialFilterDefinition(Point2dCollection points, Vector3d normal, double elevation, double frontClip, double backClip, bool enabled)
         {
-            _points = points.ToArray(); Normal = normal; Elevation = elevation; FrontClip = frontClip; BackClip = backClip; Enabled = enabled;
+            _points = points.ToArray(); Normal = normal; Elevation = elevation; Enabled = enabled;
         }
         public Vector3d Normal { get; }
         public double Elevation { get; }
-        public double FrontClip { get; }
-        public double BackClip { get; }
         public bool Enabled { get; }
         public Point2dCollection GetPoints() => new Point2dCollection(_points ?? new Point2d[0]);
         internal string Format(Database db) => "(" + DwgFile.Format(_points.ToList(), db) + "," + DwgFile.Format(Normal, db) + "," + DwgFile.Format(Elevation, db) + "," + DwgFile.Format(Enabled, db) + ")";
