@@ -7,7 +7,7 @@ using System.Text;
 
 namespace AcadStub
 {
-    public static class CommandLine
+    public static partial class CommandLine
     {
         private static readonly LinkedList<string> Pending = new LinkedList<string>();
         private static readonly List<string> Deferred = new List<string>();

@@ -163,7 +163,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>One dynamic property: written as ("name",typeCode,value,[allowed values],readOnly,"description").</summary>
-    internal sealed class DynProp
+    internal sealed partial class DynProp
     {
         internal string Name, Description = "";
         internal short TypeCode;

@@ -101,7 +101,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>Copies objects (with what they own) from one database into another and translates their references.</summary>
-    internal sealed class Cloner
+    internal sealed partial class Cloner
     {
         private readonly Database _src, _dst;
         private readonly IdMapping _map;

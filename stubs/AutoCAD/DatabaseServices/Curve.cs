@@ -11,7 +11,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public enum Intersect { OnBothOperands = 0, ExtendThis = 1, ExtendArgument = 2, ExtendBoth = 3 }
 
     /// <summary>A straight or circular piece of a curve; t runs from 0 to 1.</summary>
-    internal sealed class Seg
+    internal sealed partial class Seg
     {
         internal Point3d A, B, C;
         internal double R, A0, Sweep;

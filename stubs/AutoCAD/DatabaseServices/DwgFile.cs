@@ -42,13 +42,13 @@ using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    internal static class DwgFile
+    internal static partial class DwgFile
     {
         private const string Magic = "AcadStub drawing 1";
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
         /// <summary>A value as read from the file; parsed to the property's type on first use.</summary>
-        internal sealed class Raw
+        internal sealed partial class Raw
         {
             internal Raw(string text) { Text = text; }
             internal string Text { get; }

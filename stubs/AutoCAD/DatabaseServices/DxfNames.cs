@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    internal static class DxfNames
+    internal static partial class DxfNames
     {
         private static readonly Dictionary<string, string> Names = new Dictionary<string, string>
         {

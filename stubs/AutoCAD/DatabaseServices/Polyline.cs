@@ -12,7 +12,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public enum Poly3dType { SimplePoly = 0, QuadSplinePoly = 1, CubicSplinePoly = 2 }
 
     /// <summary>One polyline vertex; written as x,y,z,bulge,startWidth,endWidth (trailing zeros may be left out).</summary>
-    internal sealed class PolyVertex
+    internal sealed partial class PolyVertex
     {
         internal Point3d P; internal double Bulge, StartWidth, EndWidth;
         internal static PolyVertex Parse(string text, Database db)

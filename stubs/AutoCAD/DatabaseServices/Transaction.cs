@@ -94,7 +94,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal void Remember(DBObject o) { if (!Before.ContainsKey(o)) Before[o] = new Snapshot(o); }
 
         /// <summary>The state of an object before the transaction first changed it.</summary>
-        internal class Snapshot
+        internal partial class Snapshot
         {
             private readonly Dictionary<string, object> _props;
             private readonly bool _erased;

@@ -46,12 +46,8 @@ namespace Autodesk.AutoCAD.EditorInput
         }
         internal ObjectId ById(string s)
         {
-            try
-            {
-                long h = Convert.ToInt64(s.TrimStart('#'), 16);
-                return Document.Database.TryGetObjectId(new Handle(h), out ObjectId id) && !id.IsErased ? id : ObjectId.Null;
-            }
-            catch (FormatException) { return ObjectId.Null; }
+            if (!long.TryParse(s.TrimStart('#'), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out long h)) return ObjectId.Null;
+            return Document.Database.TryGetObjectId(new Handle(h), out ObjectId id) && !id.IsErased ? id : ObjectId.Null;
         }
 
         public PromptResult GetString(string message) => GetString(new PromptStringOptions(message));

@@ -111,7 +111,7 @@ namespace Autodesk.AutoCAD.EditorInput
         }
     }
 
-    internal sealed class TypedJigPrompts : JigPrompts { }
+    internal sealed partial class TypedJigPrompts : JigPrompts { }
 
     public sealed partial class Editor
     {
