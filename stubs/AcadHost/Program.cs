@@ -1,6 +1,6 @@
 // Stand-in for AutoCAD itself: creates the application, a document and its drawing, the HKCU product key, NETLOADs the
 // plug-in (calls its IExtensionApplication.Initialize), then runs the command line read from stdin:
-//   <command name>          runs the plug-in's [CommandMethod] (global name, any case, with or without leading "_" / ".")
+//   <command name> [answer] runs the plug-in's [CommandMethod] (global name, any case, with or without leading "_" / ".")
 //                           or a built-in command (QSAVE, SAVEAS <file>, OPEN <file>, CLOSE, AUDIT, REGEN, SETVAR, QUIT);
 //                           the lines after it answer its prompts (an empty line is Enter, ESC cancels)
 //   (name args ...)         calls a [LispFunction] (or command, vl-cmdf, setvar, getvar) and prints the result
@@ -55,8 +55,10 @@ namespace AcadHost
                 Console.WriteLine(line);
                 line = line.Trim();
                 if (line == "") continue;
-                if (line.StartsWith("(")) { Console.WriteLine(Lisp.Print(Lisp.Eval(line))); CommandLine.CommandEnded(); }
-                else RunCommand(line);
+                if (line.StartsWith("(")) { Console.WriteLine(Lisp.Print(Lisp.Eval(line))); CommandLine.CommandEnded(); continue; }
+                int space = line.IndexOf(' ');
+                if (space > 0) CommandLine.Push(new[] { line.Substring(space + 1).Trim() });
+                RunCommand(space > 0 ? line.Substring(0, space) : line);
             }
             try { app?.Terminate(); }
             catch (System.Exception ex) { Console.WriteLine("Terminate: " + Describe(ex)); }

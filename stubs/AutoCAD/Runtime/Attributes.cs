@@ -18,7 +18,6 @@ namespace Autodesk.AutoCAD.Runtime
     {
         public CommandMethodAttribute(string globalName) : this(null, globalName, null, CommandFlags.Modal) { }
         public CommandMethodAttribute(string globalName, CommandFlags flags) : this(null, globalName, null, flags) { }
-        public CommandMethodAttribute(string groupName, string globalName, CommandFlags flags) : this(groupName, globalName, null, flags) { }
         public CommandMethodAttribute(string groupName, string globalName, string localizedNameId, CommandFlags flags)
         {
             GroupName = groupName; GlobalName = globalName; LocalizedNameId = localizedNameId; Flags = flags;
