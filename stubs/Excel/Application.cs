@@ -16,7 +16,7 @@ namespace Microsoft.Office.Interop.Excel
 
     public interface _Application
     {
-        bool Visible { get; set; }
+        bool Visible { set; }
         Workbook ActiveWorkbook { get; }
         Worksheet ActiveSheet { get; }
         Workbooks Workbooks { get; }
@@ -34,7 +34,7 @@ namespace Microsoft.Office.Interop.Excel
     {
         static readonly Workbooks Running = Workbooks.Start();
 
-        public bool Visible { get => Running.Visible; set => Running.Visible = value; }
+        public bool Visible { set => Running.Visible = value; }
         public Workbook ActiveWorkbook => Running.Active;
         public Worksheet ActiveSheet => Running.Active?.ActiveSheet;
         public Workbooks Workbooks => Running;

@@ -228,7 +228,7 @@ namespace Microsoft.Office.Interop.Excel
             }
             set
             {
-                object cell = value is string s ? (s == "" ? null : s.StartsWith("'") ? s.Substring(1) : s) : value == null || value is bool ? value : Convert.ToDouble(value);
+                object cell = value is string s ? (s == "" ? null : s[0] == '\'' ? s.Substring(1) : s) : value == null || value is bool ? value : Convert.ToDouble(value);
                 Each(key => { if (cell == null) _ws.Values.Remove(key); else _ws.Values[key] = cell; });
             }
         }
