@@ -119,10 +119,10 @@ namespace GEABreader
         {
             if(tvGAEBviewer.SelectedItem == null)
                 return;
-            // Info-level items can be selected in the tree but never become the task item, so
-            // selectedTaskItem keeps the last non-info selection.
+            // Menge-level items can be selected in the tree but never become the task item, so
+            // selectedTaskItem keeps the last non-Menge selection.
             BindingModel.GenericGaebItem _item = (BindingModel.GenericGaebItem)tvGAEBviewer.SelectedItem;
-            if (_item.Level != BindingModel.GenericGaebItem.LevelType.info)
+            if (_item.Level != BindingModel.GenericGaebItem.LevelType.Menge)
             {
                 selectedTaskItem = _item;
             }
@@ -212,7 +212,7 @@ namespace GEABreader
 
             // Colors are only assigned to position-level items; other levels leave the dialog
             // unopened.
-            if (gaebItem != null && gaebItem.Level == BindingModel.GenericGaebItem.LevelType.position)
+            if (gaebItem != null && gaebItem.Level == BindingModel.GenericGaebItem.LevelType.Position)
             {
                 GEABreader.ColorHandling.AcColorSelectDialog colorSelectDialog = new GEABreader.ColorHandling.AcColorSelectDialog();
                 if (colorSelectDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -285,10 +285,10 @@ namespace GEABreader
                 {
                     childTreeNode = childControl as TreeViewItem;
                     // The level is read from the node's first child and decides whether to expand
-                    // it, so a node whose first child is info stays untouched along with its
+                    // it, so a node whose first child is Menge stays untouched along with its
                     // subtree.
                     BindingModel.GenericGaebItem.LevelType level = ((BindingModel.GenericGaebItem)childControl.Items[0]).Level;
-                    if (level != BindingModel.GenericGaebItem.LevelType.info)
+                    if (level != BindingModel.GenericGaebItem.LevelType.Menge)
                     {
                         childTreeNode.IsExpanded = expand;
                         this.ExpandRecursively(childControl, expand);

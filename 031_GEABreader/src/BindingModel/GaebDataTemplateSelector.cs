@@ -16,15 +16,15 @@ namespace GEABreader.BindingModel
         public override DataTemplate SelectTemplate(object _item, DependencyObject _container)
         {
             GenericGaebItem gaebItem = (GenericGaebItem)_item;
-            if (gaebItem.Level == GenericGaebItem.LevelType.info)
+            if (gaebItem.Level == GenericGaebItem.LevelType.Menge)
             {
                 return this.HdtItemInfo;
             }
-            else if (gaebItem.Level == GenericGaebItem.LevelType.position)
+            else if (gaebItem.Level == GenericGaebItem.LevelType.Position)
             {
                 return this.HdtBottom;
             }
-            else if (gaebItem.Level == GenericGaebItem.LevelType.root)
+            else if (gaebItem.Level == GenericGaebItem.LevelType.LV)
             {
                 return this.HdtRoot;
             }

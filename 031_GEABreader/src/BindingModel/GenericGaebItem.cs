@@ -59,7 +59,7 @@ namespace GEABreader.BindingModel
         #endregion //"Internal ID's"
 
         /// <summary>
-        /// Defaults to root (0) until set.
+        /// Defaults to LV (0) until set.
         /// </summary>
         public LevelType Level;
         #region "100 Observable GAEB Tags"
@@ -190,7 +190,7 @@ namespace GEABreader.BindingModel
                     {
                         // The first child's level decides the filter for the whole list, so all
                         // children are expected to share one level.
-                        if (_Items[0].Level == LevelType.position)
+                        if (_Items[0].Level == LevelType.Position)
                         {
                             // Filtered results are new collections built on each read. Items added
                             // to them never reach _Items, and later changes to _Items do not show
@@ -206,7 +206,7 @@ namespace GEABreader.BindingModel
                             else
                                 return new ObservableCollection<GenericGaebItem>(); // Return Empty Collection if no match was found
                         }
-                        else if (_Items[0].Level == LevelType.root)
+                        else if (_Items[0].Level == LevelType.LV)
                         {
                             if (_Items.Count > 0)
                             {
@@ -224,9 +224,9 @@ namespace GEABreader.BindingModel
                             else
                                 return new ObservableCollection<GenericGaebItem>(); // Return Empty Collection if no match was found
                         }
-                        else if (_Items[0].Level == LevelType.info)
+                        else if (_Items[0].Level == LevelType.Menge)
                         {
-                            // Info children are never filtered.
+                            // Menge children are never filtered.
                             return _Items;
                         }
                     }
@@ -241,22 +241,22 @@ namespace GEABreader.BindingModel
         }
 
         /// <summary>
-        /// root is 0, so it is the default for an item whose Level was never set.
+        /// LV is 0, so it is the default for an item whose Level was never set.
         /// </summary>
         public enum LevelType
         {
             /// <summary>
-            /// Order (Auftrag) - Tag: VB
+            /// Bill or category (Leistungsverzeichnis, Titel) - Tag: BoQ, BoQCtgy
             /// </summary>
-            root = 0,
+            LV = 0,
             /// <summary>
-            /// Position (Leistungsposition) - Tag: LP
+            /// Position (Leistungsposition) - Tag: Item
             /// </summary>
-            position,
+            Position,
             /// <summary>
-            /// langtext preserving formatting (NKT?) - Tag: Text
+            /// Quantity, unit and long text of a position, carries its totals - Tag: Qty, QU, DetailTxt
             /// </summary>
-            info,
+            Menge,
         }
 
         #region Constructor
