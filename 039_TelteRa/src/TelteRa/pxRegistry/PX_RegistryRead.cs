@@ -674,9 +674,9 @@ namespace TelteRa.pxRegistry
                 // user added. Layers 01 to 15 are simply set a second time with the same values.
                 foreach (string keyName in _regValueNames)
                 {
-                    // Names here are upper case, and the registry lookup does not depend on case,
-                    // so the read still finds the value.
-                    string _value = (string)_pipeXpressReg.GetValue(keyName);
+                    // Names here are upper case; the value is read under its stored name, as a
+                    // registry that compares names with case would not find it otherwise.
+                    string _value = (string)_pipeXpressReg.GetValue(_pipeXpressReg.GetValueNames().First(s => s.ToUpper() == keyName));
 
                     // The named colour keys are skipped here because they also start with COL but
                     // have no numeric suffix and would make Convert.ToInt16 throw. Every other
