@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
-using Microsoft.Win32.TaskScheduler;
 using System.Management;
 using RalraNex;
 using System.Collections;
-using INIHandlingNameSpace;
 
 namespace TeltaNex
 {

@@ -4,6 +4,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Collections.Generic;
 using System.Collections;
+using System.Configuration;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
@@ -112,7 +113,7 @@ namespace RalraNex
 
             System.Data.SqlClient.SqlConnection kreditVerbindung = new System.Data.SqlClient.SqlConnection();
             kreditVerbindung.ConnectionString =
-            "Data Source=db1.example;" +
+            "Data Source=" + ConfigurationManager.AppSettings["pbcdb"] + ";" +
             "Initial Catalog=pbcdb;" +
             "Integrated Security=True";
 
@@ -247,7 +248,7 @@ namespace RalraNex
             System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection();
 
             conn.ConnectionString =
-            "Data Source=db1.example;" +
+            "Data Source=" + ConfigurationManager.AppSettings["pbcdb"] + ";" +
             "Initial Catalog=pbcdb;" +
             "Integrated Security=True";
 
@@ -306,7 +307,7 @@ namespace RalraNex
             System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection();
 
             conn.ConnectionString =
-            "Data Source=db2.example;" +
+            "Data Source=" + ConfigurationManager.AppSettings["d0055fcc"] + ";" +
             "Initial Catalog=d0055fcc;" +
             "Integrated Security=True";
 
@@ -365,7 +366,7 @@ namespace RalraNex
 
             System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection();
             conn.ConnectionString =
-            "Data Source=db1.example;" +
+            "Data Source=" + ConfigurationManager.AppSettings["pbcdb"] + ";" +
             "Initial Catalog=pbcdb;" +
             "Integrated Security=True";
 
@@ -436,7 +437,7 @@ namespace RalraNex
 
             System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection();
             conn.ConnectionString =
-            "Data Source=db1.example;" +
+            "Data Source=" + ConfigurationManager.AppSettings["pbcdb"] + ";" +
             "Initial Catalog=pbcdb;" +
             "Integrated Security=True";
 
@@ -488,7 +489,7 @@ namespace RalraNex
         {
             System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection();
             conn.ConnectionString =
-            "Data Source=db1.example;" +
+            "Data Source=" + ConfigurationManager.AppSettings["pbcdb"] + ";" +
             "Initial Catalog=pbcdb;" +
             "Integrated Security=True";
 
@@ -552,7 +553,7 @@ kd_id + "," +
             //tool_name, befehl_name, kredit_anzahl
             System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection();
             conn.ConnectionString =
-            "Data Source=db1.example;" +
+            "Data Source=" + ConfigurationManager.AppSettings["d0055fcc"] + ";" +
             "Initial Catalog=d0055fcc;" +
             "Integrated Security=True";
 

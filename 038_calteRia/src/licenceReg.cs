@@ -16,6 +16,7 @@ using System.Reflection;
 
 namespace calteRia
 {
+#if !CALTERIA_INSTALLER
     /// <summary>
     ///Verwaltung der installierten AutoCAD-Versionen
     /// </summary>
@@ -118,6 +119,7 @@ namespace calteRia
           catch { }
         }
     }
+#endif
 
 
     /// <summary>
@@ -189,6 +191,7 @@ namespace calteRia
         }
     }
 
+#if !CALTERIA_INSTALLER
     public static class Register_DalmeRix
     {
         private const string _crypt = "LICENSE_SALT_PLACEHOLDER";
@@ -420,6 +423,7 @@ namespace calteRia
             return volumeSerial;
         }
     }// Ende classe Register_DalmeRix
+#endif
 
     //==========================NEU================================
     

@@ -28,7 +28,7 @@ namespace BlockBT
         {
             base.Install(stateSaver);
             string assemblypath = new FileInfo(Context.Parameters["assemblypath"]).DirectoryName;
-            SetDirectoryAccessRights(assemblypath);
+            try { SetDirectoryAccessRights(assemblypath); } catch (PlatformNotSupportedException) { } //Mono: keine Windows-ACL
 
 
             string PfadUnInstFile = Context.Parameters["assemblypath"];
@@ -54,7 +54,7 @@ namespace BlockBT
             Path += (Path.EndsWith(@"\")) ? "" : @"\";
             string ProgrammpPath = Path + _relStr + @"\";
             string licFileApp = ProgrammpPath + "pipexpress.lic";
-            SetAccessRigthsToFullControl(new DirectoryInfo(Path));
+            try { SetAccessRigthsToFullControl(new DirectoryInfo(Path)); } catch (PlatformNotSupportedException) { }
             Register_DalmeRix.Register(_appname, Path, _cryKls);
 
 

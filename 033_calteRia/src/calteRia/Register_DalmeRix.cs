@@ -7,6 +7,7 @@ using System.IO;
 using System.Security.AccessControl;
 using System.Management;
 using System.Security.Cryptography;
+using md5 = calteRia.LicenseHasher;
 
 namespace calteRia
 {    
