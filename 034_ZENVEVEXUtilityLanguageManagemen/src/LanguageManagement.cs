@@ -690,7 +690,7 @@ namespace ZENVEVEX.Utility.LanguageManagement
 
             try
             {
-                var _lang = from l in _translator.languages where l.Lang == lang select l;
+                var _lang = from x in _translator.languages where x.Lang == lang select x;
                 language l = _lang.First();
                 l.Description = description;
                 _translator.SaveChanges();
@@ -735,7 +735,7 @@ namespace ZENVEVEX.Utility.LanguageManagement
             try
             {
                 //alle Übersetzungen löschen ...
-                var _lang = from l in _translator.languages where l.Lang == lang select l;
+                var _lang = from x in _translator.languages where x.Lang == lang select x;
                 language l = _lang.Single();
                 _translator.languages.DeleteObject(l);
 
