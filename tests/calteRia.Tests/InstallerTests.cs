@@ -35,6 +35,8 @@ public class InstallerTests
         Assert.Equal("TEST", tool.GetValue("Licencetype"));
         Assert.Equal(new LicenseHasher().HashLic("K9BlockBT2013TEST", true), tool.GetValue("LicenceKey1"));
         Assert.Equal(new LicenseHasher().HashLic("K9BlockBT2013" + tool.GetValue("Installdate"), false), tool.GetValue("LicenceKey2"));
+        Assert.Matches("^[0-9A-F]{32}$", (string)tool.GetValue("LicenceKey3"));
+        Assert.Equal(tool.GetValue("LicenceKey2"), Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Autodesk").GetValue((string)tool.GetValue("LicenceKey1")));
         Assert.NotEmpty(File.ReadAllText(Path.Combine(Dir, "inst", "2013", "pipexpress.lic")).Trim());
         foreach (string app in new[] { @"B001:409\Applications\BlockBT", @"B004:407\Applications\BlockBTx" })
         {
