@@ -43,9 +43,8 @@ namespace SYDEFEN.LinkedObjects
 
         public override bool OtherEnts(Type _ObjectType, WorldDraw wd, object _dimObject, double _txtSize, string _ozValue, TextStyle _normal, short _UseHighlightColor, Drawable drawable)
         {
-            // The check is inverted here: it matches when the Civil entity type is assignable from
-            // the object's type, i.e. the base type or an ancestor of it, not each Civil subclass.
-            if (_ObjectType.IsAssignableFrom(typeof(Autodesk.Civil.DatabaseServices.Entity)))
+            // Every Civil 3D entity type derives from the Civil entity base type.
+            if (typeof(Autodesk.Civil.DatabaseServices.Entity).IsAssignableFrom(_ObjectType))
             {
                 Autodesk.AutoCAD.ApplicationServices.Application.ShowAlertDialog("CivilEntity");
                 return true;

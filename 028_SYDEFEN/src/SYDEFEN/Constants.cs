@@ -157,8 +157,8 @@ namespace SYDEFEN
                 // TextSize 1.0 instead of 12.0 and all options false. SaveConfig then writes
                 // Default.xml and defaults.dat.
                 AttachConfig(new ConfigStore("Default", 
-                                             Color.White, 
-                                             Color.White, 
+                                             7, 
+                                             7, 
                                              1.0, 
                                              1.0, 
                                              false, 
@@ -198,8 +198,8 @@ namespace SYDEFEN
                 // The fallback keeps the name "Default", so the next save writes Default.xml
                 // regardless of the name that was asked for.
                 _currentConfig = new ConfigStore("Default",
-                                      Color.White,
-                                      Color.White,
+                                      7,
+                                      7,
                                       1.0,
                                       1.0,
                                       false,

@@ -7,7 +7,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 
 namespace SYDEFEN
 {
-    class RegistryUpdate
+    class RegistryUpdate : acMain.acMain
     {
         /// <summary>
         /// Always removes the per-user entry only; a shared entry under the local machine hive

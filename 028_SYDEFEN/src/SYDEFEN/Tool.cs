@@ -4,9 +4,7 @@ using System.Windows.Forms;
 using Autodesk.AutoCAD.Runtime;
 using csExtensions;
 using GEABreader;
-using acMain = SYDEFEN.ToolMain;
 using GEABreader.ColorHandling;
-using mColors = SYDEFEN.Utilities.Colors;
 using _Application = Autodesk.AutoCAD.ApplicationServices.Application;
 using _Geometry = Autodesk.AutoCAD.GraphicsInterface.Geometry;
 
@@ -43,13 +41,8 @@ using static SYDEFEN.ToolMain.mInitialize;
 using SYDEFEN.Properties;
 using SYDEFEN.ToolMain;
 
-using cpExtension;
-using csExtensions.File;
-using mGEABreader.GeneralHelpers;
-using mGEABreader.Utilities;
 using System.Windows;
 using SYDEFEN.Utilities;
-using GEABreader.Utilities;
 
 namespace SYDEFEN
 {
@@ -132,10 +125,10 @@ namespace SYDEFEN
         {
             _myInit();
 
-            ColorHandling.AcIndexColorUI ucAcIndexColor = new ColorHandling.AcIndexColorUI(88);
+            AcIndexColorUI ucAcIndexColor = new AcIndexColorUI(88);
             ucAcIndexColor.Dock = DockStyle.Fill;
 
-            ColorHandling.AcColorSelectDialog myColorSelector = new ColorHandling.AcColorSelectDialog();
+            AcColorSelectDialog myColorSelector = new AcColorSelectDialog();
             myColorSelector.pnlColorUI.Controls.Clear();
             myColorSelector.pnlColorUI.Controls.Add(ucAcIndexColor);
 

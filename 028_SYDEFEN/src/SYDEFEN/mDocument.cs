@@ -116,6 +116,8 @@ namespace SYDEFEN
         public void LoadGEAB()
         {
             _gaeb = GEABxml.Load(_xmlFile);
+            // Load has already shown its error; the drawing stays unlinked.
+            if (_gaeb == null) { _xmlFile = null; return; }
             _RootItem = _gaeb.LoadAsGenericGaebItem();
 
             StreamReader file = new StreamReader(_xmlFile, Encoding.UTF8);

@@ -637,6 +637,7 @@ namespace SYDEFEN.LinkedObjects
             }
         }
 
+#if !CIVIL
     /// <summary>
     /// Subclass with its own shared instance; the new GetInstance hides the base one, so both
     /// singletons can exist and each registers separately.
@@ -663,4 +664,5 @@ namespace SYDEFEN.LinkedObjects
                 }
             }
         }
+#endif
 }

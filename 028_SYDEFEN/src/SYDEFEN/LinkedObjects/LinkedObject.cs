@@ -27,8 +27,8 @@ namespace SYDEFEN.LinkedObjects
 
         #region statischer Aufruf
         /// <summary>
-        /// Entry point for the export dialog. An LV-level first item gets the single dialog with
-        /// default names. Otherwise the multi dialog exports every LV-level item in the list.
+        /// Entry point for the export dialog. A position as first item gets the single dialog with
+        /// default names. Otherwise the multi dialog exports every position in the list.
         /// </summary>
         public static void CreateThemePlanDialogHandler(List<GenericGaebItem> _GaebItem) {
 
@@ -53,13 +53,13 @@ namespace SYDEFEN.LinkedObjects
             {
                 // The existing block names are given to the dialog so that it can check the names
                 // the user enters.
-                tBlocks = tDB.dtGetBlockNames(tTransaction);
+                tBlocks = tDB.dtGetBlockNames(tTransaction, false);
             }
 
             #endregion
 
             #region Multi Dialog
-            if (_GaebItem[0].Level == GenericGaebItem.LevelType.LV)
+            if (_GaebItem[0].Level == GenericGaebItem.LevelType.Position)
             {// Multi LVPos Dialogfenster
                 tUIxThP = new UI_ExportThemenplan(tDWGname, tCurName, tBlocks);
                 if (tUIxThP.ShowDialog() == DialogResult.OK)
@@ -89,7 +89,7 @@ namespace SYDEFEN.LinkedObjects
                     List<string> Blocknames = new List<string>();
                     foreach (GenericGaebItem tGaebLV in _GaebItem)
                     {
-                        if (tGaebLV.Level == GenericGaebItem.LevelType.LV)
+                        if (tGaebLV.Level == GenericGaebItem.LevelType.Position)
                         {
                             // In the multi dialog all items get the same block name. A name that
                             // is not "<AUTO>" is used as given for each item.

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using GEABreader.BindingModel;
-using GEABreader.BindingModel.PropertyModel;
 using System.ComponentModel;
 using Autodesk.AutoCAD.ApplicationServices;
 using SYDEFEN.LinkedObjects;
@@ -48,6 +47,7 @@ namespace SYDEFEN.ToolMain
                     List<string> linkedIDs = SYDEFEN.Utilities.EntityHelpers.GetLinkedLvIDs(_currentDoc.Database);
                     if (linkedIDs != null)
                     {
+                        Utilities.EntityHelpers.ReSetItemCountAndMeasure(_currentDoc.RootItem, _currentDoc.Database);
                         Utilities.EntityHelpers.SetItemCountAndMeasure(_currentDoc.RootItem, _currentDoc.Database, linkedIDs);
                         SetItemLinkState(_currentDoc.RootItem, linkedIDs);
                     }

@@ -5,7 +5,6 @@ using Autodesk.AutoCAD.DatabaseServices;
 using AcObjectExtensions;
 using frmsExtensions;
 using GEABreader.BindingModel;
-using GEABreader.Model;
 
 namespace SYDEFEN.Utilities
 {
@@ -52,7 +51,7 @@ namespace SYDEFEN.Utilities
 
             FileExtension[] fe = { new FileExtension("X86", "GEAB-Leistungsverzeichnis") };
 
-            String strAngebot = StandardDialogs.dtOpenFileDialog(exec, fe);
+            String strAngebot = StandardDialogs.dtOpenFileDialog(exec, fe[0]);
             // A cancelled dialog or a missing file leaves the drawing property unchanged and
             // returns an empty string.
             if (strAngebot != "" && File.Exists(strAngebot))
