@@ -14,7 +14,6 @@ using Autodesk.AutoCAD.PlottingServices;
 using Autodesk.AutoCAD.Windows;
 using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.GraphicsSystem;
-using csEnumExtensions;
 
 namespace AcObjectExtensions
 {

@@ -27,9 +27,7 @@ namespace AcObjectExtensions
       {
         Database db = _oid.Database;
         Transaction tr = db.TransactionManager.TopTransaction;
-        // The using block disposes the caller's top transaction when it ends, so no further work
-        // can be done in that transaction after this call.
-        using (Transaction gotrans = tr)
+        // Works in the caller's top transaction and leaves it open.
         {
           DBObject dbo = tr.GetObject(_oid, OpenMode.ForRead);
           if (dbo.ExtensionDictionary != ObjectId.Null)
@@ -70,7 +68,6 @@ namespace AcObjectExtensions
       {
         Database db = _oid.Database;
         Transaction tr = db.TransactionManager.TopTransaction;
-        using (Transaction gotrans = tr)
         {
           DBObject dboWall = tr.GetObject(_oid, OpenMode.ForWrite);
           //Create an Xrecord with the informations
@@ -107,7 +104,6 @@ namespace AcObjectExtensions
     {
       Database db = _oid.Database;
       Transaction tr = db.TransactionManager.TopTransaction;
-      using (Transaction gotrans = tr)
       {
         DBObject dboWall = tr.GetObject(_oid, OpenMode.ForWrite);
         //Create an Xrecord with the informations
@@ -136,7 +132,6 @@ namespace AcObjectExtensions
     {
       Database db = _oid.Database;
       Transaction tr = db.TransactionManager.TopTransaction;
-      using (Transaction gotrans = tr)
       {
         DBObject dboWall = tr.GetObject(_oid, OpenMode.ForWrite);
         //Create an Xrecord with the informations
@@ -328,8 +323,7 @@ namespace AcObjectExtensions
     {
       string _Handle = "";
 
-      // Disposes the caller's top transaction when the block ends, as the other methods here do.
-      using (Transaction tr = _oID.Database.TransactionManager.TopTransaction)
+      Transaction tr = _oID.Database.TransactionManager.TopTransaction;
       {
         Entity ent = (Entity)tr.GetObject(_oID, OpenMode.ForRead);
         _Handle = ent.Handle.ToString();

@@ -10,6 +10,7 @@ using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Internal.DatabaseServices;
+using ElroLor.Tools.SUBs;
 
 #endregion
 
@@ -171,7 +172,7 @@ namespace AcObjectExtensions
                         LayerId = _CurDb.dtAddLayer(tr, _LayerName);
                         if (LayerId == ObjectId.Null)
                         {
-                            AcMain.ErrorHandler.PrintError(new Exception("Layer konnte nicht erzeugt werden"));
+                            AcMain.ErrorHandler.PrintError(new System.Exception("Layer konnte nicht erzeugt werden"));
                             LayerId = _CurDb.Clayer;
                         }
                     }
@@ -211,7 +212,7 @@ namespace AcObjectExtensions
                         LayerId = _CurDb.dtAddLayer(tr, _LayerName);
                         if (LayerId == ObjectId.Null)
                         {
-                            AcMain.ErrorHandler.PrintError(new Exception("Layer konnte nicht erzeugt werden"));
+                            AcMain.ErrorHandler.PrintError(new System.Exception("Layer konnte nicht erzeugt werden"));
                             LayerId = _CurDb.Clayer;
                         }
                     }

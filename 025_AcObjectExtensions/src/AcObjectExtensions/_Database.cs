@@ -1207,8 +1207,8 @@ namespace AcObjectExtensions
         /// </summary>
         internal static Dictionary<string, Dictionary<string, object>> dtPlotSettingsList(this Database _db, Transaction _tr)
         {
-            IDictionary<string, string> printerlist = Helper.GetPrinters();
-            IDictionary<string, string> stylHsheetlist = Helper.GetPlotStyleSheets();
+            var printerlist = Helper.GetPrinters();
+            var stylHsheetlist = Helper.GetPlotStyleSheets();
 
             Dictionary<string, Dictionary<string, object>> Erg = new Dictionary<string, Dictionary<string, object>>();
 
@@ -2557,7 +2557,7 @@ namespace AcObjectExtensions
             {
                 // The properties are written through DrawingProperties inside one transaction;
                 // with several properties they are all committed together.
-                AcObjectExtensions.DrawingProperties.dtSetCostumProperties(_db, _PropertyName, _PropertyValue, _Overwrite);
+                global::AcObjectExtensions.DrawingProperties.dtSetCostumProperties(_db, _PropertyName, _PropertyValue, _Overwrite);
                 _tr.Commit();
             }
         }
@@ -2574,7 +2574,7 @@ namespace AcObjectExtensions
             {
                 foreach (KeyValuePair<string,string> _item in _Properties)
                 {
-                AcObjectExtensions.DrawingProperties.dtSetCostumProperties(_db, _item.Key, _item.Value, _Overwrite);
+                global::AcObjectExtensions.DrawingProperties.dtSetCostumProperties(_db, _item.Key, _item.Value, _Overwrite);
                 }
                 _tr.Commit();
             }

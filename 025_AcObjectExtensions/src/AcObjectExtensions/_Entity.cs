@@ -9,8 +9,7 @@ namespace AcObjectExtensions {
 	internal static class _Entity {
 
 		/// <summary>
-		/// Tests the entity's extents, not its exact geometry, against the polygon. The filter
-		/// built here is given no definition before it is passed on.
+		/// Tests the entity's extents, not its exact geometry, against the polygon.
 		/// </summary>
 		internal static bool dtIsInside(this Entity _ent, Transaction _tr, Point3dCollection _PolygonPoints) {
 			bool containedWithin = false;
@@ -21,6 +20,7 @@ namespace AcObjectExtensions {
 			_PointCollection.dtToCoordinatenListe(pointcoll2D, out xcoord, out ycoord);
 			spatDef = new SpatialFilterDefinition(pointcoll2D, new Vector3d(0, 0, 1), 0, 0, 0, true);
 			SpatialFilter sFilter = new SpatialFilter();
+			sFilter.Definition = spatDef;
 			using (sFilter) {
 				containedWithin = _ent.dtIsInside(_tr, _PolygonPoints, sFilter);
 			}

@@ -3,7 +3,6 @@ using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Runtime;
-using _Exception;
 using System.Windows.Forms; 
 using Exception = System.Exception;
 

@@ -8,8 +8,6 @@ using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Runtime;
-using MELVETRA;
-using _HelperEIB;
 
 namespace AcObjectExtensions
 {

@@ -67,7 +67,7 @@ namespace AcObjectExtensions
 				{
 					if (_format == BildFormat.BMP)
 					{
-						_bit.Save(TargetFile);
+						_bit.Save(TargetFile, ImageFormat.Bmp);
 					}
 					else
 					{

@@ -275,12 +275,12 @@ namespace DT_Insert_Atts
             }
             else if (rdb_5.Checked)
             {
-                myFiltArt = 4;
+                myFiltArt = 5;
                 mySuch = "";
             }
             else if(rdb_6.Checked)
             {
-                myFiltArt = 5;
+                myFiltArt = 6;
                 mySuch = "";
             }
 
@@ -507,6 +507,7 @@ namespace DT_Insert_Atts
                         PromptPointResult blockpos = acEd.GetPoint("\nEinfügepunkt für " 
                             + block_Name 
                             + ": ");
+                        if (blockpos.Status != PromptStatus.OK) { continue; }
                         Point3d einfPunkt = blockpos.Value;
 
                         Autodesk.AutoCAD.DatabaseServices.BlockTable bt;
@@ -1506,7 +1507,7 @@ namespace DT_Insert_Atts
         /// Attaches to a running Excel instance or starts a new one, and makes it visible. Returns
         /// null after a message when Excel cannot be started.
         /// </summary>
-        private Microsoft.Office.Interop.Excel._Application StartExcel()
+        internal static Microsoft.Office.Interop.Excel._Application StartExcel()
         {
             Microsoft.Office.Interop.Excel._Application _app;
             try

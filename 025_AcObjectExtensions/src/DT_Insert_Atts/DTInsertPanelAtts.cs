@@ -1040,7 +1040,7 @@ namespace DT_Insert_Atts
         #region HD-Markenname-bekommen
 
         [CommandMethod("HDDINFO")]
-        public static void HDDinfo(string[] args)
+        public static void HDDinfo()
         {
             // Property names are taken from the class definition once and then read from every
             // drive instance.
@@ -1173,9 +1173,7 @@ namespace DT_Insert_Atts
                                 {
                                     string _Name = "";
                                     _WriteValue = true;
-                                    // The result of Replace is not assigned, so the pattern used
-                                    // by the regex below is the one passed in unchanged.
-                                    _Pattern.Replace("?", " ");
+                                    _Pattern = _Pattern.Replace("?", " ");
                                     System.Text.RegularExpressions.Regex _RegEx = new System.Text.RegularExpressions.Regex(_Pattern);
                                     _Name = _AcBTR.Name;
                                     if (_DynamicBlockName != "") { _Name = _DynamicBlockName; }

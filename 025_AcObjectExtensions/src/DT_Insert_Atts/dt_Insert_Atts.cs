@@ -16,7 +16,6 @@ using System.Data.SqlClient;
 
 
 
-using PelvavelEibReader;
 
 namespace DT_Insert_Atts
 {

@@ -2,7 +2,6 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
-using PELVAVEL_EIB_Reader;
 using ACAD_Reference = Autodesk.AutoCAD;
 using System.Collections.Generic;
 using System;

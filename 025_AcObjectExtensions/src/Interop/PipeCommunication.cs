@@ -49,7 +49,7 @@ namespace Interop
         public static string SendAndReceive(string _pipe, string _sendstring, string _identifier)
         {
             string retval = "";
-            NamedPipeClientStream pipe = new NamedPipeClientStream(".", _pipe, PipeDirection.InOut, TelteRa.None, TokenImpersonationLevel.Impersonation);
+            NamedPipeClientStream pipe = new NamedPipeClientStream(".", _pipe, PipeDirection.InOut, PipeOptions.None, TokenImpersonationLevel.Impersonation);
             pipe.Connect(TIMEOUT);
             PipeCommandString pipeIO = new PipeCommandString(pipe);
             if(pipeIO.ReadString() == _identifier)
