@@ -25,7 +25,7 @@ namespace AcObjectExtensions
 		/// of a parameter step. A closed polyline whose last point equals its first drops that
 		/// duplicate end point.
 		/// </summary>
-		internal static Point3dCollection dtGetPoints(this Polyline _pl,bool _ArcInLines)
+		internal static Point3dCollection dtGetPoints(this Polyline _pl,bool _ArcInLines = false)
 		{
 			double diff = 0;
 			if (_pl.Closed && _Point.dtIsEqualTo(_pl.GetPointAtParameter(_pl.StartParam), _pl.GetPointAtParameter(_pl.EndParam), 0.00001))

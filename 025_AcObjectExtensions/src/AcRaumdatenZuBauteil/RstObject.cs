@@ -1,7 +1,6 @@
 using AcObjectExtensions;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using PELVAVEL_GaebXmlReader.PELVAVEL_Explode;
 using System.Collections.Generic;
 
 namespace AcRaumdatenZuBauteil

@@ -32,10 +32,10 @@ namespace AcRaumdatenZuBauteil
         public static void RaumstempelVereinheitlichen()
         {
             acMain.acMain._myInit();
-            using (Transaction acTrans = ToolMain.mInitialize._db.TransactionManager.StartTransaction())
+            using (Transaction acTrans = ElroLor.ToolMain.mInitialize._db.TransactionManager.StartTransaction())
             {
                 /*Blockverweis wählen*/
-                PromptEntityResult _prEntRes = _Editor.dtSelectInsert(ToolMain.mInitialize._ed, "Block wählen der für alle gleich attributierten Blöcke verwandt werden soll: ");
+                PromptEntityResult _prEntRes = _Editor.dtSelectInsert(ElroLor.ToolMain.mInitialize._ed, "Block wählen der für alle gleich attributierten Blöcke verwandt werden soll: ");
                 if (_prEntRes.Status != PromptStatus.OK) return;
 
                 /*Block Definition*/
@@ -50,7 +50,7 @@ namespace AcRaumdatenZuBauteil
                 _relevantAttributes.AddRange(_attributs.Keys);
 
                 /*Blöcke ermitteln*/
-                List<string> _relevantBlocks = _Database.dtGetBlocksWithAttribute(ToolMain.mInitialize._db, _relevantAttributes, true);
+                List<string> _relevantBlocks = _Database.dtGetBlocksWithAttribute(ElroLor.ToolMain.mInitialize._db, _relevantAttributes, true);
                 // The chosen block itself is left out, so its own references are not replaced by a
                 // copy of it.
                 _relevantBlocks.Remove(_newBlockName);
@@ -58,7 +58,7 @@ namespace AcRaumdatenZuBauteil
                 foreach (string blockName in _relevantBlocks)
                 {
                     /*BlockTableRecord für den gefundene relevanten Block*/
-                    ObjectId _blockRecordId = _Database.dtGetBlockTableRecordId(ToolMain.mInitialize._db, acTrans, blockName);
+                    ObjectId _blockRecordId = _Database.dtGetBlockTableRecordId(ElroLor.ToolMain.mInitialize._db, acTrans, blockName);
                     BlockTableRecord _blockRecord = (BlockTableRecord)acTrans.GetObject(_blockRecordId, OpenMode.ForRead);
 
                     /*Alle Referenzen zum gefundenen relevanten Block*/
@@ -76,7 +76,7 @@ namespace AcRaumdatenZuBauteil
                 }
 
                 /*ModellSpace*/
-                BlockTableRecord btr_Modelspace = _Database.dtGetModelSpace(ToolMain.mInitialize._db, acTrans);
+                BlockTableRecord btr_Modelspace = _Database.dtGetModelSpace(ElroLor.ToolMain.mInitialize._db, acTrans);
 
                 /*Jeden Blockverweis erzeugen */
                 foreach (ObjectId blockId in _blockReferences)
@@ -122,7 +122,7 @@ namespace AcRaumdatenZuBauteil
             // and the command ends so the user can edit that file first.
             if (_Settings.ConfigFile == "")
             {
-                _Settings.ConfigFile = ToolMain.mInitialize.ApplicationLocation + ToolMain.mInitialize.ApplicationName + ".xml";
+                _Settings.ConfigFile = ElroLor.ToolMain.mInitialize.ApplicationLocation + ElroLor.ToolMain.mInitialize.ApplicationName + ".xml";
                 _Settings.Save();
                 _Config = new Config(_Settings.ConfigFile);
                 /*Defaultwerte setzen*/
@@ -139,7 +139,7 @@ namespace AcRaumdatenZuBauteil
             }
             else
             {
-                PromptResult _ynRes = ToolMain.mInitialize._ed.dtGetYesNo("\nMöchten Sie die aktuelle Konfiguration (" + _Settings.ConfigFile + ") weiter verwenden?", true);
+                PromptResult _ynRes = ElroLor.ToolMain.mInitialize._ed.dtGetYesNo("\nMöchten Sie die aktuelle Konfiguration (" + _Settings.ConfigFile + ") weiter verwenden?", true);
                 // Any answer other than exactly "Ja", including a cancelled prompt, opens the file
                 // dialog. If the dialog is cancelled, the stored path is kept and the same file is
                 // read again.
@@ -160,9 +160,9 @@ namespace AcRaumdatenZuBauteil
 
             _PM = new ProgressMeter();
 
-            using (Transaction _tr = ToolMain.mInitialize._db.TransactionManager.StartTransaction())
+            using (Transaction _tr = ElroLor.ToolMain.mInitialize._db.TransactionManager.StartTransaction())
             {
-                BlockTableRecord _ms = _Database.dtGetCurrentSpace(ToolMain.mInitialize._db, _tr);
+                BlockTableRecord _ms = _Database.dtGetCurrentSpace(ElroLor.ToolMain.mInitialize._db, _tr);
                 /*Fundamentale Daten*/
                 List<RasterText> _relevantRasterTexte = new List<RasterText>();
                 List<RasterPolygon> _relevantRaster = new List<RasterPolygon>();
@@ -179,12 +179,12 @@ namespace AcRaumdatenZuBauteil
 
                 GetDrawingObjects(_tr, _ms,_Config.RSTName, _Config.LayerPolygon, _Config.LayerRSTVerbindung, _Config.LayerRasterPolygone, _Config.LayerRasterBezeichnung, _targetAttributes, ref _relevantStempel, ref _relevantPolygons, ref _relevantRaster, ref _relevantLines, ref _relewantBauteile, ref _relevantRasterTexte);
 
-                ToolMain.mInitialize._ed.WriteMessage("\nRaumstempel: " + _relevantStempel.Count.ToString());
-                ToolMain.mInitialize._ed.WriteMessage("\n... davon über Linie zugeordnet: " + _relevantLines.Count.ToString());
-                ToolMain.mInitialize._ed.WriteMessage("\nRaumPolygone: " + _relevantPolygons.Count.ToString());
-                ToolMain.mInitialize._ed.WriteMessage("\nRasterPolygone: " + _relevantRaster.Count.ToString());
-                ToolMain.mInitialize._ed.WriteMessage("\nRasterText: " + _relevantRasterTexte.Count.ToString());
-                ToolMain.mInitialize._ed.WriteMessage("\nBauteile: " + _relewantBauteile.Count.ToString());
+                ElroLor.ToolMain.mInitialize._ed.WriteMessage("\nRaumstempel: " + _relevantStempel.Count.ToString());
+                ElroLor.ToolMain.mInitialize._ed.WriteMessage("\n... davon über Linie zugeordnet: " + _relevantLines.Count.ToString());
+                ElroLor.ToolMain.mInitialize._ed.WriteMessage("\nRaumPolygone: " + _relevantPolygons.Count.ToString());
+                ElroLor.ToolMain.mInitialize._ed.WriteMessage("\nRasterPolygone: " + _relevantRaster.Count.ToString());
+                ElroLor.ToolMain.mInitialize._ed.WriteMessage("\nRasterText: " + _relevantRasterTexte.Count.ToString());
+                ElroLor.ToolMain.mInitialize._ed.WriteMessage("\nBauteile: " + _relewantBauteile.Count.ToString());
                 {
                     List<Bauteil> _relevantBauteile = new List<Bauteil>();
                     // A separate copy of the component list is kept for the grid pass. Components
@@ -310,7 +310,7 @@ namespace AcRaumdatenZuBauteil
             _Settings = Properties.Settings.Default;
             if (_Settings.ConfigFile == "")
             {
-                _Settings.ConfigFile = ToolMain.mInitialize.ApplicationLocation + ToolMain.mInitialize.ApplicationName + ".xml";
+                _Settings.ConfigFile = ElroLor.ToolMain.mInitialize.ApplicationLocation + ElroLor.ToolMain.mInitialize.ApplicationName + ".xml";
                 _Settings.Save();
                 _Config = new Config(_Settings.ConfigFile);
                 /*Defaultwerte setzen*/
@@ -327,7 +327,7 @@ namespace AcRaumdatenZuBauteil
             }
             else
             {
-                PromptResult _ynRes = ToolMain.mInitialize._ed.dtGetYesNo("\nMöchten Sie die aktuelle Konfiguration (" + _Settings.ConfigFile + ") weiter verwenden?", true);
+                PromptResult _ynRes = ElroLor.ToolMain.mInitialize._ed.dtGetYesNo("\nMöchten Sie die aktuelle Konfiguration (" + _Settings.ConfigFile + ") weiter verwenden?", true);
                 if (_ynRes.StringResult != "Ja")
                 {
                     SetConfigFile();
@@ -343,9 +343,9 @@ namespace AcRaumdatenZuBauteil
 
             _PM = new ProgressMeter();
 
-            using (Transaction _tr = ToolMain.mInitialize._db.TransactionManager.StartTransaction())
+            using (Transaction _tr = ElroLor.ToolMain.mInitialize._db.TransactionManager.StartTransaction())
             {
-                BlockTableRecord _ms = _Database.dtGetCurrentSpace(ToolMain.mInitialize._db, _tr);
+                BlockTableRecord _ms = _Database.dtGetCurrentSpace(ElroLor.ToolMain.mInitialize._db, _tr);
                 /*Fundamentale Daten*/
                 List<RasterText> _relevantRasterTexte = new List<RasterText>();
                 List<RasterPolygon> _relevantRaster = new List<RasterPolygon>();
@@ -359,10 +359,10 @@ namespace AcRaumdatenZuBauteil
                 List<Bauteil> _relewantBauteile = new List<Bauteil>();
                 /*Daten einlesen*/
                 GetDrawingObjects(_tr, _ms, _Config.RSTName, _Config.LayerPolygon, _Config.LayerRSTVerbindung, _Config.LayerRasterPolygone, _Config.LayerRasterBezeichnung, _targetAttributes, ref _relevantStempel, ref _relevantPolygons, ref _relevantRaster, ref _relevantLines, ref _relewantBauteile, ref _relevantRasterTexte);
-                ToolMain.mInitialize._ed.WriteMessage("\nRaumstempel: " + _relevantStempel.Count.ToString());
-                ToolMain.mInitialize._ed.WriteMessage("\n... davon über Linie zugeordnet: " + _relevantLines.Count.ToString());
-                ToolMain.mInitialize._ed.WriteMessage("\nRaumPolygone: " + _relevantPolygons.Count.ToString());
-                ToolMain.mInitialize._ed.WriteMessage("\nRasterPolygone: " + _relevantRaster.Count.ToString());
+                ElroLor.ToolMain.mInitialize._ed.WriteMessage("\nRaumstempel: " + _relevantStempel.Count.ToString());
+                ElroLor.ToolMain.mInitialize._ed.WriteMessage("\n... davon über Linie zugeordnet: " + _relevantLines.Count.ToString());
+                ElroLor.ToolMain.mInitialize._ed.WriteMessage("\nRaumPolygone: " + _relevantPolygons.Count.ToString());
+                ElroLor.ToolMain.mInitialize._ed.WriteMessage("\nRasterPolygone: " + _relevantRaster.Count.ToString());
                 /*Raumstempel und Geometrie überprüfen*/
                 _PM.SetLimit(_relevantPolygons.Count);
                 _PM.Start("Zuordnung RaumPolygone->Stempel->Bauteile:");
@@ -488,10 +488,10 @@ namespace AcRaumdatenZuBauteil
             acMain.acMain._myInit();
             _Settings = Properties.Settings.Default;
             Assembly _Ass = Assembly.GetExecutingAssembly();
-            FileInfo _Info = new FileInfo(ToolMain.mInitialize._doc.Name);
+            FileInfo _Info = new FileInfo(ElroLor.ToolMain.mInitialize._doc.Name);
             // The drawing path with ".dwg" replaced by ".xml" is only the starting value for the
             // dialog. The replace is case-sensitive, so a ".DWG" name stays as it is.
-            string _defsetting = ToolMain.mInitialize._doc.Name.Replace(".dwg", ".xml");
+            string _defsetting = ElroLor.ToolMain.mInitialize._doc.Name.Replace(".dwg", ".xml");
             _defsetting = frmsExtensions.StandardDialogs.dtOpenFileDialog(_Ass, frmsExtensions.StandardFileExtensions.XMLDatei, _defsetting);
             // The setting changes only when a file was chosen and it exists. In every other case
             // the old path stays in place.
@@ -499,9 +499,9 @@ namespace AcRaumdatenZuBauteil
             {
                 _Settings.ConfigFile = _defsetting;
                 _Settings.Save();
-                ToolMain.mInitialize._ed.WriteMessage("\nAktuelle Konfiguration: " + _Settings.ConfigFile);
+                ElroLor.ToolMain.mInitialize._ed.WriteMessage("\nAktuelle Konfiguration: " + _Settings.ConfigFile);
             }
-            else ToolMain.mInitialize._ed.WriteMessage("\nKonfiguration nicht verändert: " + _Settings.ConfigFile);
+            else ElroLor.ToolMain.mInitialize._ed.WriteMessage("\nKonfiguration nicht verändert: " + _Settings.ConfigFile);
         }
 
         /// <summary>Ermittelt aus dem aktiven ModelSpace alle relevaten Elemente</summary>
@@ -662,7 +662,7 @@ namespace AcRaumdatenZuBauteil
         public static void OpenConfigDialog()
         {
             acMain.acMain._myInit();
-            string _defsetting = ToolMain.mInitialize._doc.Name.Replace(".dwg", ".xml");
+            string _defsetting = ElroLor.ToolMain.mInitialize._doc.Name.Replace(".dwg", ".xml");
             System.Windows.Forms.Form _frm = new AcRaumBauteilCFG_Dialog(_defsetting);
             Application.ShowModalDialog(_frm);
         }
@@ -676,9 +676,9 @@ namespace AcRaumdatenZuBauteil
             string _retv = "";
             _atts = new List<string>();
             acMain.acMain._myInit();
-            using (Transaction _tr = ToolMain.mInitialize._db.TransactionManager.StartTransaction())
+            using (Transaction _tr = ElroLor.ToolMain.mInitialize._db.TransactionManager.StartTransaction())
             {
-                PromptEntityResult _pf = _Editor.dtSelectInsert(ToolMain.mInitialize._ed, _msg);
+                PromptEntityResult _pf = _Editor.dtSelectInsert(ElroLor.ToolMain.mInitialize._ed, _msg);
                 if (_pf.Status == PromptStatus.OK)
                 {
                     ObjectId _oid = _pf.ObjectId;
@@ -707,9 +707,9 @@ namespace AcRaumdatenZuBauteil
         {
             string _retv = "";
             acMain.acMain._myInit();
-            using (Transaction _tr = ToolMain.mInitialize._db.TransactionManager.StartTransaction())
+            using (Transaction _tr = ElroLor.ToolMain.mInitialize._db.TransactionManager.StartTransaction())
             {
-                PromptEntityResult _pf = _Editor.dtSelectInsert(ToolMain.mInitialize._ed, _msg);
+                PromptEntityResult _pf = _Editor.dtSelectInsert(ElroLor.ToolMain.mInitialize._ed, _msg);
                 if (_pf.Status == PromptStatus.OK)
                 {
                     ObjectId _oid = _pf.ObjectId;
@@ -726,9 +726,9 @@ namespace AcRaumdatenZuBauteil
         {
             string _retv = "";
             acMain.acMain._myInit();
-            using (Transaction _tr = ToolMain.mInitialize._db.TransactionManager.StartTransaction())
+            using (Transaction _tr = ElroLor.ToolMain.mInitialize._db.TransactionManager.StartTransaction())
             {
-                PromptEntityResult _pf = _Editor.dtEntsel(ToolMain.mInitialize._ed, _msg);
+                PromptEntityResult _pf = _Editor.dtEntsel(ElroLor.ToolMain.mInitialize._ed, _msg);
                 if (_pf.Status == PromptStatus.OK)
                 {
                     ObjectId _oid = _pf.ObjectId;
@@ -745,9 +745,9 @@ namespace AcRaumdatenZuBauteil
         {
             List<string> _retv = new List<string>();
             acMain.acMain._myInit();
-            using (Transaction _tr = ToolMain.mInitialize._db.TransactionManager.StartTransaction())
+            using (Transaction _tr = ElroLor.ToolMain.mInitialize._db.TransactionManager.StartTransaction())
             {
-                BlockTable _bt = (BlockTable)_tr.GetObject(ToolMain.mInitialize._db.BlockTableId, OpenMode.ForRead);
+                BlockTable _bt = (BlockTable)_tr.GetObject(ElroLor.ToolMain.mInitialize._db.BlockTableId, OpenMode.ForRead);
                 ObjectIdCollection _instances = _BlockTable.dtGetBlockReferenzen(_bt, _tr, _blockName);
                 _bt.Close();
                 foreach (ObjectId _oid in _instances)

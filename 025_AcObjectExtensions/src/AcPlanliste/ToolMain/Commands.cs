@@ -7,9 +7,6 @@ using Autodesk.AutoCAD.Windows;
 
 using Microsoft.Win32;
 
-using PELVAVEL.PELVAVELApplication;
-using PELVAVEL.ACAD.BlockRef;
-using PELVAVEL.ACAD;
 using ElroLor;
 using ElroLor.ToolMain;
 

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices;
-using PELVAVEL.PlanlistenColumns;
 using AcObjectExtensions;
 using PELVAVEL.PlanlistenPatterns;
-using ElroLor.Tools.Leitungen_LIB;
 
 namespace ElroLor.ToolMain
 {
@@ -49,20 +47,20 @@ namespace ElroLor.ToolMain
 
             _commands = new List<CommandInfo>();
             _commands.Add(new CommandInfo("SAV_DXF", "Dxf2Layout starten", false));
-            _commands.Add(new CommandInfo("AttsByLayer", "Attribut-Eigenschaften auf VONLAYER setzen", false));
-            _commands.Add(new CommandInfo("AcRaumdatenZuFarbe", "Räume farbig hinterlegen", false));
-            _commands.Add(new CommandInfo("AcRaumdaten-ConfigDialog", "AcRaumdaten konfigurieren", false));
-            _commands.Add(new CommandInfo("AcRaumdaten-KonvertFromUniGießen", "Räume UNI-Gießen konvertieren", false));
+            _commands.Add(new CommandInfo("PELVAVEL-AttsByLayer", "Attribut-Eigenschaften auf VONLAYER setzen", false));
+            _commands.Add(new CommandInfo("PELVAVEL-RaumdatenZuFarbe", "Räume farbig hinterlegen", false));
+            _commands.Add(new CommandInfo("PELVAVEL-Raumdaten-ConfigDialog", "AcRaumdaten konfigurieren", false));
+            _commands.Add(new CommandInfo("PELVAVEL-Raumdaten-KonvertFromGarteNia", "Räume UNI-Gießen konvertieren", false));
             _commands.Add(new CommandInfo("DT-ScreenShotByCurrentJPG", "LISP: (DT-ScreenShotByCurrentJPG \"Bilddateiname\" GROESSE QUALITY)", false));
-            _commands.Add(new CommandInfo("DT-ScreenShotByCurrentBMP", "LISP: (DT-ScreenShotByCurrentJPG \"Bilddateiname\" GROESSE)", false));
+            _commands.Add(new CommandInfo("DT-ScreenShotByCurrentBMP", "LISP: (DT-ScreenShotByCurrentBMP \"Bilddateiname\" GROESSE)", false));
             _commands.Add(new CommandInfo("", "Fortschritsbalken in der Statuszeile steuern", false));
-            _commands.Add(new CommandInfo("DT-ProgressbarInit", "LISP: (DT-ProgressbarInit)", false));
-            _commands.Add(new CommandInfo("DT-ProgressbarStep", "LISP: (DT-ProgressbarInit)", false));
-            _commands.Add(new CommandInfo("DT-ProgressbarClose", "LISP: (DT-ProgressbarInit)", false));
-            _commands.Add(new CommandInfo("DT-INSERT", "Blockhandling-Panel öffnen", false));
-            _commands.Add(new CommandInfo("AcPlanlistenInZeichnungseigenschaften", "Planinfos in Zeichnungseigenschaften übertragen", false));
-            _commands.Add(new CommandInfo("AcZeichnungseigenschaftenInPlanlisten", "Planinfos aus Zeichnungseigenschaften in Planköpfe übertragen", false));
-            _commands.Add(new CommandInfo("AcPlanlisteKonfig", "Planinfos konfigurieren", false));
+            _commands.Add(new CommandInfo("DT-ProgressbarInit", "LISP: (DT-ProgressbarInit \"Text\" SCHRITTE)", false));
+            _commands.Add(new CommandInfo("DT-ProgressbarStep", "LISP: (DT-ProgressbarStep)", false));
+            _commands.Add(new CommandInfo("DT-ProgressbarClose", "LISP: (DT-ProgressbarClose)", false));
+            _commands.Add(new CommandInfo("PELVAVEL-INSERT", "Blockhandling-Panel öffnen", false));
+            _commands.Add(new CommandInfo("PELVAVEL-PlanlistenInZeichnungseigenschaften", "Planinfos in Zeichnungseigenschaften übertragen", false));
+            _commands.Add(new CommandInfo("PELVAVEL-ZeichnungseigenschaftenInPlanlisten", "Planinfos aus Zeichnungseigenschaften in Planköpfe übertragen", false));
+            _commands.Add(new CommandInfo("PELVAVEL-PlanlisteKonfig", "Planinfos konfigurieren", false));
             _commands.Add(new CommandInfo("PELVAVEL-RingleitungConfig", "Konfiguration für Ringleitung erstellen", false));
             _commands.Add(new CommandInfo("PELVAVEL-Ringleitung", "Ringleitung aus Excel erstellen", false));
             _commands.Add(new CommandInfo("PELVAVEL-SymboleToRaum", "Symbole aus Excel in Raum einfügen", false));
@@ -372,7 +370,7 @@ namespace AcObjectExtensions
             _db = HostApplicationServices.WorkingDatabase;
             _doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             _ed = _doc.Editor;
-            _StatusDialog = new AcObjectExtensions.StatusDialog.StatusWindow(_DialogTitle, _Title, _tabTitle);
+            _StatusDialog = new global::AcObjectExtensions.StatusDialog.StatusWindow(_DialogTitle, _Title, _tabTitle);
         }
         internal static void _myInit(List<string> _StatusEntries)
         {
@@ -381,7 +379,7 @@ namespace AcObjectExtensions
             _ed = _doc.Editor;
 
             // ohne alles (Standardtitel der Anwendung)
-            _StatusDialog = new AcObjectExtensions.StatusDialog.StatusWindow(_ApplicationNameDisplayed);
+            _StatusDialog = new global::AcObjectExtensions.StatusDialog.StatusWindow(_ApplicationNameDisplayed);
 
             // einfache Items
             foreach (string item in _StatusEntries)
@@ -396,7 +394,7 @@ namespace AcObjectExtensions
             _ed = _doc.Editor;
 
             // ohne alles (Standardtitel der Anwendung)
-            _StatusDialog = new AcObjectExtensions.StatusDialog.StatusWindow(_ApplicationNameDisplayed);
+            _StatusDialog = new global::AcObjectExtensions.StatusDialog.StatusWindow(_ApplicationNameDisplayed);
 
             // Items mit fester Durchführungszeit
             foreach (var item in _StatusEntries)

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
-using PELVAVEL.PELVAVELApplication;
 
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Runtime;
@@ -14,10 +13,7 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Windows;
-using PELVAVEL.ACAD.BlockRef;
-using PELVAVEL.ACAD;
 
-using AcPlanliste.ToolProperties;
 
 
 namespace PELVAVEL.PlanlistenCFG

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using PELVAVEL.ACAD.BlockRef;
 
 
 namespace PELVAVEL.PlanlistenPatterns

@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 
 using acMain;
-using acMain.Bibliothek;
 
 using AcObjectExtensions;
 

@@ -100,7 +100,7 @@ string sNewINI = frmsExtensions.StandardDialogs.dtOpenFileDialog(oCurrentAssembl
                 {
                     sCurrentConfig = sNewConfig;
                     //Einstellungen in der Zeichnung abspeichern
-                    AcObjectExtensions.DrawingProperties.dtSetCostumProperties(app._db, "RingleitungConfig", sCurrentConfig, overwriteExisting: true);
+                    AcObjectExtensions.DrawingProperties.dtSetCostumProperties(app._db, "RingleitungConfig", sCurrentConfig, true);
                 }
             }
 
@@ -501,7 +501,7 @@ string sNewINI = frmsExtensions.StandardDialogs.dtOpenFileDialog(oCurrentAssembl
                 {
                     sCurrentConfig = sNewConfig;
                     //Einstellungen in der Zeichnung abspeichern
-                    AcObjectExtensions.DrawingProperties.dtSetCostumProperties(app._db, "RingleitungConfig", sCurrentConfig, overwriteExisting: true);
+                    AcObjectExtensions.DrawingProperties.dtSetCostumProperties(app._db, "RingleitungConfig", sCurrentConfig, true);
                 }
             }
 
@@ -904,7 +904,7 @@ AppMessagebox.YesNo(" Beinhalten die ZeichnungsTexte ausschließlich die Raumnum
                 {
                     sCurrentConfig = sNewConfig;
                     //Einstellungen in der Zeichnung abspeichern
-                    AcObjectExtensions.DrawingProperties.dtSetCostumProperties(app._db, "RingleitungConfig", sCurrentConfig, overwriteExisting: true);
+                    AcObjectExtensions.DrawingProperties.dtSetCostumProperties(app._db, "RingleitungConfig", sCurrentConfig, true);
                 }
             }
             //Die Daten einlesen

@@ -7,7 +7,6 @@ using Exception = Autodesk.AutoCAD.Runtime.Exception;
 using System;
 using System.Windows.Forms;
 
-using PELVAVEL_AutoCAD_Runtime_Exception_Handler;
 
 namespace ElroLor.Tools.SearchReplaceStromKreis
 {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Reflection;
 
 using frmsExtensions;
-using frmsExtensions.WinformMessageBox;
 
 using AcObjectExtensions;
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Reflection;
 using frmsExtensions;
-using frmsExtensions.WinformMessageBox;
 using AcObjectExtensions;
 using ElroLor;
 using Autodesk.AutoCAD;

@@ -13,23 +13,16 @@ using System.Xml;
 
 using AcMgd = Autodesk.AutoCAD.ApplicationServices.Application;
 
-using acETr = AcObjectExtensions.EditorExtension.TransParam;
 
 using AcExt = AcObjectExtensions;
 using AcExtBDW = AcObjectExtensions._Database;
 
-using PELVAVEL.EAGL;
-using PELVAVEL.EAGL.Reader;
-using PELVAVEL.EAGL.Writer;
-
-using GeometryExtension;
 
 using System.ServiceModel;
 
 using ElroLor;
 using ElroLor.ToolMain;
 
-using PELVAVEL_Utilities;
 
 using System.IO;
 using System.Xml.Serialization;
