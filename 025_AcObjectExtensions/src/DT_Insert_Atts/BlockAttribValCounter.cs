@@ -277,7 +277,8 @@ namespace DT_Insert_Atts
         }
 
         /// <summary>
-        /// Neue Arbeitsmappe: Kopfzeile, je Eintrag _SymbolHeight Zeilen, Symbole als Bild des Blocks.
+        /// Neue Arbeitsmappe mit Kopfzeile und einer Zeile je Eintrag; je Eintrag _SymbolHeight Zeilen,
+        /// wenn eine Symbolspalte gewählt ist.
         /// </summary>
         private void ToExcel(mTableRows _rows, double _SymbolHeight)
         {
@@ -285,7 +286,6 @@ namespace DT_Insert_Atts
             if (_Excel == null) { return; }
             Microsoft.Office.Interop.Excel.Workbook _WB = _Excel.Workbooks.Add("");
             Microsoft.Office.Interop.Excel.Worksheet _sheet = _WB.ActiveSheet;
-            Document _doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             int _step = (_rows.ColumnSymbol >= 0 && _SymbolHeight >= 1) ? (int)_SymbolHeight : 1;
             int _columns;
             GetCells(_rows, _rows[0], out _columns);
@@ -296,26 +296,15 @@ namespace DT_Insert_Atts
                 if (_header[c] != null) { _rng.set_Value(Microsoft.Office.Interop.Excel.XlRangeValueDataType.xlRangeValueDefault, _header[c]); }
             }
             int _line = 2;
-            using (_doc.LockDocument())
+            foreach (mTableRow _row in _rows)
             {
-                foreach (mTableRow _row in _rows)
+                string[] _cells = GetCells(_rows, _row, out _columns);
+                for (int c = 0; c < _columns; c++)
                 {
-                    string[] _cells = GetCells(_rows, _row, out _columns);
-                    for (int c = 0; c < _columns; c++)
-                    {
-                        Microsoft.Office.Interop.Excel.Range _rng = _sheet.Cells[_line, c + 1];
-                        if (_cells[c] != null) { _rng.set_Value(Microsoft.Office.Interop.Excel.XlRangeValueDataType.xlRangeValueDefault, _cells[c]); }
-                    }
-                    string _bmp = System.IO.Path.Combine(System.IO.Path.GetTempPath(), _row.Name + ".bmp");
-                    if (_rows.ColumnSymbol >= 0 && _doc.dtBmpFromBlockSaveAs(_db, _row.Name, _bmp, 64, 64, false))
-                    {
-                        Microsoft.Office.Interop.Excel.Range _cell = _sheet.Cells[_line, _rows.ColumnSymbol + 1];
-                        float _h = Convert.ToSingle(_cell.Height) * _step;
-                        _sheet.Shapes.AddPicture(_bmp, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoTrue,
-                                                 Convert.ToSingle(_cell.Left), Convert.ToSingle(_cell.Top), _h, _h);
-                    }
-                    _line += _step;
+                    Microsoft.Office.Interop.Excel.Range _rng = _sheet.Cells[_line, c + 1];
+                    if (_cells[c] != null) { _rng.set_Value(Microsoft.Office.Interop.Excel.XlRangeValueDataType.xlRangeValueDefault, _cells[c]); }
                 }
+                _line += _step;
             }
             _ed.WriteMessage("\n" + Title(_rows) + ": " + _rows.Count.ToString() + " Zeilen nach Excel.");
         }

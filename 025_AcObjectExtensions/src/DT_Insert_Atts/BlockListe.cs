@@ -1512,7 +1512,7 @@ namespace DT_Insert_Atts
             Microsoft.Office.Interop.Excel._Application _app;
             try
             {
-                _app = (Microsoft.Office.Interop.Excel._Application)System.Runtime.InteropServices.Marshal.GetActiveObject("Excel.Application");
+                _app = new Microsoft.Office.Interop.Excel.ApplicationClass();
                 _app.Visible = true;
             }
                 catch

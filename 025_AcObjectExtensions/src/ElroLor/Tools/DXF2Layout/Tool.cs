@@ -172,7 +172,7 @@ namespace ElroLor.Tools.DXF2Layout
                     SourceDb.Dispose();
 
 
-                    ElroLor.ToolMain.Dialoge.frmsExtensions.SelectListItemDialog HatchStyle = new ElroLor.ToolMain.Dialoge.frmsExtensions.SelectListItemDialog("Layout", "Layout wählen", liLayouts);
+                    frmsExtensions.SelectListItemDialog HatchStyle = new frmsExtensions.SelectListItemDialog("Layout", "Layout wählen", liLayouts);
                     Autodesk.AutoCAD.ApplicationServices.Application.ShowModalDialog(HatchStyle);
 
 
@@ -659,7 +659,6 @@ namespace ElroLor.Tools.DXF2Layout
                         }
                         tx.Commit();
                     }
-                    ToolMain.mInitialize._db.Dispose();
                 }
             }
         }

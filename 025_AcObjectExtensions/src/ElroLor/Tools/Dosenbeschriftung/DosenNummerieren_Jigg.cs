@@ -7,6 +7,8 @@ using Autodesk.AutoCAD.Geometry;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.GraphicsInterface;
+using AcObjectExtensions;
+using ElroLor.Tools.Dosenbeschriftung.Logik;
 
 namespace ElroLor.Tools.Dosenbeschriftung
 {
@@ -173,9 +175,11 @@ namespace ElroLor.Tools.Dosenbeschriftung
                         // The caller reads this result after the jig ends.
                         _dRz._OrderNrByUser = _corrOrdingNR;
                     }
+                    g.PopModelTransform();
 
                 }
                
+                g.PopModelTransform();
                 g.PopModelTransform();
             }
             return true;

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.DatabaseServices;
+using AcObjectExtensions;
+using ElroLor.Tools.Dosenbeschriftung.Logik;
 
 namespace ElroLor.Tools.Dosenbeschriftung
 {

@@ -140,7 +140,7 @@ namespace ElroLor.Tools.SUBs
             {
                 // A running Excel is reused first, so any workbooks the user already has open stay
                 // available to OpenXLS and SaveXLS.
-                excel = (Excel.Application)System.Runtime.InteropServices.Marshal.GetActiveObject("Excel.Application");
+                excel = new Excel.ApplicationClass();
                 excel.Visible = true;
                 _CurrentWB = excel.ActiveWorkbook;
             }

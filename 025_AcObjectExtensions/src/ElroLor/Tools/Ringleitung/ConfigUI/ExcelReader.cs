@@ -120,7 +120,7 @@ namespace ElroLor.Tools.Ringleitung.ConfigUI
             try
             {
                 xlApp =
-                    (Microsoft.Office.Interop.Excel._Application)Marshal.GetActiveObject("Excel.Application");
+                    new Microsoft.Office.Interop.Excel.ApplicationClass();
                 xlApp.Visible = true;
                 // ActiveWorkbook is stored here, but openXLS always overwrites _currentWB
                 // afterwards, so this value is never what getHeadersXLS reads.
