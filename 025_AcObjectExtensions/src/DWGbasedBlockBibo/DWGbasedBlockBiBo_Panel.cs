@@ -8,6 +8,7 @@ using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.DatabaseServices;
 using System.Text.RegularExpressions;
 using ElroLor.Tools.DwgBasedBibo;
+using ControlBuilder.UI;
 using Image = System.Drawing.Image;
 using TransactionManager = Autodesk.AutoCAD.DatabaseServices.TransactionManager;
 
@@ -161,7 +162,7 @@ namespace DWGbasedBlockBibo
         }
         public void CreateColumnSorter()
         {
-            _cs = new ListViewColumnSorter();
+            _cs = new ListViewColumnSorter(false);
             this.lvw_Search.ListViewItemSorter = _cs;
             this.lvw_Search.Sorting = SortOrder.Ascending;
             this.lvw_Search.AutoArrange = true;        
