@@ -11,6 +11,7 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.EditorInput;
 
 using PelvavelEibReader;
+using Database = Autodesk.AutoCAD.DatabaseServices.Database;
 using ElroLor.ToolMain;
 
 namespace ElroLor.Tools.EIB
