@@ -1,6 +1,7 @@
 // Stands in for the external assembly PELVAVEL_UIelements: the WPF controls of the EIB palette
 // (devices tree, CAD block assignment, settings) on the PelvavelEibReader model, with the members
 // 025's EIB palette uses.
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using PelvavelEibReader;
@@ -19,6 +20,13 @@ namespace PELVAVEL_UIelements
         public EIB_ModelContainer Maincontainer { get; private set; }
         public DevicesControl cDevicesControl { get; private set; }
         public DevicesToolsControl cDevicesToolsControl { get; private set; }
+
+        /// <summary>Reloads the buildings (with floors, rooms and devices) into the trees.</summary>
+        public void FillBuilidngsBox()
+        {
+            cDevicesControl.tvRooms.ItemsSource = Maincontainer.Set<Gebäude>().ToList();
+            cDevicesControl.tvDevices.ItemsSource = Maincontainer.Set<Stromkreis>().ToList();
+        }
     }
 
     public class DevicesToolsControl : ToolBar
@@ -32,9 +40,13 @@ namespace PELVAVEL_UIelements
         public delegate void MenuClickEventHandler(object sender, MenuItemClickEventArgs e);
         public event MenuClickEventHandler MenuItem_Click;
 
+        /// <summary>Context: the menu's name (cmCircuit…, cmRoom…); MenuEntry: the entry's name; the drawings named in the control.</summary>
         public class MenuItemClickEventArgs : RoutedEventArgs
         {
-            public string MenuItemName { get; set; }
+            public string Context { get; set; }
+            public string MenuEntry { get; set; }
+            public string SchemaDWG { get; set; }
+            public string GrundrissDWG { get; set; }
         }
 
         public TreeView tvDevices = new TreeView();
@@ -50,24 +62,33 @@ namespace PELVAVEL_UIelements
             Content = new StackPanel() { Children = { txtSchema, btnAktDWG_Schema, txtGrundriss, btnAktDWG_Grundriss, tvDevices, tvRooms } };
         }
 
-        protected void OnMenuItemClick(string name)
+        protected void OnMenuItemClick(string context, string entry)
         {
-            if (MenuItem_Click != null) { MenuItem_Click(this, new MenuItemClickEventArgs() { MenuItemName = name }); }
+            if (MenuItem_Click != null) { MenuItem_Click(this, new MenuItemClickEventArgs() { Context = context, MenuEntry = entry, SchemaDWG = txtSchema.Text, GrundrissDWG = txtGrundriss.Text }); }
         }
     }
 
     public class CADSelectControl : UserControl
     {
-        public delegate void KnoppEventHandler(object sender, RoutedEventArgs e);
+        public delegate void KnoppEventHandler(object sender);
         public event KnoppEventHandler KnoppEvent;
         public ListView lvCADdata = new ListView();
 
+        private EIB_ModelContainer _container;
+
         public CADSelectControl(string connectionString)
         {
-            EIB_ModelContainer container = new EIB_ModelContainer(connectionString);
+            _container = new EIB_ModelContainer(connectionString);
             Button knopp = new Button() { Content = "CAD-Block zuordnen" };
-            knopp.Click += (s, e) => { if (KnoppEvent != null) { KnoppEvent(this, e); } };
+            knopp.Click += (s, e) => { if (KnoppEvent != null) { KnoppEvent(this); } };
             Content = new StackPanel() { Children = { lvCADdata, knopp } };
+        }
+
+        /// <summary>Saves the block name given to the selected product and reloads the list.</summary>
+        public void RefreshAfterCADBlock()
+        {
+            _container.SaveChanges();
+            lvCADdata.ItemsSource = _container.Produkt.ToList();
         }
     }
 

@@ -2,6 +2,7 @@
 // Server LocalDB database (Entity Framework), with the entities and members 025's EIB tools use.
 using System.Collections.Generic;
 using System.Data.Entity;
+using System.Linq;
 
 namespace PelvavelEibReader
 {
@@ -39,10 +40,13 @@ namespace PelvavelEibReader
     {
         public int Id { get; set; }
         public string Zählnummer { get; set; }
+        public string Applikationsprogramm { get; set; }
         public bool UVGerät { get; set; }
         public bool InGrundriss { get; set; }
         public bool InSchema { get; set; }
         public virtual Produkt Produkt { get; set; }
+        public virtual Raum Raum { get; set; }
+        public virtual Verteiler Verteiler { get; set; }
     }
 
     public class Gebäude
@@ -56,6 +60,7 @@ namespace PelvavelEibReader
     {
         public int Id { get; set; }
         public string Name { get; set; }
+        public virtual Gebäude Gebäude { get; set; }
         public virtual ICollection<Raum> Raum { get; set; }
     }
 
@@ -63,20 +68,29 @@ namespace PelvavelEibReader
     {
         public int Id { get; set; }
         public string Name { get; set; }
+        public string Nummer { get; set; }
+        public virtual Etage Etage { get; set; }
         public virtual ICollection<Gerät> Gerät { get; set; }
     }
 
     public class Stromkreis
     {
         public int Id { get; set; }
-        public string Name { get; set; }
+        public string Nummer { get; set; }
         public virtual ICollection<Verteiler> Verteiler { get; set; }
+        /// <summary>The distributors fed directly by the circuit, by number.</summary>
+        public IEnumerable<object> HauptverteilerSortiert => Verteiler.Where(v => v.Hauptverteiler == null).OrderBy(v => v.Nummer);
     }
 
     public class Verteiler
     {
         public int Id { get; set; }
-        public string Name { get; set; }
+        public string Nummer { get; set; }
+        public virtual Stromkreis Stromkreis { get; set; }
+        public virtual Etage Etage { get; set; }
+        public virtual Verteiler Hauptverteiler { get; set; }
+        public virtual ICollection<Verteiler> Unterverteiler { get; set; }
         public virtual ICollection<Gerät> Gerät { get; set; }
+        public IEnumerable<object> UnterverteilerSortiert => Unterverteiler.OrderBy(v => v.Nummer);
     }
 }

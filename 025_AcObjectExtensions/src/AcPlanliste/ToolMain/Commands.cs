@@ -9,6 +9,7 @@ using Microsoft.Win32;
 
 using ElroLor;
 using ElroLor.ToolMain;
+using PrisaLor = ElroLor.PrisaLor;
 
 using AcPlanliste;
 

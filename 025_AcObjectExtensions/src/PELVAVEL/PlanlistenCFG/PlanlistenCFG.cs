@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using Exception = System.Exception;
 
 
 using Autodesk.AutoCAD.EditorInput;

@@ -13,6 +13,7 @@ using Autodesk.AutoCAD.EditorInput;
 using PelvavelEibReader;
 using Database = Autodesk.AutoCAD.DatabaseServices.Database;
 using ElroLor.ToolMain;
+using AcObjectExtensions;
 
 namespace ElroLor.Tools.EIB
 {

@@ -22,7 +22,7 @@ namespace ElroLor.Tools.SUBs
         /// Named values for the positional arguments of Workbooks.Open, so the long argument list
         /// there reads as meanings instead of bare numbers and booleans.
         /// </summary>
-        private static class ExcelKonstanten
+        internal static class ExcelKonstanten
         {
 
             public enum UpdateLinks { DontUpdate = 0, ExternalOnly = 1, RemoteOnly = 2, ExternalAndRemote = 3 };

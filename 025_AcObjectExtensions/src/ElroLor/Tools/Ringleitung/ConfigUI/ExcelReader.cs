@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Interop.Excel;
 using ElroLor.Properties;
 using System.IO;
+using ExcelKonstanten = ElroLor.Tools.SUBs.clExcel.ExcelKonstanten;
 
 namespace ElroLor.Tools.Ringleitung.ConfigUI
 {
