@@ -1,0 +1,18 @@
+// Stand-in for the AutoCAD .NET API (part used by PELVAVEL-TOOLS, 025): Editor.GetCurrentView and the
+// default point of a jig prompt.
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+
+namespace Autodesk.AutoCAD.EditorInput
+{
+    public sealed partial class Editor
+    {
+        /// <summary>The view of the drawing: its height is the drawing's view size.</summary>
+        public ViewTableRecord GetCurrentView() => new ViewTableRecord() { Height = Document.Database.GetHeader("ViewSize", 100.0) };
+    }
+
+    public partial class JigPromptPointOptions
+    {
+        public Point3d DefaultValue { get; set; }
+    }
+}
