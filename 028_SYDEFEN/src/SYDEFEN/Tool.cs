@@ -6,7 +6,6 @@ using csExtensions;
 using GEABreader;
 using GEABreader.ColorHandling;
 using _Application = Autodesk.AutoCAD.ApplicationServices.Application;
-using _Geometry = Autodesk.AutoCAD.GraphicsInterface.Geometry;
 
 using _Dokument = Autodesk.AutoCAD.ApplicationServices.Document;
 using _Database = Autodesk.AutoCAD.DatabaseServices.Database;
@@ -16,10 +15,8 @@ using _OpenMode = Autodesk.AutoCAD.DatabaseServices.OpenMode;
 using _LayerTable = Autodesk.AutoCAD.DatabaseServices.LayerTable;
 using _RegAppTable = Autodesk.AutoCAD.DatabaseServices.RegAppTable;
 using _LayerTableRecord = Autodesk.AutoCAD.DatabaseServices.LayerTableRecord;
-using _Tables = Autodesk.AutoCAD.DatabaseServices.Tables;
 using _BlockTable = Autodesk.AutoCAD.DatabaseServices.BlockTable;
 using _BlockTableRecord = Autodesk.AutoCAD.DatabaseServices.BlockTableRecord;
-using _PolylineVertex3d = Autodesk.AutoCAD.DatabaseServices.PolylineVertex3d;
 using _DocumentLock = Autodesk.AutoCAD.ApplicationServices.DocumentLock;
 using _Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 using _Point2d = Autodesk.AutoCAD.Geometry.Point2d;
@@ -33,7 +30,6 @@ using _Handle = Autodesk.AutoCAD.DatabaseServices.Handle;
 using _Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 using _TypedValue = Autodesk.AutoCAD.DatabaseServices.TypedValue;
 using _DBText = Autodesk.AutoCAD.DatabaseServices.DBText;
-using _HatchGradientPattern = Autodesk.AutoCAD.DatabaseServices.HatchGradientPattern;
 using _XrefStatus = Autodesk.AutoCAD.DatabaseServices.XrefStatus;
 using _Xrecord = Autodesk.AutoCAD.DatabaseServices.Xrecord;
 
