@@ -8,3 +8,4 @@ using Autodesk.AutoCAD.Runtime;
 // Die GUID ist zugleich die Kennung der Palette (pInitialize).
 [assembly: Guid("5b0e3d8e-6f2a-4c1d-9a47-2d3c8e1f0a62")]
 [assembly: ExtensionApplication(typeof(SYDEFEN.ToolMain.mInitialize))]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SYDEFEN.Tests")]
