@@ -27,7 +27,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public sealed partial class IdMapping : IEnumerable, IDisposable
     {
         private readonly Dictionary<ObjectId, IdPair> _pairs = new Dictionary<ObjectId, IdPair>();
-        public Database OriginalDatabase { get; internal set; }
         public Database DestinationDatabase { get; set; }
         public IdPair this[ObjectId key] => _pairs.TryGetValue(key, out IdPair p) ? p : throw new Runtime.Exception(ErrorStatus.KeyNotFound);
         public void Add(IdPair pair) => _pairs[pair.Key] = pair;
@@ -38,13 +37,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public partial class Database
     {
-        public void DeepCloneObjects(ObjectIdCollection identifiers, ObjectId id, IdMapping mapping, bool deferXlation) =>
-            new Cloner(this, id.Database, mapping).Run(identifiers, id, DuplicateRecordCloning.Ignore);
         public void WblockCloneObjects(ObjectIdCollection identifiers, ObjectId id, IdMapping mapping, DuplicateRecordCloning cloning, bool deferTranslation) =>
-            new Cloner(this, id.Database, mapping).Run(identifiers, id, cloning);
+            DBObject.AsSystem(() => new Cloner(this, id.Database, mapping).Run(identifiers, id, cloning));
 
         /// <summary>Defines (or redefines) a block from the model space of another drawing.</summary>
-        public ObjectId Insert(string blockName, Database dataBase, bool preserveSourceDatabase)
+        public ObjectId Insert(string blockName, Database dataBase, bool preserveSourceDatabase) => DBObject.AsSystem(() => InsertBlock(blockName, dataBase));
+        private ObjectId InsertBlock(string blockName, Database dataBase)
         {
             BlockTable bt = (BlockTable)BlockTableId.Target;
             BlockTableRecord btr;
@@ -103,7 +101,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>Copies objects (with what they own) from one database into another and translates their references.</summary>
-    internal sealed class Cloner
+    internal sealed partial class Cloner
     {
         private readonly Database _src, _dst;
         private readonly IdMapping _map;
@@ -112,7 +110,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal Cloner(Database src, Database dst, IdMapping map)
         {
             _src = src; _dst = dst; _map = map;
-            map.OriginalDatabase = src; map.DestinationDatabase = dst;
+            map.DestinationDatabase = dst;
         }
 
         internal void Run(ObjectIdCollection ids, ObjectId owner, DuplicateRecordCloning cloning)
@@ -230,6 +228,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     object v = c.Props[k] is DwgFile.Raw raw ? DwgFile.ParseLoose(raw.Text, _src) : c.Props[k];
                     c.Props[k] = Xlate(v);
                 }
+                if (_src != _dst)
+                    foreach (TypedValue tv in c.Get<TypedValue[]>("XData") ?? new TypedValue[0])
+                        if (tv.TypeCode == (short)DxfCode.ExtendedDataRegAppName) ByName(_src.RegAppTableId, _dst.RegAppTableId, (string)tv.Value);
                 if (c is Entity e && _src != _dst)
                 {
                     ByName(_src.LayerTableId, _dst.LayerTableId, e.Layer);

@@ -12,14 +12,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             BlockTableRecord b = Block;
             if (ids.Cast<ObjectId>().Any(i => !b.Entities.Contains(i))) throw new Runtime.Exception(ErrorStatus.InvalidInput, "Not in this block");
-            b.AssertWriteEnabled();
+            AsSystem(() => b.AssertWriteEnabled());
             var moved = b.Entities.Where(ids.Contains).ToList();
             b.Entities.RemoveAll(ids.Contains);
             b.Entities.InsertRange(top ? b.Entities.Count : 0, moved);
         }
         public void MoveToTop(ObjectIdCollection objectIds) { AssertWriteEnabled(); Move(objectIds, true); }
         public void MoveToBottom(ObjectIdCollection objectIds) { AssertWriteEnabled(); Move(objectIds, false); }
-        public ObjectIdCollection GetFullDrawOrder(byte honorSortentsMask) => new ObjectIdCollection(Block.Entities.Where(i => !i.IsErased).ToArray());
     }
 
     public partial class BlockTableRecord
@@ -30,11 +29,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
             get
             {
                 if (ExtensionDictionary.Target is DBDictionary d && d.Contains("ACAD_SORTENTS")) return d.GetAt("ACAD_SORTENTS");
-                int open = _open; _open = 2;
-                CreateExtensionDictionary();
-                ObjectId id = ((DBDictionary)ExtensionDictionary.Target).SetAt("ACAD_SORTENTS", new DrawOrderTable());
-                _open = open;
-                return id;
+                return AsSystem(() =>
+                {
+                    CreateExtensionDictionary();
+                    return ((DBDictionary)ExtensionDictionary.Target).SetAt("ACAD_SORTENTS", new DrawOrderTable());
+                });
             }
         }
     }
