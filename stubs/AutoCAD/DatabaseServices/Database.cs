@@ -27,8 +27,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public TransactionManager TransactionManager { get; }
         public string Filename { get; internal set; } = "";
-        public string OriginalFileName => Filename;
-        public long Handseed => _handSeed;
+        internal long Handseed => _handSeed;
+        /// <summary>Changed since read or saved (the DBMOD system variable).</summary>
+        internal bool Modified { get; set; }
 
         #region Objects and handles
 
@@ -56,7 +57,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
         internal void Remove(DBObject o) { if (Find(o._handle) == o) _objects.Remove(o._handle); }
 
-        public ObjectId AddDBObject(DBObject o) => AddObject(o, ObjectId.Null);
         public ObjectId GetObjectId(bool createIfNotFound, Handle handle, int reserved)
         {
             if (Find(handle.Value) != null) return new ObjectId(this, handle.Value);
@@ -92,9 +92,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId UcsTableId => TableId("UcsTableId");
         public ObjectId NamedObjectsDictionaryId => TableId("NamedObjectsDictionaryId");
         public ObjectId LayoutDictionaryId => NamedEntry("ACAD_LAYOUT");
-        public ObjectId GroupDictionaryId => NamedEntry("ACAD_GROUP");
         public ObjectId PlotSettingsDictionaryId => NamedEntry("ACAD_PLOTSETTINGS");
-        public ObjectId PlotStyleNameDictionaryId => NamedEntry("ACAD_PLOTSTYLENAME");
         private ObjectId NamedEntry(string name) =>
             NamedObjectsDictionaryId.Target is DBDictionary nod && nod.Contains(name) ? nod.GetAt(name) : ObjectId.Null;
 
@@ -118,6 +116,20 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 if (TileMode) return ModelSpaceId;
                 ObjectId btr = GetHeader("CurrentLayoutBlock", ObjectId.Null);
                 return btr.IsNull || btr.IsErased ? PaperSpaceId : btr;
+            }
+        }
+
+        /// <summary>The current layout ("Model" or a paper space layout); setting it switches TileMode.</summary>
+        internal string CurrentLayoutName
+        {
+            get => TileMode ? "Model" : ((Layout)((BlockTableRecord)CurrentSpaceId.Target).LayoutId.Target).LayoutName;
+            set
+            {
+                DBDictionary layouts = (DBDictionary)LayoutDictionaryId.Target;
+                if (!layouts.Contains(value)) throw new Runtime.Exception(ErrorStatus.InvalidInput, "No layout " + value);
+                Layout l = (Layout)layouts.GetAt(value).Target;
+                TileMode = l.ModelSpace;
+                if (!l.ModelSpace) SetHeader("CurrentLayoutBlock", l.BlockTableRecordId);
             }
         }
 
@@ -180,6 +192,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             DwgFile.Read(this, fileName);
             Filename = Path.GetFullPath(fileName);
             EnsureDefaults();
+            Modified = false;
         }
         public void CloseInput(bool closeInput) { }
         public void SaveAs(string fileName, DwgVersion version) => SaveAs(fileName, false, version, null);
@@ -187,6 +200,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             DwgFile.Write(this, fileName);
             Filename = Path.GetFullPath(fileName);
+            Modified = false;
         }
         public void Save() => SaveAs(Filename, DwgVersion.Current);
 

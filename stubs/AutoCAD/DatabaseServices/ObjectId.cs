@@ -11,6 +11,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private readonly long _handle;
 
         internal ObjectId(Database db, long handle) { _db = db; _handle = handle; }
+        /// <summary>The id an OldIdPtr value stands for (in the working database).</summary>
+        public ObjectId(IntPtr oldId) : this(HostApplicationServices.WorkingDatabase, oldId.ToInt64()) { }
         public static ObjectId Null => default(ObjectId);
         public bool IsNull => _handle == 0;
         public Database Database => _db;
@@ -18,17 +20,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal DBObject Target => _db == null ? null : _db.Find(_handle);
         public bool IsValid => Target != null;
         public bool IsErased => Target?.IsErased ?? false;
-        public bool IsEffectivelyErased
-        {
-            get
-            {
-                for (DBObject o = Target; o != null; o = o.OwnerId.Target) if (o.IsErased) return true;
-                return false;
-            }
-        }
-        public bool IsResident => Target != null;
         public RXClass ObjectClass => Target == null ? null : Target.GetRXClass();
-        public IntPtr OldIdPtr => new IntPtr(_handle);
 
         /// <summary>Opens the object in the top transaction of its database.</summary>
         public DBObject GetObject(OpenMode mode) => GetObject(mode, false, false);
