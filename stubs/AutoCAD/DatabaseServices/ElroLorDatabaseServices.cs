@@ -9,6 +9,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 {
     public enum StandardScaleType { ScaleToFit = 0, CustomScale = 1, Scale1To1 = 2 }
     public enum SubentityType { Null = 0, Face = 1, Edge = 2, Vertex = 3 }
+    public enum AttachmentPoint { TopLeft = 1, TopCenter = 2, TopRight = 3, MiddleLeft = 4, MiddleCenter = 5, MiddleRight = 6, BottomLeft = 7, BottomCenter = 8, BottomRight = 9 }
 
     public partial class Database
     {
@@ -37,6 +38,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         /// <summary>The stand-in's drawings carry no preview images.</summary>
         public bool HasPreviewIcon => false;
+        public bool HasAttributeDefinitions => Entities.Any(id => id.Target is AttributeDefinition a && !a.IsErased);
+    }
+
+    public partial class TextStyleTableRecord
+    {
+        public string FileName { get => Get("FileName", "txt"); set => Set("FileName", value); }
     }
 
     public partial class BlockReference
