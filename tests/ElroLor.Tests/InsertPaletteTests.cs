@@ -73,7 +73,7 @@ BlockTable
             Assert.Equal(new[] { "Stuhl", "Tisch", "Lampe" }, rb.AsArray().Where(v => v.TypeCode == (int)LispDataType.Text).Select(v => v.Value));
             Assert.Equal(new[] { "Tisch" }, DTInsertPanelAtts.GetBlock(1, "^T", false)[0][0]);
             Assert.Equal(new[] { "*Model_Space" }, DTInsertPanelAtts.GetBlock(6, "", false)[0][0]);
-            Assert.DoesNotContain("*Model_Space", DTInsertPanelAtts.GetBlock(5, "", false)[0][0]);
+            Assert.Contains("*Paper_Space", DTInsertPanelAtts.GetBlock(5, "", false)[0][0]);
         }
 
         [Fact]
