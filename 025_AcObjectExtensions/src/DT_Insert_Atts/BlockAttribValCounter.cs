@@ -302,7 +302,7 @@ namespace DT_Insert_Atts
                 for (int c = 0; c < _columns; c++)
                 {
                     Microsoft.Office.Interop.Excel.Range _rng = _sheet.Cells[_line, c + 1];
-                    if (_cells[c] != null) { _rng.set_Value(Microsoft.Office.Interop.Excel.XlRangeValueDataType.xlRangeValueDefault, _cells[c]); }
+                    if (_cells[c] != null) { _rng.set_Value(Microsoft.Office.Interop.Excel.XlRangeValueDataType.xlRangeValueDefault, c == _rows.ColumnAnzahl ? (object)int.Parse(_cells[c]) : _cells[c]); }
                 }
                 _line += _step;
             }
