@@ -89,7 +89,7 @@ namespace Autodesk.AutoCAD.GraphicsInterface
         public virtual bool IsApplicable(RXObject overruledSubject) => true;
 
         internal static DrawableOverrule Applicable(RXObject subject) =>
-            Registered.Where(r => subject.GetRXClass().IsDerivedFrom(r.Key)).Select(r => r.Value).OfType<DrawableOverrule>()
+            Registered.Where(r => r.Key.Type.IsAssignableFrom(subject.GetType())).Select(r => r.Value).OfType<DrawableOverrule>()
                 .FirstOrDefault(o => !o._customFilter || o.IsApplicable(subject));
     }
 
