@@ -22,18 +22,16 @@ using Entity = Autodesk.AutoCAD.DatabaseServices.Entity;
 namespace SYDEFEN.Tests
 {
     /// <summary>
-    /// The plug-in loaded as the host loads it: its own settings and registry in a folder of the test, the
+    /// The plug-in loaded as the host loads it: its own settings in a folder of the test, the
     /// refusing licence server as HTTP proxy.
     /// </summary>
     public class Loaded
     {
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "sydefen-tests");
-
         public Loaded()
         {
-            if (Directory.Exists(Dir)) Directory.Delete(Dir, true);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Dir);
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Dir, "registry"));
+            string dir = Path.Combine(Path.GetTempPath(), "sydefen-tests");
+            if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dir);
             var server = LicenceServer.Program.Start(18028);
             new Thread(() => { while (true) LicenceServer.Program.Answer(server.GetContext()); }) { IsBackground = true }.Start();
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:18028");
@@ -46,12 +44,7 @@ namespace SYDEFEN.Tests
 
     public class SYDEFENTests : IClassFixture<Loaded>
     {
-        readonly Loaded _loaded;
-
-        public SYDEFENTests(Loaded loaded)
-        {
-            _loaded = loaded;
-        }
+        public SYDEFENTests(Loaded loaded) { }
 
         static void Type(params string[] lines) => AcadStub.CommandLine.Push(lines);
 
