@@ -18,7 +18,6 @@ using System.Data;
 using System.Collections.Specialized;
 using System.Security.Cryptography;
 using Autodesk.AutoCAD.Windows;
-using INILibrary;
 using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 
@@ -75,7 +74,7 @@ namespace DT_Insert_Atts
                 DTINSERTfunction();
             }
             else {
-                PrisaLor.License.showLicenseError("DTInsertAttribute");
+                DTInsertAttribute.PrisaLor.License.showLicenseError("DTInsertAttribute");
             }
         
         }

@@ -48,7 +48,7 @@ namespace DTInsertAttribute.Tools.Ringleitung
         /// </summary>
         private void myLoad()
         {
-            if (_AppProperties != null && _AppProperties.Properties != null)
+            if (_AppProperties.Properties != null)
             {
                 foreach (DTInsertAttribute.Tools.SUBs.Propertie _my in _AppProperties.Properties)
                 {

@@ -5,7 +5,7 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
-using DTSubClass;
+using ElroLor.Tools.SUBs;
 
 namespace DTInsertAttribute.Tools.SUBs
 {

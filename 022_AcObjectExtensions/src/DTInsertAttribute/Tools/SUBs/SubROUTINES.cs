@@ -6,7 +6,6 @@ using acEditor = Autodesk.AutoCAD.EditorInput;
 using ACAPP = Autodesk.AutoCAD.ApplicationServices;
 using acDRAW = Autodesk.AutoCAD.DatabaseServices;
 using ACGEOM = Autodesk.AutoCAD.Geometry;
-using ACEDBIND = Autodesk.AutoCAD.DatabaseServices.Indexes;
 
 using DynamicBlockReferenceProperty = Autodesk.AutoCAD.DatabaseServices.DynamicBlockReferenceProperty;
 using System.Windows;
