@@ -64,7 +64,7 @@ namespace DT_ACSTD_Controls
             // effect.
             dlg_FolderSelect.ShowNewFolderButton = ShowCreateNewFolderButton;
             dlg_FolderSelect.Description = DescriptionText;
-            dlg_FolderSelect.ShowDialog(this);
+            if (dlg_FolderSelect.ShowDialog(this) != DialogResult.OK) { return; }
             FolderName = dlg_FolderSelect.SelectedPath;
             // Callers can append a file name directly. For example, C:\Data becomes C:\Data\, and
             // a drive root such as C:\ is left as it is.

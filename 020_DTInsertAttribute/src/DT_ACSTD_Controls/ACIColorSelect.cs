@@ -85,7 +85,7 @@ namespace DT_ACSTD_Controls
       {
         ARGB = argb;
 
-        ColorIndex = ColorIndex;
+        ColorIndex = ColorIndexNr;
       }
       SetColorByArgb();
 

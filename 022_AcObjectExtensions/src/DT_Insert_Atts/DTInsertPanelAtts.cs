@@ -134,7 +134,7 @@ namespace DT_Insert_Atts
                     PaletteSetList.Add(ps);
                 }
                 else {
-                    PaletteSetList[DocumentsList.Count] = ps;
+                    PaletteSetList[DocumentsList.Count - 1] = ps;
                 }
             }
             else {
@@ -212,17 +212,14 @@ namespace DT_Insert_Atts
                     case 2:
                         _out.Add(new TypedValue((int)LispDataType.ListBegin, -1));
                         _out.Add(new TypedValue((int)LispDataType.Text, _n));
-                        _out.Add(new TypedValue((int)LispDataType.DottedPair, -1));
                         _out.Add(new TypedValue((int)LispDataType.Text, _h));
-                        _out.Add(new TypedValue((int)LispDataType.ListEnd, -1));
+                        _out.Add(new TypedValue((int)LispDataType.DottedPair, -1));
                         break;
                     default:
                         _out.Add(new TypedValue((int)LispDataType.ListBegin, -1));
                         _out.Add(new TypedValue((int)LispDataType.ListBegin, -1));
                         _out.Add(new TypedValue((int)LispDataType.Text, _n));
-                        _out.Add(new TypedValue((int)LispDataType.DottedPair, -1));
                         _out.Add(new TypedValue((int)LispDataType.Text, _h));
-                        _out.Add(new TypedValue((int)LispDataType.ListEnd, -1));
                         _out.Add(new TypedValue((int)LispDataType.DottedPair, -1));
 
                         _out.Add(new TypedValue((int)LispDataType.ListBegin, -1));
@@ -230,7 +227,7 @@ namespace DT_Insert_Atts
                             _out.Add(new TypedValue((int)LispDataType.Text, _hs[ii]));
                         }
                         _out.Add(new TypedValue((int)LispDataType.ListEnd, -1));
-                        _out.Add(new TypedValue((int)LispDataType.ListEnd, -1));
+                        _out.Add(new TypedValue((int)LispDataType.DottedPair, -1));
                         break;
                 }
 
@@ -445,7 +442,6 @@ namespace DT_Insert_Atts
                 string iniSec = dev[x];
                 _out.Add(new TypedValue((int)LispDataType.ListBegin, -1));
                 _out.Add(new TypedValue((int)LispDataType.Text, iniSec));
-                _out.Add(new TypedValue((int)LispDataType.DottedPair, -1));
                 _out.Add(new TypedValue((int)LispDataType.ListBegin, -1));
                 var dev1 = INIGetKeys(_File, dev[x]).ToArray();
 
@@ -454,13 +450,12 @@ namespace DT_Insert_Atts
                     var iniVal = INIReadKey(_File, dev[x], dev1[y]);
                     _out.Add(new TypedValue((int)LispDataType.ListBegin, -1));
                     _out.Add(new TypedValue((int)LispDataType.Text, iniKey));
-                    _out.Add(new TypedValue((int)LispDataType.DottedPair, -1));
                     _out.Add(new TypedValue((int)LispDataType.Text, iniVal));
-                    _out.Add(new TypedValue((int)LispDataType.ListEnd, -1));
+                    _out.Add(new TypedValue((int)LispDataType.DottedPair, -1));
                 
                 }
                 _out.Add(new TypedValue((int)LispDataType.ListEnd, -1));
-                _out.Add(new TypedValue((int)LispDataType.ListEnd, -1));
+                _out.Add(new TypedValue((int)LispDataType.DottedPair, -1));
             }
 
             _out.Add(new TypedValue((int)LispDataType.ListEnd, -1));
@@ -1018,7 +1013,7 @@ namespace DT_Insert_Atts
 
         /* ### HDDinfo ### */
         [CommandMethod("HDDINFO")]
-        public static void HDDinfo(string[] args) {
+        public static void HDDinfo() {
 
             StringCollection sc = new StringCollection();
             ManagementClass mc = new ManagementClass("Win32_DiskDrive");
@@ -1142,7 +1137,7 @@ namespace DT_Insert_Atts
                                         string _RefName = "";
 
                                     _result = true;
-                                        _Pattern.Replace("?", " ");
+                                        _Pattern = _Pattern.Replace("?", " ");
                                         // _Pattern is used as a .NET regular expression, so an
                                         // invalid pattern throws here. An empty pattern accepts
                                         // every name.
@@ -1187,7 +1182,7 @@ namespace DT_Insert_Atts
                                 break;
                             case 4:
                                 // XREF Bloecke
-                                if (_BTRa.IsLayout != true && _BTRa.IsAnonymous != true && _BTRa.IsFromExternalReference && _BTRa.IsFromOverlayReference)
+                                if (_BTRa.IsLayout != true && _BTRa.IsAnonymous != true && (_BTRa.IsFromExternalReference || _BTRa.IsFromOverlayReference))
                                 {
                                     _result = true;
                                 }
