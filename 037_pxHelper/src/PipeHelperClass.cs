@@ -20,9 +20,8 @@ namespace pxHelper
         public static ResultBuffer _DatenToResultBuffer(Hashtable _Daten)
         {
             ResultBuffer myXData = new ResultBuffer();
-            // These three markers are reused for every pair. The dotted-pair marker sits between
-            // the key and the value, so each pair reads ListBegin, Text, DottedPair, Double,
-            // ListEnd.
+            // These three markers are reused for every pair. The dotted-pair marker closes each
+            // pair after its value, so each pair reads ListBegin, Text, Double, DottedPair.
             TypedValue start = new TypedValue((int)LispDataType.ListBegin);
             TypedValue stringValue = new TypedValue((int)LispDataType.DottedPair);
             TypedValue end = new TypedValue((int)LispDataType.ListEnd);
@@ -33,9 +32,8 @@ namespace pxHelper
             {
                 myXData.Add(start);
                 myXData.Add(new TypedValue((int)LispDataType.Text, key));
-                myXData.Add(stringValue);
                 myXData.Add(new TypedValue((int)LispDataType.Double, Convert.ToDouble(_Daten[key])));
-                myXData.Add(end);
+                myXData.Add(stringValue);
             }
             myXData.Add(end);
             return myXData;

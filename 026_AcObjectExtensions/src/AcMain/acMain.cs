@@ -1,0 +1,9 @@
+using AcObjectExtensions.StatusDialog;
+
+namespace acMain
+{
+    class acMain : AcXRefLayerFromMaster.ToolMain.mInitialize
+    {
+        protected static StatusWindow _StatusDialog;
+    }
+}
