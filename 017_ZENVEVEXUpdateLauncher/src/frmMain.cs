@@ -16,7 +16,7 @@ namespace ZENVEVEXUpdateLauncher
         {
             DialogResult buttonClicked = DialogResult.OK;
 
-            foreach (Process prog in Process.GetProcesses())
+            foreach (Process prog in Process.GetProcessesByName("acad"))
             {
                 //AutoCAD acad
                 if (prog.ProcessName == ("acad"))
@@ -31,7 +31,7 @@ namespace ZENVEVEXUpdateLauncher
             // Also OK when no acad process runs, so the update then proceeds without a prompt.
             if (buttonClicked == DialogResult.OK)
             {
-                foreach (Process prog in Process.GetProcesses())
+                foreach (Process prog in Process.GetProcessesByName("acad"))
                 {
                     //AutoCAD acad
                     if (prog.ProcessName == ("acad"))

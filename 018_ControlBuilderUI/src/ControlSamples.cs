@@ -676,7 +676,7 @@ namespace ControlBuilder.UI
         {
             switch (_ve)
             {
-                case ValidationsEvent.textChanged:
+                case ValidationsEvent.OnTextChanged:
                     addOnTextChanged(_c, _v, _vk, _em);
                     break;
             }

@@ -4,5 +4,6 @@ namespace ControlBuilder.UI {
     /// </summary>
     public enum Format {
         WithoutZero,
+        long2string,
     }
 }

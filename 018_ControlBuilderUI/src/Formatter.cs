@@ -45,8 +45,10 @@ namespace ControlBuilder.UI
         {
             switch (_format)
             {
-                case Format.DeleteZeros:
+                case Format.WithoutZero:
                     return deleteZeros(_text);
+                case Format.long2string:
+                    return _text;
             }
             //Unbekanntes Format
             return ""; ;

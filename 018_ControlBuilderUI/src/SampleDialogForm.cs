@@ -24,7 +24,7 @@ namespace ControlBuilder.UI
         /// The data gets its parent before the tables are built. Tables are built, shown and put
         /// into edit mode only when data is given.
         /// </summary>
-        public SampleDialogForm(string _label, object _d, Func<bool> _uf)
+        public SampleDialogForm(string _label, object _d, Func<bool> _uf = null)
         {
             InitializeComponent();
 
@@ -62,7 +62,7 @@ namespace ControlBuilder.UI
         {
             //Builds the Tables and Container, refer to ClBuilder for the list of contruction methods
             _container = ClBuilder.buildTableInputs(_splitContainerObject.Panel1, "", _validatorObject,
-                ClBuilder.getOrderedPrperties(_dataObject), 1, TableLayoutPanelCellBorderStyle.None);
+                ClBuilder.getOrderedPrperties(_dataObject), 1, TableLayoutPanelCellBorderStyle.None, null);
         }
 
         //Builds the Datauodate, refer to ClBuilder for the list of contruction methods
@@ -88,7 +88,7 @@ namespace ControlBuilder.UI
         {
             if (_dataObject != null)
             {
-                ClBuilder.editData(_container, _dataObject, AppState.None);
+                ClBuilder.editData(_container, _dataObject, AppState.None, false);
             }
         }
 

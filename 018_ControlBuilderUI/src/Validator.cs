@@ -24,7 +24,7 @@ namespace ControlBuilder.UI
         private Func<bool> _parentValiationFunc;
         private ErrorMessage _errorMessage;
         private System.Collections.Generic.Dictionary<string, bool> _validations;
-        public Validator(ErrorProvider _ep, Func<bool, bool> _f, Func<bool> _pf)
+        public Validator(ErrorProvider _ep, Func<bool, bool> _f = null, Func<bool> _pf = null)
         {
             _errorProvider = _ep;
             _postValiationFunc = _f;

@@ -66,7 +66,7 @@ namespace DBModel
         }
         private global::System.Int16 _ID;
         [AttOrder(0)]
-        [ControlConfig("Id", CSamplesKey.Int, false, -1, 1, 30, 70, 20)]
+        [ControlConfig("Id", CSamplesKey.SimpleText, false, -1, 1, 30, 70, 20)]
         public Int16 PID
         {
             get { return ID; }
@@ -90,7 +90,7 @@ namespace DBModel
         }
         private global::System.String _Name;
         [AttOrder(1)]
-        [ControlConfig("Name", CSamplesKey.String, false, 1, 2, 30, 70, 20)]
+        [ControlConfig("Name", CSamplesKey.SimpleText, false, 1, 2, 30, 70, 20)]
         public string PName
         {
             get { return Name; }
@@ -115,7 +115,7 @@ namespace DBModel
         }
         private global::System.String _Number;
         [AttOrder(2)]
-        [ControlConfig("Nummer", CSamplesKey.String, false, 1, 3, 30, 70, 20)]
+        [ControlConfig("Nummer", CSamplesKey.SimpleText, false, 1, 3, 30, 70, 20)]
         public string PNummer
         {
             get { return Number; }

@@ -109,7 +109,7 @@ namespace DBModel
         }
         private global::System.Int32 _ID;
         [AttOrder(0)]
-        [ControlConfig("Id", CSamplesKey.Int, false, -1, 1, 30, 70, 20)]
+        [ControlConfig("Id", CSamplesKey.SimpleText, false, -1, 1, 30, 70, 20)]
         public int PID
         {
             get { return ID; }
@@ -133,7 +133,7 @@ namespace DBModel
         }
         private global::System.String _Name;
         [AttOrder(1)]
-        [ControlConfig("Name", CSamplesKey.String, false, 1, 2, 30, 70, 20)]
+        [ControlConfig("Name", CSamplesKey.SimpleText, false, 1, 2, 30, 70, 20)]
         public string PName
         {
             get { return Name; }
@@ -157,7 +157,7 @@ namespace DBModel
         }
         private global::System.String _Ort;
         [AttOrder(3)]
-        [ControlConfig("Ort", CSamplesKey.String, false, 1, 3, 30, 70, 20)]
+        [ControlConfig("Ort", CSamplesKey.SimpleText, false, 1, 3, 30, 70, 20)]
         public string POrt
         {
             get { return Ort; }
@@ -181,7 +181,7 @@ namespace DBModel
         }
         private global::System.String _Ansprechpartner;
         [AttOrder(2)]
-        [ControlConfig("Ansprechpartner", CSamplesKey.String, false, 1, -1, 30, 70, 20)]
+        [ControlConfig("Ansprechpartner", CSamplesKey.SimpleText, false, 1, -1, 30, 70, 20)]
         public string PAnsprechpartner
         {
             get { return Ansprechpartner; }
@@ -205,7 +205,7 @@ namespace DBModel
         }
         private global::System.String _Email;
         [AttOrder(4)]
-        [ControlConfig("Email", CSamplesKey.String, false, 1, -1, 30, 70, 20)]
+        [ControlConfig("Email", CSamplesKey.SimpleText, false, 1, -1, 30, 70, 20)]
         public string PEmail
         {
             get { return Email; }
@@ -229,7 +229,7 @@ namespace DBModel
         }
         private global::System.Boolean _DoAdvertise;
         [AttOrder(5)]
-        [ControlConfig("Werbung", CSamplesKey.Bool, false, 1, -1, 30, 70, 20)]
+        [ControlConfig("Werbung", CSamplesKey.SimpleCheckBox, false, 1, -1, 30, 70, 20)]
         public bool PWerbung
         {
             get { return DoAdvertise; }

@@ -85,7 +85,7 @@ namespace DBModel
         {
             this._Name = _name;
         }
-        [ControlBuilder.UI.ControlConfig("Id", ControlBuilder.UI.CSamplesKey.Integer, false, -1, 1, 30, 70, 20)]
+        [ControlBuilder.UI.ControlConfig("Id", ControlBuilder.UI.CSamplesKey.SimpleText, false, -1, 1, 30, 70, 20)]
         [ControlBuilder.UI.AttOrder(0)]
         public int PID
         {
@@ -98,7 +98,7 @@ namespace DBModel
                 this.ID = value;
             }
         }
-        [ControlBuilder.UI.ControlConfig("Name", ControlBuilder.UI.CSamplesKey.Text, false, 1, 2, 30, 70, 20)]
+        [ControlBuilder.UI.ControlConfig("Name", ControlBuilder.UI.CSamplesKey.SimpleText, false, 1, 2, 30, 70, 20)]
         [ControlBuilder.UI.AttOrder(1)]
         public string PName
         {

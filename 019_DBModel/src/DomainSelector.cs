@@ -19,7 +19,7 @@ namespace DBModel
 
         #region UI-Fields
 
-        [ControlConfig("Domain", CSamplesKey.enumControl, false, 1, -1, 30, 70, 20)]
+        [ControlConfig("Domain", CSamplesKey.InSetSimpleComboBox, false, 1, -1, 30, 70, 20)]
         [ElementSet("Domains")]
         [AttOrder(0)]
         public string PDomain

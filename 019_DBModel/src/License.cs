@@ -228,7 +228,7 @@ namespace DBModel
         #region Eigenschaften zur Formularanzeige
 
         [AttOrder(0)]
-        [ControlConfig("Id", CSamplesKey.stringdefault, false, -1, 1)]
+        [ControlConfig("Id", CSamplesKey.SimpleText, false, -1, 1)]
         public int PID
         {
             get
@@ -238,8 +238,8 @@ namespace DBModel
         }
 
         [AttOrder(1)]
-        [ControlConfig("Seriennummer", CSamplesKey.date, false, 1, -1)]
-        [Formatter(Format.long2string)]
+        [ControlConfig("Seriennummer", CSamplesKey.SimpleText, false, 1, -1)]
+        [ControlBuilder.UI.Formatter(Format.long2string)]
         public Int64 PSerialnumber
         {
             get
@@ -253,7 +253,7 @@ namespace DBModel
         }
 
         [AttOrder(2)]
-        [ControlConfig("Lizenzname", CSamplesKey.stringdefault, false, -1, 2)]
+        [ControlConfig("Lizenzname", CSamplesKey.SimpleText, false, -1, 2)]
         public string PLizenzName
         {
             get
@@ -266,7 +266,7 @@ namespace DBModel
         }
 
         [AttOrder(2)]
-        [ControlConfig("Lizenz-Objekt", CSamplesKey.stringclasstyp, false, 1, -1)]
+        [ControlConfig("Lizenz-Objekt", CSamplesKey.SimpleText, false, 1, -1)]
         [ClassType("BasisClass")]
         public LicenseType PLizenzObject
         {
@@ -277,7 +277,7 @@ namespace DBModel
         }
 
         [AttOrder(3)]
-        [ControlConfig("Autocad-Version", CSamplesKey.stringdefault, false, -1, 3)]
+        [ControlConfig("Autocad-Version", CSamplesKey.SimpleText, false, -1, 3)]
         public string PAutocadVersionName
         {
             get
@@ -292,7 +292,7 @@ namespace DBModel
         }
 
         [AttOrder(4)]
-        [ControlConfig("Tool", CSamplesKey.combo, false, 1, 4, 30, 70, 20)]
+        [ControlConfig("Tool", CSamplesKey.InSetSimpleComboBox, false, 1, 4, 30, 70, 20)]
         [ElementSet("Tools")]
         public string PToolName
         {
@@ -316,7 +316,7 @@ namespace DBModel
         }
 
         [AttOrder(5)]
-        [ControlConfig("Firma", CSamplesKey.combo, false, 1, 5, 30, 70, 20)]
+        [ControlConfig("Firma", CSamplesKey.InSetSimpleComboBox, false, 1, 5, 30, 70, 20)]
         [ElementSet("Companies")]
         public string PFirmenName
         {
@@ -340,7 +340,7 @@ namespace DBModel
         }
 
         [AttOrder(6)]
-        [ControlConfig("Maschinen", CSamplesKey.stringclasstyp, false, 1, -1)]
+        [ControlConfig("Maschinen", CSamplesKey.SimpleText, false, 1, -1)]
         [ClassType("ListOfClasses")]
         public List<Machine> PDomains
         {
@@ -926,7 +926,7 @@ namespace DBModel
 
         #region Enumeration
 
-        [ButtonConfig("ok", 1, "Lizenztyp ändern", CSamplesKey.image, "edit")]
+        [ButtonConfig("ok", 1, "Lizenztyp ändern", CSamplesKey.SimpleButtonClick, new string[] { "edit" })]
         public void funcChangeLicenseType()
         {
             LicenseTypeSelector lts = new LicenseTypeSelector(LicenseType.GetType());
@@ -962,7 +962,7 @@ namespace DBModel
             tellParent("PLizenzObject", lt);
         }
 
-        [ButtonConfig("ok", 1, "neue Seriennummer erstellen", CSamplesKey.image, "create")]
+        [ButtonConfig("ok", 1, "neue Seriennummer erstellen", CSamplesKey.SimpleButtonClick, new string[] { "create" })]
         public void funcSetSerialNumber()
         {
             // A new serial number is taken from Helper.getNextTick and the parent form is then

@@ -207,22 +207,22 @@ namespace DBModel
         /// The layout arguments position the generated edit field; AttOrder sets its place in the
         /// form.
         /// </summary>
-        [ControlConfigAttribute("Id", CSamplesKey.STRING, false, -1, 1, 30, 70, 20), AttOrder(0)]
+        [ControlConfig("Id", CSamplesKey.SimpleText, false, -1, 1, 30, 70, 20), AttOrder(0)]
         public int PID { get { return ID; } set { ID = value; } }
 
-        [ControlConfigAttribute("Name", CSamplesKey.STRING, false, -1, 2, 30, 70, 20), AttOrder(1)]
+        [ControlConfig("Name", CSamplesKey.SimpleText, false, -1, 2, 30, 70, 20), AttOrder(1)]
         public string PName { get { return Name; } set { Name = value; } }
 
-        [ControlConfigAttribute("Maschine-ID", CSamplesKey.STRING, false, -1, 2, 30, 70, 20), AttOrder(2)]
+        [ControlConfig("Maschine-ID", CSamplesKey.SimpleText, false, -1, 2, 30, 70, 20), AttOrder(2)]
         public string PMachineID { get { return MachineID; } set { MachineID = value; } }
 
-        [ControlConfigAttribute("Domain", CSamplesKey.STRING, false, -1, 3, 30, 70, 20), AttOrder(3)]
+        [ControlConfig("Domain", CSamplesKey.SimpleText, false, -1, 3, 30, 70, 20), AttOrder(3)]
         public string PDomain { get { return Domain; } set { Domain = value; } }
 
-        [ControlConfigAttribute("Betriebssystem", CSamplesKey.STRING, false, -1, 4, 30, 70, 20), AttOrder(4)]
+        [ControlConfig("Betriebssystem", CSamplesKey.SimpleText, false, -1, 4, 30, 70, 20), AttOrder(4)]
         public string POS { get { return OS; } set { OS = value; } }
 
-        [ControlConfigAttribute("Verfallsdatum", CSamplesKey.DATETIME, false, 1, 5, 30, 70, 20), AttOrder(5)]
+        [ControlConfig("Verfallsdatum", CSamplesKey.SimpleCalenderText, false, 1, 5, 30, 70, 20), AttOrder(5)]
         public string PExpirationDate { get { return ExpirationDate.ToString(); } set { ExpirationDate = Convert.ToDateTime( value); } }
 
 
@@ -450,7 +450,7 @@ namespace DBModel
         }
         private Int32 _MaxStartedInstances;
 
-        [ControlConfigAttribute("Anzahl Rechner", CSamplesKey.INTEGER, false, 1, -1, 30, 70, 20), AttOrder(1)]
+        [ControlConfig("Anzahl Rechner", CSamplesKey.PositiveNumberSimpleText, false, 1, -1, 30, 70, 20), AttOrder(1)]
         public int PMaxStartedInstances { get { return MaxStartedInstances; } set { MaxStartedInstances = value; } }
 
         public PoolLicense() : base()

@@ -21,7 +21,7 @@ namespace DBModel
 
         #region UI-Fields
 
-        [ControlConfig("Lizenz-Typ", CSamplesKey.enumControl, false, 1, -1, 30, 70, 20)]
+        [ControlConfig("Lizenz-Typ", CSamplesKey.InSetSimpleComboBox, false, 1, -1, 30, 70, 20)]
         [ElementSet("LicTypes")]
         [AttOrder(0)]
         public string PLicType

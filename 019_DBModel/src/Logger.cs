@@ -263,7 +263,7 @@ namespace DBModel
             }
         }
 
-        public static void logFunctionStart(string _funcName, object[] _params)
+        public static void logFunctionStart(string _funcName, params object[] _params)
         {
             string _s = "Die Funktion '" + _funcName + "' wird ";
 

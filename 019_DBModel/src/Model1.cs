@@ -168,7 +168,7 @@ namespace DBModel
         {
             _data = DB.getDBModel().LicenseTypes.ToList();
         }
-        [ControlBuilder.UI.ControlConfig("Id", ControlBuilder.UI.CSamplesKey.Integer, false, -1, -1, 30, 70, 20)]
+        [ControlBuilder.UI.ControlConfig("Id", ControlBuilder.UI.CSamplesKey.SimpleText, false, -1, -1, 30, 70, 20)]
         [ControlBuilder.UI.AttOrder(0)]
         public int PID
         {
@@ -177,7 +177,7 @@ namespace DBModel
                 return this.ID;
             }
         }
-        [ControlBuilder.UI.ControlConfig("Typ", ControlBuilder.UI.CSamplesKey.Integer, true, -1, -1, 30, 70, 20)]
+        [ControlBuilder.UI.ControlConfig("Typ", ControlBuilder.UI.CSamplesKey.SimpleText, true, -1, -1, 30, 70, 20)]
         [ControlBuilder.UI.AttOrder(1)]
         public string PType
         {
@@ -348,7 +348,7 @@ namespace DBModel
         public CompanyLicense()
         {
         }
-        [ControlBuilder.UI.ControlConfig("Domains", ControlBuilder.UI.CSamplesKey.EntityObjectDataSource, false, 1, -1, 30, 70, 20)]
+        [ControlBuilder.UI.ControlConfig("Domains", ControlBuilder.UI.CSamplesKey.SimpleText, false, 1, -1, 30, 70, 20)]
         [ControlBuilder.UI.AttOrder(3)]
         [ControlBuilder.UI.ClassType("ListOfClasses")]
         public List<Domain> PDomains
@@ -593,7 +593,7 @@ namespace DBModel
         {
             return "Compnay-Lizenz (" + this.ID + ")";
         }
-        [ControlBuilder.UI.ButtonConfig("ok", 1, "Domain hinzufügen", ControlBuilder.UI.CSamplesKey.Form, new string[] { "edit", "create", "none" })]
+        [ControlBuilder.UI.ButtonConfig("ok", 1, "Domain hinzufügen", ControlBuilder.UI.CSamplesKey.SimpleButtonClick, new string[] { "edit", "create", "none" })]
         public void funcAddDomian()
         {
             License l = new License();
@@ -607,7 +607,7 @@ namespace DBModel
             this.addDomain(d);
             this.tellParent("PDomains", this.Domains);
         }
-        [ControlBuilder.UI.ButtonConfig("ok", 2, "Domain löschen", ControlBuilder.UI.CSamplesKey.Form, new string[] { "edit", "none" })]
+        [ControlBuilder.UI.ButtonConfig("ok", 2, "Domain löschen", ControlBuilder.UI.CSamplesKey.SimpleButtonClick, new string[] { "edit", "none" })]
         public void funcDeleteDomian()
         {
             this.loadDomains();

@@ -228,11 +228,11 @@ namespace DBModel
         private const char PadChar = '0';
         public const int ToolKeyLength = 10;
 
-        [ControlConfig("Id", CSamplesKey.Number, false, -1, 1, 30, 70, 20)]
+        [ControlConfig("Id", CSamplesKey.SimpleText, false, -1, 1, 30, 70, 20)]
         [AttOrder(0)]
         public int PID { get { return ID; } set { ID = value; } }
 
-        [ControlConfig("Name", CSamplesKey.FixedString, false, 1, 2, 30, 70, 20)]
+        [ControlConfig("Name", CSamplesKey.SimpleText, false, 1, 2, 30, 70, 20)]
         [AttOrder(1)]
         public string PName { get { return Name; } set { Name = value; } }
         /// <summary>
@@ -248,19 +248,19 @@ namespace DBModel
         
         } }
         
-        [ControlConfig("Aktuelle Version", CSamplesKey.FixedString, false, 1, 3, 30, 70, 20)]
+        [ControlConfig("Aktuelle Version", CSamplesKey.SimpleText, false, 1, 3, 30, 70, 20)]
         [AttOrder(2)]
         public string PAktuelleVersion { get { return CurrentVersion; } set { CurrentVersion = value; } }
 
-        [ControlConfig("Letzte Version", CSamplesKey.FixedString, false, 1, -1, 30, 70, 20)]
+        [ControlConfig("Letzte Version", CSamplesKey.SimpleText, false, 1, -1, 30, 70, 20)]
         [AttOrder(3)]
         public string PLetzteVersion { get { return PreviousVersion; } set { PreviousVersion = value; } }
 
-        [ControlConfig("Upload-Pfad", CSamplesKey.FixedString, false, 1, -1, 30, 70, 20)]
+        [ControlConfig("Upload-Pfad", CSamplesKey.SimpleText, false, 1, -1, 30, 70, 20)]
         [AttOrder(4)]
         public string PUploadPfad { get { return UpdateFileLocation; } set { UpdateFileLocation = value; } }
 
-        [ControlConfig("Autocad-Version", CSamplesKey.Autocad, false, 1, 4, 30, 70, 20)]
+        [ControlConfig("Autocad-Version", CSamplesKey.InSetSimpleComboBox, false, 1, 4, 30, 70, 20)]
         [AttOrder(5)]
         [ElementSet("AutocadVersions")]
         public string PAutocadVersionName { get {
@@ -283,7 +283,7 @@ namespace DBModel
                 
         } }
 
-        [ControlConfig("FreeWare",CSamplesKey.CheckBox,false,1,5,30,70,20)]
+        [ControlConfig("FreeWare",CSamplesKey.SimpleCheckBox,false,1,5,30,70,20)]
         [AttOrder(6)]
         public bool PIsFreeWare { get { return IsFreeWare; } set { IsFreeWare = value; } }
 
@@ -729,7 +729,7 @@ namespace DBModel
         /// at the uploaded copy. It then notifies the parent control. If the dialog returns null,
         /// nothing changes.
         /// </summary>
-        [ButtonConfig("ok",1,"Neue Version hochladen", CSamplesKey.OpenFile,"edit")]
+        [ButtonConfig("ok",1,"Neue Version hochladen", CSamplesKey.SimpleButtonClick, new string[] { "edit" })]
         public void funcSetUpdatePath()
         {
             OpenFileForm _of = new OpenFileForm("Datei wählen");

@@ -131,7 +131,7 @@ namespace DBModel
 
         #region UI-Relevant Fields
 
-        [ControlConfig("Id", CSamplesKey.intControl, false, -1, 1, 30, 70, 20)]
+        [ControlConfig("Id", CSamplesKey.SimpleText, false, -1, 1, 30, 70, 20)]
         [AttOrder(0)]
         public int PID 
         { 
@@ -139,7 +139,7 @@ namespace DBModel
             set { ID = value; } 
         }
 
-        [ControlConfig("Benutzername", CSamplesKey.stringControl, false, 1, 2, 30, 70, 20)]
+        [ControlConfig("Benutzername", CSamplesKey.NotEmptyNewSimpleText, false, 1, 2, 30, 70, 20)]
         [ElementSet("AllUsers")]
         [AttOrder(1)]
         public string PUsername
@@ -148,7 +148,7 @@ namespace DBModel
             set { Username = value; }
         }
 
-        [ControlConfig("Kennwort", CSamplesKey.passwordcontrol, false, 1, -1, 30, 70, 20)]
+        [ControlConfig("Kennwort", CSamplesKey.NotEmptySimplePassword, false, 1, -1, 30, 70, 20)]
         [AttOrder(2)]
         public string PPassword
         {
@@ -163,7 +163,7 @@ namespace DBModel
             }
         }
 
-        [ControlConfig("Administrator", CSamplesKey.boolControl, false, 0, -1, 30, 70, 20)]
+        [ControlConfig("Administrator", CSamplesKey.SimpleCheckBox, false, 0, -1, 30, 70, 20)]
         [AttOrder(3)]
         public bool PIsAdmin
         {
@@ -171,7 +171,7 @@ namespace DBModel
             set { IsAdmin = value; }
         }
 
-        [ControlConfig("Tools", CSamplesKey.listSelectionControl, false, 0, -1, 30, 70, 20)]
+        [ControlConfig("Tools", CSamplesKey.SimpleListView, false, 0, -1, 30, 70, 20)]
         [AttOrder(4)]
         [ElementSet("AllTools")]
         public List<object> PTools
