@@ -433,17 +433,17 @@ namespace DBModel
             {
                 _fileBytes = new byte[_fs.Length];
                 _fs.Read(_fileBytes, 0, _fileBytes.Length);
-                // The file bytes are turned into text with the system default code page and turned
-                // back into bytes below with the same encoding. The body length is therefore taken
-                // from the re-encoded string, not from the file length.
-                _sb.Append(System.Text.Encoding.Default.GetString(_fileBytes));
+                // The file bytes are turned into text with Latin-1, which keeps every byte as one
+                // character, and turned back into bytes below with the same encoding. The body length
+                // is therefore taken from the re-encoded string, not from the file length.
+                _sb.Append(System.Text.Encoding.GetEncoding(28591).GetString(_fileBytes));
             };
             _sb.AppendFormat("\r\n");
             _sb.AppendFormat("--{0}", _formDataBoundary);
 
             // ContentLength must equal the exact byte count written to the request stream. It is
             // set from the encoded buffer so header and body agree.
-            byte[] _dataBytes = System.Text.Encoding.Default.GetBytes(_sb.ToString());
+            byte[] _dataBytes = System.Text.Encoding.GetEncoding(28591).GetBytes(_sb.ToString());
             _request.ContentLength = _dataBytes.Length;
 
             using (System.IO.Stream _requestStream = _request.GetRequestStream())

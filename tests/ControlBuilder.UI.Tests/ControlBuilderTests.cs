@@ -6,6 +6,7 @@ using ControlBuilder.UI;
 using csExtensions;
 using csExtensions.Security;
 using Xunit;
+using static Dialogs;
 
 public class Part
 {
@@ -19,18 +20,6 @@ public class Part
 
 public class ControlBuilderTests
 {
-    // Answers the next dialog the code opens, as a user would, once the dialog is on screen.
-    internal static void Answer(Action<Form> user)
-    {
-        int open = Application.OpenForms.Count;
-        var t = new Timer { Interval = 300 };
-        t.Tick += (s, e) => { if (Application.OpenForms.Count <= open) return; t.Stop(); user(Application.OpenForms[Application.OpenForms.Count - 1]); };
-        t.Start();
-    }
-    static T Find<T>(Control c, string name) where T : Control => (T)c.Controls.Find(name, true).Single();
-    static void Click(Form f, string text) => AllControls(f).OfType<Button>().First(b => b.Text == text).PerformClick();
-    static System.Collections.Generic.IEnumerable<Control> AllControls(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(AllControls(x)));
-
     [Fact]
     public void DialogShowsFieldsValidatesAndWritesBack()
     {
@@ -63,7 +52,7 @@ public class ControlBuilderTests
         {
             Answer(fd =>
             {
-                AllControls(fd).OfType<ComboBox>().First(c => c.Text == "openFileDialog1").Text = file;
+                All(fd).OfType<ComboBox>().First(c => c.Text == "openFileDialog1").Text = file;
                 Click(fd, "Open");
                 Click(f, "OK");
             });
