@@ -233,7 +233,7 @@ namespace QuaviNor
                         Company company = DB.getDBModel().Companies.Where(_c => _c.Name.ToUpper() == _name.ToUpper() && _c.Email.ToUpper() == _email.ToUpper() && _c.Ansprechpartner.ToUpper() == _ansprechpartner.ToUpper() && _c.Ort.ToUpper() == _ort.ToUpper()).FirstOrDefault();
                         if (company == null)
                         {
-                            company = Company.addCompany(_name, _ort, _ansprechpartner, _email, _doAdvertise);
+                            company = Company.addCompany(_name, _ort, _ansprechpartner, _email, _doAdvertise, true);
                         }
                         if (company == null)
                         {
