@@ -18,7 +18,7 @@ public class LauncherTests
         // mypath.dat names the installed copy the way the plug-ins write it: a Windows path.
         File.WriteAllText(Path.Combine(update, "mypath.dat"), Path.Combine(installed, "Tool.dll").Replace('/', '\\'));
 
-        var launcher = Process.Start(new ProcessStartInfo(typeof(ZENVEVEXUpdateLauncher.frmMain).Assembly.Location) { WorkingDirectory = update, UseShellExecute = false });
+        var launcher = Process.Start(new ProcessStartInfo(new System.Uri(typeof(ZENVEVEXUpdateLauncher.frmMain).Assembly.CodeBase).LocalPath) { WorkingDirectory = update, UseShellExecute = false });
         Assert.True(launcher.WaitForExit(60000));
 
         Assert.Equal("new", File.ReadAllText(Path.Combine(installed, "Tool.dll")));
