@@ -61,7 +61,7 @@ namespace AcRaumdatenZuBauteil
 				{
 					Dictionary<string, string> dicTransfer = new Dictionary<string, string>();					
 					// The target tag is upper-cased, so the component attribute dictionary must
-					// use upper-case keys, otherwise the lookup throws.
+					// use upper-case keys; a component without the tag is skipped.
 					dicTransfer.Add(_TargetAttribut.ToUpper(),_Bezeichnung);
 					
 					AttributeReference _ar;
@@ -69,6 +69,7 @@ namespace AcRaumdatenZuBauteil
 					{
 						foreach (Bauteil bt in _Bauteile)
 						{
+							if (!bt._Attributes.ContainsKey(kv.Key)) { continue; }
 							_ar = (AttributeReference)_tr.GetObject(bt._Attributes[kv.Key], OpenMode.ForWrite);
 							_ar.TextString = kv.Value;
 							_ar.Close();

@@ -397,6 +397,7 @@ namespace AcRaumdatenZuBauteil
                         string _stw = pl._Raumstempel._AttributDaten[_Config.FarbenAttribut];
 
                         int _fbind = _Config.GetFarbeByValue(_stw);
+                        if (_fbind == int.MaxValue) { continue; }
                         Color _targetColor = _Color.dtConvertToAcColor(_fbind);
 
                         Hatch hat = new Hatch();

@@ -129,7 +129,11 @@ namespace ElroLor.ToolMain
                         NewDB.dtSetCostumProperties(header, pi.Value, true);
                     }
                     sr.Close();
+                    // ToBlockRefs works on the working drawing, which is the new one only while set here.
+                    Database previousDb = HostApplicationServices.WorkingDatabase;
+                    HostApplicationServices.WorkingDatabase = NewDB;
                     AcPlanliste.Tool.ToBlockRefs(false, false);
+                    HostApplicationServices.WorkingDatabase = previousDb;
                     // Dictionary.Add throws if this database is already mapped. That can happen if
                     // the event fires twice for the same database before a save has removed the
                     // entry.
