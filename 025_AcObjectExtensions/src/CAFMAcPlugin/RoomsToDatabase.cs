@@ -111,7 +111,6 @@ namespace CAFMAcPlugin
                                 // comparison ignores case. Other polyline types are discarded.
                                 if (_ent.GetType() == typeof(Polyline) && _e.Layer.ToUpper() == _RoomPolygonLayer.ToUpper())
                                 {
-                                    _e.TransformBy(ms2ps);
                                     _e.LayerId = _roomPolygonMoveToLayerId;
                                     BTRSpace.dtAppendEntity(_tr, _e);
                                     _PolygonsId_Area.Add(_e.ObjectId, ((Polyline)_e).Area);
