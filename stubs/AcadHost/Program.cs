@@ -80,7 +80,8 @@ namespace AcadHost
                     foreach (LispFunctionAttribute l in m.GetCustomAttributes(typeof(LispFunctionAttribute), false)) LispFunctions[l.GlobalName] = m;
                 }
             Type appType = asm.GetCustomAttributes(typeof(ExtensionApplicationAttribute), false).Cast<ExtensionApplicationAttribute>().Select(a => a.Type).FirstOrDefault()
-                           ?? types.FirstOrDefault(t => typeof(IExtensionApplication).IsAssignableFrom(t) && !t.IsAbstract);
+                           ?? types.Where(t => typeof(IExtensionApplication).IsAssignableFrom(t) && !t.IsAbstract)
+                                   .OrderBy(t => typeof(IExtensionApplication).IsAssignableFrom(t.BaseType)).FirstOrDefault();
             if (appType == null) return null;
             IExtensionApplication app = null;
             try

@@ -54,6 +54,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (_db == null) return ids;
             foreach (DBObject o in _db.AllObjects.ToList())
                 if (o is BlockReference br && !br.IsErased && br.BlockTableRecord == ObjectId && !br.OwnerId.IsNull) ids.Add(br.ObjectId);
+            if (!directOnly)
+                foreach (ObjectId id in ids.Cast<ObjectId>().ToList())
+                    if (id.Target.OwnerId.Target is BlockTableRecord owner && !owner.IsLayout && owner.ObjectId != ObjectId)
+                        foreach (ObjectId nested in owner.GetBlockReferenceIds(false, forceValidity))
+                            if (!ids.Contains(nested)) ids.Add(nested);
             return ids;
         }
         /// <summary>The anonymous blocks that represent this dynamic block.</summary>

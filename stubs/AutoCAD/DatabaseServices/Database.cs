@@ -201,6 +201,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             DwgFile.Write(this, fileName);
             Filename = Path.GetFullPath(fileName);
             Modified = false;
+            RaiseSaveComplete(Filename);
         }
         public void Save() => SaveAs(Filename, DwgVersion.Current);
 

@@ -50,7 +50,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (child is SymbolTableRecord) { child._owner = ObjectId; Records.Add(child.ObjectId); }
             else base.AddChild(child, key);
         }
-        public IEnumerator GetEnumerator() => Records.Where(id => !id.IsErased).ToList().GetEnumerator();
+        public SymbolTableEnumerator GetEnumerator() => new SymbolTableEnumerator(Records.Where(id => !id.IsErased).ToList());
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         public IEnumerable IncludingErased => Records.ToList();
     }
 

@@ -24,7 +24,7 @@ namespace Autodesk.AutoCAD.EditorInput
 
     public abstract partial class DrawJig : Jig
     {
-        internal override bool DoUpdate() => true;
+        internal override bool DoUpdate() => WorldDraw(new GraphicsInterface.WorldDraw());
     }
 
     public abstract partial class JigPromptOptions
