@@ -13,7 +13,7 @@ namespace AcElreVexTools.ToolMain
     {
         public static void UnlockAll()
         {
-            using (Database _db = HostApplicationServices.WorkingDatabase)
+            Database _db = HostApplicationServices.WorkingDatabase;
             {
                 int _Cnt = 0;
                 int _CntEntsp = 0;

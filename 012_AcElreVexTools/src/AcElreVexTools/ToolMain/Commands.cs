@@ -10,6 +10,8 @@ using Autodesk.AutoCAD.Windows;
 
 // Ziel Assembly Name ändern
 [assembly: CommandClass(typeof(AcElreVexTools.ToolMain.Commands))]
+[assembly: CommandClass(typeof(AcElreVexTools.HöhenKote))]
+[assembly: CommandClass(typeof(AcElreVexTools.Plot))]
 
 namespace AcElreVexTools.ToolMain
 {
