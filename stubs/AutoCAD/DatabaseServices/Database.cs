@@ -29,6 +29,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public string Filename { get; internal set; } = "";
         public string OriginalFileName => Filename;
         public long Handseed => _handSeed;
+        /// <summary>Changed since read or saved (the DBMOD system variable).</summary>
+        internal bool Modified { get; set; }
 
         #region Objects and handles
 
@@ -121,6 +123,20 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
         }
 
+        /// <summary>The current layout ("Model" or a paper space layout); setting it switches TileMode.</summary>
+        internal string CurrentLayoutName
+        {
+            get => TileMode ? "Model" : ((Layout)((BlockTableRecord)CurrentSpaceId.Target).LayoutId.Target).LayoutName;
+            set
+            {
+                DBDictionary layouts = (DBDictionary)LayoutDictionaryId.Target;
+                if (!layouts.Contains(value)) throw new Runtime.Exception(ErrorStatus.InvalidInput, "No layout " + value);
+                Layout l = (Layout)layouts.GetAt(value).Target;
+                TileMode = l.ModelSpace;
+                if (!l.ModelSpace) SetHeader("CurrentLayoutBlock", l.BlockTableRecordId);
+            }
+        }
+
         #endregion
 
         /// <summary>Creates the tables, records and dictionaries every drawing has, where they are missing.</summary>
@@ -180,6 +196,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             DwgFile.Read(this, fileName);
             Filename = Path.GetFullPath(fileName);
             EnsureDefaults();
+            Modified = false;
         }
         public void CloseInput(bool closeInput) { }
         public void SaveAs(string fileName, DwgVersion version) => SaveAs(fileName, false, version, null);
@@ -187,6 +204,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             DwgFile.Write(this, fileName);
             Filename = Path.GetFullPath(fileName);
+            Modified = false;
         }
         public void Save() => SaveAs(Filename, DwgVersion.Current);
 
