@@ -93,13 +93,12 @@ namespace AcElreVexTools
 
         /// <summary>
         /// Parses the first "%&lt;\_FldId n&gt;%" in a field code into an ObjectId and returns the
-        /// text after its closing "&gt;%". Returns "" with ObjectId.Null when the marker is absent
-        /// or sits at position 0.
+        /// text after its closing "&gt;%". Returns "" with ObjectId.Null when the marker is absent.
         /// </summary>
         public static string FindObjectId( string text, out ObjectId objId )
         {
             int pos = text.IndexOf( "%<\\_FldId " );
-            if ( pos > 0 )
+            if ( pos >= 0 )
             {
                 int objPos = pos + "%<\\_FldId ".Length;
                 string tmpText = text.Substring( objPos );
