@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Runtime;
+using AcImageInsertAsOLE.ToolMain;
+using Microsoft.Win32;
+using Xunit;
+
+namespace AcImageInsertAsOLE.Tests
+{
+    /// <summary>A drawing with two images of haus.png, one of plan.png and one of a file that is not loaded.</summary>
+    public class JobTests
+    {
+        static readonly string Output, Folder = Path.Combine(Path.GetTempPath(), "AcImageInsertAsOLE.Tests");
+        static readonly string AppKey = HostApplicationServices.Current.RegistryProductRootKey + @"\Applications\AcImageInsertAsOLE";
+
+        static JobTests()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            HttpListener server = LicenceServer.Program.Start(port);
+            new Thread(() => { while (true) LicenceServer.Program.Answer(server.GetContext()); }) { IsBackground = true }.Start();
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            Registry.CurrentUser.CreateSubKey(HostApplicationServices.Current.RegistryProductRootKey).Dispose();
+            Directory.CreateDirectory(Folder);
+            foreach (string image in new[] { "haus.png", "plan.png" })
+                using (var bitmap = new System.Drawing.Bitmap(80, 60)) bitmap.Save(Path.Combine(Folder, image));
+            Open();
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try { new mInitialize().Initialize(); }
+            finally { Console.SetOut(console); }
+            Output = output.ToString();
+        }
+
+        static string File(string name) => Path.Combine(Folder, name);
+
+        static Database Open()
+        {
+            string drawing = File("bilder.dwg");
+            System.IO.File.WriteAllText(drawing, string.Join("\n", "AcadStub drawing 1", "BlockTable", "  BlockTableRecord Name=*Model_Space",
+                "    RasterImage #40 ImageDefId=#30 Position=0,0,0", "    RasterImage #41 ImageDefId=#30 Position=20,0,0",
+                "    RasterImage #42 ImageDefId=#31 Position=0,20,0", "    RasterImage #43 ImageDefId=#32 Position=20,20,0",
+                "DBDictionary", "  DBDictionary Key=\"ACAD_IMAGE_DICT\"",
+                "    RasterImageDef #30 Key=\"haus\" SourceFileName=\"" + File("haus.png") + "\"",
+                "    RasterImageDef #31 Key=\"plan\" SourceFileName=\"" + File("plan.png") + "\"",
+                "    RasterImageDef #32 Key=\"alt\" SourceFileName=\"" + File("alt.png") + "\" IsLoaded=false"));
+            return Application.DocumentManager.Open(drawing).Database;
+        }
+
+        static ResultBuffer Arg(string file) => new ResultBuffer(new TypedValue((int)LispDataType.Text, file));
+
+        static ObjectId ModelSpace(Database db, Transaction tr) => ((BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead))[BlockTableRecord.ModelSpace];
+
+        [Fact]
+        public void LoadListsCommandsAndIsRefused()
+        {
+            Assert.Contains("-> Bildreferenzen in OLE-Objekte umwandeln: \"AcImageBind\"", Output);
+            Assert.False(mInitialize._IsLizensiert);
+            new mInitialize().Terminate();
+        }
+
+        [Fact]
+        public void UnregisterRemovesTheDemandLoadKey()
+        {
+            new Commands().UNREGISTER();
+            Assert.Null(Registry.CurrentUser.OpenSubKey(AppKey));
+        }
+
+        [Fact]
+        public void LispFunctionsDoNothingForAFileThatIsNotThere()
+        {
+            Assert.True(new Commands().lspCopyImageToClipBoard(Arg(File("alt.png"))));
+            Assert.True(new Commands().lspPasteClippedImageHandling(Arg(File("alt.png"))));
+        }
+
+        [Fact]
+        public void ImageBindPastesEachFileOnceAndPutsTheFrameInPlaceOfItsImages()
+        {
+            Database db = Open();
+            typeof(Commands).Assembly.GetType("AcImageInsertAsOLE.AcmInsertImageAsOle").GetMethod("RunImageRefToOLE").Invoke(null, null);
+            string haus = File("haus.png").Replace("\\", "\\\\");
+            Assert.Equal("(CopyImageToClipBoard \"" + haus + "\")(command \"_.pasteclip\" '(0.0 0.0 0.0))(PasteClippedImageHandling \"" + haus + "\")", AcadStub.CommandLine.ReadLine());
+            Assert.StartsWith("(CopyImageToClipBoard \"" + File("plan.png"), AcadStub.CommandLine.ReadLine());
+            Assert.StartsWith("(CopyImageToClipBoard \"" + File("alt.png"), AcadStub.CommandLine.ReadLine());
+
+            // AutoCAD's paste of the clipboard at the origin, then the LISP call
+            Ole2Frame pasted = new Ole2Frame(System.IO.File.ReadAllBytes(File("haus.png")), Point3d.Origin, new Point3d(8, 6, 0));
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                ((BlockTableRecord)tr.GetObject(ModelSpace(db, tr), OpenMode.ForWrite)).AppendEntity(pasted);
+                tr.Commit();
+            }
+            db.RaiseObjectAppended(pasted);
+            Assert.True(new Commands().lspPasteClippedImageHandling(Arg(File("haus.png"))));
+
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                var frames = new System.Collections.Generic.List<Point3d>();
+                foreach (ObjectId id in (BlockTableRecord)tr.GetObject(ModelSpace(db, tr), OpenMode.ForRead))
+                    if (tr.GetObject(id, OpenMode.ForRead) is Ole2Frame frame) frames.Add(frame.GeometricExtents.MinPoint);
+                Assert.Equal(new[] { Point3d.Origin, new Point3d(20, 0, 0) }, frames);
+                Assert.True(pasted.IsErased);
+                Assert.True(db.GetObjectId(false, new Handle(0x40), 0).IsErased);
+                Assert.False(db.GetObjectId(false, new Handle(0x42), 0).IsErased);
+                DBDictionary images = (DBDictionary)tr.GetObject(((DBDictionary)tr.GetObject(db.NamedObjectsDictionaryId, OpenMode.ForRead)).GetAt("ACAD_IMAGE_DICT"), OpenMode.ForRead);
+                Assert.False(images.Contains("haus"));
+                Assert.True(images.Contains("plan"));
+            }
+        }
+    }
+}
