@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using acMain;
-using acMain.cAutoCAD;
 
 using AcRemoveApplicationsAEC.ToolMain;
 

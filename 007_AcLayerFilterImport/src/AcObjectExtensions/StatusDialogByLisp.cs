@@ -51,7 +51,6 @@ namespace AcObjectExtensions
         }
 
         //Legt einen neuen Dialog an (Titel des Dialoges, Titel in Maske, Titel in Überschrift des Tabs
-        [LispFunction("SD_Initialize")]
         internal static bool SD_Initialize(string _DialogTitle, string _Title, string _tabTitle)
         {
             try
@@ -68,7 +67,6 @@ namespace AcObjectExtensions
             return true;
         }
         //Legt einen neuen Dialog an (Liste mit Statusmeldungen)
-        [LispFunction("SD_Initialize_with_List")]
         internal static bool SD_Initialize(List<string> _Items)
         {
             try
@@ -84,7 +82,6 @@ namespace AcObjectExtensions
         }
 
         //Fügt der vorhandenen Liste Einträge hinzu
-        [LispFunction("SD_AddItem_List")]
         internal static bool SD_AddItem(List<string> _Items)
         {
             // This always returns true, even when adding a single item failed.
@@ -96,7 +93,6 @@ namespace AcObjectExtensions
         }
 
         //Fügt der vorhandenen Liste weitere Einträge hinzu
-        [LispFunction("SD_AddItem")]
         internal static bool SD_AddItem(string _Item)
         {
             // This reuses the open dialog if there is one. Otherwise it creates a new dialog
@@ -124,7 +120,6 @@ namespace AcObjectExtensions
         }
 
         //Startet das Update von Progressbar und Status (true for OK, false for Error)
-        [LispFunction("SD_PerformStep")]
         internal static bool SD_PerformStep(bool _EndWithError)
         {
             // A missing or disposed dialog returns false and performs no step.
@@ -140,7 +135,6 @@ namespace AcObjectExtensions
         }
         #region Close,Finish,Shut_Up
         //Schließt den Dialog (true for Close, false for normal finish)
-        [LispFunction("SD_Close")]
         internal static bool SD_Close(bool _Closing)
         {
             if (_StatusDialog != null && !_StatusDialog.IsDisposed)
@@ -158,6 +152,27 @@ namespace AcObjectExtensions
                 return false;
             }
         }
+        #endregion
+
+        #region LISP-Aufrufe: Texte (auch als Liste) und T/nil aus dem ResultBuffer
+        private static List<string> _Texts(ResultBuffer _Args)
+        {
+            List<string> _Items = new List<string>();
+            foreach (TypedValue _tv in _Args) { if (_tv.TypeCode == (int)LispDataType.Text) _Items.Add((string)_tv.Value); }
+            return _Items;
+        }
+        [LispFunction("SD_Initialize")]
+        public static bool SD_Initialize(ResultBuffer _Args) { List<string> _t = _Texts(_Args); return SD_Initialize(_t[0], _t[1], _t[2]); }
+        [LispFunction("SD_Initialize_with_List")]
+        public static bool SD_Initialize_with_List(ResultBuffer _Args) { return SD_Initialize(_Texts(_Args)); }
+        [LispFunction("SD_AddItem_List")]
+        public static bool SD_AddItem_List(ResultBuffer _Args) { return SD_AddItem(_Texts(_Args)); }
+        [LispFunction("SD_AddItem")]
+        public static bool SD_AddItem(ResultBuffer _Args) { return SD_AddItem(_Texts(_Args)[0]); }
+        [LispFunction("SD_PerformStep")]
+        public static bool SD_PerformStep(ResultBuffer _Args) { return SD_PerformStep(_Args.AsArray()[0].TypeCode == (int)LispDataType.T_atom); }
+        [LispFunction("SD_Close")]
+        public static bool SD_Close(ResultBuffer _Args) { return SD_Close(_Args.AsArray()[0].TypeCode == (int)LispDataType.T_atom); }
         #endregion
     }
 }

@@ -29,18 +29,17 @@ namespace AcRemoveApplications
         public static void RunTool(Autodesk.AutoCAD.DatabaseServices.Database _cdb)
         {
             _myInit();
-            // Nothing is ever added to this list, so the relock step at the end locks no layers.
             List<string> _locked_layers = new List<string>();
             using (Transaction tr = _cdb.TransactionManager.StartTransaction())
             {
                 // Layers are unlocked first, because objects on locked layers cannot be opened for
                 // write by the later steps.
-                AcObjectExtensions._Database.dtLayerUnlockAll(ToolMain.mInitialize._db, tr);
+                _locked_layers = AcObjectExtensions._Database.dtLayerUnlockAll(_cdb, tr);
                 tr.Commit();
             }
             // Order matters: orphaned dictionary entries go first, then foreign xdata, so the
             // purge can drop the now-unreferenced application registrations.
-            RemoveDictionaryObjects(ToolMain.mInitialize._db);
+            RemoveDictionaryObjects(_cdb);
             RemoveTableObjectXData(_cdb);
             RemoeDrawingsObjectXData(_cdb);
             PurgeDatabase(_cdb);
@@ -90,12 +89,12 @@ namespace AcRemoveApplications
                     nod.Close();
                 }
                 // A second purge catches registrations freed by removing the dictionaries.
-                PurgeDatabase();
+                PurgeDatabase(_cdb);
                 tr.Commit();
             }
             using (Transaction tr = _cdb.TransactionManager.StartTransaction())
             {
-                AcObjectExtensions._Database.dtLayerLock(ToolMain.mInitialize._db, tr, _locked_layers);
+                AcObjectExtensions._Database.dtLayerLock(_cdb, tr, _locked_layers);
                 tr.Commit();
             }
         }
@@ -158,7 +157,7 @@ namespace AcRemoveApplications
                 }
                 if (clean_me.Count > 0)
                 {
-                    DBDictionary nod = (DBDictionary)tr.GetObject(ToolMain.mInitialize._db.NamedObjectsDictionaryId, OpenMode.ForWrite);
+                    DBDictionary nod = (DBDictionary)tr.GetObject(_cdb.NamedObjectsDictionaryId, OpenMode.ForWrite);
                     foreach (ObjectId delMe in clean_me)
                     {
                         nod.Remove(delMe);
