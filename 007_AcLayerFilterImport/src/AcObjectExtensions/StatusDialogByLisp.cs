@@ -21,7 +21,7 @@ namespace AcObjectExtensions
             _db = Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase;
             _doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             _ed = _doc.Editor;
-            _StatusDialog = new AcObjectExtensions.StatusDialog.StatusWindow(_DialogTitle ,_Title, _tabTitle);
+            _StatusDialog = new global::AcObjectExtensions.StatusDialog.StatusWindow(_DialogTitle ,_Title, _tabTitle);
         }
          
         //Initialisiert den Dialog
@@ -32,7 +32,7 @@ namespace AcObjectExtensions
             _ed = _doc.Editor;
             // These constructors take the application display title set in Initialize instead of
             // caller-supplied titles.
-            _StatusDialog = new AcObjectExtensions.StatusDialog.StatusWindow(_ApplicationNameDisplayed);
+            _StatusDialog = new global::AcObjectExtensions.StatusDialog.StatusWindow(_ApplicationNameDisplayed);
             foreach (string _se in _StatusEntries)
             { _StatusDialog.AddItem(_se); }
         }
@@ -43,7 +43,7 @@ namespace AcObjectExtensions
             _db = Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase;
             _doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             _ed = _doc.Editor;
-            _StatusDialog = new AcObjectExtensions.StatusDialog.StatusWindow(_ApplicationNameDisplayed);
+            _StatusDialog = new global::AcObjectExtensions.StatusDialog.StatusWindow(_ApplicationNameDisplayed);
             // Each value is passed to AddItem together with its key, as the step count for that
             // entry.
             foreach (KeyValuePair<string,int> _se in _StatusEntries)
