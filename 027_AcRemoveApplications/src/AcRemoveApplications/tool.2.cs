@@ -84,8 +84,9 @@ namespace AcRemoveApplications
 
                                 // XData is a flat list in which each group code 1001 starts a new
                                 // application's section. Every value from the matching 1001 up to
-                                // the next 1001 is dropped. For example, with [1001 X, 1000 a,
-                                // 1001 Y, 1070 5], stripping X leaves [1001 Y, 1070 5].
+                                // the next 1001 is dropped; the 1001 stays, as an application set
+                                // without values loses its XData. For example, with [1001 X, 1000 a,
+                                // 1001 Y, 1070 5], stripping X leaves [1001 X, 1001 Y, 1070 5].
                                 foreach (TypedValue _tv in _rbOld)
                                 {
                                     // When a second 1001 is found, it switches skipping off on the
@@ -93,7 +94,7 @@ namespace AcRemoveApplications
                                     if (!_skipList && _tv.TypeCode == 1001 && _tv.Value.ToString() == _s) _skipList = true;
                                     else if (_skipList && _tv.TypeCode == 1001) _skipList = false;
 
-                                    if (!_skipList) _rbNew.Add(_tv);
+                                    if (!_skipList || _tv.TypeCode == 1001) _rbNew.Add(_tv);
                                 }
 
                                 _e.XData = _rbNew;

@@ -248,8 +248,9 @@ namespace AcRemoveApplications
                                 {
                                     // Xdata is a run of groups each starting with a 1001
                                     // application name; this skips from the matching 1001 up to
-                                    // the next 1001. Example: [1001 A,1000 x,1001 B,1000 y]
-                                    // without A gives [1001 B,1000 y].
+                                    // the next 1001, keeping the 1001 itself, as an application
+                                    // set without values loses its xdata. Example: [1001 A,1000 x,
+                                    // 1001 B,1000 y] without A gives [1001 A,1001 B,1000 y].
                                     if (!removethis && tval.TypeCode == 1001 && tval.Value.ToString() == appForRemove)
                                     {
                                         removethis = true;
@@ -258,7 +259,7 @@ namespace AcRemoveApplications
                                     {
                                         removethis = false;
                                     }
-                                    if (!removethis)
+                                    if (!removethis || tval.TypeCode == 1001)
                                     {
                                         newrb.Add(tval);
                                     }
@@ -290,7 +291,7 @@ namespace AcRemoveApplications
                                 {
                                     removethis = false;
                                 }
-                                if (!removethis)
+                                if (!removethis || tval.TypeCode == 1001)
                                 {
                                     newrb.Add(tval);
                                 }
