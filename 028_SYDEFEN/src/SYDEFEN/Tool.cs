@@ -4,11 +4,8 @@ using System.Windows.Forms;
 using Autodesk.AutoCAD.Runtime;
 using csExtensions;
 using GEABreader;
-using acMain = SYDEFEN.ToolMain;
 using GEABreader.ColorHandling;
-using mColors = SYDEFEN.Utilities.Colors;
 using _Application = Autodesk.AutoCAD.ApplicationServices.Application;
-using _Geometry = Autodesk.AutoCAD.GraphicsInterface.Geometry;
 
 using _Dokument = Autodesk.AutoCAD.ApplicationServices.Document;
 using _Database = Autodesk.AutoCAD.DatabaseServices.Database;
@@ -18,10 +15,8 @@ using _OpenMode = Autodesk.AutoCAD.DatabaseServices.OpenMode;
 using _LayerTable = Autodesk.AutoCAD.DatabaseServices.LayerTable;
 using _RegAppTable = Autodesk.AutoCAD.DatabaseServices.RegAppTable;
 using _LayerTableRecord = Autodesk.AutoCAD.DatabaseServices.LayerTableRecord;
-using _Tables = Autodesk.AutoCAD.DatabaseServices.Tables;
 using _BlockTable = Autodesk.AutoCAD.DatabaseServices.BlockTable;
 using _BlockTableRecord = Autodesk.AutoCAD.DatabaseServices.BlockTableRecord;
-using _PolylineVertex3d = Autodesk.AutoCAD.DatabaseServices.PolylineVertex3d;
 using _DocumentLock = Autodesk.AutoCAD.ApplicationServices.DocumentLock;
 using _Point3d = Autodesk.AutoCAD.Geometry.Point3d;
 using _Point2d = Autodesk.AutoCAD.Geometry.Point2d;
@@ -35,7 +30,6 @@ using _Handle = Autodesk.AutoCAD.DatabaseServices.Handle;
 using _Vector3d = Autodesk.AutoCAD.Geometry.Vector3d;
 using _TypedValue = Autodesk.AutoCAD.DatabaseServices.TypedValue;
 using _DBText = Autodesk.AutoCAD.DatabaseServices.DBText;
-using _HatchGradientPattern = Autodesk.AutoCAD.DatabaseServices.HatchGradientPattern;
 using _XrefStatus = Autodesk.AutoCAD.DatabaseServices.XrefStatus;
 using _Xrecord = Autodesk.AutoCAD.DatabaseServices.Xrecord;
 
@@ -43,13 +37,8 @@ using static SYDEFEN.ToolMain.mInitialize;
 using SYDEFEN.Properties;
 using SYDEFEN.ToolMain;
 
-using cpExtension;
-using csExtensions.File;
-using mGEABreader.GeneralHelpers;
-using mGEABreader.Utilities;
 using System.Windows;
 using SYDEFEN.Utilities;
-using GEABreader.Utilities;
 
 namespace SYDEFEN
 {
@@ -132,10 +121,10 @@ namespace SYDEFEN
         {
             _myInit();
 
-            ColorHandling.AcIndexColorUI ucAcIndexColor = new ColorHandling.AcIndexColorUI(88);
+            AcIndexColorUI ucAcIndexColor = new AcIndexColorUI(88);
             ucAcIndexColor.Dock = DockStyle.Fill;
 
-            ColorHandling.AcColorSelectDialog myColorSelector = new ColorHandling.AcColorSelectDialog();
+            AcColorSelectDialog myColorSelector = new AcColorSelectDialog();
             myColorSelector.pnlColorUI.Controls.Clear();
             myColorSelector.pnlColorUI.Controls.Add(ucAcIndexColor);
 

@@ -7,11 +7,9 @@ using Autodesk.AutoCAD.Windows;
 
 using Microsoft.Win32;
 
-using PELVAVEL.PELVAVELApplication;
-using PELVAVEL.ACAD.BlockRef;
-using PELVAVEL.ACAD;
 using ElroLor;
 using ElroLor.ToolMain;
+using PrisaLor = ElroLor.PrisaLor;
 
 using AcPlanliste;
 

@@ -22,7 +22,7 @@ namespace ElroLor.Tools.SUBs
         /// Named values for the positional arguments of Workbooks.Open, so the long argument list
         /// there reads as meanings instead of bare numbers and booleans.
         /// </summary>
-        private static class ExcelKonstanten
+        internal static class ExcelKonstanten
         {
 
             public enum UpdateLinks { DontUpdate = 0, ExternalOnly = 1, RemoteOnly = 2, ExternalAndRemote = 3 };
@@ -140,7 +140,7 @@ namespace ElroLor.Tools.SUBs
             {
                 // A running Excel is reused first, so any workbooks the user already has open stay
                 // available to OpenXLS and SaveXLS.
-                excel = (Excel.Application)System.Runtime.InteropServices.Marshal.GetActiveObject("Excel.Application");
+                excel = new Excel.ApplicationClass();
                 excel.Visible = true;
                 _CurrentWB = excel.ActiveWorkbook;
             }
