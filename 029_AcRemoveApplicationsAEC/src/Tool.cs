@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using acMain;
-using acMain.cAutoCAD;
 
 using AcRemoveApplicationsAEC.ToolMain;
 
@@ -149,11 +148,11 @@ namespace AcRemoveApplicationsAEC
 
                 
                 BlockTable _bt = (BlockTable)tr.GetObject(_cdb.BlockTableId, OpenMode.ForRead);
-                foreach (var b in _bt)
+                foreach (ObjectId b in _bt)
                 {
                     BlockTableRecord _btr = (BlockTableRecord)tr.GetObject(b, OpenMode.ForRead);
 
-                    foreach (var id in _btr)
+                    foreach (ObjectId id in _btr)
                     {
                         // Every entity in every block table record is opened for write, including
                         // those in layouts and block definitions.
@@ -172,8 +171,9 @@ namespace AcRemoveApplicationsAEC
 
                                 // XData is a flat list in which each group code 1001 starts a new
                                 // application's section. Every value from the matching 1001 up to
-                                // the next 1001 is dropped. For example, with [1001 X, 1000 a,
-                                // 1001 Y, 1070 5], stripping X leaves [1001 Y, 1070 5].
+                                // the next 1001 is dropped; the 1001 stays, as an application set
+                                // without values loses its XData. For example, with [1001 X, 1000 a,
+                                // 1001 Y, 1070 5], stripping X leaves [1001 X, 1001 Y, 1070 5].
                                 foreach (TypedValue _tv in _rbOld)
                                 {
                                     // When a second 1001 is found, it switches skipping off on the
@@ -181,7 +181,7 @@ namespace AcRemoveApplicationsAEC
                                     if (!_skipList && _tv.TypeCode == 1001 && _tv.Value.ToString() == _s) _skipList = true;
                                     else if (_skipList && _tv.TypeCode == 1001) _skipList = false;
 
-                                    if (!_skipList) _rbNew.Add(_tv);
+                                    if (!_skipList || _tv.TypeCode == 1001) _rbNew.Add(_tv);
                                 }
 
                                 _e.XData = _rbNew;
@@ -281,7 +281,7 @@ namespace AcRemoveApplicationsAEC
                                     if (!_skipList && _tv.TypeCode == 1001 && _tv.Value.ToString() == _s) _skipList = true;
                                     else if (_skipList && _tv.TypeCode == 1001) _skipList = false;
 
-                                    if (!_skipList)  _rbNew.Add(_tv);
+                                    if (!_skipList || _tv.TypeCode == 1001)  _rbNew.Add(_tv);
                                 }
 
                                 _tR.XData = _rbNew;
@@ -309,7 +309,7 @@ namespace AcRemoveApplicationsAEC
                                 if (!_skipList && _tv.TypeCode == 1001 && _tv.Value.ToString() == _s) _skipList = true;
                                 else if (_skipList && _tv.TypeCode == 1001)  _skipList = false;
 
-                                if (!_skipList)  _rbNew.Add(_tv);
+                                if (!_skipList || _tv.TypeCode == 1001)  _rbNew.Add(_tv);
                             }
 
                             _t.XData = _rbNew;
@@ -331,7 +331,7 @@ namespace AcRemoveApplicationsAEC
         {
             Dictionary<str, ObjectId> _dict = new Dictionary<str, ObjectId>();
 
-            foreach (var _ltr in _lt)
+            foreach (ObjectId _ltr in _lt)
             {
                 SymbolTableRecord _l = (SymbolTableRecord)_tr.GetObject(_ltr, OpenMode.ForRead);
 
