@@ -260,10 +260,10 @@ namespace LannoFen
             {
                 using (DBDictionary dict = (DBDictionary)_t.GetObject(idDict, OpenMode.ForWrite))
                 {
-                    object[] rbItems = { _origName.Decrypt(_pass) };
+                    object[] rbItems = { RijndaelCrypt.Decrypt(_origName, _pass) };
                     using (Xrecord xrec = Helper.MakeXRecord(rbItems))
                     {
-                        dict.SetAt(_UnnamendName.Decrypt(_pass), xrec);
+                        dict.SetAt(RijndaelCrypt.Decrypt(_UnnamendName, _pass), xrec);
                     }
                 }
             }
@@ -279,7 +279,7 @@ namespace LannoFen
                 {
                     foreach (DBDictionaryEntry item in dict) //Dictionary-Records
                     {
-                        string _dictEntryKey = item.Key.Encrypt(_pass);
+                        string _dictEntryKey = RijndaelCrypt.Encrypt(item.Key, _pass);
                         ObjectId _xRecObjId = item.Value;
                         string _dictEntryOldValue = "";
                         using (Xrecord _xRec = (Xrecord)_t.GetObject(_xRecObjId, OpenMode.ForRead))
@@ -288,7 +288,7 @@ namespace LannoFen
                             {
                                 if (tval.TypeCode == (int)LispDataTypeXRecord.String)
                                 {
-                                    _dictEntryOldValue = ((string)tval.Value).Encrypt(_pass);
+                                    _dictEntryOldValue = RijndaelCrypt.Encrypt((string)tval.Value, _pass);
                                 }
                             }
                         }
