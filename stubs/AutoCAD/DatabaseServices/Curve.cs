@@ -11,7 +11,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public enum Intersect { OnBothOperands = 0, ExtendThis = 1, ExtendArgument = 2, ExtendBoth = 3 }
 
     /// <summary>A straight or circular piece of a curve; t runs from 0 to 1.</summary>
-    internal sealed class Seg
+    internal sealed partial class Seg
     {
         internal Point3d A, B, C;
         internal double R, A0, Sweep;
@@ -173,7 +173,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
             return EndParam;
         }
-        public Point3d GetPointAtDist(double value) => GetPointAtParameter(GetParameterAtDistance(value));
         public double GetDistAtPoint(Point3d point) => GetDistanceAtParameter(GetParameterAtPoint(point));
         public Vector3d GetFirstDerivative(double value) { Locate(value, out int i, out double t); return Segs()[i].D1(t) / (ParamOf(i, 1) - ParamOf(i, 0)); }
         public Vector3d GetFirstDerivative(Point3d point) => GetFirstDerivative(GetParameterAtPoint(point));

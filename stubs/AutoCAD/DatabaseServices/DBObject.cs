@@ -39,15 +39,21 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Database Database => _db;
         public ObjectId OwnerId { get => _owner; set { AssertWriteEnabled(); _owner = value; } }
         public bool IsErased => _erased;
-        public bool IsNewObject => _db == null;
         public bool IsWriteEnabled => _open != 1;
-        public bool IsReadEnabled => true;
-        public bool IsModified => true;
         public bool IsAProxy => false;
+
+        [ThreadStatic] private static int _system;
+        /// <summary>Runs work the database does itself (cloning, block conversion, ...): objects the caller opened for read may change.</summary>
+        internal static T AsSystem<T>(Func<T> work)
+        {
+            _system++;
+            try { return work(); } finally { _system--; }
+        }
+        internal static void AsSystem(Action work) => AsSystem(() => { work(); return 0; });
 
         public void AssertWriteEnabled()
         {
-            if (_open == 1) throw new Runtime.Exception(ErrorStatus.NotOpenForWrite);
+            if (_open == 1 && _system == 0) throw new Runtime.Exception(ErrorStatus.NotOpenForWrite);
             _db?.TransactionManager.BeforeModify(this);
             if (_db != null) _db.Modified = true;
         }
@@ -90,11 +96,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             DBDictionary d = new DBDictionary();
             _db.AddObject(d, ObjectId);
             Props["_ExtDict"] = d.ObjectId;
-        }
-        public void ReleaseExtensionDictionary()
-        {
-            AssertWriteEnabled();
-            Props.Remove("_ExtDict");
         }
 
         /// <summary>All XData; setting merges per application (an application with no data is removed).</summary>

@@ -18,7 +18,6 @@ namespace Autodesk.AutoCAD.Runtime
     {
         public CommandMethodAttribute(string globalName) : this(null, globalName, null, CommandFlags.Modal) { }
         public CommandMethodAttribute(string globalName, CommandFlags flags) : this(null, globalName, null, flags) { }
-        public CommandMethodAttribute(string groupName, string globalName, CommandFlags flags) : this(groupName, globalName, null, flags) { }
         public CommandMethodAttribute(string groupName, string globalName, string localizedNameId, CommandFlags flags)
         {
             GroupName = groupName; GlobalName = globalName; LocalizedNameId = localizedNameId; Flags = flags;
@@ -27,8 +26,6 @@ namespace Autodesk.AutoCAD.Runtime
         public string GlobalName { get; }
         public string LocalizedNameId { get; }
         public CommandFlags Flags { get; }
-        public string HelpTopic { get; set; }
-        public string HelpFileName { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
