@@ -8,6 +8,7 @@ using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.ApplicationServices;
 
 using AcSys = Autodesk.AutoCAD.ApplicationServices.Application;
 

@@ -101,9 +101,8 @@ namespace acMain
             // following Name access would then throw.
             RegistryKey _RegKeyAutoCAD = _HKCU.OpenSubKey(_RegKeyBase, true);
 
-            // Skipped while the placeholder is still set; the version is only derived from the
-            // registry path once another value has been assigned.
-            if (mInitialize._AutoCADVersion != "R##.###")
+            // Derived from the registry path while the placeholder is still set.
+            if (mInitialize._AutoCADVersion == "R##.###")
             {
                 bool IsbricsCAD = _RegKeyAutoCAD.Name.ToUpper().Contains("BRICSCAD");
                 char[] _trenner = new char[] { '.' };
