@@ -95,10 +95,10 @@ namespace AcConvertToStaticBlock
                     System.Windows.Forms.DialogResult _result = AcSys.ShowModalDialog(_selItem);
                     if (_result == System.Windows.Forms.DialogResult.OK)
                     {
-                        // Cancelling the dialog keeps every block selected.
                         List<string> _removeTheseItems = _BlocksToConvert.Keys.Where(s => !_selItem._MultiSelectedEntries.Contains(s)).ToList();
                         foreach (string s in _removeTheseItems) _BlocksToConvert.Remove(s);
                     }
+                    else return;
                 }
 
                 // 5. do convert
@@ -149,9 +149,9 @@ namespace AcConvertToStaticBlock
                         foreach(ObjectId _staticBlockRefId in _staticBlockRefs)
                             using (BlockReference _blkRef = (BlockReference)transDB.GetObject(_staticBlockRefId, OpenMode.ForWrite, false, true))
                             {
-                                // Every reference, including the first, is converted and then
-                                // redirected to the shared static definition.
-                                _blkRef.ConvertToStaticBlock();
+                                // The first reference is already static; the others are converted
+                                // and then redirected to the shared static definition.
+                                if (_staticBlockRefId != _blkRefs.Value[0]) _blkRef.ConvertToStaticBlock();
                                 _blkRef.BlockTableRecord = _StaticBlockId;
                             }
 
