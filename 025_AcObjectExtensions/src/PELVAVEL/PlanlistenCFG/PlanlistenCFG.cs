@@ -5,8 +5,8 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using Exception = System.Exception;
 
-using PELVAVEL.PELVAVELApplication;
 
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Runtime;
@@ -14,10 +14,7 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Windows;
-using PELVAVEL.ACAD.BlockRef;
-using PELVAVEL.ACAD;
 
-using AcPlanliste.ToolProperties;
 
 
 namespace PELVAVEL.PlanlistenCFG
