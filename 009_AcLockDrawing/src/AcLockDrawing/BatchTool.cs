@@ -171,7 +171,7 @@ namespace AcLockDrawing
                         {
                             //Name-Dictionary wiederherstellen
                             Dictionary<string, string> NamedDictionary = new Dictionary<string, string>();
-                            using (Transaction objTransaction = AcLockDrawing.ToolMain.mInitialize._db.TransactionManager.StartTransaction())
+                            using (Transaction objTransaction = _db.TransactionManager.StartTransaction())
                             {
                                 NamedDictionary = Tool.ReadFromConvertTable(_db, objTransaction, mdPWD, objPromptResult.StringResult);
                                 if (NamedDictionary.Count > 0)

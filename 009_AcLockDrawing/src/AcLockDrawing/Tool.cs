@@ -103,7 +103,7 @@ namespace AcLockDrawing
                 }
                 ObjectId _ubtrId = _cdb.dtAddUnnamedBlock(tr2, "X", _listEnts, new Point3d());
 
-                BlockReference _mbref = new MInsertBlock(new Point3d(), _ubtrId, 2, 2, 0, 0);
+                BlockReference _mbref = new MInsertBlock(new Point3d(), _ubtrId, 1, 1, 0, 0);
                 if(_LockLayer==true)_mbref.LayerId = _LayerId;
                 _ms.dtAppendEntity(tr2, _mbref);
                 _mbref.Close();

@@ -103,7 +103,7 @@ namespace LannoFen
                         }
                     }
 
-                    using (MInsertBlock mInsert = new MInsertBlock(new Autodesk.AutoCAD.Geometry.Point3d(), idBtr, 2, 2, 0.0, 0.0))
+                    using (MInsertBlock mInsert = new MInsertBlock(new Autodesk.AutoCAD.Geometry.Point3d(), idBtr, 1, 1, 0.0, 0.0))
                     {
                         if (_LockLayer)
                         {
