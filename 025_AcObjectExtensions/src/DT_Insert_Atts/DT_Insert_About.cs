@@ -17,8 +17,7 @@ namespace DT_Insert_Atts
             {
                 Dock = DockStyle.Fill,
                 Padding = new Padding(8),
-                Text = ElroLor.ToolMain.mInitialize._ToolName + " " + ElroLor.ToolMain.mInitialize._ToolVersion + "\n" +
-                       DTInsertPanelAtts._AppName + " - Blockhandling\n" + DTInsertPanelAtts._Company + "\n" +
+                Text = DTInsertPanelAtts._AppName + " - Blockhandling\n" + DTInsertPanelAtts._Company + "\n" +
                        "Version " + typeof(DT_Insert_About).Assembly.GetName().Version
             });
         }
