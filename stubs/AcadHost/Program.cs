@@ -76,7 +76,7 @@ namespace AcadHost
             foreach (Type t in commandClasses.Length > 0 ? commandClasses : types)
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                 {
-                    foreach (CommandMethodAttribute c in m.GetCustomAttributes(typeof(CommandMethodAttribute), false)) Commands[c.GlobalName] = m;
+                    foreach (CommandMethodAttribute c in m.GetCustomAttributes(typeof(CommandMethodAttribute), false)) Commands[c.GlobalName.TrimStart('_', '.')] = m;
                     foreach (LispFunctionAttribute l in m.GetCustomAttributes(typeof(LispFunctionAttribute), false)) LispFunctions[l.GlobalName] = m;
                 }
             Type appType = asm.GetCustomAttributes(typeof(ExtensionApplicationAttribute), false).Cast<ExtensionApplicationAttribute>().Select(a => a.Type).FirstOrDefault()
@@ -99,7 +99,7 @@ namespace AcadHost
             Document doc = CoreApp.DocumentManager.MdiActiveDocument;
             if (Commands.TryGetValue(name, out MethodInfo m))
             {
-                string global = ((CommandMethodAttribute)m.GetCustomAttributes(typeof(CommandMethodAttribute), false).First(a => string.Equals(((CommandMethodAttribute)a).GlobalName, name, StringComparison.OrdinalIgnoreCase))).GlobalName;
+                string global = ((CommandMethodAttribute)m.GetCustomAttributes(typeof(CommandMethodAttribute), false).First(a => string.Equals(((CommandMethodAttribute)a).GlobalName.TrimStart('_', '.'), name, StringComparison.OrdinalIgnoreCase))).GlobalName;
                 CommandLine.CurrentCommand = global;
                 try
                 {

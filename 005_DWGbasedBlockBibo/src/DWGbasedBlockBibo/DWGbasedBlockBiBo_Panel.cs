@@ -12,6 +12,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using ControlBuilder.UI;
 
 
 namespace DWGbasedBlockBibo
@@ -118,7 +119,7 @@ namespace DWGbasedBlockBibo
         {
             // Create an instance of a ListView column sorter and assign it
             // to the ListView control.
-            _cs = new ListViewColumnSorter();
+            _cs = new ListViewColumnSorter(false);
             lvw_Search.ListViewItemSorter = _cs;
             lvw_Search.Sorting = SortOrder.Ascending;
             lvw_Search.AutoArrange = true;

@@ -35,11 +35,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public DocumentLock LockDocument(DocumentLockMode lockMode, string globalCommandName, string localCommandName, bool promptIfFails) => new DocumentLock();
         /// <summary>Queues a command string as if typed; it runs after the current command.</summary>
         public void SendStringToExecute(string command, bool activate, bool wrapUpInactiveDoc, bool echoCommand) => AcadStub.CommandLine.Send(command);
-        /// <summary>A preview of the drawing (blank: the stand-in draws nothing).</summary>
+        /// <summary>A preview of the drawing: its current space drawn plainly (DrawPreview).</summary>
         public Bitmap CapturePreviewImage(uint width, uint height)
         {
             Bitmap b = new Bitmap((int)width, (int)height);
-            using (Graphics g = Graphics.FromImage(b)) g.Clear(System.Drawing.Color.White);
+            using (Graphics g = Graphics.FromImage(b)) { g.Clear(System.Drawing.Color.White); DrawPreview(g, (int)width, (int)height); }
             return b;
         }
     }
