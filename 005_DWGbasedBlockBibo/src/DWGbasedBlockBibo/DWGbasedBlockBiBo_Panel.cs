@@ -155,7 +155,7 @@ namespace DWGbasedBlockBibo
             string[] _dirs = Directory.GetDirectories(_folder);
             for (int i = 0; i < _dirs.Length; i++)//Ordner
             {
-                string[] _foldersplit = _dirs[i].Split('\\');//FileName zu übergebenen
+                string[] _foldersplit = _dirs[i].Split('\\', '/');//FileName zu übergebenen
                 // Folders ending in "_bmp" hold the extracted previews and are kept out of the
                 // tree.
                 if (!_foldersplit[_foldersplit.Length - 1].EndsWith("_bmp"))
@@ -307,11 +307,11 @@ namespace DWGbasedBlockBibo
         }
 
         /// <summary>
-        /// Returns the last backslash-separated part, extension included.
+        /// Returns the last part of the path, extension included.
         /// </summary>
         private string GetFileName(string _file)
         {   //Anhand FileName in Objekt suchen
-            string[] _MyFile = _file.Split('\\');
+            string[] _MyFile = _file.Split('\\', '/');
             string _MyFileNameExt = _MyFile[_MyFile.Length - 1];
             return _MyFileNameExt;
         }
@@ -321,7 +321,7 @@ namespace DWGbasedBlockBibo
         /// </summary>
         private string GetFileNameBase(string _file)
         {	//Anhand FileName in Objekt suchen
-            string[] _MyFile = _file.Split('\\');
+            string[] _MyFile = _file.Split('\\', '/');
             string _MyFileNameExt = _MyFile[_MyFile.Length - 1];
             string[] _MyFileNameSplit = _MyFileNameExt.Split('.');
             string _MyFileNameBase = _MyFileNameSplit[0];
@@ -333,7 +333,7 @@ namespace DWGbasedBlockBibo
         /// </summary>
         private string GetFileNameLayer(string _file)
         {	//TargetLayer
-            string[] _MyFile = _file.Split('\\');
+            string[] _MyFile = _file.Split('\\', '/');
             string _MyFileNameExt = _MyFile[_MyFile.Length - 1];
             string[] _MyFileNameSplit = _MyFileNameExt.Split('.');
             if (_MyFileNameSplit.Length > 2) return _MyFileNameSplit[1];
@@ -344,17 +344,17 @@ namespace DWGbasedBlockBibo
         /// </summary>
         private string GetFileNameExtension(string _file)
         {	//MyFileNameExtension
-            string[] _MyFile = _file.Split('\\');
+            string[] _MyFile = _file.Split('\\', '/');
             string _MyFileNameExt = _MyFile[_MyFile.Length - 1];
             string[] _MyFileNameSplit = _MyFileNameExt.Split('.');
             return _MyFileNameSplit[_MyFileNameSplit.Length - 1];
         }
         /// <summary>
-        /// Keeps the trailing backslash: lib\Door.dwg gives "lib\".
+        /// Keeps the trailing separator: lib\Door.dwg gives "lib\".
         /// </summary>
         private string GetFilePath(string _file)
         {	//Anhand FileName in Objekt suchen
-            string[] _MyFile = _file.Split('\\');
+            string[] _MyFile = _file.Split('\\', '/');
             string _MyFileNameExt = _MyFile[_MyFile.Length - 1];
             return _file.Substring(0, _file.Length - _MyFileNameExt.Length);
         }

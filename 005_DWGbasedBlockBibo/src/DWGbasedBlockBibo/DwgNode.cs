@@ -55,12 +55,12 @@ namespace DWGbasedBlockBibo
 
                 if (!dwgPath.EndsWith(@"\"))
                 {
-                    dwgPath = dwgPath + @"\";
+                    dwgPath = dwgPath + Path.DirectorySeparatorChar;
                 }
                 // Previews go into a sibling folder named after the drawing, e.g.
                 // "C:\Lib\Door.dwg" uses "C:\Lib\Door_bmp\". FolderNode leaves such folders out of
                 // the tree.
-                dwgBMP = dwgPath + GetFileNameBase(_DwgName) + "_bmp" + @"\";
+                dwgBMP = dwgPath + GetFileNameBase(_DwgName) + "_bmp" + Path.DirectorySeparatorChar;
                 if (_DoRefresh || !Directory.Exists(dwgPath + dwgName + "_bmp"))
                 {
                     Directory.CreateDirectory(dwgPath + dwgName + "_bmp");
@@ -88,11 +88,11 @@ namespace DWGbasedBlockBibo
                             TreeNode _newImage = _parentNode.Nodes.Add(_BlockName.Substring(0,_BlockName.Length - 3));
                             NodeInfo _blInfo = new NodeInfo(_DwgName, _BlockName.Substring(0, _BlockName.Length - 3));
 
-                            string subFilePath16   = dwgPath + dwgName + "_bmp\\" + _BlockName.Substring(0, _BlockName.Length - 3) + "_16.bmp";
-                            string subFilePath24   = dwgPath + dwgName + "_bmp\\" + _BlockName.Substring(0, _BlockName.Length - 3) + "_24.bmp";
-                            string subFilePath32   = dwgPath + dwgName + "_bmp\\" + _BlockName.Substring(0, _BlockName.Length - 3) + "_32.bmp";
-                            string subFilePath256  = dwgPath + dwgName + "_bmp\\" + _BlockName.Substring(0, _BlockName.Length - 3) + "_256.bmp";
-                            string subFilePathBMP  = dwgPath + dwgName + "_bmp\\" + _BlockName.Substring(0, _BlockName.Length - 3) + ".bmp";
+                            string subFilePath16   = dwgPath + dwgName + "_bmp" + Path.DirectorySeparatorChar + _BlockName.Substring(0, _BlockName.Length - 3) + "_16.bmp";
+                            string subFilePath24   = dwgPath + dwgName + "_bmp" + Path.DirectorySeparatorChar + _BlockName.Substring(0, _BlockName.Length - 3) + "_24.bmp";
+                            string subFilePath32   = dwgPath + dwgName + "_bmp" + Path.DirectorySeparatorChar + _BlockName.Substring(0, _BlockName.Length - 3) + "_32.bmp";
+                            string subFilePath256  = dwgPath + dwgName + "_bmp" + Path.DirectorySeparatorChar + _BlockName.Substring(0, _BlockName.Length - 3) + "_256.bmp";
+                            string subFilePathBMP  = dwgPath + dwgName + "_bmp" + Path.DirectorySeparatorChar + _BlockName.Substring(0, _BlockName.Length - 3) + ".bmp";
                             System.Drawing.Bitmap subBitmap = null;
 
                             Image imageFile16;
@@ -163,14 +163,14 @@ namespace DWGbasedBlockBibo
         private string GetFileName(string _file)
         {
             //*.*.dwg, *.dwg
-            string[] subs = _file.Split(new char[] { '\\' });
+            string[] subs = _file.Split(new char[] { '\\', '/' });
             return subs[subs.Length - 1];
 
         }
         private string GetFileNameBase(string _file)
         {
             //*.dwg, *.dws
-            string[] subs = _file.Split(new char[] { '\\' });
+            string[] subs = _file.Split(new char[] { '\\', '/' });
             string[] subNames = subs[subs.Length - 1].Split(new char[] { '.' });
             return subNames[0];
         }
@@ -178,7 +178,7 @@ namespace DWGbasedBlockBibo
         {
             //*.Layer.dwg
 
-            string[] subs = _file.Split(new char[] { '\\' });
+            string[] subs = _file.Split(new char[] { '\\', '/' });
             string[] subNames = subs[subs.Length - 1].Split(new char[] { '.' });
             if (subNames.Length > 2)
                 return subNames[1];
@@ -188,13 +188,13 @@ namespace DWGbasedBlockBibo
         private string GetFileNameExtension(string _file)
         {
             //*.dws, *.dwg;
-            string[] subs = _file.Split(new char[] { '\\' });
+            string[] subs = _file.Split(new char[] { '\\', '/' });
             string[] subNames = subs[subs.Length - 1].Split(new char[] { '.' });
             return subNames[subNames.Length - 1];
         }
         private string GetFilePath(string _file)
         {
-            string[] subs = _file.Split(new char[] { '\\' });
+            string[] subs = _file.Split(new char[] { '\\', '/' });
             string _fileName = subs[subs.Length - 1];
             return _file.Substring(0, _file.Length - _fileName.Length);
         }
@@ -216,9 +216,9 @@ namespace DWGbasedBlockBibo
 
             if (!dwgPath.EndsWith(@"\"))
             {
-                dwgPath = dwgPath + @"\";
+                dwgPath = dwgPath + Path.DirectorySeparatorChar;
             }
-            dwgBMP = dwgPath + GetFileNameBase(_DWGname) + "_bmp" + @"\";
+            dwgBMP = dwgPath + GetFileNameBase(_DWGname) + "_bmp" + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(dwgPath + dwgName + "_bmp");
 
             GetBMPFromBlocks obj2 = new GetBMPFromBlocks(_DWGname, dwgBMP, _BMP_WorkDrawing, _ModelSpace, _showMessage);
@@ -240,9 +240,9 @@ namespace DWGbasedBlockBibo
 
             if (!dwgPath.EndsWith(@"\"))
             {
-                dwgPath = dwgPath + @"\";
+                dwgPath = dwgPath + Path.DirectorySeparatorChar;
             }
-            dwgBMP = dwgPath + GetFileNameBase(_DWGname) + "_bmp" + @"\";
+            dwgBMP = dwgPath + GetFileNameBase(_DWGname) + "_bmp" + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(dwgPath + dwgName + "_bmp");
             
             GetBMPFromBlocks obj2 = new GetBMPFromBlocks(_DWGname, dwgBMP, _BMP_WorkDrawing, _ModelSpace, ImageSize, _showMessage);

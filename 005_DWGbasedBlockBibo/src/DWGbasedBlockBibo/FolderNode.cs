@@ -45,9 +45,9 @@ namespace DWGbasedBlockBibo
             string[] temp = Directory.GetDirectories(_folder);
             for (int i = 0; i < temp.Length; i++)
             {
-                // Splits on backslash only, so the last piece is the folder's own name, e.g.
+                // Splits on the path separators, so the last piece is the folder's own name, e.g.
                 // "C:\Lib\Doors" gives "Doors".
-                string[] names = temp[i].Split(new char[] { '\\' });
+                string[] names = temp[i].Split(new char[] { '\\', '/' });
                 // adding non-bmp directories as tree nodes
                 if (!names[names.Length - 1].EndsWith("_bmp"))
                 {
@@ -77,14 +77,14 @@ namespace DWGbasedBlockBibo
         private string GetFileName(string _file)
         {
             //*.*.dwg, *.dwg
-            string[] subs = _file.Split(new char[] { '\\' });
+            string[] subs = _file.Split(new char[] { '\\', '/' });
             return subs[subs.Length - 1];
 
         }
         private string GetFileNameBase(string _file)
         {
             //*.dwg, *.dws
-            string[] subs = _file.Split(new char[] { '\\' });
+            string[] subs = _file.Split(new char[] { '\\', '/' });
             // With no dot in the name, this returns the whole file name.
             string[] subNames = subs[subs.Length - 1].Split(new char[] { '.' });
             return subNames[0];
@@ -93,7 +93,7 @@ namespace DWGbasedBlockBibo
         {
             //*.Layer.dwg
 
-            string[] subs = _file.Split(new char[] { '\\' });
+            string[] subs = _file.Split(new char[] { '\\', '/' });
             // A layer is only taken from names with at least two dots; "Door.dwg" gives an empty
             // string.
             string[] subNames = subs[subs.Length - 1].Split(new char[] { '.' });
@@ -105,13 +105,13 @@ namespace DWGbasedBlockBibo
         private string GetFileNameExtension(string _file)
         {
             //*.dws, *.dwg;
-            string[] subs = _file.Split(new char[] { '\\' });
+            string[] subs = _file.Split(new char[] { '\\', '/' });
             string[] subNames = subs[subs.Length - 1].Split(new char[] { '.' });
             return subNames[subNames.Length - 1];
         }
         private string GetFilePath(string _file)
         {
-            string[] subs = _file.Split(new char[] { '\\' });
+            string[] subs = _file.Split(new char[] { '\\', '/' });
             string _fileName = subs[subs.Length - 1];
             return _file.Substring(0, _file.Length - _fileName.Length);
         }

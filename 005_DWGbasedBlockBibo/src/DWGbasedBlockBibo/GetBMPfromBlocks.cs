@@ -301,8 +301,6 @@ namespace DWGbasedBlockBibo
 
             dbTemp.CloseInput(true);
             dbTemp.Dispose();
-            _dbtarget.CloseInput(true);
-            _dbtarget.Dispose();
         }
 
         private void CreateThumbnailFromBlocks(Document _tempdoc, Database _dbtarget, string _BMPdir, int ImageSize, bool _showMessage)
@@ -386,8 +384,6 @@ namespace DWGbasedBlockBibo
 
             dbTemp.CloseInput(true);
             dbTemp.Dispose();
-            _dbtarget.CloseInput(true);
-            _dbtarget.Dispose();
         }
 
         /// <summary>

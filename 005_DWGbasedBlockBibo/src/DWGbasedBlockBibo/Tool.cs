@@ -76,9 +76,9 @@ namespace DWGbasedBlockBibo
 
                 if (!_DWG_Path.EndsWith("\\"))
                 {
-                    _DWG_Path += "\\";
+                    _DWG_Path += Path.DirectorySeparatorChar;
                 }
-                _BMP_Path = _DWG_Path + _DWG_FileName + "_bmp\\";
+                _BMP_Path = _DWG_Path + _DWG_FileName + "_bmp" + Path.DirectorySeparatorChar;
                 // Images go into a sibling folder, for example C:\x\Teile.dwg gives
                 // C:\x\Teile_bmp\. CreateDirectory does nothing if the folder already exists.
                 System.IO.Directory.CreateDirectory(_DWG_Path + _DWG_FileName + "_bmp");
