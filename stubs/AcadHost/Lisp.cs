@@ -33,13 +33,15 @@ namespace AcadHost
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         internal static readonly object T = new Symbol("T");
 
-        /// <summary>Evaluates one expression; errors are returned as their AutoCAD message text.</summary>
+        /// <summary>Evaluates the expressions of a line in turn (the last one gives the value); errors are returned as their AutoCAD message text.</summary>
         internal static object Eval(string text)
         {
             try
             {
                 int i = 0;
-                return Eval(Read(text, ref i));
+                object result = Eval(Read(text, ref i));
+                while (text.Substring(i).Trim() != "") result = Eval(Read(text, ref i));
+                return result;
             }
             catch (LispError ex) { return new ErrorText("; error: " + ex.Message); }
         }
@@ -74,7 +76,7 @@ namespace AcadHost
                 return sb.ToString();
             }
             int start = i;
-            while (i < s.Length && !char.IsWhiteSpace(s[i]) && s[i] != '(' && s[i] != ')') i++;
+            while (i < s.Length && !char.IsWhiteSpace(s[i]) && s[i] != '(' && s[i] != ')' && s[i] != '"') i++;
             string atom = s.Substring(start, i - start);
             if (atom == ".") return new Symbol(".");
             if (int.TryParse(atom, NumberStyles.Integer, Inv, out int n)) return n;
