@@ -11,7 +11,9 @@ using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.EditorInput;
 
 using PelvavelEibReader;
+using Database = Autodesk.AutoCAD.DatabaseServices.Database;
 using ElroLor.ToolMain;
+using AcObjectExtensions;
 
 namespace ElroLor.Tools.EIB
 {
