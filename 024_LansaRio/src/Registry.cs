@@ -106,7 +106,7 @@ namespace LansaRio
 			}
 			return true;
 		 }
-		 catch (Exception er)
+		 catch (System.Exception er)
 		 {
 			// The message box is shown only for this method; the other registry methods fail
 			// silently.
