@@ -13,8 +13,6 @@ using Autodesk.AutoCAD.DatabaseServices;
 using AcRemoveApplications.ToolMain;
 using Autodesk.AutoCAD.EditorInput;
 using System.Web;
-using Autodesk.AutoCAD.Interop;
-using Autodesk.AutoCAD.Interop.Common;
 using Autodesk.AutoCAD.GraphicsInterface;
 
 namespace frmsExtensions
