@@ -148,11 +148,11 @@ namespace AcRemoveApplicationsAEC
 
                 
                 BlockTable _bt = (BlockTable)tr.GetObject(_cdb.BlockTableId, OpenMode.ForRead);
-                foreach (ObjectId b in _bt)
+                foreach (var b in _bt)
                 {
                     BlockTableRecord _btr = (BlockTableRecord)tr.GetObject(b, OpenMode.ForRead);
 
-                    foreach (ObjectId id in _btr)
+                    foreach (var id in _btr)
                     {
                         // Every entity in every block table record is opened for write, including
                         // those in layouts and block definitions.
@@ -331,7 +331,7 @@ namespace AcRemoveApplicationsAEC
         {
             Dictionary<str, ObjectId> _dict = new Dictionary<str, ObjectId>();
 
-            foreach (ObjectId _ltr in _lt)
+            foreach (var _ltr in _lt)
             {
                 SymbolTableRecord _l = (SymbolTableRecord)_tr.GetObject(_ltr, OpenMode.ForRead);
 

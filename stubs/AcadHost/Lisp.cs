@@ -33,13 +33,18 @@ namespace AcadHost
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         internal static readonly object T = new Symbol("T");
 
-        /// <summary>Evaluates one expression; errors are returned as their AutoCAD message text.</summary>
+        /// <summary>Evaluates the expressions of a line in order and gives the last value; an error ends it and is returned as
+        /// its AutoCAD message text. When all have run the document raises LispEnded.</summary>
         internal static object Eval(string text)
         {
             try
             {
                 int i = 0;
-                return Eval(Read(text, ref i));
+                object value;
+                Autodesk.AutoCAD.ApplicationServices.Document doc = CoreApp.DocumentManager.MdiActiveDocument;
+                do value = Eval(Read(text, ref i)); while (text.Substring(i).Trim() != "");
+                doc?.RaiseLispEnded();
+                return value;
             }
             catch (LispError ex) { return new ErrorText("; error: " + ex.Message); }
         }
@@ -101,7 +106,10 @@ namespace AcadHost
                     CommandLine.Push(items.Skip(1));
                     Program.RunCommand(items[0]);
                     return null;
-                case "setvar": CoreApp.SetSystemVariable((string)args[0], args[1]); return args[1];
+                case "setvar":
+                    try { CoreApp.SetSystemVariable((string)args[0], args[1]); }
+                    catch (Autodesk.AutoCAD.Runtime.Exception) { throw new LispError("AutoCAD variable setting rejected: " + Print(args[0]) + " " + Print(args[1])); }
+                    return args[1];
                 case "getvar": try { return CoreApp.GetSystemVariable((string)args[0]); } catch (Autodesk.AutoCAD.Runtime.Exception) { return null; }
             }
             var rb = new List<TypedValue>();

@@ -1,9 +1,9 @@
 // Stand-in for AutoCAD itself: creates the application, a document and its drawing, the HKCU product key, NETLOADs the
 // plug-in (calls its IExtensionApplication.Initialize), then runs the command line read from stdin:
 //   <command name> [answer] runs the plug-in's [CommandMethod] (global name, any case, with or without leading "_" / ".")
-//                           or a built-in command (QSAVE, SAVEAS <file>, OPEN <file>, CLOSE, AUDIT, REGEN, SETVAR, QUIT);
+//                           or a built-in command (QSAVE, SAVEAS <file>, OPEN <file>, CLOSE, AUDIT, REGEN, SETVAR, PASTECLIP, QUIT);
 //                           the lines after it answer its prompts (an empty line is Enter, ESC cancels)
-//   (name args ...)         calls a [LispFunction] (or command, vl-cmdf, setvar, getvar) and prints the result
+//   (name args ...) ...     calls [LispFunction]s (or command, vl-cmdf, setvar, getvar) in order and prints the last result
 // Strings sent with Document.SendStringToExecute run after the current command. At the end of input Terminate runs.
 using System;
 using System.Collections.Generic;
@@ -13,9 +13,13 @@ using System.Reflection;
 using System.Text;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
+using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using AcadStub;
 using CoreApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AcImageInsertAsOLE.Tests")]
 
 namespace AcadHost
 {
@@ -26,6 +30,10 @@ namespace AcadHost
         private static readonly Dictionary<string, Action<Document>> BuiltIns = new Dictionary<string, Action<Document>>(StringComparer.OrdinalIgnoreCase);
         private static readonly Dictionary<KeyValuePair<Type, Document>, object> Instances = new Dictionary<KeyValuePair<Type, Document>, object>();
         private static bool _quit;
+        /// <summary>The image on the clipboard (Mono's clipboard carries text only).</summary>
+        internal static System.Drawing.Image ClipboardImage;
+
+        static Program() { BuiltInCommands(); }
 
         [STAThread]
         private static int Main(string[] args)
@@ -43,7 +51,6 @@ namespace AcadHost
                 catch (System.Exception ex) { Console.Error.WriteLine("Cannot open " + args[1] + ": " + ex.Message); return 1; }
             }
             else CoreApp.DocumentManager.Add("acad.dwt");
-            BuiltInCommands();
 
             IExtensionApplication app = NetLoad(Path.GetFullPath(args[0]));
             while (!_quit)
@@ -66,9 +73,15 @@ namespace AcadHost
         }
 
         /// <summary>Loads the plug-in, registers its commands and LISP functions and runs Initialize.</summary>
-        private static IExtensionApplication NetLoad(string path)
+        internal static IExtensionApplication NetLoad(string path)
         {
             Console.WriteLine("Command: NETLOAD " + path);
+            // Assemblies named by type name (e.g. the reader of binary resources) are found next to the plug-in.
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                string file = Path.Combine(Path.GetDirectoryName(path), new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+            };
             Assembly asm = Assembly.LoadFrom(path);
             Type[] types;
             try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
@@ -76,7 +89,7 @@ namespace AcadHost
             foreach (Type t in commandClasses.Length > 0 ? commandClasses : types)
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                 {
-                    foreach (CommandMethodAttribute c in m.GetCustomAttributes(typeof(CommandMethodAttribute), false)) Commands[c.GlobalName] = m;
+                    foreach (CommandMethodAttribute c in m.GetCustomAttributes(typeof(CommandMethodAttribute), false)) Commands[c.GlobalName.TrimStart('_', '.')] = m;
                     foreach (LispFunctionAttribute l in m.GetCustomAttributes(typeof(LispFunctionAttribute), false)) LispFunctions[l.GlobalName] = m;
                 }
             Type appType = asm.GetCustomAttributes(typeof(ExtensionApplicationAttribute), false).Cast<ExtensionApplicationAttribute>().Select(a => a.Type).FirstOrDefault()
@@ -100,7 +113,7 @@ namespace AcadHost
             Document doc = CoreApp.DocumentManager.MdiActiveDocument;
             if (Commands.TryGetValue(name, out MethodInfo m))
             {
-                string global = ((CommandMethodAttribute)m.GetCustomAttributes(typeof(CommandMethodAttribute), false).First(a => string.Equals(((CommandMethodAttribute)a).GlobalName, name, StringComparison.OrdinalIgnoreCase))).GlobalName;
+                string global = ((CommandMethodAttribute)m.GetCustomAttributes(typeof(CommandMethodAttribute), false).First(a => string.Equals(((CommandMethodAttribute)a).GlobalName.TrimStart('_', '.'), name, StringComparison.OrdinalIgnoreCase))).GlobalName;
                 CommandLine.CurrentCommand = global;
                 try
                 {
@@ -167,6 +180,20 @@ namespace AcadHost
                 if (string.IsNullOrEmpty(name)) return;
                 string value = Ask("Enter new value for " + name.ToUpperInvariant() + " <" + CoreApp.GetSystemVariable(name) + ">: ");
                 if (!string.IsNullOrEmpty(value)) CoreApp.SetSystemVariable(name, value);
+            };
+            BuiltIns["PASTECLIP"] = doc =>
+            {
+                // The clipboard's image as an OLE object: its lower-left corner at the point, its size in millimetres by its resolution.
+                PromptPointResult at = doc.Editor.GetPoint("\nSpecify insertion point");
+                if (at.Status != PromptStatus.OK || ClipboardImage == null) return;
+                var png = new MemoryStream();
+                ClipboardImage.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                var size = new Vector3d(ClipboardImage.Width * 25.4 / ClipboardImage.HorizontalResolution, ClipboardImage.Height * 25.4 / ClipboardImage.VerticalResolution, 0);
+                using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
+                {
+                    ((BlockTableRecord)tr.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForWrite)).AppendEntity(new Ole2Frame(png.ToArray(), at.Value, at.Value + size));
+                    tr.Commit();
+                }
             };
             BuiltIns["AUDIT"] = doc =>
             {

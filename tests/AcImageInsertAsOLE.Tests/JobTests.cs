@@ -36,7 +36,7 @@ namespace AcImageInsertAsOLE.Tests
             TextWriter console = Console.Out;
             StringWriter output = new StringWriter();
             Console.SetOut(output);
-            try { new mInitialize().Initialize(); }
+            try { AcadHost.Program.NetLoad(typeof(Commands).Assembly.Location); }
             finally { Console.SetOut(console); }
             Output = output.ToString();
         }
@@ -87,28 +87,24 @@ namespace AcImageInsertAsOLE.Tests
         {
             Database db = Open();
             typeof(Commands).Assembly.GetType("AcImageInsertAsOLE.AcmInsertImageAsOle").GetMethod("RunImageRefToOLE").Invoke(null, null);
-            string haus = File("haus.png").Replace("\\", "\\\\");
-            Assert.Equal("(CopyImageToClipBoard \"" + haus + "\")(command \"_.pasteclip\" '(0.0 0.0 0.0))(PasteClippedImageHandling \"" + haus + "\")", AcadStub.CommandLine.ReadLine());
+            string haus = File("haus.png").Replace("\\", "\\\\"), sent = AcadStub.CommandLine.ReadLine();
+            Assert.Equal("(CopyImageToClipBoard \"" + haus + "\")(command \"_.pasteclip\" '(0.0 0.0 0.0))(PasteClippedImageHandling \"" + haus + "\")", sent);
             Assert.StartsWith("(CopyImageToClipBoard \"" + File("plan.png"), AcadStub.CommandLine.ReadLine());
             Assert.StartsWith("(CopyImageToClipBoard \"" + File("alt.png"), AcadStub.CommandLine.ReadLine());
 
-            // AutoCAD's paste of the clipboard at the origin, then the LISP call
-            Ole2Frame pasted = new Ole2Frame(System.IO.File.ReadAllBytes(File("haus.png")), Point3d.Origin, new Point3d(8, 6, 0));
-            using (Transaction tr = db.TransactionManager.StartTransaction())
-            {
-                ((BlockTableRecord)tr.GetObject(ModelSpace(db, tr), OpenMode.ForWrite)).AppendEntity(pasted);
-                tr.Commit();
-            }
-            db.RaiseObjectAppended(pasted);
-            Assert.True(new Commands().lspPasteClippedImageHandling(Arg(File("haus.png"))));
+            // Mono has no WPF: the copy to the clipboard ends the line; with the image it copies there the host runs the rest
+            Assert.Contains("TypeLoadException", AcadHost.Lisp.Eval(sent).ToString());
+            AcadHost.Program.ClipboardImage = System.Drawing.Image.FromFile(File("haus.png"));
+            AcadHost.Lisp.Eval(sent.Substring(sent.IndexOf("(command")));
 
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
-                var frames = new System.Collections.Generic.List<Point3d>();
+                var frames = new System.Collections.Generic.List<Extents3d>();
                 foreach (ObjectId id in (BlockTableRecord)tr.GetObject(ModelSpace(db, tr), OpenMode.ForRead))
-                    if (tr.GetObject(id, OpenMode.ForRead) is Ole2Frame frame) frames.Add(frame.GeometricExtents.MinPoint);
-                Assert.Equal(new[] { Point3d.Origin, new Point3d(20, 0, 0) }, frames);
-                Assert.True(pasted.IsErased);
+                    if (tr.GetObject(id, OpenMode.ForRead) is Ole2Frame frame) frames.Add(frame.GeometricExtents);
+                Assert.Equal(2, frames.Count);
+                Assert.True(frames[0].MinPoint == Point3d.Origin && frames[0].MaxPoint.IsEqualTo(new Point3d(80, 60, 0)));
+                Assert.True(frames[1].MinPoint == new Point3d(20, 0, 0) && frames[1].MaxPoint.IsEqualTo(new Point3d(100, 60, 0)));
                 Assert.True(db.GetObjectId(false, new Handle(0x40), 0).IsErased);
                 Assert.False(db.GetObjectId(false, new Handle(0x42), 0).IsErased);
                 DBDictionary images = (DBDictionary)tr.GetObject(((DBDictionary)tr.GetObject(db.NamedObjectsDictionaryId, OpenMode.ForRead)).GetAt("ACAD_IMAGE_DICT"), OpenMode.ForRead);

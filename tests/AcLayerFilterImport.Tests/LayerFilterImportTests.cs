@@ -36,8 +36,9 @@ LayerTable
             return file;
         }
 
+        // Nested filters by name: the import adds them in the order of a Hashtable.
         private static string Tree(LayerFilter f) =>
-            f.Name + (f is LayerGroup g ? "[" + g.LayerIds.Count + "]" : "") + (f.NestedFilters.Count == 0 ? "" : "(" + string.Join(",", f.NestedFilters.Cast<LayerFilter>().Select(Tree)) + ")");
+            f.Name + (f is LayerGroup g ? "[" + g.LayerIds.Count + "]" : "") + (f.NestedFilters.Count == 0 ? "" : "(" + string.Join(",", f.NestedFilters.Cast<LayerFilter>().Select(Tree).OrderBy(t => t)) + ")");
 
         [Fact]
         public void List_PrintsTheFilterTreeIndented()

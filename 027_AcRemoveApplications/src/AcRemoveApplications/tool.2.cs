@@ -61,11 +61,11 @@ namespace AcRemoveApplications
 
                 
                 BlockTable _bt = (BlockTable)tr.GetObject(_cdb.BlockTableId, OpenMode.ForRead);
-                foreach (ObjectId b in _bt)
+                foreach (var b in _bt)
                 {
                     BlockTableRecord _btr = (BlockTableRecord)tr.GetObject(b, OpenMode.ForRead);
 
-                    foreach (ObjectId id in _btr)
+                    foreach (var id in _btr)
                     {
                         // Every entity in every block table record is opened for write, including
                         // those in layouts and block definitions.

@@ -1,13 +1,13 @@
 // Stand-in for the AutoCAD .NET API (part used by AcImageInsertAsOLE, 006): OLE frames (the pasted content as
 // bytes, placed by its lower-left and upper-right corner), the name, file and load state of raster images,
-// and the events Database.ObjectAppended and Document.LispEnded with the calls that raise them (the plug-in's
-// tests play AutoCAD's paste with them).
+// and the events Database.ObjectAppended and Document.LispEnded with the calls that raise them (the host's
+// _.pasteclip appends a frame, its LISP evaluation raises LispEnded).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.Geometry;
 
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AcImageInsertAsOLE.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AcadHost")]
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {

@@ -10,6 +10,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
 {
     public partial class BlockTable : SymbolTable { }
 
+    /// <summary>The entity ids of a block table record.</summary>
+    public sealed partial class BlockTableRecordEnumerator : IEnumerator
+    {
+        private readonly IEnumerator<ObjectId> _ids;
+        internal BlockTableRecordEnumerator(IEnumerable<ObjectId> ids) { _ids = ids.GetEnumerator(); }
+        public ObjectId Current => _ids.Current;
+        object IEnumerator.Current => _ids.Current;
+        public bool MoveNext() => _ids.MoveNext();
+        public void Reset() => _ids.Reset();
+    }
+
     public partial class BlockTableRecord : SymbolTableRecord, IEnumerable
     {
         public const string ModelSpace = "*Model_Space";
@@ -44,7 +55,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (child is Entity) { child._owner = ObjectId; Entities.Add(child.ObjectId); }
             else base.AddChild(child, key);
         }
-        public IEnumerator GetEnumerator() => Entities.Where(id => !id.IsErased).ToList().GetEnumerator();
+        public BlockTableRecordEnumerator GetEnumerator() => new BlockTableRecordEnumerator(Entities.Where(id => !id.IsErased).ToList());
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         public IEnumerable IncludingErased => Entities.ToList();
 
         /// <summary>The block references that use this block (directly; with indirect also those nested in other blocks' references).</summary>

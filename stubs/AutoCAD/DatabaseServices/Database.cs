@@ -35,7 +35,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         internal DBObject Find(long handle) => _objects.TryGetValue(handle, out DBObject o) ? o : null;
         internal IEnumerable<DBObject> AllObjects => _objects.Values;
-        /// <summary>Makes an object resident: gives it the next handle (or its own when read from a file) and an owner.</summary>
+        /// <summary>Makes an object resident: gives it the next handle (or its own when read from a file) and an owner; raises ObjectAppended.</summary>
         internal ObjectId AddObject(DBObject o, ObjectId owner, long handle = 0)
         {
             if (o._db != null && o._db.Find(o._handle) == o) throw new Runtime.Exception(ErrorStatus.AlreadyInDb);
@@ -44,6 +44,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             o._db = this; o._handle = handle; o._owner = owner; o._erased = false;
             _objects[handle] = o;
             TransactionManager.Created(o);
+            RaiseObjectAppended(o);
             return o.ObjectId;
         }
         internal void SetHandSeed(long seed) => _handSeed = seed;

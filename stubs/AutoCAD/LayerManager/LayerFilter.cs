@@ -11,7 +11,7 @@ namespace Autodesk.AutoCAD.LayerManager
 {
     public partial class LayerFilterTree
     {
-        public LayerFilterTree() : this(new LayerFilter { Name = "All", AllowDelete = false }, null) { }
+        public LayerFilterTree() : this(new LayerFilter { Name = "All", AllowDelete = false, DynamicallyGenerated = true }, null) { }
         public LayerFilterTree(LayerFilter root, LayerFilter current) { Root = root; Current = current ?? root; }
         public LayerFilter Root { get; }
         public LayerFilter Current { get; set; }
@@ -25,7 +25,12 @@ namespace Autodesk.AutoCAD.LayerManager
         }
         /// <summary>Written as the root filter, nested: ("Name","expression"|[layer ids],[children]).</summary>
         internal string Format(Database db) => Root.Format(db);
-        internal static LayerFilterTree Parse(string text, Database db) => new LayerFilterTree(LayerFilter.Parse(text, db), null);
+        internal static LayerFilterTree Parse(string text, Database db)
+        {
+            LayerFilter root = LayerFilter.Parse(text, db);
+            root.DynamicallyGenerated = true;
+            return new LayerFilterTree(root, null);
+        }
     }
 
     public partial class LayerFilter
@@ -40,11 +45,11 @@ namespace Autodesk.AutoCAD.LayerManager
 
         public LayerFilter() { NestedFilters = new LayerFilterCollection(this); }
 
-        /// <summary>A property filter, e.g. NAME=="A*" OR (COLOR=="1" AND ISOFF=="False"); checked when set.</summary>
+        /// <summary>A property filter, e.g. NAME=="A*" OR (COLOR=="1" AND ISOFF=="False"); checked when set (an empty one is refused).</summary>
         public string FilterExpression
         {
             get => _expression;
-            set { if (!string.IsNullOrWhiteSpace(value)) new ExprParser(value, null).Check(); _expression = value ?? ""; }
+            set { new ExprParser(value ?? "", null).Check(); _expression = value; }
         }
         /// <summary>Whether the layer belongs to this filter (and to its parent filters).</summary>
         public virtual bool Filter(LayerTableRecord layer) =>
