@@ -33,18 +33,18 @@ namespace AcadHost
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         internal static readonly object T = new Symbol("T");
 
-        /// <summary>Evaluates the expressions of a line in order and gives the last value; an error ends it and is returned as
-        /// its AutoCAD message text. When all have run the document raises LispEnded.</summary>
+        /// <summary>Evaluates the expressions of a line in turn (the last one gives the value); errors are returned as their AutoCAD message text.
+        /// When all have run the document raises LispEnded.</summary>
         internal static object Eval(string text)
         {
             try
             {
                 int i = 0;
-                object value;
                 Autodesk.AutoCAD.ApplicationServices.Document doc = CoreApp.DocumentManager.MdiActiveDocument;
-                do value = Eval(Read(text, ref i)); while (text.Substring(i).Trim() != "");
+                object result = Eval(Read(text, ref i));
+                while (text.Substring(i).Trim() != "") result = Eval(Read(text, ref i));
                 doc?.RaiseLispEnded();
-                return value;
+                return result;
             }
             catch (LispError ex) { return new ErrorText("; error: " + ex.Message); }
         }
@@ -79,7 +79,7 @@ namespace AcadHost
                 return sb.ToString();
             }
             int start = i;
-            while (i < s.Length && !char.IsWhiteSpace(s[i]) && s[i] != '(' && s[i] != ')') i++;
+            while (i < s.Length && !char.IsWhiteSpace(s[i]) && s[i] != '(' && s[i] != ')' && s[i] != '"') i++;
             string atom = s.Substring(start, i - start);
             if (atom == ".") return new Symbol(".");
             if (int.TryParse(atom, NumberStyles.Integer, Inv, out int n)) return n;

@@ -23,7 +23,7 @@ using CoreApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 namespace AcadHost
 {
-    internal static class Program
+    internal static partial class Program
     {
         private static readonly Dictionary<string, MethodInfo> Commands = new Dictionary<string, MethodInfo>(StringComparer.OrdinalIgnoreCase);
         private static readonly Dictionary<string, MethodInfo> LispFunctions = new Dictionary<string, MethodInfo>(StringComparer.OrdinalIgnoreCase);
@@ -32,8 +32,6 @@ namespace AcadHost
         private static bool _quit;
         /// <summary>The image on the clipboard (Mono's clipboard carries text only).</summary>
         internal static System.Drawing.Image ClipboardImage;
-
-        static Program() { BuiltInCommands(); }
 
         [STAThread]
         private static int Main(string[] args)
@@ -72,9 +70,10 @@ namespace AcadHost
             return 0;
         }
 
-        /// <summary>Loads the plug-in, registers its commands and LISP functions and runs Initialize.</summary>
+        /// <summary>Loads the plug-in, registers its commands and LISP functions (besides the built-in ones) and runs Initialize.</summary>
         internal static IExtensionApplication NetLoad(string path)
         {
+            BuiltInCommands();
             Console.WriteLine("Command: NETLOAD " + path);
             // Assemblies named by type name (e.g. the reader of binary resources) are found next to the plug-in.
             AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
