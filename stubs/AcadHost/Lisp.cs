@@ -1,11 +1,13 @@
 // Stand-in for AutoCAD's LISP command line: reads an expression, calls the plug-in's [LispFunction]s (and command,
-// vl-cmdf, setvar, getvar, quote), and prints the result in LISP form.
+// vl-cmdf, setvar, getvar, quote, setq, if, progn, princ, ssget "_X" with a DXF filter list, sssetfirst), and prints
+// the result in LISP form.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
 using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using AcadStub;
 using CoreApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
@@ -32,6 +34,9 @@ namespace AcadHost
     {
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         internal static readonly object T = new Symbol("T");
+        /// <summary>The value (princ) returns: prints as nothing.</summary>
+        private static readonly object Quiet = new Symbol("");
+        private static readonly Dictionary<string, object> Variables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>Evaluates the expressions of a line in turn (the last one gives the value); errors are returned as their AutoCAD message text.
         /// When all have run the document raises LispEnded.</summary>
@@ -91,10 +96,17 @@ namespace AcadHost
 
         private static object Eval(object x)
         {
-            if (!(x is List<object> l)) return x is Symbol sym && sym != T ? null : x;
+            if (!(x is List<object> l)) return x is Symbol sym && sym != T ? (Variables.TryGetValue(sym.Name, out object v) ? v : null) : x;
             if (l.Count == 0) return null;
             if (!(l[0] is Symbol f)) throw new LispError("bad function: " + Print(l[0]));
             if (f.Name.Equals("quote", StringComparison.OrdinalIgnoreCase)) return l.Count > 1 ? l[1] : null;
+            if (f.Name.Equals("if", StringComparison.OrdinalIgnoreCase)) return Eval(l[1]) != null ? Eval(l[2]) : l.Count > 3 ? Eval(l[3]) : null;
+            if (f.Name.Equals("setq", StringComparison.OrdinalIgnoreCase))
+            {
+                object value = null;
+                for (int k = 1; k + 1 < l.Count; k += 2) Variables[((Symbol)l[k]).Name] = value = Eval(l[k + 1]);
+                return value;
+            }
             List<object> args = l.Skip(1).Select(Eval).ToList();
             switch (f.Name.ToLowerInvariant())
             {
@@ -111,6 +123,20 @@ namespace AcadHost
                     catch (Autodesk.AutoCAD.Runtime.Exception) { throw new LispError("AutoCAD variable setting rejected: " + Print(args[0]) + " " + Print(args[1])); }
                     return args[1];
                 case "getvar": try { return CoreApp.GetSystemVariable((string)args[0]); } catch (Autodesk.AutoCAD.Runtime.Exception) { return null; }
+                case "progn": return args.LastOrDefault();
+                case "princ":
+                    if (args.Count == 0) return Quiet;
+                    Console.Write(args[0] as string ?? Print(args[0]));
+                    return args[0];
+                case "ssget":
+                    // "_X": the entities of all spaces of the active drawing that meet the filter list of dotted pairs.
+                    if (!(args.FirstOrDefault() is string mode && mode.TrimStart('_').Equals("X", StringComparison.OrdinalIgnoreCase))) throw new LispError("bad ssget mode string");
+                    var filter = ((args.ElementAtOrDefault(1) as List<object>) ?? new List<object>()).Cast<List<object>>().Select(p => new TypedValue(Convert.ToInt32(p[0], Inv), p[p.Count - 1])).ToArray();
+                    return CoreApp.DocumentManager.MdiActiveDocument.Editor.SelectAll(new SelectionFilter(filter)).Value;
+                case "sssetfirst":
+                    // The selection set becomes the pickfirst selection (nil clears it).
+                    CoreApp.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(args.ElementAtOrDefault(1) as SelectionSet);
+                    return new List<object> { null, args.ElementAtOrDefault(1) };
             }
             var rb = new List<TypedValue>();
             foreach (object a in args) Add(rb, a);
@@ -191,6 +217,7 @@ namespace AcadHost
                 case Point3d p: return "(" + Print(p.X) + " " + Print(p.Y) + " " + Print(p.Z) + ")";
                 case Point2d p: return "(" + Print(p.X) + " " + Print(p.Y) + ")";
                 case ObjectId id: return "<Entity name: " + id.Handle + ">";
+                case SelectionSet ss: return "<Selection set: " + ss.Count + ">";
                 case List<object> l: return "(" + string.Join(" ", l.Select(Print)) + ")";
                 case IFormattable f: return f.ToString(null, Inv);
             }

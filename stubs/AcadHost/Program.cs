@@ -3,7 +3,7 @@
 //   <command name> [answer] runs the plug-in's [CommandMethod] (global name, any case, with or without leading "_" / ".")
 //                           or a built-in command (QSAVE, SAVEAS <file>, OPEN <file>, CLOSE, AUDIT, REGEN, SETVAR, PASTECLIP, QUIT);
 //                           the lines after it answer its prompts (an empty line is Enter, ESC cancels)
-//   (name args ...) ...     calls [LispFunction]s (or command, vl-cmdf, setvar, getvar) in order and prints the last result
+//   (name args ...) ...     calls [LispFunction]s (or the functions Lisp.cs plays) in order and prints the last result
 // Strings sent with Document.SendStringToExecute run after the current command. At the end of input Terminate runs.
 using System;
 using System.Collections.Generic;
@@ -20,6 +20,8 @@ using AcadStub;
 using CoreApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AcImageInsertAsOLE.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DTInsertAttribute.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ElroLor.Tests")]
 
 namespace AcadHost
 {

@@ -129,6 +129,10 @@ BlockTable
             Field<TextBox>("txt_muster").Text = "^T";
             Click("cmd_refreshlist_Click");
             Assert.Equal(new[] { "Tisch" }, list.Items.Cast<string>());
+            list.SelectedIndex = 0;
+            Click("cmd_Select_Click");
+            AcadHost.Lisp.Eval(AcadStub.CommandLine.ReadLine());
+            Assert.Equal(new[] { "30", "31" }, CoreApp.DocumentManager.MdiActiveDocument.Editor.SelectImplied().Value.GetObjectIds().Select(id => id.Handle.ToString()));
 
             list.Items.Add("Lampe Rund", true);
             Click("cmd_HideSelected_Click");

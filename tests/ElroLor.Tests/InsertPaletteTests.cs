@@ -90,7 +90,7 @@ BlockTable
         }
 
         [Fact]
-        public void Palette_HidesInsertsAndSkipsInsertOnEscape()
+        public void Palette_HidesSelectsInsertsAndSkipsInsertOnEscape()
         {
             Database db = Open(Drawing);
             BlockListe palette = new BlockListe();
@@ -100,6 +100,11 @@ BlockTable
 
             click("cmd_HideSelected_Click");
             Assert.False(((Entity)ModelSpace(db).Last()).Visible);
+
+            list.SelectedIndex = list.Items.Add("Tisch");
+            click("cmd_Select_Click");
+            AcadHost.Lisp.Eval(AcadStub.CommandLine.ReadLine());
+            Assert.Equal(new[] { "30", "31" }, CoreApp.DocumentManager.MdiActiveDocument.Editor.SelectImplied().Value.GetObjectIds().Select(id => id.Handle.ToString()));
 
             list.Items.Add("Stuhl", true);
             AcadStub.CommandLine.Send("ESC");
