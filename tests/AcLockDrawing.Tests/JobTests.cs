@@ -65,7 +65,7 @@ namespace AcLockDrawing.Tests
             return Application.DocumentManager.Open(saved != null ? file : Drawing(file)).Database;
         }
 
-        // Each model space entity: its type, block name and extents; then the named blocks.
+        // Each model space entity: its type, block name, layer and extents; then the named blocks.
         internal static string[] Content(Database db)
         {
             Func<Point3d, string> p = q => q.X.ToString("F3") + "," + q.Y.ToString("F3");
@@ -73,7 +73,7 @@ namespace AcLockDrawing.Tests
             {
                 BlockTable bt = (BlockTable)tr.GetObject(db.BlockTableId, OpenMode.ForRead);
                 return ((BlockTableRecord)tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForRead)).Cast<ObjectId>().Select(id => (Entity)tr.GetObject(id, OpenMode.ForRead))
-                    .Select(e => e.GetType().Name + " " + (e as BlockReference)?.Name + " " + p(e.GeometricExtents.MinPoint) + " " + p(e.GeometricExtents.MaxPoint))
+                    .Select(e => e.GetType().Name + " " + (e as BlockReference)?.Name + " " + e.Layer + " " + p(e.GeometricExtents.MinPoint) + " " + p(e.GeometricExtents.MaxPoint))
                     .Concat(bt.Cast<ObjectId>().Select(id => ((BlockTableRecord)tr.GetObject(id, OpenMode.ForRead)).Name).Where(n => !n.StartsWith("*"))).ToArray();
             }
         }

@@ -104,12 +104,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
             foreach (ObjectId id in Attributes) if (id.Target is AttributeReference a && !a.IsErased) { a.AssertWriteEnabled(); a.Transform(m); }
         }
 
-        /// <summary>The block's entities placed by the block transform (attribute values are not kept).</summary>
+        /// <summary>The block's entities placed by the block transform, on their own layers (attribute values are not kept).</summary>
         internal override IEnumerable<Entity> ExplodeParts() => Instances().SelectMany(m => Block.Cast<ObjectId>().Select(id =>
         {
             Entity e = (Entity)((Entity)id.Target).Clone();
             e.Transform(m);
-            if (e.Layer == "0") e.Props["Layer"] = Layer;
             return e;
         })).ToList();
         internal virtual IEnumerable<Matrix3d> Instances() { yield return BlockTransform; }
