@@ -16,7 +16,7 @@ namespace ElroLor.Tests
     /// <summary>PELVAVEL-INSERT's palette (behind the licence check) and the ungated DT-* LISP functions.</summary>
     public class InsertPaletteTests
     {
-        // Model space: 2 "Tisch" (each holding 2 "Stuhl": ART Holz and Metall), 1 "Stuhl" (Holz), 1 "Lampe".
+        // Model space: 2 "Tisch" (each holding 2 "Stuhl": ART Holz and Metall), 1 "Stuhl" (Holz), 1 "Lampe"; 2 xrefs.
         internal const string Drawing = @"AcadStub drawing 1
 LayerTable
   LayerTableRecord Name=0
@@ -33,6 +33,8 @@ BlockTable
       AttributeReference Tag=ART TextString=""Metall"" Position=1.5,2.2,0
   BlockTableRecord #22 Name=Lampe
     Line StartPoint=0,0,0 EndPoint=0,1,0
+  BlockTableRecord #23 Name=Grundriss PathName=""grundriss.dwg""
+  BlockTableRecord #24 Name=Umgebung PathName=""umgebung.dwg"" IsFromOverlayReference=true
   BlockTableRecord Name=*Model_Space
     BlockReference #30 Position=0,0,0 BlockTableRecord=#21 Layer=Moebel
     BlockReference #31 Position=10,0,0 BlockTableRecord=#21 Layer=Moebel
@@ -59,6 +61,10 @@ BlockTable
             return ((BlockTableRecord)tr.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForRead)).Cast<ObjectId>().Select(id => tr.GetObject(id, OpenMode.ForRead)).ToList();
         }
 
+        /// <summary>A LISP result as its typed values: "(" list begin, ")" list end, ".)" dotted pair end.</summary>
+        internal static string Lisp(ResultBuffer rb) => string.Join(" ", rb.AsArray().Select(v =>
+            v.TypeCode == (int)LispDataType.ListBegin ? "(" : v.TypeCode == (int)LispDataType.ListEnd ? ")" : v.TypeCode == (int)LispDataType.DottedPair ? ".)" : Convert.ToString(v.Value)));
+
         private static List<string> Rows(Database db)
         {
             Table t = ModelSpace(db).OfType<Table>().Last();
@@ -72,6 +78,9 @@ BlockTable
             ResultBuffer rb = DTInsertPanelAtts.DT_Blocks_Get(Args((short)2, "", (short)0));
             Assert.Equal(new[] { "Stuhl", "Tisch", "Lampe" }, rb.AsArray().Where(v => v.TypeCode == (int)LispDataType.Text).Select(v => v.Value));
             Assert.Equal(new[] { "Tisch" }, DTInsertPanelAtts.GetBlock(1, "^T", false)[0][0]);
+            Assert.Equal("( ( Tisch 21 .) )", Lisp(DTInsertPanelAtts.DT_Blocks_Get(Args((short)1, "^T", (short)2))));
+            Assert.Matches(@"^\( \( \( Tisch 21 \.\) \( [0-9A-F ]+ \) \.\) \)$", Lisp(DTInsertPanelAtts.DT_Blocks_Get(Args((short)1, "^T", (short)3))));
+            Assert.Equal(new[] { "Grundriss", "Umgebung" }, DTInsertPanelAtts.GetBlock(4, "", false)[0][0]);
             Assert.Equal(new[] { "*Model_Space" }, DTInsertPanelAtts.GetBlock(6, "", false)[0][0]);
             Assert.Contains("*Paper_Space", DTInsertPanelAtts.GetBlock(5, "", false)[0][0]);
         }

@@ -39,7 +39,7 @@ namespace ElroLor.Tests
             Assert.Equal(new[] { "Name", "Ort" }, Texts(DTInsertPanelAtts.DT_INI_ReadKeys(Args(ini, "Allgemein"))));
             Assert.Equal("Berlin", DTInsertPanelAtts.DT_INI_ReadKey(Args(ini, "Allgemein", "Ort")));
             new DTInsertPanelAtts().DT_INI_WriteKey(Args(ini, "Pfade", "Ausgabe", "/tmp/aus"));
-            Assert.Equal(new[] { "Allgemein", "Name", "Mustermann", "Ort", "Berlin", "Pfade", "Ausgabe", "/tmp/aus" }, Texts(DTInsertPanelAtts.DT_INI_ReadComplete(Args(ini))));
+            Assert.Equal("( ( Allgemein ( ( Name Mustermann .) ( Ort Berlin .) ) .) ( Pfade ( ( Ausgabe /tmp/aus .) ) .) )", InsertPaletteTests.Lisp(DTInsertPanelAtts.DT_INI_ReadComplete(Args(ini))));
         }
 
         [Fact]

@@ -75,7 +75,7 @@ namespace DT_ACSTD_Controls
             else
             {
                 ARGB = colorValue;
-                ColorIndex = ColorIndex;
+                ColorIndex = ColorIndexNr;
             }
             SetColorByArgb();
         }

@@ -209,15 +209,14 @@ namespace DT_Insert_Atts
                 MyPaletteSet = mySet.Add("PELVAVEL-Insert", UC1);
                 PaletteIsSet = true;
                 // Normally the new set is appended; when the lists are already equal in length,
-                // the set is written at index DocumentsList.Count, which is past the end of the
-                // list.
+                // the set replaces the last document's one.
                 if (PaletteSetList.Count < DocumentsList.Count)
                 {
                     PaletteSetList.Add(mySet);
                 }
                 else
                 {
-                    PaletteSetList[DocumentsList.Count] = mySet;
+                    PaletteSetList[DocumentsList.Count - 1] = mySet;
                 }
             }
             else // … und falls bereits vorhanden: blende ihn ein
@@ -303,17 +302,14 @@ namespace DT_Insert_Atts
                     case 2:
                         rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListBegin), -1));
                         rb.Add(new TypedValue(Convert.ToInt32(LispDataType.Text), s1));
-                        rb.Add(new TypedValue(Convert.ToInt32(LispDataType.DottedPair), -1));
                         rb.Add(new TypedValue(Convert.ToInt32(LispDataType.Text), s2));
-                        rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListEnd), -1));
+                        rb.Add(new TypedValue(Convert.ToInt32(LispDataType.DottedPair), -1));
                         break;
                     default:
                         rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListBegin), -1));
                         rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListBegin), -1));
                         rb.Add(new TypedValue(Convert.ToInt32(LispDataType.Text), s1));
-                        rb.Add(new TypedValue(Convert.ToInt32(LispDataType.DottedPair), -1));
                         rb.Add(new TypedValue(Convert.ToInt32(LispDataType.Text), s2));
-                        rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListEnd), -1));
                         rb.Add(new TypedValue(Convert.ToInt32(LispDataType.DottedPair), -1));
                         rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListBegin), -1));
                         for (int i = 0; i < s3.Length; i++)
@@ -321,7 +317,7 @@ namespace DT_Insert_Atts
                             rb.Add(new TypedValue(Convert.ToInt32(LispDataType.Text), s3[i]));
                         }
                         rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListEnd), -1));
-                        rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListEnd), -1));
+                        rb.Add(new TypedValue(Convert.ToInt32(LispDataType.DottedPair), -1));
                         break;
                 }
             }
@@ -472,7 +468,6 @@ namespace DT_Insert_Atts
                 string _Section = IniSections[i];
                 rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListBegin), -1));
                 rb.Add(new TypedValue(Convert.ToInt32(LispDataType.Text), _Section));
-                rb.Add(new TypedValue(Convert.ToInt32(LispDataType.DottedPair), -1));
                 rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListBegin), -1));
                 string[] _Array_KeysInSection = INIGetKeys(_FilePath, IniSections[i]).ToArray();
                 for (int c = 0; c < _Array_KeysInSection.Length; c++)
@@ -481,12 +476,11 @@ namespace DT_Insert_Atts
                     string _Val = INIReadKey(_FilePath, IniSections[i], _Array_KeysInSection[c]);
                     rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListBegin), -1));
                     rb.Add(new TypedValue(Convert.ToInt32(LispDataType.Text), _Key));
-                    rb.Add(new TypedValue(Convert.ToInt32(LispDataType.DottedPair), -1));
                     rb.Add(new TypedValue(Convert.ToInt32(LispDataType.Text), _Val));
-                    rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListEnd), -1));
+                    rb.Add(new TypedValue(Convert.ToInt32(LispDataType.DottedPair), -1));
                 }
                 rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListEnd), -1));
-                rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListEnd), -1));
+                rb.Add(new TypedValue(Convert.ToInt32(LispDataType.DottedPair), -1));
             }
             rb.Add(new TypedValue(Convert.ToInt32(LispDataType.ListEnd), -1));
             return rb;
@@ -1208,9 +1202,8 @@ namespace DT_Insert_Atts
                                 }
                                 break;
                             case 4:
-                                // This requires both the external and the overlay flag to be set
-                                // at once.
-                                if (!_AcBTR.IsLayout && !_AcBTR.IsAnonymous && _AcBTR.IsFromExternalReference && _AcBTR.IsFromOverlayReference)
+                                // Attached or overlaid external references.
+                                if (!_AcBTR.IsLayout && !_AcBTR.IsAnonymous && (_AcBTR.IsFromExternalReference || _AcBTR.IsFromOverlayReference))
                                 {
                                     _WriteValue = true;
                                 }
