@@ -4,6 +4,7 @@ using microsoft = Microsoft.Win32;
 using System.IO;
 
 using System.Linq;
+using PrisaLor = AcAttributeTools.PrisaLor;
 
 using Autodesk.AutoCAD.ApplicationServices;
 

@@ -1,0 +1,23 @@
+namespace AcAttributeTools.PrisaLor
+{
+    /// <summary>
+    /// Lizenzprüfung beim Laden: acMain.DoLicenseHandling, dann der Hinweis auf eine neue Version im
+    /// InfoCenter; danach gilt die Prüfung als beendet.
+    /// </summary>
+    internal class LicenseWorker
+    {
+        private object _ICM;
+
+        internal LicenseWorker(object _icm)
+        {
+            _ICM = _icm;
+        }
+
+        internal void Show()
+        {
+            acMain.acMain.DoLicenseHandling();
+            acMain.acMain.ShowUpdateInfo(_ICM);
+            ToolMain.mInitialize._LizenzInProgress = false;
+        }
+    }
+}
