@@ -105,9 +105,8 @@ namespace AcObjectExtensions
             PromptNestedEntityResult _PEnt = null;
 
             // Loops until the pick has exactly the type _AddAllowedClass; subclasses fail this
-            // check. Cancel or None leaves oId null, so the prompt repeats. No keywords are added
-            // to the options, yet a Keyword result ends the loop by putting the current layer id
-            // into oId as a non-null marker.
+            // check. Other statuses leave oId null, so the prompt repeats; Cancel ends the loop by putting
+            // the current layer id into oId as a non-null marker.
             while (oId == ObjectId.Null)
             {
                 PromptNestedEntityOptions _PEntOpts = new PromptNestedEntityOptions(_Message);
@@ -132,7 +131,7 @@ namespace AcObjectExtensions
                         }
                     }
                 }
-                else if (_PEnt.Status == PromptStatus.Keyword)
+                else if (_PEnt.Status == PromptStatus.Cancel)
                 {
                     oId = _ed.Document.Database.Clayer;
                 }

@@ -84,8 +84,8 @@ namespace AcObjectExtensions
             string strMessage = "\nKein " + _AddAllowedClass.Name + " gewählt. Erneut versuchen!";
             ObjectId PlBlkRefId = ObjectId.Null;
             PromptNestedEntityResult Per = null;
-            // Repeats the nested pick until an object of exactly the requested type is chosen or a
-            // keyword is entered; cancel leaves the loop only through a keyword.
+            // Repeats the nested pick until an object of exactly the requested type is chosen or the
+            // pick is cancelled.
             while (PlBlkRefId == ObjectId.Null)
             {
                 PromptNestedEntityOptions Peo = new PromptNestedEntityOptions(_Message);
@@ -110,9 +110,9 @@ namespace AcObjectExtensions
                         }
                     }
                 }
-                else if (Per.Status == PromptStatus.Keyword)
+                else if (Per.Status == PromptStatus.Cancel)
                 {
-                    // Schleife bei Eingabe eines Schlüsselworts verlassen
+                    // Schleife bei Abbruch verlassen
                     PlBlkRefId = _ed.Document.Database.Clayer;
                 }
             }
