@@ -443,8 +443,6 @@ namespace AcObjectExtensions
 
         internal static ObjectIdCollection dtGetBlockreferencies(this BlockTableRecord _btr, Transaction _tr, bool _IncludeDynamicReferencies)
         {
-            _IncludeDynamicReferencies = false;
-
             _btr.UpgradeOpen();
 
             ObjectIdCollection _blRefIds = _btr.GetBlockReferenceIds(true, true);

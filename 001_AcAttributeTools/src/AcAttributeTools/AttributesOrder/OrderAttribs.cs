@@ -149,7 +149,7 @@ namespace AcAttributeTools.AttributesOrder
                                                     BlockTableRecord _btr_bl = _tr.GetObject(_br.BlockTableRecord, OpenMode.ForRead) as BlockTableRecord;
                                                     {
                                                         _BName = _btr_bl.Name;
-                                                        _btr.Close();
+                                                        _btr_bl.Close();
                                                     }
                                                 }
                                             }

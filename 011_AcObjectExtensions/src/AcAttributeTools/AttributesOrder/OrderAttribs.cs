@@ -125,7 +125,7 @@ namespace AcAttributeTools.AttributesOrder
 											{
 												Teigha.DatabaseServices.BlockTableRecord _emptyBtr = (Teigha.DatabaseServices.BlockTableRecord)_tr.GetObject(_bref.BlockTableRecord, Teigha.DatabaseServices.OpenMode.ForRead);
 												_name = _emptyBtr.Name;
-												_btr.Close();
+												_emptyBtr.Close();
 											}
 										}
 									}
