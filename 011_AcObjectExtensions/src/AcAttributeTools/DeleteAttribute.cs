@@ -6,23 +6,16 @@ using System.Reflection;
 using Teigha.DatabaseServices;
 using Bricscad.EditorInput;
 
-using ma = Bricscad.Ap.Acap;
 using ed = Bricscad.EditorInput.Editor;
-using rx = Teigha.Runtime.SystemObjects;
 using rt = Teigha.Runtime;
 using ge = Teigha.Geometry;
 using gi = Teigha.GraphicsInterface;
 using gs = Teigha.GraphicsSystem;
-using gm = Teigha.Geometry.Model;
 
 using bc = Bricscad;
 using tc = Teigha.Colors;
-using tcom = Teigha.Common;
 using tady = Teigha.DatabaseServices;
-using tg = Teigha.DatabaseServices.GraphicsUtilities;
-using td = Teigha.Geometry.Data;
 using bep = Bricscad.EditorInput;
-using bgs = Bricscad.GraphicsSystem;
 using acMain;
 using AcAttributeTools.ToolMain;
 

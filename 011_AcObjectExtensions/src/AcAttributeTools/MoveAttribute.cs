@@ -6,21 +6,15 @@ using Teigha.Geometry;
 using Bricscad.EditorInput;
 
 using ed = Bricscad.EditorInput.Editor; //Bricscad
-using rx = Teigha.Runtime.SystemObjects;
 using rt = Teigha.Runtime;
 using ge = Teigha.Geometry;
 using gi = Teigha.GraphicsInterface;
 using gs = Teigha.GraphicsSystem;
-using gm = Teigha.Geometry.Model;
 
 using bc = Bricscad;
 using tc = Teigha.Colors;
-using tcom = Teigha.Common;
 using tady = Teigha.DatabaseServices;
-using tg = Teigha.DatabaseServices.GraphicsUtilities;
-using td = Teigha.Geometry.Data;
 using bep = Bricscad.EditorInput;
-using bgs = Bricscad.GraphicsSystem;
 using AcAttributeTools.ToolMain;
 
 

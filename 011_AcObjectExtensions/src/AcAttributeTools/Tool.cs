@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Bricscad.ApplicationServices;
 using Bricscad.Windows;
 using Teigha.Runtime;
-using Bricscad.Runtime;
 using Bricscad.EditorInput;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using Bricscad.EditorInput;
+using ElroLor.Tools.SUBs;
 
 
 namespace AcObjectExtensions

@@ -13,7 +13,6 @@ using Teigha.Runtime;
 using Teigha.GraphicsInterface;
 using Teigha.GraphicsSystem;
 
-using AcBaseOperations;
 using csExtensions;
 namespace AcObjectExtensions
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
-using AcAlm;
 
 namespace AcObjectExtensions
 {

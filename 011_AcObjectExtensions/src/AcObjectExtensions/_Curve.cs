@@ -7,7 +7,6 @@ using Teigha.Colors;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using Teigha.GraphicsSystem;
-using Teigha.UI;
 #endregion // Using
 
 

@@ -11,7 +11,6 @@ using Teigha.Runtime;
 using Teigha.DatabaseServices;
 using Teigha.BoundaryRepresentation;
 
-using TD_EntityExtensions;
 using AcMain;
 using System.Windows.Forms.Design;
 using System.Reflection;

@@ -2,7 +2,6 @@ namespace AcObjectExtensions
 {
     using System;
     using System.Collections.Generic;
-    using Teigha.Attributes;
     using Teigha.Colors;
     using Teigha.DatabaseServices;
     using Teigha.DatabaseServices.Filters;
@@ -12,7 +11,6 @@ namespace AcObjectExtensions
 
     using Bricscad.Internal;
     using Bricscad.PlottingServices;
-    using Bricscad.Runtime;
     using Bricscad.Windows;
 
     using Bricscad.ApplicationServices;

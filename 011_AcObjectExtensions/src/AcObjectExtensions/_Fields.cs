@@ -3,7 +3,6 @@ namespace AcObjectExtensions
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Teigha.Attributes;
     using Teigha.Colors;
     using Teigha.DatabaseServices;
     using Teigha.Geometry;
@@ -12,14 +11,11 @@ namespace AcObjectExtensions
 
     using Bricscad.Internal;
     using Bricscad.PlottingServices;
-    using Bricscad.Runtime;
     using Bricscad.Windows;
 
     using Bricscad.ApplicationServices;
     using Bricscad.EditorInput;
 
-    using Bricscad.Geometry;
-    using Bricscad.AecObjects.DbObjects;
 
     /// <summary>
     /// Helpers for Fields on text-like objects (AttributeReference, DBText, MText).
