@@ -8,6 +8,7 @@ using System.Linq;
 using Autodesk.AutoCAD.Geometry;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AcadHost")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("BricscadHost")]
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
