@@ -2,7 +2,8 @@ namespace AcAttributeTools.PrisaLor
 {
     /// <summary>
     /// Lizenzprüfung beim Laden: acMain.DoLicenseHandling, dann der Hinweis auf eine neue Version im
-    /// InfoCenter; danach gilt die Prüfung als beendet.
+    /// InfoCenter; danach gilt die Prüfung als beendet. Ist der
+    /// Server nicht erreichbar, bleibt das Tool unlizenziert.
     /// </summary>
     internal class LicenseWorker
     {
@@ -15,8 +16,14 @@ namespace AcAttributeTools.PrisaLor
 
         internal void Show()
         {
-            acMain.acMain.DoLicenseHandling();
-            acMain.acMain.ShowUpdateInfo(_ICM);
+            try
+            {
+                acMain.acMain.DoLicenseHandling();
+                acMain.acMain.ShowUpdateInfo(_ICM);
+            }
+            catch
+            {
+            }
             ToolMain.mInitialize._LizenzInProgress = false;
         }
     }
