@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Teigha.DatabaseServices;
 using Teigha.Geometry;
 using Bricscad.EditorInput;
+using ElroLor.Tools.SUBs;
 
 
 namespace AcObjectExtensions
@@ -443,8 +444,6 @@ namespace AcObjectExtensions
 
         internal static ObjectIdCollection dtGetBlockreferencies(this BlockTableRecord _btr, Transaction _tr, bool _IncludeDynamicReferencies)
         {
-            _IncludeDynamicReferencies = false;
-
             _btr.UpgradeOpen();
 
             ObjectIdCollection _blRefIds = _btr.GetBlockReferenceIds(true, true);

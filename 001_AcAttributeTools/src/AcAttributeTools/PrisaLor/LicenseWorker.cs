@@ -1,17 +1,15 @@
-using Autodesk.AutoCAD.AcInfoCenterConn;
-
-namespace DWGbasedBlockBibo.PrisaLor
+namespace AcAttributeTools.PrisaLor
 {
     /// <summary>
-    /// Lizenzprüfung beim Laden: holt die Lizenz vom Server (acMain.DoLicenseHandling), zeigt neue
-    /// Versionen im InfoCenter und meldet danach die Prüfung als beendet. Ist der Server nicht
-    /// erreichbar, bleibt das Tool unlizenziert.
+    /// Lizenzprüfung beim Laden: acMain.DoLicenseHandling, dann der Hinweis auf eine neue Version im
+    /// InfoCenter; danach gilt die Prüfung als beendet. Ist der
+    /// Server nicht erreichbar, bleibt das Tool unlizenziert.
     /// </summary>
     internal class LicenseWorker
     {
-        private InfoCenterManager _ICM;
+        private object _ICM;
 
-        internal LicenseWorker(InfoCenterManager _icm)
+        internal LicenseWorker(object _icm)
         {
             _ICM = _icm;
         }
