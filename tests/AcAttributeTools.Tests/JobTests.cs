@@ -1,9 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -11,6 +8,7 @@ using Autodesk.AutoCAD.Geometry;
 using AcAttributeTools.ToolMain;
 using Microsoft.Win32;
 using Xunit;
+using PluginTests;
 using AcadApp = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace AcAttributeTools.Tests
@@ -23,21 +21,10 @@ namespace AcAttributeTools.Tests
         // NETLOAD as the host does it: the product key, an open drawing, the licence server stand-in as proxy.
         static JobTests()
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            HttpListener server = LicenceServer.Program.Start(port);
-            new Thread(() => { while (true) LicenceServer.Program.Answer(server.GetContext()); }) { IsBackground = true }.Start();
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            PluginTestHost.StartLicenceServer();
             Registry.CurrentUser.CreateSubKey(HostApplicationServices.Current.RegistryProductRootKey).Dispose();
             Open();
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try { new mInitialize().Initialize(); }
-            finally { Console.SetOut(console); }
-            Output = output.ToString();
+            Output = PluginTestHost.Run(() => new mInitialize().Initialize());
             using (RegistryKey app = Registry.CurrentUser.OpenSubKey(AppKey)) Loader = (string)app.GetValue("LOADER");
         }
 

@@ -1,15 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using AcDeleteInvisibleObjects;
 using AcDeleteInvisibleObjects.ToolMain;
 using Microsoft.Win32;
 using Xunit;
+using static PluginTests.PluginTestHost;
 
 namespace AcDeleteInvisibleObjects.Tests
 {
@@ -21,13 +19,7 @@ namespace AcDeleteInvisibleObjects.Tests
         // NETLOAD as the host does it: the product key, an open drawing, the licence server stand-in as proxy.
         static JobTests()
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            HttpListener server = LicenceServer.Program.Start(port);
-            new Thread(() => { while (true) LicenceServer.Program.Answer(server.GetContext()); }) { IsBackground = true }.Start();
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            StartLicenceServer();
             Registry.CurrentUser.CreateSubKey(HostApplicationServices.Current.RegistryProductRootKey).Dispose();
             Application.DocumentManager.Open(Drawing());
             Output = Run(() => new mInitialize().Initialize());
@@ -43,16 +35,6 @@ namespace AcDeleteInvisibleObjects.Tests
                 "    Line StartPoint=0,1,0 EndPoint=10,1,0 Visible=false", "    BlockReference Position=3,0,0 BlockTableRecord=#20",
                 "  BlockTableRecord Name=*Paper_Space", "    Line StartPoint=0,0,0 EndPoint=5,5,0", "    Circle Center=1,1,0 Radius=1 Visible=false"));
             return file;
-        }
-
-        static string Run(Action job)
-        {
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try { job(); }
-            finally { Console.SetOut(console); }
-            return output.ToString();
         }
 
         [Fact]

@@ -1,9 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.GraphicsInterface;
@@ -11,6 +8,7 @@ using Autodesk.AutoCAD.Runtime;
 using AcElreVexTools.ToolMain;
 using Microsoft.Win32;
 using Xunit;
+using PluginTests;
 
 namespace AcElreVexTools.Tests
 {
@@ -24,13 +22,7 @@ namespace AcElreVexTools.Tests
 
         static JobTests()
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            HttpListener server = LicenceServer.Program.Start(port);
-            new Thread(() => { while (true) LicenceServer.Program.Answer(server.GetContext()); }) { IsBackground = true }.Start();
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            PluginTestHost.StartLicenceServer();
             Registry.CurrentUser.CreateSubKey(HostApplicationServices.Current.RegistryProductRootKey).Dispose();
             Open();
             Output = Run(() => new mInitialize().Initialize());
@@ -47,12 +39,7 @@ namespace AcElreVexTools.Tests
         static string Run(Action job, params string[] answers)
         {
             AcadStub.CommandLine.Push(answers);
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try { job(); }
-            finally { Console.SetOut(console); }
-            return output.ToString();
+            return PluginTestHost.Run(job);
         }
 
         static T Read<T>(Database db, long handle, Func<DBObject, T> read)

@@ -1,8 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
@@ -10,6 +7,7 @@ using Autodesk.AutoCAD.Runtime;
 using AcImageInsertAsOLE.ToolMain;
 using Microsoft.Win32;
 using Xunit;
+using PluginTests;
 
 namespace AcImageInsertAsOLE.Tests
 {
@@ -21,24 +19,13 @@ namespace AcImageInsertAsOLE.Tests
 
         static JobTests()
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            HttpListener server = LicenceServer.Program.Start(port);
-            new Thread(() => { while (true) LicenceServer.Program.Answer(server.GetContext()); }) { IsBackground = true }.Start();
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            PluginTestHost.StartLicenceServer();
             Registry.CurrentUser.CreateSubKey(HostApplicationServices.Current.RegistryProductRootKey).Dispose();
             Directory.CreateDirectory(Folder);
             foreach (string image in new[] { "haus.png", "plan.png" })
                 using (var bitmap = new System.Drawing.Bitmap(80, 60)) bitmap.Save(Path.Combine(Folder, image));
             Open();
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try { AcadHost.Program.NetLoad(typeof(Commands).Assembly.Location); }
-            finally { Console.SetOut(console); }
-            Output = output.ToString();
+            Output = PluginTestHost.Run(() => AcadHost.Program.NetLoad(typeof(Commands).Assembly.Location));
         }
 
         static string File(string name) => Path.Combine(Folder, name);

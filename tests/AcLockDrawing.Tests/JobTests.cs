@@ -3,10 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -14,6 +11,7 @@ using Autodesk.AutoCAD.Geometry;
 using AcLockDrawing.ToolMain;
 using Microsoft.Win32;
 using Xunit;
+using PluginTests;
 using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace AcLockDrawing.Tests
@@ -27,21 +25,10 @@ namespace AcLockDrawing.Tests
         // NETLOAD as the host does it: the product key, an open drawing, the licence server stand-in as proxy.
         static JobTests()
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            HttpListener server = LicenceServer.Program.Start(port);
-            new Thread(() => { while (true) LicenceServer.Program.Answer(server.GetContext()); }) { IsBackground = true }.Start();
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            PluginTestHost.StartLicenceServer();
             Registry.CurrentUser.CreateSubKey(HostApplicationServices.Current.RegistryProductRootKey).Dispose();
             Application.DocumentManager.Open(Drawing(Path.Combine(Path.GetTempPath(), "AcLockDrawing.Tests.dwg")));
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try { new mInitialize().Initialize(); }
-            finally { Console.SetOut(console); }
-            Output = output.ToString();
+            Output = PluginTestHost.Run(() => new mInitialize().Initialize());
         }
 
         // Two blocks (one with its base point off the origin), three references, loose entities on two layers.

@@ -3,10 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -15,6 +12,7 @@ using Autodesk.AutoCAD.Geometry;
 using DT_Insert_Atts;
 using Microsoft.Win32;
 using Xunit;
+using static PluginTests.PluginTestHost;
 using CoreApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -56,13 +54,7 @@ BlockTable
         // NETLOAD as the host does it: the product key, an open drawing, the licence server stand-in as proxy.
         static JobTests()
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            HttpListener server = LicenceServer.Program.Start(port);
-            new Thread(() => { while (true) LicenceServer.Program.Answer(server.GetContext()); }) { IsBackground = true }.Start();
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            StartLicenceServer();
             Registry.CurrentUser.CreateSubKey(HostApplicationServices.Current.RegistryProductRootKey).Dispose();
             Open();
             Output = Run(() => new ToolMain.mInitialize().Initialize());
@@ -73,16 +65,6 @@ BlockTable
             string file = Path.Combine(Path.GetTempPath(), "DTInsertAttribute.Tests.dwg");
             File.WriteAllText(file, Drawing);
             return CoreApp.DocumentManager.Open(file).Database;
-        }
-
-        static string Run(Action job)
-        {
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try { job(); }
-            finally { Console.SetOut(console); }
-            return output.ToString();
         }
 
         static ResultBuffer Args(params object[] values) =>

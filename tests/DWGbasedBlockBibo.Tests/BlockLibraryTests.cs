@@ -2,15 +2,13 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.DatabaseServices;
 using DWGbasedBlockBibo.ToolMain;
 using Microsoft.Win32;
 using Xunit;
+using static PluginTests.PluginTestHost;
 using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace DWGbasedBlockBibo.Tests
@@ -29,26 +27,10 @@ namespace DWGbasedBlockBibo.Tests
             File.WriteAllText(Doors, "AcadStub drawing 1\nBlockTable\n  BlockTableRecord Name=Tuer80\n    Line StartPoint=0,0,0 EndPoint=0.8,0,0\n"
                 + "    Arc Center=0,0,0 Radius=0.8 StartAngle=0 EndAngle=1.5708\n  BlockTableRecord Name=Tuer100\n    Line StartPoint=0,0,0 EndPoint=1,0,0\n");
             File.WriteAllText(Path.Combine(Lib, "Moebel", "Tische.dwg"), "AcadStub drawing 1\nBlockTable\n  BlockTableRecord Name=Tisch\n    Circle Center=0,0,0 Radius=1\n");
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            HttpListener server = LicenceServer.Program.Start(port);
-            new Thread(() => { while (true) LicenceServer.Program.Answer(server.GetContext()); }) { IsBackground = true }.Start();
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            StartLicenceServer();
             Registry.CurrentUser.CreateSubKey(HostApplicationServices.Current.RegistryProductRootKey).Dispose();
             Application.DocumentManager.Add("acad.dwt");
             Output = Run(() => new mInitialize().Initialize());
-        }
-
-        static string Run(Action job)
-        {
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try { job(); }
-            finally { Console.SetOut(console); }
-            return output.ToString();
         }
 
         static object Call(object target, string method, params object[] args) =>
