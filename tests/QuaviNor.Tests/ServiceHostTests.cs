@@ -19,8 +19,9 @@ public class ServiceHostTests
         client.Headers["SOAPAction"] = "\"http://tempuri.org/ICyveLio/isExecutable\"";
         string answer = client.UploadString(address, "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><isExecutable xmlns=\"http://tempuri.org/\">" +
             "<_machineId>m1</_machineId><_name>PC1</_name><_domain>corp.local</_domain><_os>Windows 7</_os><_key>0019.100-no-key</_key></isExecutable></s:Body></s:Envelope>");
+        ServicePointManager.FindServicePoint(new System.Uri(address)).CloseConnectionGroup(""); // no kept-alive connection holds the host's close (its close timeout is 10 s)
         host.StandardInput.WriteLine();
-        Assert.True(host.WaitForExit(10000));
+        Assert.True(host.WaitForExit(20000));
         Assert.Contains("<isExecutableResult>false</isExecutableResult>", answer);
     }
 }
