@@ -1,7 +1,8 @@
 // Stand-in for AutoCAD itself: creates the application, a document and its drawing, the HKCU product key, NETLOADs the
 // plug-in (calls its IExtensionApplication.Initialize), then runs the command line read from stdin:
 //   <command name> [answer] runs the plug-in's [CommandMethod] (global name, any case, with or without leading "_" / ".")
-//                           or a built-in command (QSAVE, SAVEAS <file>, OPEN <file>, CLOSE, AUDIT, REGEN, SETVAR, PASTECLIP, QUIT);
+//                           or a built-in command (QSAVE, SAVEAS <file>, OPEN <file>, CLOSE, AUDIT, REGEN, SETVAR, PASTECLIP, QUIT;
+//                           RIBBON lists the ribbon's tabs, panels and buttons, RIBBON <button text> presses that button);
 //                           the lines after it answer its prompts (an empty line is Enter, ESC cancels)
 //   (name args ...) ...     calls [LispFunction]s (or the functions Lisp.cs plays) in order and prints the last result
 // Strings sent with Document.SendStringToExecute run after the current command. At the end of input Terminate runs.
@@ -19,6 +20,7 @@ using Autodesk.AutoCAD.Runtime;
 using AcadStub;
 using CoreApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AcDeleteInvisibleObjects.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AcImageInsertAsOLE.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DTInsertAttribute.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ElroLor.Tests")]
@@ -32,6 +34,8 @@ namespace AcadHost
         private static readonly Dictionary<string, Action<Document>> BuiltIns = new Dictionary<string, Action<Document>>(StringComparer.OrdinalIgnoreCase);
         private static readonly Dictionary<KeyValuePair<Type, Document>, object> Instances = new Dictionary<KeyValuePair<Type, Document>, object>();
         private static bool _quit;
+        /// <summary>Whether the command line typed now has an argument after the command name.</summary>
+        internal static bool ArgumentTyped;
         /// <summary>The image on the clipboard (Mono's clipboard carries text only).</summary>
         internal static System.Drawing.Image ClipboardImage;
 
@@ -64,6 +68,7 @@ namespace AcadHost
                 if (line == "") continue;
                 if (line.StartsWith("(")) { Console.WriteLine(Lisp.Print(Lisp.Eval(line))); CommandLine.CommandEnded(); continue; }
                 int space = line.IndexOf(' ');
+                ArgumentTyped = space > 0;
                 if (space > 0) CommandLine.Push(new[] { line.Substring(space + 1).Trim() });
                 RunCommand(space > 0 ? line.Substring(0, space) : line);
             }
@@ -196,12 +201,38 @@ namespace AcadHost
                     tr.Commit();
                 }
             };
+            BuiltIns["RIBBON"] = doc =>
+            {
+                // A click on a button calls its command handler's Execute with the button.
+                string text = ArgumentTyped ? Ask("Button to press: ") : null;
+                foreach (Autodesk.Windows.RibbonTab tab in Autodesk.AutoCAD.Ribbon.RibbonServices.RibbonPaletteSet.RibbonControl.Tabs)
+                {
+                    if (text == null) Console.WriteLine("Tab " + tab.Title);
+                    foreach (Autodesk.Windows.RibbonPanel panel in tab.Panels)
+                    {
+                        if (text == null) Console.WriteLine("  Panel " + panel.Source.Title);
+                        foreach (Autodesk.Windows.RibbonButton button in RibbonButtons(panel.Source.Items))
+                        {
+                            if (text == null) Console.WriteLine("    Button " + (button.Text ?? button.Name) + ": \"" + button.CommandParameter + "\"");
+                            else if (string.Equals(button.Text ?? button.Name, text, StringComparison.OrdinalIgnoreCase))
+                            {
+                                if (button.CommandHandler.CanExecute(button)) button.CommandHandler.Execute(button);
+                                return;
+                            }
+                        }
+                    }
+                }
+                if (text != null) Console.WriteLine("No ribbon button \"" + text + "\".");
+            };
             BuiltIns["AUDIT"] = doc =>
             {
                 string fix = Ask("Fix any errors detected? [Yes/No] <N>: ") ?? "";
                 Console.WriteLine(Audit(doc.Database, fix.TrimStart('_').StartsWith("Y", StringComparison.OrdinalIgnoreCase)));
             };
         }
+
+        private static IEnumerable<Autodesk.Windows.RibbonButton> RibbonButtons(IEnumerable<Autodesk.Windows.RibbonItem> items) =>
+            items.SelectMany(i => i is Autodesk.Windows.RibbonRowPanel row ? RibbonButtons(row.Items) : i is Autodesk.Windows.RibbonButton b ? new[] { b } : new Autodesk.Windows.RibbonButton[0]);
 
         /// <summary>Checks that each entity's layer exists and each block reference names a block; fixes by falling back to layer 0 / erasing.</summary>
         private static string Audit(Database db, bool fix)

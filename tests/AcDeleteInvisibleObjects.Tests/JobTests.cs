@@ -22,7 +22,7 @@ namespace AcDeleteInvisibleObjects.Tests
             StartLicenceServer();
             Registry.CurrentUser.CreateSubKey(HostApplicationServices.Current.RegistryProductRootKey).Dispose();
             Application.DocumentManager.Open(Drawing());
-            Output = Run(() => new mInitialize().Initialize());
+            Output = Run(() => AcadHost.Program.NetLoad(typeof(mInitialize).Assembly.Location));
             using (RegistryKey app = Registry.CurrentUser.OpenSubKey(AppKey)) Loader = (string)app.GetValue("LOADER");
         }
 
@@ -45,6 +45,16 @@ namespace AcDeleteInvisibleObjects.Tests
             Assert.False(mInitialize._IsLizensiert);
             Assert.Equal(-1, PrisaLor.License.getToolId(mInitialize._ToolName, mInitialize._AutoCADVersion));
             new mInitialize().Terminate();
+        }
+
+        [Fact]
+        public void RibbonButtonIsMadeWhenIdleAndPressingItSendsItsCommand()
+        {
+            Assert.Contains("Ribbon-Button erzeugt für: AcDeleteInvisibleObjects", Run(() => Autodesk.AutoCAD.ApplicationServices.Core.Application.RaiseIdle()));
+            AcadHost.Program.ArgumentTyped = true;
+            AcadStub.CommandLine.Push(new[] { "AcDeleteInvisibleObjects" });
+            AcadHost.Program.RunCommand("RIBBON");
+            Assert.Equal("AcDeleteInvisibleObjects", AcadStub.CommandLine.ReadLine());
         }
 
         [Fact]

@@ -103,6 +103,8 @@ namespace AcAttributeTools.ToolMain {
 
 
                         _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+                        _Application_Idle = new System.EventHandler(Application_Idle);
+                        Autodesk.AutoCAD.ApplicationServices.Application.Idle += _Application_Idle;
                 }
 
                 private EventHandler _Application_Idle;

@@ -60,10 +60,6 @@ namespace AcConvertToStaticBlock.ToolMain
         private const string _RibbonTabName = "FSP-Tools";
         private const string _RibbonPanelName = "ProgrammKategorie";
 
-        /// <summary>
-        /// Never assigned in the shown code, so the unsubscribe in Application_Idle removes nothing
-        /// unless something stores the handler here first.
-        /// </summary>
         private EventHandler _Application_Idle;
 
         #endregion
@@ -143,6 +139,8 @@ namespace AcConvertToStaticBlock.ToolMain
                 ed.WriteMessage("\n" + cmd);
             }
             ed.WriteMessage("\n" + "-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+            _Application_Idle = new System.EventHandler(Application_Idle);
+            Application.Idle += _Application_Idle;
             #endregion
 
             #endregion

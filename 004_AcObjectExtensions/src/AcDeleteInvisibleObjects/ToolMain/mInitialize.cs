@@ -137,6 +137,8 @@ namespace AcDeleteInvisibleObjects.ToolMain
                 _ed.WriteMessage("\n" + cmd);
             }
             _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+            _Application_Idle = new System.EventHandler(Application_Idle);
+            Application.Idle += _Application_Idle;
         }
 
 

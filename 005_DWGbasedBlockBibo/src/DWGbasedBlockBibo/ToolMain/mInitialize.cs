@@ -193,6 +193,8 @@ namespace DWGbasedBlockBibo.ToolMain
                 ed.WriteMessage("\n" + cd);
             }
             ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+            _Application_Idle = new System.EventHandler(Application_Idle);
+            Application.Idle += _Application_Idle;
 
 
             {

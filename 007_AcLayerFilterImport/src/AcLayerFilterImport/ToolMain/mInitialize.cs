@@ -100,6 +100,8 @@ namespace AcLayerFilterImport.ToolMain
             _ed.WriteMessage("\n" + _ApplicationNameDisplayed);
             foreach (string _cmd in _CommandsDisplayed) { _ed.WriteMessage("\n" + _cmd); }
             _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+            _Application_Idle = new System.EventHandler(Application_Idle);
+            acApp.Idle += _Application_Idle;
         }
 
         /// <summary>

@@ -167,6 +167,8 @@ namespace AcLockDrawing.ToolMain
              _ed.WriteMessage("\n" + _message);
             }
             _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+            _Application_Idle = new System.EventHandler(Application_Idle);
+            Autodesk.AutoCAD.ApplicationServices.Core.Application.Idle += _Application_Idle;
         }
 
         /// <summary>

@@ -144,7 +144,32 @@ namespace AcAttributeTools.ToolMain
                     }
 
                     ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+                    _Application_Idle = new System.EventHandler(Application_Idle);
+                    Bricscad.ApplicationServices.Application.Idle += _Application_Idle;
                 }
+        }
+
+        // Ribbon-Buttons werden einmalig bei Idle erzeugt
+        private void Application_Idle(object sender, System.EventArgs e)
+        {
+            Bricscad.EditorInput.Editor ed = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
+            ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+            try
+            {
+                foreach (CommandInfo ci in _commands)
+                {
+                    if (ci.CreateRibbonButton)
+                    {
+                        AcObjectExtensions._Ribbon.dtAddRibbonButton(System.Reflection.Assembly.GetExecutingAssembly(), _RibbonTabName, _RibbonPanelName, ci.Name, ci.Command, ci.Description, ci.ImageData);
+                        ed.WriteMessage("\nRibbon-Button erzeugt für: " + ci.Name);
+                    }
+                }
+                ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+                Bricscad.ApplicationServices.Application.Idle -= _Application_Idle;
+            }
+            catch
+            {
+            }
         }
 
         //--------------------------------------------------------------------------------------------------------------------------

@@ -125,15 +125,13 @@ namespace DTInsertAttribute.ToolMain
                     }
 
                     _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+                    _Application_Idle = new System.EventHandler(Application_Idle);
+                    Autodesk.AutoCAD.ApplicationServices.Core.Application.Idle += _Application_Idle;
 
                 }
             }
         }
 
-        /// <summary>
-        /// Nothing shown subscribes this handler, and _Application_Idle is never assigned, so the
-        /// removal below passes null.
-        /// </summary>
         private void Application_Idle(Object sender, EventArgs e)
         {
             Document _doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;

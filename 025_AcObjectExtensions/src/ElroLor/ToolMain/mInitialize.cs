@@ -93,6 +93,8 @@ namespace ElroLor.ToolMain
                     pEd.WriteMessage("\n" + command);
                 }
                 pEd.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+                _Application_Idle = new System.EventHandler(Application_Idle);
+                Autodesk.AutoCAD.ApplicationServices.Core.Application.Idle += _Application_Idle;
 
                 Autodesk.AutoCAD.ApplicationServices.Application.DisplayingOptionDialog += new TabbedDialogEventHandler(ElroLor.Tools.DXF2Layout.OptionDialogLoader.Application_DisplayingOptionDialog);
                 Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.DocumentCreated += new Autodesk.AutoCAD.ApplicationServices.DocumentCollectionEventHandler(DocumentManager_DocumentCreated);
