@@ -1,7 +1,7 @@
 // Stand-in for AutoCAD itself: creates the application, a document and its drawing, the HKCU product key, NETLOADs the
 // plug-in (calls its IExtensionApplication.Initialize), then runs the command line read from stdin:
 //   <command name> [answer] runs the plug-in's [CommandMethod] (global name, any case, with or without leading "_" / ".")
-//                           or a built-in command (QSAVE, SAVEAS <file>, OPEN <file>, CLOSE, AUDIT, REGEN, SETVAR, PASTECLIP, QUIT);
+//                           or a built-in command (QSAVE, SAVEAS <file>, OPEN <file>, CLOSE, AUDIT, REGEN, SETVAR, PASTECLIP, OPTIONS, QUIT);
 //                           the lines after it answer its prompts (an empty line is Enter, ESC cancels)
 //   (name args ...) ...     calls [LispFunction]s (or the functions Lisp.cs plays) in order and prints the last result
 // Strings sent with Document.SendStringToExecute run after the current command. At the end of input Terminate runs.
@@ -22,6 +22,7 @@ using CoreApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AcImageInsertAsOLE.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DTInsertAttribute.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ElroLor.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SYDEFEN.Tests")]
 
 namespace AcadHost
 {
@@ -201,6 +202,37 @@ namespace AcadHost
                 string fix = Ask("Fix any errors detected? [Yes/No] <N>: ") ?? "";
                 Console.WriteLine(Audit(doc.Database, fix.TrimStart('_').StartsWith("Y", StringComparison.OrdinalIgnoreCase)));
             };
+            BuiltIns["OPTIONS"] = doc => Options();
+        }
+
+        /// <summary>The Options dialog with the tabs the plug-ins add on DisplayingOptionDialog: OK runs each tab's OnOK, Cancel
+        /// (or closing) its OnCancel, then the dialog closes; Apply runs each tab's OnApply and the dialog stays. The plug-ins keep
+        /// their controls for the next opening, so the controls are taken out before the dialog is disposed.</summary>
+        private static void Options()
+        {
+            Dictionary<string, TabbedDialogExtension> tabs = Autodesk.AutoCAD.ApplicationServices.Application.RaiseDisplayingOptionDialog();
+            var form = new System.Windows.Forms.Form { Text = "Options", Width = 640, Height = 480, StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen };
+            var pages = new System.Windows.Forms.TabControl { Dock = System.Windows.Forms.DockStyle.Fill };
+            foreach (KeyValuePair<string, TabbedDialogExtension> tab in tabs)
+            {
+                var page = new System.Windows.Forms.TabPage(tab.Key);
+                tab.Value.Control.Dock = System.Windows.Forms.DockStyle.Fill;
+                page.Controls.Add(tab.Value.Control);
+                pages.TabPages.Add(page);
+            }
+            var buttons = new System.Windows.Forms.FlowLayoutPanel { Dock = System.Windows.Forms.DockStyle.Bottom, Height = 36, FlowDirection = System.Windows.Forms.FlowDirection.RightToLeft };
+            var apply = new System.Windows.Forms.Button { Text = "Apply" };
+            apply.Click += (s, e) => { foreach (TabbedDialogExtension tab in tabs.Values) tab.OnApply(); };
+            var cancel = new System.Windows.Forms.Button { Text = "Cancel", DialogResult = System.Windows.Forms.DialogResult.Cancel };
+            var ok = new System.Windows.Forms.Button { Text = "OK", DialogResult = System.Windows.Forms.DialogResult.OK };
+            buttons.Controls.AddRange(new System.Windows.Forms.Control[] { apply, cancel, ok });
+            form.Controls.AddRange(new System.Windows.Forms.Control[] { pages, buttons });
+            form.AcceptButton = ok;
+            form.CancelButton = cancel;
+            bool accepted = form.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+            foreach (TabbedDialogExtension tab in tabs.Values) (accepted ? tab.OnOK : tab.OnCancel)();
+            foreach (System.Windows.Forms.TabPage page in pages.TabPages) page.Controls.Clear();
+            form.Dispose();
         }
 
         /// <summary>Checks that each entity's layer exists and each block reference names a block; fixes by falling back to layer 0 / erasing.</summary>

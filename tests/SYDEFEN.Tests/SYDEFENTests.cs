@@ -37,7 +37,7 @@ namespace SYDEFEN.Tests
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:18028");
             Registry.CurrentUser.CreateSubKey(HostApplicationServices.Current.RegistryProductRootKey).Dispose();
             Application.DocumentManager.Add("acad.dwt");
-            new mInitialize().Initialize();
+            AcadHost.Program.NetLoad(typeof(mInitialize).Assembly.Location);
             Constants.UseElementSelectionFilter = Constants.UseFaktorTolerance = true;
         }
     }
@@ -98,6 +98,29 @@ namespace SYDEFEN.Tests
             new Commands().UNREGISTER();
             Assert.Null(Registry.CurrentUser.OpenSubKey(key));
             new mInitialize().Terminate();
+        }
+
+        [Fact]
+        public void OptionsShowsTheTabAndAMarkingColourTypedThereIsSaved()
+        {
+            string tabs = null;
+            OnDialog<Form>(f =>
+            {
+                TabControl pages = f.Controls.OfType<TabControl>().Single();
+                tabs = string.Join(",", pages.TabPages.Cast<TabPage>().Select(p => p.Text));
+                PropertyGrid grid = pages.TabPages[0].Controls[0].Controls.OfType<PropertyGrid>().Single();
+                grid.SelectedGridItem = grid.SelectedGridItem.Parent.GridItems.Cast<GridItem>().Single(i => i.Label == "Markierungsfarbe (ACI)");
+                Control box = grid;
+                while (!(box is TextBox)) box = box.Controls[0]; // the grid's edit box of the selected row
+                box.Text = "3";
+                Message enter = Message.Create(box.Handle, 0x100, (IntPtr)Keys.Enter, IntPtr.Zero); // WM_KEYDOWN
+                box.PreProcessMessage(ref enter);
+                f.AcceptButton.PerformClick();
+            });
+            AcadHost.Program.RunCommand("OPTIONS");
+            Assert.Equal("civil+plus", tabs);
+            Assert.Contains("<highlightColor>3<", File.ReadAllText(Path.Combine(Constants.CODfilePath, "Default.xml")));
+            Constants.EntityHighlightColor = 7;
         }
 
         [Fact]
