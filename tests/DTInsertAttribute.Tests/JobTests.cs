@@ -155,6 +155,29 @@ BlockTable
             Assert.Equal("Buche", ((AttributeReference)((BlockReference)ModelSpace(db)[2]).AttributeCollection.Cast<ObjectId>().Select(id => id.Open(OpenMode.ForRead)).Single()).TextString);
         }
 
+        /// <summary>Typed input that ends after 5 s without a line.</summary>
+        sealed class NoTypedLine : TextReader
+        {
+            public override string ReadLine() { System.Threading.Thread.Sleep(5000); return null; }
+        }
+
+        [Fact]
+        public void PaletteSelectRunsAtOnceWhileTheCommandLineWaitsForTypedInput()
+        {
+            Open();
+            int before = System.Windows.Forms.Application.OpenForms.Count;
+            typeof(DTInsertPanelAtts).GetMethod("DTINSERTfunction", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new DTInsertPanelAtts(), null);
+            BlockListe palette = (BlockListe)System.Windows.Forms.Application.OpenForms[before].Controls.OfType<TabControl>().Single().TabPages[0].Controls[0];
+            CheckedListBox list = (CheckedListBox)typeof(BlockListe).GetField("clst_Blocks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(palette);
+            list.SelectedIndex = list.Items.IndexOf("Tisch");
+            AcadStub.CommandLine.Input = new NoTypedLine();
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) => { timer.Stop(); ((Button)typeof(BlockListe).GetField("cmd_Select", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(palette)).PerformClick(); };
+            timer.Start();
+            AcadHost.Lisp.Eval(AcadStub.CommandLine.ReadLine());
+            Assert.Equal(new[] { "30", "31" }, CoreApp.DocumentManager.MdiActiveDocument.Editor.SelectImplied().Value.GetObjectIds().Select(id => id.Handle.ToString()));
+        }
+
         [Fact]
         public void HddInfoPrintsThePropertiesOfEachDrive()
         {

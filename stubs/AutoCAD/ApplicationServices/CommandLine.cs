@@ -20,7 +20,7 @@ namespace AcadStub
         private static System.Collections.Concurrent.BlockingCollection<string> _typed;
 
         /// <summary>The next input item: sent strings first, then the next typed line; null at the end of input.
-        /// While waiting for a typed line, open windows (palettes, modeless dialogs) keep working.</summary>
+        /// While waiting for a typed line, open windows (palettes, modeless dialogs) keep working; what they send runs at once.</summary>
         public static string ReadLine()
         {
             if (Pending.Count > 0) { string s = Pending.First.Value; Pending.RemoveFirst(); return s; }
@@ -35,6 +35,7 @@ namespace AcadStub
                 if (_typed.TryTake(out string line, 50)) return line;
                 if (_typed.IsCompleted) return null;
                 if (System.Windows.Forms.Application.OpenForms.Count > 0) System.Windows.Forms.Application.DoEvents();
+                if (Pending.Count > 0) { string s = Pending.First.Value; Pending.RemoveFirst(); return s; }
             }
         }
         /// <summary>Reads an answer to a prompt and echoes it after the prompt, as the command line shows it.</summary>
