@@ -200,7 +200,12 @@ namespace AcadHost
                 case LispDataType.ListBegin:
                     var l = new List<object>();
                     while (i < v.Length && v[i].TypeCode != (int)LispDataType.ListEnd && v[i].TypeCode != (int)LispDataType.DottedPair) l.Add(FromTyped(v, ref i));
-                    if (i < v.Length && v[i].TypeCode == (int)LispDataType.DottedPair) l.Insert(l.Count - 1, new Symbol("."));
+                    // A dotted pair whose second part is a list is that list with the first part in front: (a . (b c)) = (a b c).
+                    if (i < v.Length && v[i].TypeCode == (int)LispDataType.DottedPair)
+                    {
+                        if (l[l.Count - 1] is List<object> tail) { l.RemoveAt(l.Count - 1); l.AddRange(tail); }
+                        else l.Insert(l.Count - 1, new Symbol("."));
+                    }
                     i++;
                     return l;
             }
