@@ -63,6 +63,33 @@ BlockTable
         }
 
         [Fact]
+        public void UvReadAndReplace_LeaveOutAnInnerBoundaryOnTheBorderLayer()
+        {
+            string dir = Path.Combine(Dir, "uv-innen"), daten = Path.Combine(dir, "PELVAVEL_SearchReplace_Daten.xml");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "PELVAVEL_SearchReplace_config.xml"), "<SearchReplaceConfig><SearchInAttributes /><SearchTextOnLayers><string>SK</string></SearchTextOnLayers></SearchReplaceConfig>");
+            File.WriteAllText(daten, "<SearchReplaceDaten><Ersetzungstabelle><Zuordnung><UVName>UV1</UVName><Von>UV1-</Von><Nach>UV2-</Nach></Zuordnung></Ersetzungstabelle></SearchReplaceDaten>");
+            File.WriteAllText(Path.Combine(dir, "uv.dwg"), @"AcadStub drawing 1
+LayerTable
+  LayerTableRecord Name=SK
+BlockTable
+  BlockTableRecord Name=*Model_Space
+    DBText #40 Position=5,5,0 TextString=UV1
+    Polyline #41 Closed=true Vertices=[0,0;100,0;100,100;0,100]
+    DBText #42 Position=20,20,0 TextString=UV1-1 Layer=SK
+    Polyline #43 Closed=true Vertices=[60,60;90,60;90,90;60,90]
+    DBText #44 Position=70,70,0 TextString=UV1-3 Layer=SK
+");
+            Database db = CoreApp.DocumentManager.Open(Path.Combine(dir, "uv.dwg")).Database;
+            Answer("Ja", "Ja", "40", "41", "");
+            ElroLor.Tools.SearchReplaceStromKreis.Tool.CreateDatenByContent();
+            Assert.Equal(new[] { "UV1-|UV2-", "UV1-1|UV1-1" }, System.Xml.Linq.XDocument.Load(daten).Descendants("Zuordnung").Select(z => z.Element("Von").Value + "|" + z.Element("Nach").Value));
+            Answer("Ja", "Ja", "40", "41", "");
+            ElroLor.Tools.SearchReplaceStromKreis.Tool.ReplaceObjectsContent();
+            Assert.Equal(new[] { "UV1", "UV2-1", "UV1-3" }, ModelSpace(db).OfType<DBText>().Select(t => t.TextString));
+        }
+
+        [Fact]
         public void RingConfig_SymbolsToRooms_MoveSymbols()
         {
             string cfg = Path.Combine(Dir, "ring_config.xml");

@@ -8,6 +8,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectIdCollection() { }
         public ObjectIdCollection(ObjectId[] ids) { foreach (ObjectId id in ids) Add(id); }
         public new int Add(ObjectId id) { base.Add(id); return Count - 1; }
+        /// <summary>By index, as AutoCAD's: removing while enumerating does not throw.</summary>
+        public new IEnumerator<ObjectId> GetEnumerator() { for (int i = 0; i < Count; i++) yield return this[i]; }
         public void Dispose() { }
     }
 
