@@ -189,7 +189,9 @@ namespace AcadHost
                 if (at.Status != PromptStatus.OK || ClipboardImage == null) return;
                 var png = new MemoryStream();
                 ClipboardImage.Save(png, System.Drawing.Imaging.ImageFormat.Png);
-                var size = new Vector3d(ClipboardImage.Width * 25.4 / ClipboardImage.HorizontalResolution, ClipboardImage.Height * 25.4 / ClipboardImage.VerticalResolution, 0);
+                // A resolution of 0 (Mono's for a JPEG without density units) is taken as 96 dpi, as Windows does.
+                float dpiX = ClipboardImage.HorizontalResolution > 0 ? ClipboardImage.HorizontalResolution : 96, dpiY = ClipboardImage.VerticalResolution > 0 ? ClipboardImage.VerticalResolution : 96;
+                var size = new Vector3d(ClipboardImage.Width * 25.4 / dpiX, ClipboardImage.Height * 25.4 / dpiY, 0);
                 using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
                 {
                     ((BlockTableRecord)tr.GetObject(doc.Database.CurrentSpaceId, OpenMode.ForWrite)).AppendEntity(new Ole2Frame(png.ToArray(), at.Value, at.Value + size));

@@ -18,7 +18,12 @@ namespace Autodesk.AutoCAD.EditorInput
         public void WriteMessage(string message, params object[] parameter) =>
             Console.Write(parameter == null || parameter.Length == 0 ? message : string.Format(message, parameter));
         public void Regen() { }
-        public void SetCurrentView(ViewTableRecord value) => Document.Database.SetHeader("ViewSize", value.Height);
+        /// <summary>VIEWSIZE is the view's height, or its width over the window's aspect ratio (SCREENSIZE) where that is larger.</summary>
+        public void SetCurrentView(ViewTableRecord value)
+        {
+            var screen = (Point2d)ApplicationServices.Core.Application.GetSystemVariable("SCREENSIZE");
+            Document.Database.SetHeader("ViewSize", Math.Max(value.Height, value.Width * screen.Y / screen.X));
+        }
 
         #region Reading answers
 
