@@ -107,6 +107,46 @@ namespace DWGbasedBlockBibo.Tests
                 Directory.GetFiles(Path.Combine(Lib, "Tueren.A-TUER_bmp"), "Tuer100*").Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
         }
 
+        // What _DWGbasedBlockBibo-Batch calls when licensed: per drawing of the folder (subfolders first) the file
+        // dialog asks for the drawing whose blocks get previews, here that drawing itself; the broken one is logged.
+        [Fact]
+        public void BatchWritesThePreviewFilesOfEachDrawingOfTheFolderAndLogsTheBrokenOne()
+        {
+            string folder = Lib + ".Batch", logFolder = Path.GetDirectoryName(typeof(Commands).Assembly.Location);
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            Directory.CreateDirectory(Path.Combine(folder, "Sub"));
+            var answers = new System.Collections.Generic.Queue<string>(new[] { Path.Combine(folder, "Sub", "Tische.dwg"), Path.Combine(folder, "Tueren.A-TUER.dwg") });
+            File.Copy(Path.Combine(Lib, "Moebel", "Tische.dwg"), answers.First());
+            File.Copy(Doors, answers.Last());
+            File.WriteAllText(Path.Combine(folder, "Defekt.dwg"), "keine Zeichnung");
+            foreach (string log in Directory.GetFiles(logFolder, "DWGbasedBlockBibo_LOG_*")) File.Delete(log);
+            var timer = new System.Windows.Forms.Timer { Interval = 300 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                if (dialog is frmsExtensions.DirectorySelector selector)
+                {
+                    selector.Controls.OfType<TextBox>().First().Text = folder;
+                    selector.Controls.OfType<Button>().First().PerformClick();
+                    return;
+                }
+                ComboBox name = All(dialog).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                if (name == null || dialog.AcceptButton == null) return;
+                name.Text = answers.Dequeue();
+                dialog.AcceptButton.PerformClick();
+            };
+            timer.Start();
+            typeof(Commands).Assembly.GetType("DWGbasedBlockBibo.BatchTool").GetMethod("RunToolBatch").Invoke(null, new object[] { false });
+            timer.Stop();
+            string[] previews = Directory.GetFiles(folder, "*.bmp", SearchOption.AllDirectories);
+            Assert.Equal(15, previews.Length);
+            Assert.Equal(new[] { "Sub/Tische_bmp/Tisch.bmp", "Tueren.A-TUER_bmp/Tuer100.bmp", "Tueren.A-TUER_bmp/Tuer80.bmp" },
+                previews.Where(f => !Path.GetFileName(f).Contains("_")).Select(f => f.Substring(folder.Length + 1)).OrderBy(f => f, StringComparer.Ordinal));
+            string[] lines = File.ReadAllLines(Directory.GetFiles(logFolder, "DWGbasedBlockBibo_LOG_*").Single());
+            Assert.Equal(3, lines.Length);
+            Assert.Contains(lines, l => l.StartsWith(Path.Combine(folder, "Defekt.dwg") + "\t*ERROR*[001]"));
+        }
+
         [Fact]
         public void SettingsAreSavedToTheConfig()
         {

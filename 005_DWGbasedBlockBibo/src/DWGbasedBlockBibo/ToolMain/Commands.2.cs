@@ -81,6 +81,7 @@ namespace DWGbasedBlockBibo.ToolMain
             }
             else if (mInitialize._IsLizensiert)
             {
+                BatchTool.RunToolBatch(false);
             }
             else
             {
