@@ -144,5 +144,19 @@ namespace AcElreVexTools.Tests
             Commands.ResetBlockShowing();
             Assert.DoesNotContain("filled", Read(db, 0x50, o => string.Join("|", WorldDraw.Draw((Drawable)o).Drawn)));
         }
+
+        // Stamp 50 copied with both its fields: it shares the line #30 with 53 and the polyline #40 with 56.
+        [Fact]
+        public void AStampSharingTwoLinksKeepsItsFirstMark()
+        {
+            Database db = Open();
+            Assert.True(Commands.CheckDuplexFieldLinks(new ResultBuffer(new[] { "50", "30", "40", "53", "30", "56", "40" }.Select(h => new TypedValue((int)LispDataType.Text, h)).ToArray())));
+            string[] drawn = new long[] { 0x50, 0x53, 0x56 }.Select(h => Read(db, h, o => WorldDraw.Draw((Drawable)o).Drawn.First())).ToArray();
+            Commands.ResetBlockShowing();
+            Assert.All(drawn, d => Assert.Contains(" filled polygon", d));
+            string[] marks = drawn.Select(d => d.Split(' ')[0]).ToArray();
+            Assert.NotEqual(marks[1], marks[2]);
+            Assert.Contains(marks[0], marks.Skip(1));
+        }
     }
 }

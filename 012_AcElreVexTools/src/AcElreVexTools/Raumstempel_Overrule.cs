@@ -74,9 +74,7 @@ namespace AcElreVexTools
                         Handle _h = new Handle(_t);
                         ObjectId _i = HostApplicationServices.WorkingDatabase.GetObjectId(false, _h, 0);
 
-                        // Add throws if one stamp shares two different links, since its ObjectId
-                        // is already a key.
-                        corruptInserts.Add(_i, mark);
+                        if (!corruptInserts.ContainsKey(_i)) corruptInserts.Add(_i, mark);
                     }
 
                     mark++;
