@@ -45,7 +45,7 @@ namespace GEABreader
         public static GEABxml Load(string _xmlFileName)
         {
             // Create an instance of the XmlSerializer specifying the type to use.
-            StreamReader _reader = new StreamReader(_xmlFileName);
+            StreamReader _reader = null;
             XmlSerializer _serializer = new XmlSerializer(typeof(tgGAEB));
             XmlReaderSettings _settings = new XmlReaderSettings();
             // DTDs are ignored and no resolver is set, so external entities and DTD references in
@@ -55,6 +55,7 @@ namespace GEABreader
 
             try
             {
+                _reader = new StreamReader(_xmlFileName);
                 // Use the Deserialize method to restore the object's state with
                 // data from the XML document. 
                 return new GEABxml((tgGAEB)_serializer.Deserialize(XmlReader.Create(_reader, _settings)));
@@ -68,7 +69,7 @@ namespace GEABreader
             {
                 // Closing the reader in finally releases the file on both the success and the
                 // error path.
-                _reader.Close();
+                _reader?.Close();
             }
         }
 

@@ -127,6 +127,16 @@ namespace SYDEFEN.Tests
         }
 
         [Fact]
+        public void AMissingBillShowsTheReadersErrorAndLeavesTheDrawingUnlinked()
+        {
+            File.WriteAllText("Verschoben.dwg", File.ReadAllText("Strasse.dwg").Replace("Strassenbau.X86", "Verschoben.X86"));
+            string caption = null;
+            OnDialog<Form>(f => { caption = f.Text; f.Close(); });
+            Assert.False(pInitialize._GeabDocs[Open("Verschoben.dwg")].IsLinkedToLV);
+            Assert.Equal("FEHLER", caption);
+        }
+
+        [Fact]
         public void AssignWritesTheLinkWithFactorAndAddsTheTotals()
         {
             Document doc = Open();
