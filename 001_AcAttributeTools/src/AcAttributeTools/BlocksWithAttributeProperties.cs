@@ -257,6 +257,14 @@ namespace AcAttributeTools
                             {
                                 _at[0].Sync(_att);
 
+                                try
+                                {
+                                    _att.Height = (double)_at[0].Height * Math.Abs(_br.ScaleFactors.Y);
+                                }
+                                catch
+                                {
+                                }
+
                             }
                         }
 
