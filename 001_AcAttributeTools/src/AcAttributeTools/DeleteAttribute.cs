@@ -327,6 +327,7 @@ namespace AcAttributeTools
                                                         pko.Keywords.Default = Res.edNo;
                                                         pko.AppendKeywordsToMessage = true;
                                                         PromptResult pr = ToolMain.mInitialize._ed.GetKeywords(pko);
+                                                        if (pr.Status != PromptStatus.OK && pr.Status != PromptStatus.Keyword && pr.Status != PromptStatus.None) return;
                                                         if ((pr.Status == PromptStatus.OK || pr.Status == PromptStatus.Keyword || pr.Status == PromptStatus.None))
                                                         {
                                                             if (pr.StringResult == Res.edNo)
