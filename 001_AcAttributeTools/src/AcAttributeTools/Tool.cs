@@ -236,7 +236,9 @@ namespace AcAttributeTools
                 using (BlockReference br = new BlockReference(_blockRef.Position, brID))
                 {
                     BlockRefMoveJig jg = new BlockRefMoveJig(br);
-                    ToolMain.mInitialize._ed.Drag(jg);
+                    PromptResult dragRes = ToolMain.mInitialize._ed.Drag(jg);
+                    if (dragRes.Status != PromptStatus.OK)
+                        return;
                     // The drag result is read back as one vector from the insert position, and
                     // that same vector is applied to every selected attribute.
                     v = _blockRef.Position.GetVectorTo(br.Position);
