@@ -87,9 +87,13 @@ namespace AcAttributeTools.ToolMain {
                         }
                         _CommandsDisplayed.Add("-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
 
+                        _Application_Idle = new EventHandler(Application_Idle);
+                        Autodesk.AutoCAD.ApplicationServices.Application.Idle += _Application_Idle;
+
                         Autodesk.AutoCAD.DatabaseServices.Database _db = Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase;
                         // Document holen
                         Autodesk.AutoCAD.ApplicationServices.Document _doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+                        if (_doc == null) return;
                         // Editor objekt
                         Autodesk.AutoCAD.EditorInput.Editor _ed = _doc.Editor;
                         _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
@@ -103,8 +107,6 @@ namespace AcAttributeTools.ToolMain {
 
 
                         _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
-                        _Application_Idle = new System.EventHandler(Application_Idle);
-                        Autodesk.AutoCAD.ApplicationServices.Application.Idle += _Application_Idle;
                 }
 
                 private EventHandler _Application_Idle;
@@ -113,6 +115,7 @@ namespace AcAttributeTools.ToolMain {
                         //  Wird einmalig ausgeführt (bei Idle)
                         // Document holen
                         Autodesk.AutoCAD.ApplicationServices.Document _doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+                        if (_doc == null) return;
                         // Editor objekt
                         Autodesk.AutoCAD.EditorInput.Editor _ed = _doc.Editor;
                         _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
