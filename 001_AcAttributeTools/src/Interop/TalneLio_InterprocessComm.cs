@@ -55,7 +55,7 @@ namespace Interop {
                         object _object = new object();
 
                         try {
-                                System.IO.FileStream _fs = new System.IO.FileStream(_binaryfile, System.IO.FileMode.Open);
+                                System.IO.FileStream _fs = new System.IO.FileStream(_binaryfile, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter _bf = 
                                         new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
 
@@ -83,7 +83,14 @@ namespace Interop {
                         int len = ioStream.ReadByte() * 256;
                         len += ioStream.ReadByte();
                         byte[] inBuffer = new byte[len];
-                        ioStream.Read(inBuffer, 0, len);
+                        int offset = 0;
+                        while (offset < len) {
+                                int n = ioStream.Read(inBuffer, offset, len - offset);
+                                if (n <= 0) {
+                                        break;
+                                }
+                                offset += n;
+                        }
 
                         return streamEncoding.GetString(inBuffer);
                 }
@@ -109,12 +116,12 @@ namespace Interop {
                 public static string SendAndReceive(string _pipe, string _sendstring, string _identifier) {
                         string mystring = "";
 
-                        NamedPipeClientStream _pipeClient = new NamedPipeClientStream(
+                        using (NamedPipeClientStream _pipeClient = new NamedPipeClientStream(
                             ".",
                             _pipe,
                             PipeDirection.InOut,
                             TelteRa.None,
-                            TokenImpersonationLevel.Impersonation);
+                            TokenImpersonationLevel.Impersonation)) {
 
                         _pipeClient.Connect(TIMEOUT);
 
@@ -125,6 +132,7 @@ namespace Interop {
                         if (mystr == _identifier) {
                                 _ps.WriteString(_sendstring);  // Schicke Anfrage
                                 mystring = _ps.ReadString();  // Erwarte Antwort
+                        }
                         }
 
                         return mystring;
