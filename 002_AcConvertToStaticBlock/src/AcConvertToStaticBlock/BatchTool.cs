@@ -67,12 +67,14 @@ namespace AcConvertToStaticBlock
                     // loading the drawing in the editor.
                     Database _selectedDB = new Database(false, false);
                     bool _PanelOK = false;
+                    bool _ReadOK = false;
 
                     try
                     {
                         // Errors here are logged as [001]; errors from the conversion are logged
                         // as [002].
                         _selectedDB.ReadDwgFile(dwgFullPath, _SAVEDRAWING ? FileShare.ReadWrite : FileShare.Read, true, "");
+                        _ReadOK = true;
 
                         try { BatchWork(_selectedDB, dwgFullPath); }
                         catch (System.Exception _ex) { _LogEntry = _LogEntry + "\t" + "*ERROR*[002]: " + _ex.Message; _PanelOK = true; }
@@ -80,9 +82,9 @@ namespace AcConvertToStaticBlock
                     catch (System.Exception _ex) { _LogEntry = _LogEntry + "\t" + "*ERROR*[001]: " + _ex.Message; _PanelOK = true; }
                     finally
                     {
-                        // Saving runs in finally, so a drawing is written back even when reading
-                        // or converting failed.
-                        if (_SAVEDRAWING)
+                        // Saving runs in finally, so a drawing that was read is written back even
+                        // when converting failed.
+                        if (_SAVEDRAWING && _ReadOK)
                         {
                             try { _selectedDB.SaveAs(dwgFullPath, DwgVersion.Current); }
                             catch (System.Exception _ex) { _LogEntry = _LogEntry + "\t" + "*ERROR*[003]: " + _ex.Message; _PanelOK = true; }
@@ -165,10 +167,10 @@ namespace AcConvertToStaticBlock
                         _LogEntry = dwgFullPath;
                         // Open only queues the document; no conversion is called on it in this
                         // loop.
-                        AcSys.DocumentManager.Open(dwgFullPath, false, "");
+                        Autodesk.AutoCAD.ApplicationServices.Document _opened = AcSys.DocumentManager.Open(dwgFullPath, false, "");
 
                         foreach (Autodesk.AutoCAD.ApplicationServices.Document _doc in Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager)
-                            if (_doc.CommandInProgress.ToUpper() != _cip)
+                            if (_doc == _opened && _doc.CommandInProgress.ToUpper() != _cip)
                             {
                                 _doc.PushDbmod();
 
