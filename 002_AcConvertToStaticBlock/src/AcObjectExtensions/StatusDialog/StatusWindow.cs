@@ -266,9 +266,9 @@ namespace AcObjectExtensions.StatusDialog
         {
             _Finished += 1;
             Status_Finished.Text = _Finished.ToString();
-            // Throws if _Finished exceeds the bar maximum, for example after InitProgress set a
-            // lower maximum or when more steps finish than items were added.
-            prg.Value = _Finished;
+            // Stops at the bar maximum if _Finished exceeds it, for example after InitProgress set
+            // a lower maximum or when more steps finish than items were added.
+            prg.Value = Math.Min(_Finished, prg.Maximum);
 
             if (_EndWithError)
             {
