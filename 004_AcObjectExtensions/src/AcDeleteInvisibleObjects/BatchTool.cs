@@ -93,9 +93,9 @@ namespace AcDeleteInvisibleObjects
                     finally
                     {
                         // Saving happens in finally, so with _SAVEDRAWING set the drawing is
-                        // written back even when reading or cleanup failed; the error codes 001,
+                        // written back only when reading and cleanup succeeded; the error codes 001,
                         // 002 and 003 tell read, work and save failures apart in the log.
-                        if (_SAVEDRAWING == true)
+                        if (_SAVEDRAWING == true && _IsStepError == false)
                         {
                             try
                             {
@@ -202,13 +202,13 @@ namespace AcDeleteInvisibleObjects
                     {
                         BatchTool._LogEntry = dwg;
 
-                        Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.Open(dwg, false, "");
+                        Document _OpenedDoc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.Open(dwg, false, "");
 
                         foreach (Document oDOC in Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager)
                         {
                             // Compares the upper-cased command name against the unchanged stored
                             // value, so a lower-case stored value never matches.
-                            if (oDOC.CommandInProgress.ToUpper() != _OldMDIACTIVEDOCUMENTCommand)
+                            if (oDOC == _OpenedDoc && oDOC.CommandInProgress.ToUpper() != _OldMDIACTIVEDOCUMENTCommand)
                             {
                                 oDOC.PushDbmod();
                                 if (_SAVEDRAWING == true)
