@@ -120,11 +120,15 @@ namespace AcDeleteInvisibleObjects.ToolMain
             _CommandsDisplayed.Add("-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
             #endregion
 
+            _Application_Idle = new EventHandler(Application_Idle);
+            Application.Idle += _Application_Idle;
+
             // These locals hide the static fields of the same names, so the statics stay unset
             // unless _myInit runs. MdiActiveDocument can be null when no drawing is open, and then
-            // the Editor access throws.
+            // the console output is skipped.
             Database _db = HostApplicationServices.WorkingDatabase;
             Document _doc = Application.DocumentManager.MdiActiveDocument;
+            if (_doc == null) return;
 
             Editor _ed = _doc.Editor;
 
@@ -137,8 +141,6 @@ namespace AcDeleteInvisibleObjects.ToolMain
                 _ed.WriteMessage("\n" + cmd);
             }
             _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
-            _Application_Idle = new System.EventHandler(Application_Idle);
-            Application.Idle += _Application_Idle;
         }
 
 
@@ -151,6 +153,7 @@ namespace AcDeleteInvisibleObjects.ToolMain
         {
 
             Document _doc = Application.DocumentManager.MdiActiveDocument;
+            if (_doc == null) return;
             Editor _ed = _doc.Editor;
             _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
 
