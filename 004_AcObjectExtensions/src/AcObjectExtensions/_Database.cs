@@ -2196,44 +2196,30 @@ namespace AcObjectExtensions
                         {
                             if (_AttributesDic.ContainsKey(((AttributeDefinition)ent).Tag.ToUpper()))
                                 _AttributesDic[((AttributeDefinition)ent).Tag.ToUpper()] = true;
-                            else
+                            foreach (string att in _Attributes)
                             {
-                                bool isGenerated = false;
-                                foreach (string att in _Attributes)
+                                // An entry ending in "*" matches any tag starting with the
+                                // text before the star. For example, "POS*" matches "POS_1".
+                                // The entry itself is then marked as found in this block.
+                                string attGen = att.Substring(0, att.Length - 1);
+                                if (att.EndsWith("*") && ((AttributeDefinition)ent).Tag.ToUpper().StartsWith(attGen.ToUpper()))
                                 {
-                                    // An entry ending in "*" matches any tag starting with the
-                                    // text before the star. For example, "POS*" matches "POS_1".
-                                    // The concrete tag found this way is appended to _Attributes,
-                                    // which is the caller's list. From then on it counts as a
-                                    // required tag when later blocks are checked.
-                                    string attGen = att.Substring(0, att.Length - 1);
-                                    if (att.EndsWith("*") && ((AttributeDefinition)ent).Tag.ToUpper().StartsWith(attGen.ToUpper()))
-                                    {
-                                        _AttributesDic[((AttributeDefinition)ent).Tag.ToUpper()] = true;
-                                        isGenerated = true;
-                                        break;
-                                    }
+                                    _AttributesDic[att.ToUpper()] = true;
                                 }
-                                if (isGenerated && !_Attributes.Contains(((AttributeDefinition)ent).Tag))
-                                    _Attributes.Add(((AttributeDefinition)ent).Tag);
                             }
                         }
                         ent.Close();
                     }
                     btr.Close();
                     bool ok = true;
-                    // Entries ending in "*" are not checked themselves. Every other tag must have
-                    // been seen in this block. Its flag is then reset, so the next block starts
-                    // from false.
+                    // Every entry, including those ending in "*", must have been matched in this
+                    // block. Its flag is then reset, so the next block starts from false.
                     foreach (string att in _Attributes)
                     {
-                        if (!att.EndsWith("*"))
-                        {
-                            if (!_AttributesDic[att.ToUpper()])
-                                ok = false;
+                        if (!_AttributesDic[att.ToUpper()])
+                            ok = false;
 
-                            _AttributesDic[att.ToUpper()] = false;
-                        }
+                        _AttributesDic[att.ToUpper()] = false;
                     }
                     if (ok)
                         ReturnList.Add(btrName);
