@@ -54,9 +54,9 @@ namespace AcObjectExtensions
 					}
 					Polyline2d _poly = new Polyline2d(Poly2dType.SimplePoly,vertexCol , 0, true, 0, 0,bulgeCol);
 					Region _regPoly = _poly.dtConvertToRegion();
-					// Loops with a LoopType that compares greater than External go to the united
-					// set; External itself and lower types go to the subtracted set.
-					if(_currLoop.LoopType.CompareTo(HatchLoopTypes.External) > 0)
+					// Loops whose LoopType carries the External or Outermost flag go to the united
+					// set; all other loops go to the subtracted set.
+					if((_currLoop.LoopType & (HatchLoopTypes.External | HatchLoopTypes.Outermost)) != 0)
 					{
 						outerLoops.Add(_regPoly);
 					}else
@@ -79,7 +79,9 @@ namespace AcObjectExtensions
 						}else if(_curve.GetType ()== typeof(CircularArc2d)) 
 						{
 							CircularArc2d _circArc = (CircularArc2d)_curve;
-							Arc _arc = new Arc (_Point.dtToPoint3d(_circArc.Center), _circArc.Radius  , _circArc.StartAngle ,_circArc.EndAngle);
+							Arc _arc = _circArc.IsClockWise
+								? new Arc (_Point.dtToPoint3d(_circArc.Center), _circArc.Radius  , (_circArc.EndPoint - _circArc.Center).Angle ,(_circArc.StartPoint - _circArc.Center).Angle)
+								: new Arc (_Point.dtToPoint3d(_circArc.Center), _circArc.Radius  , _circArc.StartAngle ,_circArc.EndAngle);
 							_col.Add(_arc);
 						}
 					}
@@ -91,7 +93,10 @@ namespace AcObjectExtensions
 					try{
 						DBObjectCollection _regCols  = Region.CreateFromCurves(_joinedCol);
 						Region regCIrc  = (Region)_regCols[0];
-						outerLoops.Add(regCIrc);
+						if((_currLoop.LoopType & (HatchLoopTypes.External | HatchLoopTypes.Outermost)) != 0)
+							outerLoops.Add(regCIrc);
+						else
+							innerLoops.Add(regCIrc);
 					}catch{}
 
 				}
