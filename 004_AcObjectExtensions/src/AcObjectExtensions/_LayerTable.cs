@@ -383,10 +383,10 @@ namespace AcObjectExtensions
         {
             if (_DeleteIfHasNestedFilters)
             {
-                // Removing a child while iterating the same collection can throw in the loop.
+                // The children are copied first, so removing them does not disturb the loop.
                 // Children are deleted depth first so the count check below can then pass for the
                 // parent.
-                foreach(LayerFilter nlf in _lf.NestedFilters)
+                foreach(LayerFilter nlf in _lf.NestedFilters.Cast<LayerFilter>().ToList())
                     nlf.dtLayerFilterDelete(_DeleteIfHasNestedFilters);
             }
             
