@@ -349,10 +349,9 @@ namespace AcObjectExtensions
 
             //zwischenge PunktCollection anlegen und not Closed Puntke schließen
             Int32 _i = _points.Count;
-            // This exact-equality check runs after the tolerance check above, so a closing point
-            // within 0.000001 but not identical to the start still adds a further zero-length edge
-            // from it back to the start.
-            if (_points[0] != _points[_i - 1])
+            // This check uses the same tolerance as the one above, so a closing point within
+            // 0.000001 of the start adds no further edge back to the start.
+            if (!_points[0].dtIsEqualTo(_points[_i - 1], 0.000001))
             {
                 _i++;
             }
