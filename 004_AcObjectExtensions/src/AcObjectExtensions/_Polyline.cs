@@ -205,8 +205,8 @@ namespace AcObjectExtensions
 
 
             // Each pass tests an anchor, middle and end vertex, with indices past the last one
-            // wrapping to 0. After a removal the anchor stays put so it is tested against its new
-            // neighbour; otherwise it moves on by one.
+            // wrapping to 0 on a closed polyline. After a removal the anchor stays put so it is
+            // tested against its new neighbour; otherwise it moves on by one.
             while (dAnkPunkt <= endParam)
             {
                 // nächster Punkt in der Polylinie
@@ -214,18 +214,18 @@ namespace AcObjectExtensions
 
                 // Wenn der letzte Punkte der Polyline erreicht worden ist, auf 0 (Startpunkt) setzen
                 if (middlePoint > endParam)
-                { middlePoint = 0; }
+                { if (!closed) break; middlePoint = 0; }
 
                 // nächster Punkt in der Polylinie
                 double endPoint = middlePoint + 1;
                 if (endPoint > endParam)
-                { endPoint = 0; }
+                { if (!closed) break; endPoint = 0; }
 
                 // Abbruchvariable
                 bool RemoveObject = false;
 
                 // Wenn die Punkte Linien bilden nur dann weiter
-                if (middlePoint == endParam || _pl.GetBulgeAt(Convert.ToInt16(middlePoint)) == 0)
+                if (_pl.GetBulgeAt(Convert.ToInt16(dAnkPunkt)) == 0 && (middlePoint == endParam || _pl.GetBulgeAt(Convert.ToInt16(middlePoint)) == 0))
                 {
                     // The middle and end vertices must carry no bulge, unless they are the last
                     // vertex, whose bulge is not read.
@@ -304,7 +304,7 @@ namespace AcObjectExtensions
                         // After a removal there is one vertex fewer, so the last index drops by 1.
                         endParam -= 1;
                     }
-                    catch { }
+                    catch { dAnkPunkt = dAnkPunkt + 1; }
 
 
                 }
