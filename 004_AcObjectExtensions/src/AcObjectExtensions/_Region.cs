@@ -134,7 +134,7 @@ namespace AcObjectExtensions
                     // Search for Suberegions
                     if ((closed > 0) && (exRegCol.Count > 0))
                     {
-                        foreach (DBObject item in exRegCol)
+                        foreach (DBObject item in exRegCol.Cast<DBObject>().ToList())
                         {
 
                             Region subreg = item as Region;
