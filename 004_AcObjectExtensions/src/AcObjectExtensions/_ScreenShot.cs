@@ -115,7 +115,7 @@ namespace AcObjectExtensions
                     if (_format == BildFormat.BMP)
                     {
                         // Bitmaps können direkt angezeigt werden
-                        thisImage.Save(TargetFile);
+                        thisImage.Save(TargetFile, System.Drawing.Imaging.ImageFormat.Bmp);
                     }
                     else
                     {
