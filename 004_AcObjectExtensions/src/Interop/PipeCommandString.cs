@@ -29,9 +29,18 @@ namespace Interop
 
             byte[] inBuffer = new byte[len];
 
-            // A single Read may return fewer than len bytes on a pipe; the return value is not
-            // checked.
-            ioStream.Read(inBuffer, 0, len);
+            // A single Read may return fewer than len bytes on a pipe, so read until the buffer
+            // is full or the stream ends.
+            int offset = 0;
+            while (offset < len)
+            {
+                int read = ioStream.Read(inBuffer, offset, len - offset);
+                if (read <= 0)
+                {
+                    break;
+                }
+                offset += read;
+            }
             return streamEncoding.GetString(inBuffer);
         }
 
