@@ -27,7 +27,7 @@ namespace frmsExtensions
         public bool IncludeSubDirectories
         {
             get { return _IncludeSubDirectories; }
-            set { _IncludeSubDirectories = value; }
+            set { _IncludeSubDirectories = value; this.chbSubdirec.Checked = value; }
         }
 
         #region Constructors
@@ -114,7 +114,9 @@ namespace frmsExtensions
         
         private List<string> searchFolders(string _folder, List<string> _files, bool _SearchSubDirectories)
         {
-            string[] _subfolders = Directory.GetDirectories(_folder);
+            string[] _subfolders;
+            try { _subfolders = Directory.GetDirectories(_folder); }
+            catch (UnauthorizedAccessException) { return _files; }
 
             if (_SearchSubDirectories)
             {
