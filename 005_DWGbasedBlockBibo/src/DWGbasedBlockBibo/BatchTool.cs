@@ -27,7 +27,7 @@ namespace DWGbasedBlockBibo
         /// <summary>
         /// Reads each drawing into a side database without opening it in the editor. When
         /// _SAVEDRAWING is true, the file is opened with ReadWrite sharing and written back in
-        /// place even if processing failed.
+        /// place unless reading or processing failed.
         /// </summary>
         public static void RunToolBatch(bool _SAVEDRAWING = false)
         {
@@ -64,7 +64,7 @@ namespace DWGbasedBlockBibo
                     try
                     {
                         // The last argument allows a password prompt. Any read failure is logged
-                        // as [001], and the save step in finally still runs.
+                        // as [001], and the drawing is then not saved.
                         _selectedDB.ReadDwgFile(_dwgFile, (_SAVEDRAWING ? FileShare.ReadWrite : FileShare.Read), true, "");
                         try
                         {
@@ -85,10 +85,10 @@ namespace DWGbasedBlockBibo
                     }
                     finally
                     {
-                        // The save happens in finally, so a drawing that failed to read or process
-                        // is still saved when _SAVEDRAWING is true. A save failure is logged as
+                        // The save happens in finally, but a drawing that failed to read or process
+                        // is not saved, even when _SAVEDRAWING is true. A save failure is logged as
                         // [003].
-                        if (_SAVEDRAWING == true)
+                        if (_SAVEDRAWING == true && !_errorOccured)
                         {
                             try
                             {
@@ -151,12 +151,11 @@ namespace DWGbasedBlockBibo
 
         /// <summary>
         /// Opens each drawing in the editor instead of a side database. Queued commands then close,
-        /// or save and close, every document except the one running this command.
+        /// or save and close, each drawing opened by the loop.
         /// </summary>
         public static void RunToolBatchReallyOpenDocument(bool _SAVEDRAWING = false)
         {
-            // The name of the command in progress identifies the calling document, so the loop
-            // below skips it when closing.
+            // The name of the command in progress is read from the calling document.
             string _commandCaller = (Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.CommandInProgress);
 
             frmsExtensions.DirectorySelector fds = new frmsExtensions.DirectorySelector("Zeichnungsverzeichnis wählen", "Zeichnungen die bearbeitet werden sollen:");
@@ -196,16 +195,15 @@ namespace DWGbasedBlockBibo
                     try
                     {
                         _LogEntry =_dwgFile;
-                        Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.Open(_dwgFile, false, "");
+                        Autodesk.AutoCAD.ApplicationServices.Document _openedDoc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.Open(_dwgFile, false, "");
 
 
                         
                         foreach (Autodesk.AutoCAD.ApplicationServices.Document _currentDocument in Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager)
                         {
-                            // Compares the upper-cased command name against the caller's command
-                            // name as stored. If the stored name is not upper case, the caller's
-                            // own document is also queued for closing.
-                            if (_currentDocument.CommandInProgress.ToUpper() != _commandCaller)
+                            // Only the document just opened for this drawing is queued for
+                            // closing.
+                            if (_currentDocument == _openedDoc)
                             {
                                 // PushDbmod keeps the modification flag untouched by the work done
                                 // here.
