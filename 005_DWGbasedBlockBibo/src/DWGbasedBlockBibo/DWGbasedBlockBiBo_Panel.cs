@@ -469,10 +469,10 @@ namespace DWGbasedBlockBibo
             NodeInfo _ni = null;
             // Blockname und filename bestimmen
             if (lvw_Search.Visible == true)
-            { _ni = (NodeInfo)lvw_Search.SelectedItems[0].Tag; }
+            { if (lvw_Search.SelectedItems.Count > 0) _ni = (NodeInfo)lvw_Search.SelectedItems[0].Tag; }
             else
             {
-                if (trv_Struktur.SelectedNode.Tag != null)
+                if (trv_Struktur.SelectedNode != null && trv_Struktur.SelectedNode.Tag != null)
                 {
                     if (trv_Struktur.SelectedNode.Tag.GetType() == typeof(NodeInfo))
                     { _ni = (NodeInfo)(trv_Struktur.SelectedNode.Tag); }
