@@ -102,6 +102,7 @@ namespace DWGbasedBlockBibo
                                 // Every size is redrawn to the exact pixel size of its list, so a
                                 // source file of another size still fits.
                                 subBitmap = new Bitmap(imageFile16, new Size(16, 16));
+                                imageFile16.Dispose();
                                 ils_Icons.Images.Add(subBitmap);
                                 _blInfo.Image16 = subBitmap;
                             }
@@ -110,6 +111,7 @@ namespace DWGbasedBlockBibo
                             {
                                 imageFile24 = Image.FromFile(subFilePath24);
                                 subBitmap = new Bitmap(imageFile24, new Size(24, 24));
+                                imageFile24.Dispose();
                                 ils_Icons24.Images.Add(subBitmap);
                                 _blInfo.Image24 = subBitmap;
                             }
@@ -119,6 +121,7 @@ namespace DWGbasedBlockBibo
                             {
                                 imageFile32 = Image.FromFile(subFilePath32);
                                 subBitmap = new Bitmap(imageFile32, new Size(32, 32));
+                                imageFile32.Dispose();
                                 ils_Icons32.Images.Add(subBitmap);
                                 _blInfo.Image32 = subBitmap;
                             }
@@ -128,6 +131,7 @@ namespace DWGbasedBlockBibo
                             {
                                 imageFile256 = Image.FromFile(subFilePath256);
                                 subBitmap = new Bitmap(imageFile256, new Size(256, 256));
+                                imageFile256.Dispose();
                                 ils_Icons256.Images.Add(subBitmap);
                                 _blInfo.Image256 = subBitmap;
                             }
