@@ -170,6 +170,9 @@ namespace DWGbasedBlockBibo.ToolMain
             _commands.Add(new CommandInfo("LizenzInfo-DWGbasedBlockBibo", "Lizenzinformationen anzeigen", false));
             _commands.Add(new CommandInfo(commands.cmdDWGbasedBlockBiboUnregister, commands.cmdDWGbasedBlockBiboUnregister_Description, false));
 
+            _Application_Idle = new EventHandler(Application_Idle);
+            Application.Idle += _Application_Idle;
+
 
             // Appends to a static list, so loading twice in one session prints every command
             // twice.
@@ -193,8 +196,6 @@ namespace DWGbasedBlockBibo.ToolMain
                 ed.WriteMessage("\n" + cd);
             }
             ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
-            _Application_Idle = new System.EventHandler(Application_Idle);
-            Application.Idle += _Application_Idle;
 
 
             {
