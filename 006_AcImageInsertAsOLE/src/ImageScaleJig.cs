@@ -52,6 +52,10 @@ namespace AcImageInsertAsOLE
 
             //Point result gibt die Benutzereingabe
             PromptPointResult ppr = prompts.AcquirePoint(jppo);
+            if (ppr.Status != PromptStatus.OK)
+            {
+                return SamplerStatus.Cancel;
+            }
 
             // An unchanged point returns NoChange, which avoids redrawing.
             if (mActualPoint == ppr.Value)
