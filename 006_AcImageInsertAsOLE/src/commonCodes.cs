@@ -72,6 +72,10 @@ namespace AcImageInsertAsOLE
         /// final scale.
         /// </summary>
         private static Point3d _PointOR;
+        /// <summary>
+        /// Set once the image is on the clipboard and, if requested, its position was picked.
+        /// </summary>
+        private static bool _ClipboardReady;
         #endregion
 
         #region Ergänzungen AutoCAD Bug
@@ -312,6 +316,7 @@ namespace AcImageInsertAsOLE
 
             //Bild in Zwischenablage kopieren
             CopyImageToClipBoard(_file, true);   //in diese M. ist eben der ganze Clipboardkopierkrams implemntiert
+            if (!_ClipboardReady) return;
 
             // The handlers are attached after the jig, so only objects appended by the pasteclip
             // below are collected.
@@ -330,6 +335,7 @@ namespace AcImageInsertAsOLE
         public static void CopyImageToClipBoard(string _file, bool _SetPositionByUser)
         {
             System.Drawing.Image _img = System.Drawing.Image.FromFile(_file);
+            _ClipboardReady = false;
 
             // Pixel area in int; very large images can overflow this product.
             int _tmpSize = _img.Height * _img.Width;
@@ -353,7 +359,7 @@ namespace AcImageInsertAsOLE
                 try
                 {
                     //neues
-                    System.Drawing.Bitmap _newImg = new System.Drawing.Bitmap(_neuWidth, _neuHeight, _img.PixelFormat);
+                    System.Drawing.Bitmap _newImg = new System.Drawing.Bitmap(_neuWidth, _neuHeight, (_img.PixelFormat & System.Drawing.Imaging.PixelFormat.Indexed) != 0 ? System.Drawing.Imaging.PixelFormat.Format32bppArgb : _img.PixelFormat);
 
                     System.Drawing.Graphics _graph = System.Drawing.Graphics.FromImage(_newImg);
                     var destRect = new System.Drawing.Rectangle(0, 0, _newImg.Width, _newImg.Height);
@@ -383,6 +389,7 @@ namespace AcImageInsertAsOLE
             System.Windows.Media.Imaging.BitmapSource _bmps = BitmapToBitmapSource(_img);
             // The WPF clipboard receives the converted BitmapSource.
             System.Windows.Clipboard.SetImage(_bmps);
+            _ClipboardReady = true;
 
             //Position des einzufügenden OLE-Objektes einstellen per JigRoutine
             if (_SetPositionByUser) InsertImageSetPositionAsJig(_bmps);
@@ -424,6 +431,11 @@ namespace AcImageInsertAsOLE
             {
                 PromptPointOptions psr = new PromptPointOptions("\nEinfügepunkt - Punkt unten links: ");
                 PromptPointResult ppr = mInitialize._ed.GetPoint(psr);
+                if (ppr.Status != PromptStatus.OK)
+                {
+                    _ClipboardReady = false;
+                    return;
+                }
 
                 // Wraps the unit-diagonal outline in an anonymous block so the jig can scale a
                 // BlockReference.
@@ -437,6 +449,11 @@ namespace AcImageInsertAsOLE
                 // While dragging, the scale equals the distance to the cursor, so the rectangle's
                 // diagonal follows the cursor.
                 PromptResult pr = mInitialize._ed.Drag(_SSJig);
+                if (pr.Status != PromptStatus.OK)
+                {
+                    _ClipboardReady = false;
+                    return;
+                }
 
                 // Upper-right corner of the scaled outline; used as the target corner for the
                 // pasted object.
