@@ -302,7 +302,7 @@ namespace  AcLayerFilterImport
 										// Without a rebuildable parent the child copy goes
 										// straight into _HTLF, and the Contains check keeps the
 										// Hashtable.Add from throwing on a duplicate key.
-										if (_PLF == null || _PLF.DynamicallyGenerated)
+										if (_PLF == null || _PLF.DynamicallyGenerated || _ACTREF == null)
 										{
 											if (!(_deepestLF[0] != null && _HTLF.Contains(_deepestLF[0])))
 											{
@@ -551,9 +551,14 @@ namespace  AcLayerFilterImport
 						retVal = false;
 						ToolMain.mInitialize._ed.WriteMessage( "\nError during copy: " + Ex.Message);
 					}
+					catch(System.Exception Ex)
+					{
+						retVal = false;
+						ToolMain.mInitialize._ed.WriteMessage( "\nError during copy: " + Ex.Message);
+					}
 				}
-				// The lock is released only on this path; an exception other than an AutoCAD
-				// runtime exception skips it and the temp-file delete.
+				// The lock is released here once the import has finished or failed, followed by
+				// the temp-file delete.
 				docLock.Dispose();
 				//Temp-Datei löschen
 				try
