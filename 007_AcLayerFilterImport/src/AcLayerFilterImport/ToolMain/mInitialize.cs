@@ -89,19 +89,20 @@ namespace AcLayerFilterImport.ToolMain
 
             //Load-Nachricht ausgeben...
             _CommandsDisplayed.Add("-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+            _Application_Idle = new System.EventHandler(Application_Idle);
+            acApp.Idle += _Application_Idle;
             // These locals shadow the static _db, _doc and _ed fields, which stay unset here.
             Database _db = HostApplicationServices.WorkingDatabase;
             Document _doc = acApp.DocumentManager.MdiActiveDocument;
             // This needs an active document at load time. Without one, MdiActiveDocument is null
-            // and this line throws.
+            // and the load messages are skipped.
+            if (_doc == null) { return; }
             Editor _ed = _doc.Editor;
             _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
             _ed.WriteMessage("\n" + _Company);
             _ed.WriteMessage("\n" + _ApplicationNameDisplayed);
             foreach (string _cmd in _CommandsDisplayed) { _ed.WriteMessage("\n" + _cmd); }
             _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
-            _Application_Idle = new System.EventHandler(Application_Idle);
-            acApp.Idle += _Application_Idle;
         }
 
         /// <summary>
@@ -111,6 +112,7 @@ namespace AcLayerFilterImport.ToolMain
         private void Application_Idle(object sender, EventArgs e)
         {
             Document _doc = acApp.DocumentManager.MdiActiveDocument;
+            if (_doc == null) { return; }
             Editor _ed = _doc.Editor;
 
             _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
