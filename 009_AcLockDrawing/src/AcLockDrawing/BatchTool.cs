@@ -69,10 +69,12 @@ namespace AcLockDrawing
                 using (Database _db = new Database(false, false))
                 {
                     bool _anyErrors = false;
+                    bool _dwgRead = false;
                     try
                     {
                         //Database ggf. überschreibbar
                         _db.ReadDwgFile(_dwgFullPath, (_SAVEDRAWING == true ? System.IO.FileShare.ReadWrite : System.IO.FileShare.Read), true, "");
+                        _dwgRead = true;
                         try
                         {
                             _anyErrors = LockDrawingBatchWork(_db, _dwgFullPath, mdPWD, objPromptResult.StringResult, _LockLayer);
@@ -90,7 +92,7 @@ namespace AcLockDrawing
                     finally
                     {
                         //Speichern der Database im AcadFormat
-                        if (_SAVEDRAWING == true)
+                        if (_SAVEDRAWING == true && _dwgRead)
                         {
                             try { _db.SaveAs(_dwgFullPath, DwgVersion.AC1027); }
                             catch (Exception ex) { _LogEntry += "\t*ERROR*[003]: " + ex.Message; _anyErrors = true; }
@@ -163,10 +165,12 @@ namespace AcLockDrawing
                 using (Database _db = new Database(false, false))
                 {
                     bool _anyErrors = false;
+                    bool _dwgRead = false;
                     try
                     {
                         //Database ggf. überschreibbar
                         _db.ReadDwgFile(_dwgFullPath, (_SAVEDRAWING == true ? System.IO.FileShare.ReadWrite : System.IO.FileShare.Read), true, "");
+                        _dwgRead = true;
                         try
                         {
                             //Name-Dictionary wiederherstellen
@@ -202,7 +206,7 @@ namespace AcLockDrawing
                     finally
                     {
                         //Speichern der Database im AcadFormat
-                        if (_SAVEDRAWING == true)
+                        if (_SAVEDRAWING == true && _dwgRead)
                         {
                             try { _db.SaveAs(_dwgFullPath, DwgVersion.AC1027); }
                             catch (Exception ex) { _LogEntry += "\t*ERROR*[003]: " + ex.Message; _anyErrors = true; }
