@@ -183,6 +183,8 @@ namespace AcLockDrawing
                         if (_lr.IsHidden) _layerid = _ent.LayerId;
                         _lr.Close();
                         MInsertBlock _mbref = (MInsertBlock)_ent;
+                        _mbref.Columns = 1;
+                        _mbref.Rows = 1;
                         _mbref.ExplodeToOwnerSpace();
                         _ent.Erase(true);
                     }
