@@ -151,12 +151,18 @@ namespace AcLockDrawing.ToolMain
             // written below.
             _CommandsDisplayed.Add("-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
 
+            _Application_Idle = new EventHandler(Application_Idle);
+            Autodesk.AutoCAD.ApplicationServices.Core.Application.Idle += _Application_Idle;
+
             // These locals hide the static _db, _doc and _ed fields, so the statics stay unset
             // here; acMain._myInit is what fills them.
             Database _db = HostApplicationServices.WorkingDatabase;
             Document _doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-            // This throws if no document is active when the add-in loads, and the banner below is
-            // then never written.
+            // If no document is active when the add-in loads, the banner below is not written.
+            if (_doc == null)
+            {
+                return;
+            }
             Editor _ed = _doc.Editor;
 
             _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
@@ -167,8 +173,6 @@ namespace AcLockDrawing.ToolMain
              _ed.WriteMessage("\n" + _message);
             }
             _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
-            _Application_Idle = new System.EventHandler(Application_Idle);
-            Autodesk.AutoCAD.ApplicationServices.Core.Application.Idle += _Application_Idle;
         }
 
         /// <summary>
@@ -177,8 +181,12 @@ namespace AcLockDrawing.ToolMain
         private void Application_Idle(object sender, EventArgs e)
         {
             // This runs on every idle event until the handler detaches itself below. Without an
-            // active document it throws before the try block.
+            // active document it returns and waits for a later idle event.
             Document _doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+            if (_doc == null)
+            {
+                return;
+            }
             Editor _ed = _doc.Editor;
 
             _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
