@@ -60,11 +60,11 @@ namespace AcRemoveApplications
             // later transactions see unlocked layers.
             using (Transaction _tr = _cdb.TransactionManager.StartTransaction())
             {
-                AcObjectExtensions._Database.dtLayerUnlockAll(ToolMain.mInitialize._db, _tr);
+                _LockedLayer = LayerUnlockAll(_cdb, _tr);
                 _tr.Commit();
             }
 
-            RemoveDictionaryObjects(ToolMain.mInitialize._db);
+            RemoveDictionaryObjects(_cdb);
             // Table-Records XData entfernen
             RemoveTableObjectXData(_cdb);
             // Drawing XData-Objekte entfernen
@@ -89,7 +89,7 @@ namespace AcRemoveApplications
                     foreach (DBDictionaryEntry _unDictEntry in _NamedDictionay)
                     {
                         ToolMain.mInitialize._ed.WriteMessage("\n" + _unDictEntry.Key);
-                        string _subKey = _unDictEntry.m_key;
+                        string _subKey = _unDictEntry.Key;
                         bool _match = false;
                         foreach (string _AcadApp in _AcadAppNames)
                         {
@@ -103,7 +103,7 @@ namespace AcRemoveApplications
                         }
                         if (!_match)
                         {
-                            _RemoveEntry.Add(_unDictEntry.m_key);
+                            _RemoveEntry.Add(_unDictEntry.Key);
                         }
                     }
 
@@ -122,7 +122,7 @@ namespace AcRemoveApplications
                 }
                 // This second purge runs in its own inner transaction and catches registrations
                 // that became unreferenced after the dictionary entries were removed.
-                PurgeDatabase();
+                PurgeDatabase(_cdb);
                 _tr.Commit();
             }
 
@@ -133,7 +133,7 @@ namespace AcRemoveApplications
             // layer table are skipped inside the lock routine.
             using (Transaction _tr = _cdb.TransactionManager.StartTransaction())
             {
-                AcObjectExtensions._Database.dtLayerLock(ToolMain.mInitialize._db, _tr, _LockedLayer);
+                AcObjectExtensions._Database.dtLayerLock(_cdb, _tr, _LockedLayer);
                 _tr.Commit();
             }
             #endregion
@@ -198,7 +198,7 @@ namespace AcRemoveApplications
                         {
                             _indDict.Remove(_unKey);
                         }
-                        if (_EntryToRemove.Count > 0)
+                        if (_EntryToRemove.Count > 0 && _indDict.Count == 0)
                         {
                             _emptyDictionaries.Add(_AllListDict);
                         }
@@ -211,7 +211,7 @@ namespace AcRemoveApplications
                 // remove, which avoids a needless modification.
                 if(_emptyDictionaries.Count > 0)
                 {
-                    DBDictionary _ndict = (DBDictionary)_tr.GetObject(ToolMain.mInitialize._db.NamedObjectsDictionaryId, OpenMode.ForWrite);
+                    DBDictionary _ndict = (DBDictionary)_tr.GetObject(_cdb.NamedObjectsDictionaryId, OpenMode.ForWrite);
                     foreach (ObjectId _unDictRem in _emptyDictionaries)
 		            {
                         _ndict.Remove(_unDictRem);
@@ -333,6 +333,7 @@ namespace AcRemoveApplications
                                     }
                                 }
 
+                                newRb.Add(new TypedValue((int)DxfCode.ExtendedDataRegAppName, _remApps));
                                 symTblRcd.XData = newRb;
                             }
                         }
@@ -369,6 +370,7 @@ namespace AcRemoveApplications
                                 }
                             }
 
+                            newRb.Add(new TypedValue((int)DxfCode.ExtendedDataRegAppName, _remApps));
                             symTbl.XData = newRb;
                         }
                     }
