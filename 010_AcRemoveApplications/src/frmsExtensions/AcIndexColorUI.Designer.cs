@@ -116,13 +116,25 @@ namespace frmsExtensions
 
             mInitialize();
 
-            img_InitColor.BackColor = _aci.GetColorBy(_InitialIndex.Index);
-            _SelectedColor = _aci.Get(_InitialIndex.Index);
-            System.Drawing.Color _SelCol = _aci.GetColorBy(_SelectedColor.Index);
+            System.Drawing.Color _SelCol;
+            if (_InitialIndex.Index == -1)
+            {
+                _SelectedColor = _InitialIndex;
+                _SelCol = System.Drawing.Color.FromArgb(_InitialIndex.A, _InitialIndex.R, _InitialIndex.G, _InitialIndex.B);
+            }
+            else
+            {
+                _SelectedColor = _aci.Get(_InitialIndex.Index);
+                _SelCol = _aci.GetColorBy(_SelectedColor.Index);
+            }
+            img_InitColor.BackColor = _SelCol;
 
             img_SelColor.BackColor = _SelCol;
             img_SelColor.Tag = _SelectedColor;
-            txt_Color.Text = _SelectedColor.Index.ToString();
+            if (_SelectedColor.Index == -1)
+                txt_Color.Text = String.Format("#{0}{1}{2}{3}", _SelectedColor.A.ToString("X2"), _SelectedColor.R.ToString("X2"), _SelectedColor.G.ToString("X2"), _SelectedColor.B.ToString("X2"));
+            else
+                txt_Color.Text = _SelectedColor.Index.ToString();
 
             _TrueColorUI = new TrueColorPicker(System.Windows.Media.Color.FromArgb(_SelCol.A, _SelCol.R, _SelCol.G, _SelCol.B));
             _TrueColorUI.txtAll.TextChanged += new System.Windows.Controls.TextChangedEventHandler(txtAll_TextChanged);
