@@ -520,6 +520,8 @@ namespace AcAttributeTools
 
                     foreach (ObjectId oidBRef in (ObjectIdCollection)lstBlockTableRecords[oid])
                     {
+                        if (oidBRef.IsErased)
+                            continue;
                         BlockReference bref = (BlockReference)tr.GetObject(oidBRef, OpenMode.ForWrite);
                         try
                         {
