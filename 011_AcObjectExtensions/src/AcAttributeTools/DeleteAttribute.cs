@@ -449,6 +449,11 @@ namespace AcAttributeTools
                                                 _bAllAttributes = true;
                                                 _bAtt = true;
                                             }
+                                            else
+                                            {
+                                                // Abbruch: Transaktion wird ohne Speichern verworfen
+                                                return;
+                                            }
                                         }      
 
                                         // Text erzeugen und gelöschte Attribute als TextObjekte umwandeln
