@@ -159,7 +159,7 @@ namespace AcAttributeTools
                                 _Tr.AddNewlyCreatedDBObject(_ad, true);
                                 // References are collected after the append, so each insert gets
                                 // the new tag, nested inserts included.
-                                _bRefObjIds = _Btr.GetBlockReferenceIds(false, true);
+                                _bRefObjIds = _Btr.GetBlockReferenceIds(true, true);
                             }
                             foreach (ObjectId _id in _bRefObjIds)
                             {
