@@ -55,19 +55,20 @@ namespace AcAttributeTools
         }
 
         /// <summary>
-        /// Keeps prompting until at least one attribute of the given insert is picked; picks on
-        /// other inserts are ignored, so cancelling every prompt loops again. The new unit is
-        /// appended to the list held by the passed config.
+        /// Prompts once for attributes of the given insert; picks on other inserts are ignored.
+        /// The new unit is appended to the list held by the passed config only when at least one
+        /// attribute was picked.
         /// </summary>
         public static Config addToConfig(Config _cfg, out ObjectId _attObjectId,ObjectId _blockObjectId, string _blockName)
         {
             _attObjectId = new ObjectId();
             MovingUnit _movingUnit = new MovingUnit();
-            // Attributes starts out empty, so the loop body always runs at least once.
-            while (_movingUnit.Attributes.Count == 0)
+            // Attributes starts out empty, so the selection always runs once.
+            if (_movingUnit.Attributes.Count == 0)
             {
                 _movingUnit = selectMovingAttributesFromBlock(out _attObjectId, _blockObjectId, _blockName);
             }
+            if (_movingUnit.Attributes.Count == 0) return _cfg;
             _cfg.MovingUnits.Add(_movingUnit);
             return _cfg;
         }
@@ -112,15 +113,16 @@ namespace AcAttributeTools
             }
             if (!_newCfgLoaded)
             {
-                // selectBlock returns an empty name on cancel, so this loop repeats until an
-                // insert is picked.
+                // selectBlock returns an empty name on cancel, which ends the command.
                 string _msg = Resources.Res.edSelectInsertForMoving;
-                while (_blockName == "") _blockName = selectBlock(_msg, _cfg.MovingUnits, out _blockObjectId);
+                _blockName = selectBlock(_msg, _cfg.MovingUnits, out _blockObjectId);
+                if (_blockName == "") return;
 
                 var _attNames = _cfg.getAttributeList(_blockName);
                 if (_attNames == null)
                 {
                     _cfg = addToConfig(_cfg, out _attObjectId, _blockObjectId, _blockName);
+                    if (_cfg.getAttributeList(_blockName) == null) return;
                 }
                 using (Transaction _Trans = mInitialize._ed.Document.Database.TransactionManager.StartTransaction())
                 {
@@ -213,6 +215,7 @@ namespace AcAttributeTools
 
                     using (AttributeReference _attBase = _BlockReference.dtGetAttributeObject(_blockRef, _Trans, _attName, false))
                     {
+                        if (_attBase == null) continue;
                         // Only the first attribute sets the offset, so every preview text is
                         // shifted by the same vector and keeps its spacing to the others. Example:
                         // insert at (10,0), first attribute at (12,3) gives an offset of (-2,-3).
@@ -246,9 +249,9 @@ namespace AcAttributeTools
                 {
                     BlockRefMoveJig _jig = new BlockRefMoveJig(_blockRefAtts);
 
-                    mInitialize._ed.Drag(_jig);
-                    // This is the dragged distance measured from the insert position. If the drag
-                    // is cancelled, it depends on where the jig left the reference.
+                    PromptResult _dragRes = mInitialize._ed.Drag(_jig);
+                    if (_dragRes.Status != PromptStatus.OK) return;
+                    // This is the dragged distance measured from the insert position.
                     _mov = _blockRef.Position.GetVectorTo(_blockRefAtts.Position);
                 }
 
