@@ -128,8 +128,9 @@ namespace AcAttributeTools.ToolMain
                 // statt TopLevelDrawing => WorkingDatabase
                 Teigha.DatabaseServices.Database db = Teigha.DatabaseServices.HostApplicationServices.WorkingDatabase;
 
-                // Needs an open document; with none, doc is null and writing to its editor throws.
+                // Needs an open document; with none, doc is null and the list is not written.
                 Bricscad.ApplicationServices.Document doc = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+                if (doc != null)
                 {
                     Bricscad.EditorInput.Editor ed = doc.Editor;
                     // The leading "\n" starts each message on a fresh command line row instead of
@@ -144,15 +145,17 @@ namespace AcAttributeTools.ToolMain
                     }
 
                     ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
-                    _Application_Idle = new System.EventHandler(Application_Idle);
-                    Bricscad.ApplicationServices.Application.Idle += _Application_Idle;
                 }
+                _Application_Idle = new System.EventHandler(Application_Idle);
+                Bricscad.ApplicationServices.Application.Idle += _Application_Idle;
         }
 
         // Ribbon-Buttons werden einmalig bei Idle erzeugt
         private void Application_Idle(object sender, System.EventArgs e)
         {
-            Bricscad.EditorInput.Editor ed = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
+            Bricscad.ApplicationServices.Document doc = Bricscad.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            if (doc == null) return;
+            Bricscad.EditorInput.Editor ed = doc.Editor;
             ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
             try
             {
