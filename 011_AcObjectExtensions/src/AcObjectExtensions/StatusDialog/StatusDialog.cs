@@ -256,9 +256,9 @@ namespace AcObjectExtensions.StatusDialog
         {
             _Finished = _Finished + 1;
             this.Status_Finished.Text = _Finished.ToString();
-            // The bar value follows the finished-step count. ProgressBar throws if this exceeds
-            // the Maximum currently set (for example, a smaller range left by InitProgress).
-            this.prg.Value = _Finished;
+            // The bar value follows the finished-step count, capped at the Maximum currently set
+            // (for example, a smaller range left by InitProgress).
+            this.prg.Value = Math.Min(_Finished, this.prg.Maximum);
             if (_EndWithError)
             {
                 _FinishedWithFehler = _FinishedWithFehler + 1;
