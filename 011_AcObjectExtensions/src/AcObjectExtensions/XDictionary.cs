@@ -26,10 +26,9 @@ namespace AcObjectExtensions
             if (_oid != ObjectId.Null)
             {
                 Database acCurDb = _oid.Database;
-                // Requires an active transaction started by the caller. The using block disposes
-                // that same transaction on exit, so the caller must not use it afterwards.
+                // Requires an active transaction started by the caller. That transaction stays
+                // open and remains owned by the caller.
                 Transaction _trx = acCurDb.TransactionManager.TopTransaction;
-                using (_trx)
                 {
                     DBObject obj = _trx.GetObject(_oid, OpenMode.ForRead);
                     if (obj.ExtensionDictionary != ObjectId.Null)
@@ -69,9 +68,8 @@ namespace AcObjectExtensions
             if (_oid != ObjectId.Null)
             {
                 Database acCurDb = _oid.Database;
-                // Like GetXdata, this disposes the caller's top transaction when the block ends.
+                // Like GetXdata, this works in the caller's top transaction and leaves it open.
                 Transaction _trx = acCurDb.TransactionManager.TopTransaction;
-                using (_trx)
                 {
                     DBObject _obj = _trx.GetObject(_oid, OpenMode.ForWrite);
                     Xrecord _xrec = MakeXRecord(_Datas);
@@ -102,7 +100,6 @@ namespace AcObjectExtensions
             // Unlike the object[] overload, there is no null-id check here.
             Database acCurDb = _oid.Database;
             Transaction _trx = acCurDb.TransactionManager.TopTransaction;
-            using (_trx)
             {
                 DBObject _obj = _trx.GetObject(_oid, OpenMode.ForWrite);
                 Xrecord _xrec = MakeXRecord(_Datas);
@@ -124,7 +121,6 @@ namespace AcObjectExtensions
         {
             Database acCurDb = _oid.Database;
             Transaction _trx = acCurDb.TransactionManager.TopTransaction;
-            using (_trx)
             {
                 DBObject _obj = _trx.GetObject(_oid, OpenMode.ForWrite);
                 Xrecord _xrec = MakeXRecord(_Datas);
@@ -313,12 +309,11 @@ namespace AcObjectExtensions
         internal static String ObjectID2Handle(ObjectId _oID)
         {
             String _backStr = "";
-            // Uses the caller's open transaction and disposes it on exit.
-            using (Transaction _trx = _oID.Database.TransactionManager.TopTransaction)
+            // Uses the caller's open transaction and leaves it open.
+            Transaction _trx = _oID.Database.TransactionManager.TopTransaction;
             {
-                // The cast to Entity throws InvalidCastException for non-entity objects such as
-                // dictionaries or table records.
-                Entity _ent = (Entity)_trx.GetObject(_oID, OpenMode.ForRead);
+                // Any database object is accepted, including dictionaries or table records.
+                DBObject _ent = _trx.GetObject(_oID, OpenMode.ForRead);
                 // Handle.ToString gives the hex form without a prefix, which Handle2ObjectID
                 // parses back.
                 _backStr = _ent.Handle.ToString();
