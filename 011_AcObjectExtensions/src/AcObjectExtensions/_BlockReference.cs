@@ -45,8 +45,8 @@ namespace AcObjectExtensions
                         Entity _New = (Entity)_ExplodeObject;
                         // A reference without an owner has nowhere to append to, so the exploded
                         // entity is returned as a non-database object. Otherwise the entity is
-                        // appended to the reference's owner and the entity object, not its
-                        // ObjectId, goes into the list.
+                        // appended to the reference's owner and, with _CreateNewObjects, its
+                        // ObjectId goes into the list, else the entity object.
                         if (_br.OwnerId == ObjectId.Null)
                         {
                             try
@@ -65,7 +65,7 @@ namespace AcObjectExtensions
                                 _btrOwner.dtAppendEntity(_tr, _New);
                                 _btrOwner.Close();
 
-                                _NewObjectIds.Add(_New);
+                                _NewObjectIds.Add(_CreateNewObjects ? (Object)_New.ObjectId : _New);
                             }
                             catch
                             {
@@ -394,7 +394,10 @@ namespace AcObjectExtensions
                     Entity _ChildEntity = (Entity)_tr.GetObject(_Child, OpenMode.ForWrite);
                     if (_ChildEntity.GetType() == typeof(BlockReference))
                     {
-                        ((BlockReference)_ChildEntity).dtGetClippedObjects(_tr, out _EntitiesAussen, out _EntitiesInnen, _recursiv);
+                        List<Entity> _ChildInnen, _ChildAussen;
+                        ((BlockReference)_ChildEntity).dtGetClippedObjects(_tr, out _ChildInnen, out _ChildAussen, _recursiv);
+                        _EntitiesInnen.AddRange(_ChildInnen);
+                        _EntitiesAussen.AddRange(_ChildAussen);
                     }
                 }
             }
@@ -409,6 +412,7 @@ namespace AcObjectExtensions
             {
                 foreach (Object _Child in _ChildEntities)
                 {
+                    if (((ObjectId)_Child).IsErased) continue;
                     Entity _e = (Entity)_tr.GetObject((ObjectId)_Child, OpenMode.ForWrite);
 
                     _EntitiesInnen.Add(_e);
@@ -423,6 +427,7 @@ namespace AcObjectExtensions
                 _Meter.Start("Clip Objects (" + _ChildEntities.Count.ToString() + ")");
                 foreach (Object _Child in _ChildEntities)
                 {
+                    if (((ObjectId)_Child).IsErased) { _Meter.MeterProgress(); continue; }
                     Entity _e = (Entity)_tr.GetObject((ObjectId)_Child, OpenMode.ForWrite);
 
                     //Clip-Vorgang in die beiden Gruppen: innen und außen
@@ -530,7 +535,7 @@ namespace AcObjectExtensions
                         _AR.Erase(true);
                     }
                 }
-                _AR.TextString = _ARValue;
+                if (!_AR.IsErased) _AR.TextString = _ARValue;
                 _AR.Close();
             }                 
         }
@@ -639,6 +644,7 @@ namespace AcObjectExtensions
             BlockTableRecord _blockDef = _db.dtGetBlockTableRecord(_tr, _br.Name);
             Matrix3d _blockTF = _br.BlockTransform;
             IEnumerator _BlockDefEnum = _blockDef.GetEnumerator();
+            Dictionary<string, object> _existing = _br.dtGetAttributes(_tr, true);
             _BlockDefEnum.Reset();
             while (_BlockDefEnum.MoveNext())
             {
@@ -649,7 +655,7 @@ namespace AcObjectExtensions
                 {
                     AttributeDefinition _attDef = (AttributeDefinition)_dbo;
                     // Constant attributes exist only in the definition and get no reference.
-                    if (!_attDef.Constant)
+                    if (!_attDef.Constant && !_existing.ContainsKey(_attDef.Tag))
                     {
                         AttributeReference _AttrRef = new AttributeReference();
                         _AttrRef.SetAttributeFromBlock(_attDef, _br.BlockTransform);
