@@ -142,7 +142,6 @@ namespace AcObjectExtensions
                 foreach (DBObject _DBO in _OC)
                 {
                     Entity _ent = (Teigha.DatabaseServices.Entity)_DBO;
-                    _ent.TransformBy(_mx);
                     _BlockTableRecord.dtAppendEntity(_btr, _tr, _ent);
 
                     _return.Add(_ent);
