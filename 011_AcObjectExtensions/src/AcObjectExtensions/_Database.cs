@@ -561,14 +561,15 @@ namespace AcObjectExtensions
                             ntr.Dispose();
                         }
 
+                        nDb.CloseInput(true);
+
                         if (blockIsDefined)
                             nDb.SaveAs(_TargetFileName, DwgVersion.Current);
-
-                        nDb.CloseInput(true);
                     }
                 }
                 catch
                 {
+                    blockIsDefined = false;
                 }
             }
             return blockIsDefined;
@@ -2081,28 +2082,18 @@ namespace AcObjectExtensions
                     {
                         Entity _SubEnt = (Entity)_tr.GetObject(_SubEntId, OpenMode.ForRead);
                         if (_SubEnt.GetType() == typeof(AttributeDefinition))
+                        {
                             if (_RetDict.ContainsKey(((AttributeDefinition)_SubEnt).Tag.ToUpper()))
                                 _RetDict[((AttributeDefinition)_SubEnt).Tag.ToUpper()] = true;
-                            else
+                            foreach (string _att in _Attributes)
                             {
-                                bool newAttr = false;
-                                foreach (string _att in _Attributes)
-                                {
-                                    // Every entry loses its last character, so an empty string
-                                    // throws. Only entries that end in "*" are used as prefixes.
-                                    string temp = _att.Substring(0, _att.Length - 1);
-                                    if (_att.EndsWith("*") && ((AttributeDefinition)_SubEnt).Tag.ToUpper().StartsWith(temp.ToUpper()))
-                                    {
-                                        _RetDict[((AttributeDefinition)_SubEnt).Tag.ToUpper()] = true;
-                                        newAttr = true;
-                                        break;
-                                    }
-                                }
-                                // A wildcard match adds the concrete tag to _Attributes, which the
-                                // caller owns, so later blocks must also contain that tag. This
-                                // changes the list passed in.
-                                if (newAttr && !_Attributes.Contains(((AttributeDefinition)_SubEnt).Tag)) _Attributes.Add(((AttributeDefinition)_SubEnt).Tag);
+                                // Only entries that end in "*" are used as prefixes. A wildcard
+                                // match marks the wildcard entry itself, so each wildcard needs
+                                // at least one matching tag in the block.
+                                if (_att.EndsWith("*") && ((AttributeDefinition)_SubEnt).Tag.ToUpper().StartsWith(_att.Substring(0, _att.Length - 1).ToUpper()))
+                                    _RetDict[_att.ToUpper()] = true;
                             }
+                        }
 
                         _SubEnt.Close();
                     }
@@ -2111,14 +2102,12 @@ namespace AcObjectExtensions
                     bool _add = true;
                     foreach (string _att in _Attributes)
                     {
-                        // * am Ende damit sind Generelle Attribute gemeint, diese bitte unberücksichtigt lassen
-                        if (!_att.EndsWith("*"))
-                        {
-                            // All-match rule: every non-wildcard tag must have been seen in this
-                            // block. The flags are reset so the next block starts clean.
-                            if (_RetDict[_att.ToUpper()] == false) _add = false;
-                            _RetDict[_att.ToUpper()] = false;
-                        }
+                        // * am Ende damit sind Generelle Attribute gemeint, ein passendes Attribut genügt
+                        // All-match rule: every listed tag, and for a wildcard at least one matching
+                        // tag, must have been seen in this block. The flags are reset so the next
+                        // block starts clean.
+                        if (_RetDict[_att.ToUpper()] == false) _add = false;
+                        _RetDict[_att.ToUpper()] = false;
                     }
                     if (_add) ret.Add(_BtrName);
                 }
@@ -2154,9 +2143,11 @@ namespace AcObjectExtensions
                         foreach (ObjectId _SubEntId in _Btr)
                         {
                             Entity _SubEnt = (Entity)_tr.GetObject(_SubEntId, OpenMode.ForRead);
-                            if (_SubEnt.GetType() == typeof(AttributeDefinition) &&
-                                _RetDict.ContainsKey(((AttributeDefinition)_SubEnt).Tag.ToUpper()))
-                                _RetDict[((AttributeDefinition)_SubEnt).Tag.ToUpper()] = true;
+                            if (_SubEnt.GetType() == typeof(AttributeDefinition))
+                                foreach (string _att in _Attributes)
+                                    if (_att.ToUpper() == ((AttributeDefinition)_SubEnt).Tag.ToUpper() ||
+                                        (_att.EndsWith("*") && ((AttributeDefinition)_SubEnt).Tag.ToUpper().StartsWith(_att.Substring(0, _att.Length - 1).ToUpper())))
+                                        _RetDict[_att.ToUpper()] = true;
 
                             _SubEnt.Close();
                         }
