@@ -35,6 +35,7 @@ namespace AcObjectExtensions
                 {
                     DBDictionary _cloneDict = (DBDictionary)_o.Clone();
                     _ToDictionary.SetAt(_Key, _cloneDict);
+                    _tr.AddNewlyCreatedDBObject(_cloneDict, true);
                     // The clone is set into the target before recursion, so child entries are
                     // added to a dictionary that already has an owner.
                     dtClone((DBDictionary)_o, _tr, _cloneDict);
@@ -69,6 +70,7 @@ namespace AcObjectExtensions
                 {
                     DBDictionary _cloneDict = (DBDictionary)_o.Clone();
                     _OwnerDictionary.SetAt(_Key, _cloneDict);
+                    _tr.AddNewlyCreatedDBObject(_cloneDict, true);
                     dtClone((DBDictionary)_o, _tr, _cloneDict);
                 }
                 else
