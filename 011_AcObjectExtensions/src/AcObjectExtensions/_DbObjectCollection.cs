@@ -125,12 +125,13 @@ namespace AcObjectExtensions
                     }
 
 
-                    // Region conversion only runs when non-curve objects exist. Removing r inside
-                    // the foreach changes the collection while it is being enumerated.
+                    // Region conversion only runs when non-curve objects exist. The collection is
+                    // walked backwards so removing r does not disturb the items still to visit.
                     if (completeCount > 0 && cvs.Count > 0)
                     {
-                        foreach (DBObject item in cvs)
+                        for (int j = cvs.Count - 1; j >= 0; j--)
                         {
+                            DBObject item = cvs[j];
                             Region r = item as Region;
                             if (r != null)
                             {
@@ -145,6 +146,8 @@ namespace AcObjectExtensions
                     }
 
                     if (cvs.Count == 0) complete = true;
+                    // No open curve was found, so nothing left can be joined.
+                    if (firstCurveIndex == -1) complete = true;
                 }
             }
 
