@@ -38,6 +38,7 @@ namespace AcObjectExtensions
 
             SpatialFilterDefinition newDefinition = new SpatialFilterDefinition(apt2, Vector3d.ZAxis, 0.0, 0.0, 0.0, true);
             SpatialFilter filt = new SpatialFilter();
+            filt.Definition = newDefinition;
             blnIsinside = _ent.dtIsInside(_tr, _PolygonPoints, filt);
             return blnIsinside;
         }
@@ -147,7 +148,6 @@ namespace AcObjectExtensions
                         // database.
                         Curve aCurv = (Curve)_ent.Clone();
                         DBObjectCollection EntColl = aCurv.dtSplitAt(_tr, Polygon2d);
-                        if (_ent.OwnerId != ObjectId.Null) { _ent.Erase(true); _ent.Close(); }
                         foreach (DBObject _obj in EntColl)
                         {
                             Entity EntInPolygon = (Entity)_obj;
@@ -165,11 +165,12 @@ namespace AcObjectExtensions
                                     if (pointInMiddle.dtIsInside(_PolygonPoints)) { _EntitiesInnen.Add(EntInPolygon); }
                                     else { _EntitiesAussen.Add(EntInPolygon); }
                                 }
-                                catch { }
+                                catch { _EntitiesAussen.Add(EntInPolygon); }
                             }
                         }
+                        if (_ent.OwnerId != ObjectId.Null) { _ent.Erase(true); _ent.Close(); }
                     }
-                    catch { };
+                    catch { _EntitiesAussen.Add(_ent); };
                 }
                 else
                     //is a Text:only separate in _EntitiesInnen und _EntitiesAussen, do not split
