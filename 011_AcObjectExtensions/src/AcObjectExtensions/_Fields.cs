@@ -105,11 +105,11 @@ namespace AcObjectExtensions
             return fieldsId;
         }
         /// <summary>
-        /// Always returns 32, so dtFindLinkedObjectId always takes the Int32 branch.
+        /// Returns 64 in a 64-bit process and 32 otherwise, so dtFindLinkedObjectId takes the matching branch.
         /// </summary>
         private static int GetDllArchitecture() //Gets the needed Dll Archiktecture
         {
-            return 32;
+            return IntPtr.Size * 8;
         }
         /// <summary>
         /// Returns the LinkedObjectId of a Field. Zero if not found
