@@ -69,9 +69,9 @@ namespace AcObjectExtensions
                         Polyline2d _pl2D = new Polyline2d(Poly2dType.SimplePoly, p3dC, 0.0, true, 0, 0, dbc);
                         {
                             Region _myReg = _pl2D.dtConvertToRegion();
-                            // Loop types that compare above External count as outer; all others
-                            // count as holes.
-                            if (_loop.LoopType.CompareTo(HatchLoopTypes.External) > 0)
+                            // Loop types flagged External or Outermost count as outer; all
+                            // others count as holes.
+                            if ((_loop.LoopType & (HatchLoopTypes.External | HatchLoopTypes.Outermost)) != 0)
                             {
                                 _regionColl.Add(_myReg);
                             }
@@ -108,7 +108,9 @@ namespace AcObjectExtensions
                             {
 
                                 CircularArc2d _arcSegment = (CircularArc2d)_curve2d;
-                                Arc _arc = new Arc(_arcSegment.Center.dtToPoint3d(), _arcSegment.Radius, _arcSegment.StartAngle, _arcSegment.EndAngle);
+                                Arc _arc = _arcSegment.IsClockWise
+                                    ? new Arc(_arcSegment.Center.dtToPoint3d(), _arcSegment.Radius, (_arcSegment.EndPoint - _arcSegment.Center).Angle, (_arcSegment.StartPoint - _arcSegment.Center).Angle)
+                                    : new Arc(_arcSegment.Center.dtToPoint3d(), _arcSegment.Radius, _arcSegment.StartAngle, _arcSegment.EndAngle);
                                 _entitysToJoinColl.Add(_arc);
                             }
 
@@ -122,7 +124,14 @@ namespace AcObjectExtensions
                     {
                         DBObjectCollection _regColl = Region.CreateFromCurves(_joinedPolyLine);
                         Region _region = (Region)_regColl[0];
-                        _regionColl.Add(_region);
+                        if ((_loop.LoopType & (HatchLoopTypes.External | HatchLoopTypes.Outermost)) != 0)
+                        {
+                            _regionColl.Add(_region);
+                        }
+                        else
+                        {
+                            _regionCollHole.Add(_region);
+                        }
                     }
                     catch
                     {
