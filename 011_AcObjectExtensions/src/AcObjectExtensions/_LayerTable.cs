@@ -127,8 +127,9 @@ namespace AcObjectExtensions
             foreach (string _ParentName in _ParentNames)
             {
                 // Each name descends exactly one level, so the list is a path from the root. A
-                // missing step yields null and the next search throws on it.
+                // missing step yields null and nothing is added.
                 _ParentFilter = dtLayerFilterSearch(_ParentFilter, _ParentName, false);
+                if (_ParentFilter == null) return;
             }
             LayerFilter _FilterFounded = dtLayerFilterSearch(_ParentFilter, _Name, false);
             if (_FilterFounded == null)
@@ -306,9 +307,9 @@ namespace AcObjectExtensions
             {
                 // Children are removed first so the parent ends up empty and can itself be
                 // removed.
-                foreach (LayerFilter _cChildFilter in _lf.NestedFilters)
+                for (int _i = _lf.NestedFilters.Count - 1; _i >= 0; _i--)
                 {
-                    dtLayerFilterDelete(_cChildFilter, _DeleteIfHasNestedFilters);
+                    dtLayerFilterDelete(_lf.NestedFilters[_i], _DeleteIfHasNestedFilters);
                 }
             }
             // A filter that still has children is kept, so with the flag false only leaf filters
