@@ -84,7 +84,7 @@ namespace AcObjectExtensions
             {
                 // Errors are swallowed; if cloning failed, the lookup below throws
                 // KeyNotFoundException.
-                _dbTemp.WblockCloneObjects(_ObjIdColl, _dbTemp.LayoutDictionaryId, _IDMap, DuplicateRecordCloning.Ignore, false);
+                _cLayout.Database.WblockCloneObjects(_ObjIdColl, _dbTemp.LayoutDictionaryId, _IDMap, DuplicateRecordCloning.Ignore, false);
             }
             catch { }
 
@@ -101,8 +101,8 @@ namespace AcObjectExtensions
                 _cLayoutTemp.LayoutName = _NewName;
 
                 _cLayoutTemp.Close();
-                // The transaction is disposed without commit, so the rename relies on the object
-                // being closed directly.
+                // The transaction is committed so the rename is kept.
+                _trTemp.Commit();
                 _trTemp.Dispose();
             }
 
@@ -113,7 +113,7 @@ namespace AcObjectExtensions
             {
                 // Ignore keeps existing records, so a layout with the new name already present is
                 // not overwritten.
-                _dbActual.WblockCloneObjects(_ObjIdColl, _dbActual.LayoutDictionaryId, _IDMap, DuplicateRecordCloning.Ignore, false);
+                _dbTemp.WblockCloneObjects(_ObjIdColl, _dbActual.LayoutDictionaryId, _IDMap, DuplicateRecordCloning.Ignore, false);
             }
             catch { }
 
