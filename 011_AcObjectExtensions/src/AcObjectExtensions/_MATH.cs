@@ -359,8 +359,10 @@ namespace AcObjectExtensions
             double bErg = 0;
 
             // Equal finite slopes mean parallel or collinear lines: the flag is set and the
-            // returned point stays at the origin. Two vertical segments do not take this branch.
-            if (windowleft01 != double.MinValue && windowleft02 != double.MinValue && (windowleft01 - windowleft02) == 0)
+            // returned point stays at the origin. Two vertical segments at different X positions
+            // take this branch as well.
+            if ((windowleft01 == double.MinValue && windowleft02 == double.MinValue && yMINline01 != yMINline02) ||
+                (windowleft01 != double.MinValue && windowleft02 != double.MinValue && (windowleft01 - windowleft02) == 0))
             {
                 _isParallel = true;
             }
@@ -396,12 +398,20 @@ namespace AcObjectExtensions
                     p = new Point3d(bErg, xvor + (bErg - yMINline01) * windowleft01, 0);
                 }
 
-                // The bounds test only runs when Stretch is false, and only on X. _IsOnStretch
-                // becomes true when the X lies outside either segment's X range, that is, when the
-                // point is not on both segments.
+                // The bounds test only runs when Stretch is false, on X, and on Y for a vertical
+                // segment. _IsOnStretch becomes true when the point lies outside either segment's
+                // range, that is, when the point is not on both segments.
                 if (!Stretch)
                 {
                     if (!(yMINline01 <= bErg && bErg <= yMAXline01 && yMINline02 <= bErg && bErg <= yMAXline02))
+                    {
+                        _IsOnStretch = true;
+                    }
+                    if (windowleft01 == double.MinValue && (xMINline01 - p.Y) * (xMAXline01 - p.Y) > 0)
+                    {
+                        _IsOnStretch = true;
+                    }
+                    if (windowleft02 == double.MinValue && (xMINline02 - p.Y) * (xMAXline02 - p.Y) > 0)
                     {
                         _IsOnStretch = true;
                     }
