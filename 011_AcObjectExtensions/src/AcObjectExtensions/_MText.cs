@@ -19,7 +19,7 @@ namespace AcObjectExtensions
                 // Joins the lines with the MText paragraph code \P and doubles every backslash, so
                 // codes that were in the text turn into literal characters instead of being read
                 // as formatting.
-                _reValue += (_First ? "" : (_IncludeLineBreak ? "\\P":"")) + item.Replace("\\", "\\\\");
+                _reValue += (_First ? "" : (_IncludeLineBreak ? "\\P":"")) + item.Replace("\\", "\\\\").Replace("{", "\\{").Replace("}", "\\}");
                 _First = false;
             }
             return _reValue;
