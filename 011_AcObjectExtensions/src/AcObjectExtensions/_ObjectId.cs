@@ -14,7 +14,6 @@ namespace AcObjectExtensions
             DBObject _o = _tr.GetObject(_oid, OpenMode.ForRead);
             // Compares exact runtime types, so a derived class does not count as a match.
             _reValue = _o.GetType() == _CheckType;
-            _o.Close();
             return _reValue;
         }
 
