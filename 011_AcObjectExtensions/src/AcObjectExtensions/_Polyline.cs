@@ -116,8 +116,8 @@ namespace AcObjectExtensions
                 
         /// <summary>
         /// Removes, in place, the middle vertex of three when either neighbouring distance is about
-        /// zero or both steps have the same direction. The bulges at the next two indices must also
-        /// be zero.
+        /// zero or both steps have the same direction. The bulges at the current and next two
+        /// indices must also be zero.
         /// </summary>
         internal static void dtOptimizeVertizies(this Polyline _pl)
         {
@@ -133,14 +133,22 @@ namespace AcObjectExtensions
             {
                 double cpN = cp + 1;
                 if (cpN > _Ende)
+                {
+                    if (!_Closed)
+                        break;
                     cpN = 0;
+                }
                 double cpNE = cpN + 1;
                 if (cpNE > _Ende)
+                {
+                    if (!_Closed)
+                        break;
                     cpNE = 0;
+                }
                 bool del = false;
                 // GetBulgeAt here is outside any try, so an index above Int16.MaxValue throws
                 // OverflowException to the caller.
-                if (cpN == _Ende || _pl.GetBulgeAt((int)Convert.ToInt16(cpN)) == 0d)
+                if (_pl.GetBulgeAt((int)Convert.ToInt16(cp)) == 0d && (cpN == _Ende || _pl.GetBulgeAt((int)Convert.ToInt16(cpN)) == 0d))
                 {
                     if (cpNE == _Ende || _pl.GetBulgeAt((int)Convert.ToInt16(cpNE)) == 0d)
                     {
