@@ -25,7 +25,7 @@ namespace AcObjectExtensions
             DBObjectCollection dbObjCol = new DBObjectCollection();
             DBObjectCollection dbObjColEx = new DBObjectCollection();
             reg.Explode(dbObjColEx);
-            using (Plane basePlane = new Plane(new Point3d(0, 0, 0), reg.Normal))
+            using (Plane basePlane = new Plane(reg.GetPlane().PointOnPlane, reg.Normal))
             {
                 bool bDone = false;
                 while (!bDone && dbObjColEx.Count > 0)

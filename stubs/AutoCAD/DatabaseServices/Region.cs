@@ -16,6 +16,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal List<List<PolyVertex>> Loops => List<List<PolyVertex>>("Loops");
         internal List<List<PolyVertex>> Holes => List<List<PolyVertex>>("Holes");
         public Vector3d Normal => Get("Normal", Vector3d.ZAxis);
+        public Plane GetPlane() => new Plane(Loops.Count > 0 && Loops[0].Count > 0 ? Loops[0][0].P : Point3d.Origin, Normal);
 
         private static Seg[] LoopSegs(List<PolyVertex> v, Vector3d n) =>
             Enumerable.Range(0, v.Count).Select(i => Seg.FromBulge(v[i].P, v[(i + 1) % v.Count].P, v[i].Bulge, n)).ToArray();
