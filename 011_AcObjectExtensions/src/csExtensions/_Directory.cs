@@ -185,7 +185,7 @@ namespace csExtensions
             i = _blobData.Length;
 
             //---convert the bytes to file and save it---
-            FileStream fs = new FileStream(_FileName, FileMode.OpenOrCreate, FileAccess.Write);
+            FileStream fs = new FileStream(_FileName, FileMode.Create, FileAccess.Write);
             fs.Write(_blobData, 0, i);
             fs.Close();
             fs.Dispose();
@@ -408,9 +408,9 @@ namespace csExtensions
         string dtGetBaseName(this string _fileFullPath)
         {
             string _extension = dtGetExtension(_fileFullPath);
-            // The extension from DirectoryInfo includes the dot, hence the +1. For "x.dwg", 4
-            // characters are cut, leaving "x".
-            int _extLen = _extension != null && _extension != "" ? _extension.Length + 1 : 0;
+            // The extension from DirectoryInfo includes the dot, so its length alone is cut. For
+            // "x.dwg", 4 characters are cut, leaving "x".
+            int _extLen = _extension != null && _extension != "" ? _extension.Length : 0;
             string _fileName = dtGetName(_fileFullPath);
             return _fileName.Substring(0, _fileName.Length - _extLen);
         }
@@ -469,9 +469,9 @@ namespace csExtensions
         string dtGetUNCBase(this string _fileFullPath)
         {
             string[] _structur = dtGetStructure(_fileFullPath);
-            // For "\\server\share", Split gives "", "", "server", ..., so element 0 is empty and
-            // the result is just "\\".
-            return _structur == null || _structur.Length == 0 ? null : "\\\\" + _structur[0];
+            // For "\\server\share", Split gives "", "", "server", ..., so the server name is
+            // element 2. A path that does not start with "\\" returns null.
+            return _structur == null || _structur.Length < 3 || !_fileFullPath.StartsWith("\\\\") ? null : "\\\\" + _structur[2];
         }
 
         /// <summary>
