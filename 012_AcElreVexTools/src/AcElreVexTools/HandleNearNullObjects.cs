@@ -68,7 +68,7 @@ namespace AcElreVexTools
                 foreach (ObjectId oid in btr1)
                 {
                     // The cast assumes every model-space object is an Entity.
-                    Entity ent = (Entity)tr1.GetObject(oid, OpenMode.ForWrite);
+                    Entity ent = (Entity)tr1.GetObject(oid, OpenMode.ForRead);
 
                     if (_curvemode)
                     {
@@ -90,7 +90,13 @@ namespace AcElreVexTools
                     }
                     else
                     {
-                        Extents3d ext = ent.GeometricExtents;
+                        Extents3d? _bounds = ent.Bounds;
+                        if (!_bounds.HasValue)
+                        {
+                            ent.Close();
+                            continue;
+                        }
+                        Extents3d ext = _bounds.Value;
                         Point3d pMin = ext.MinPoint;
                         Point3d pMax = ext.MaxPoint;
                         // Diagonal of the extents box, e.g. extents 0,0,0 to 3,4,0 give 5.
