@@ -344,10 +344,11 @@ namespace ControlBuilder.UI
                         if(_dependendName != null)
                         {
                             PropertyInfo _pBase = _t.GetProperty(_dependendName);
-                            if(_pBase != null)
+                            if(_pBase != null && !_retList.Contains(_pBase))
                                 _retList.Add(_pBase);
                         }
-                        _retList.Add(p);
+                        if (!_retList.Contains(p))
+                            _retList.Add(p);
                     }
                 }
             }
@@ -934,12 +935,13 @@ namespace ControlBuilder.UI
                     // handle decimals different due to culture setting comma-dot- both sides
                     if (_p.PropertyType == typeof(decimal))
                     {
-                        // Dots are turned into commas before parsing with the current culture. For
-                        // example, "12.5" becomes "12,5", which parses as 12.5 where the decimal
-                        // separator is a comma. A failed parse stores 0, because TryParse sets the
+                        // Dots and commas are turned into the current culture's decimal separator
+                        // before parsing with the current culture. For example, "12.5" and "12,5"
+                        // both parse as 12.5. A failed parse stores 0, because TryParse sets the
                         // out value to 0.
                         string _temp = _oValue.ToString();
-                        _temp = _temp.Replace('.', ',');
+                        string _sep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                        _temp = _temp.Replace(".", _sep).Replace(",", _sep);
                         decimal _dec = -1;
                         decimal.TryParse(_temp, out _dec);
                         _p.SetValue(_data, _dec, null);
@@ -1023,20 +1025,18 @@ namespace ControlBuilder.UI
                 // false.
                 _showValue = _showValue || cfg.AlwaysFill;
             }
-            // A CheckBox is only ever checked here, never cleared, so a false value leaves an
-            // earlier check in place. A null or non-bool value throws on the cast.
+            // A CheckBox is set to the bool value. A null or non-bool value throws on the cast.
             if (_c.GetType() == typeof(CheckBox))
             {
                 bool _b = (bool)_value;
-                if (_b)
-                    ((CheckBox)_c).Checked = true;
+                ((CheckBox)_c).Checked = _b;
             }
+            else
             if (_c.GetType() == typeof(ListView))
             {
                 ListView _lv = _c as ListView;
                 // ListView items are checked when their Tag is in the value collection, and
-                // existing checks are never removed. A CheckBox value also falls through to the
-                // text branch below, because this test is not chained with an else.
+                // existing checks are never removed.
                 IEnumerable __c = (IEnumerable)_value;
                 List<object> _objs = __c.Cast<object>().ToList();
                 int _objSize = _objs.Count();
