@@ -63,10 +63,10 @@ namespace ControlBuilder.UI
             if (Data != null & _validatorObject != null)
             {
                 //if type is generic
-                if (Data.GetType().IsGenericType)
+                if (Data.GetType().IsGenericType && Data is IList)
                 {
-                    // Any constructed generic type sets this flag, and build then reads Data as an
-                    // IList.
+                    // A constructed generic type that is a list sets this flag, and build then reads
+                    // Data as an IList.
                     _isGeneric = true;
                 }
 
@@ -75,8 +75,8 @@ namespace ControlBuilder.UI
 
             //start content update thread
             _thread = new Thread(() => updateContentThread());
-            // This thread does the redraws queued through updateModifiedContents, so redraw code
-            // runs off the UI thread.
+            // This thread watches for redraws queued through updateModifiedContents and passes
+            // them to the UI thread.
             _thread.Start();
         }
 
@@ -102,7 +102,8 @@ namespace ControlBuilder.UI
                     // The flag is cleared before updating, so a change queued during the update
                     // starts another pass.
                     _doContentUpdate = false;
-                    updateContent();
+                    if (IsHandleCreated)
+                        BeginInvoke(new MethodInvoker(updateContent));
                 }
             }
         }
@@ -272,7 +273,7 @@ namespace ControlBuilder.UI
                 _tempModifiedContents.Add(_name, _obj);
             }
 
-            // The redraw happens on the update thread within about a second.
+            // The redraw is passed to the UI thread within about a second.
             _doContentUpdate = true;
         }
 
@@ -286,7 +287,7 @@ namespace ControlBuilder.UI
             //if there was a difference
             if (_heightDiff != 0)
             {
-                // This usually runs on the update thread, so the resize is sent to the UI thread.
+                // If this runs off the UI thread, the resize is sent to the UI thread.
                 MethodInvoker method;
                 if (InvokeRequired)
                 {
