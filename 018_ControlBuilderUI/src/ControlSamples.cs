@@ -139,16 +139,15 @@ namespace ControlBuilder.UI
             _lv.Size = new Size(350, 300);
             _res[1] = _lv;
 
-            // Returns null rather than a pair when there is no ElementSet or the named set
-            // property is missing. Callers such as getSimpleListView index the result without
-            // checking.
+            // Returns the pair with an empty list view when there is no ElementSet or the named
+            // set property is missing.
             ElementSet _eles = ControlSamples.getElementSet(_pi);
             if (_eles == null)
-                return null;
+                return _res;
             string _propName = _eles.SetName;
             PropertyInfo _eleSetProp = _pi.DeclaringType.GetProperty(_propName);
             if (_eleSetProp == null)
-                return null;
+                return _res;
             // The set property is read with a null target, so it must be static on the declaring
             // type.
             object _values = _eleSetProp.GetValue(null, null);
