@@ -245,9 +245,9 @@ namespace ControlBuilder.UI
             {
                 case ValidatorsKey.isInSet:
                     string[] _values = ControlSamples.getElementSetValues(_c.Tag);
-                    // Passes the message text, not a key, as the error name, so the property
-                    // lookup uses the text and usually yields the placeholder message.
-                    return validateIsInSet(_c, _errorMessage.getErrorMessage(_erroName));
+                    // Passes the key name as the error name, so the property lookup finds the
+                    // matching message. ErrNone keeps the default message.
+                    return validateIsInSet(_c, _erroName == ErrorMessageKey.ErrNone ? null : _erroName.ToString());
             }
             return false;
         }
