@@ -31,8 +31,8 @@ namespace csExtensions
 
             foreach (string trennzeichen in _Trennzeichen)
             {
-                s = s.Replace(_searchAfter + trennzeichen, _replaceWith + trennzeichen);
-                s = s.Replace(trennzeichen + _searchAfter, trennzeichen + _replaceWith);
+                if (s.StartsWith(_searchAfter + trennzeichen, StringComparison.Ordinal)) s = _replaceWith + s.Substring(_searchAfter.Length);
+                if (s.EndsWith(trennzeichen + _searchAfter, StringComparison.Ordinal)) s = s.Substring(0, s.Length - _searchAfter.Length) + _replaceWith;
                 foreach (string trennzeichenAnfang in _Trennzeichen)
                 {
                     s = s.Replace(trennzeichenAnfang + _searchAfter + trennzeichen, trennzeichenAnfang + _replaceWith + trennzeichen);
