@@ -161,11 +161,21 @@ namespace DBModel
                     return true;
                 }
                 
-                return DB.updateModel();
+                if (DB.updateModel())
+                {
+                    return true;
+                }
+
+                DB.getDBModel().AcadVersions.Detach(this);
+                return false;
             }
             catch (Exception exp)
             {
                 Logger.writeError(exp);
+                if (_doUpdate && this.EntityState == System.Data.EntityState.Added)
+                {
+                    DB.getDBModel().AcadVersions.Detach(this);
+                }
                 return false;
             }
         }
@@ -345,8 +355,8 @@ namespace DBModel
         }
 
         /// <summary>
-        /// Returns null when the insert or the save fails. The failed object may still be attached
-        /// to the model.
+        /// Returns null when the insert or the save fails. A failed save does not leave the object
+        /// attached to the model.
         /// </summary>
         private static AcadVersion createAcadVersion(String _n, bool _doUpdate)
         {
