@@ -7,12 +7,14 @@ namespace DBModel
     public class DomainSelector
     {
         private static List<Domain> _domains;
+        private readonly List<Domain> _instanceDomains;
         private int _domainIndex = -1;
         private object _selectedValue;
 
         public DomainSelector(List<Domain> _ds)
         {
             _domains = _ds;
+            _instanceDomains = _ds;
         }
 
 
@@ -27,15 +29,15 @@ namespace DBModel
             get
             {
                 if (_domainIndex != -1)
-                    return Domains[_domainIndex].Name;
+                    return _instanceDomains[_domainIndex].Name;
                 else
                     return "";
             }
             set
             {
-                for (int i = 0; i < Domains.Count; i++)
+                for (int i = 0; i < _instanceDomains.Count; i++)
                 {
-                    if (Domains[i].Name.ToUpper() == value.ToUpper())
+                    if (_instanceDomains[i].Name.ToUpper() == value.ToUpper())
                     {
                         _domainIndex = i;
                         break;
@@ -63,7 +65,7 @@ namespace DBModel
         public object getValue()
         {
             if (this._domainIndex != -1)
-                return _domains[this._domainIndex];
+                return _instanceDomains[this._domainIndex];
 
             return null;
         }
