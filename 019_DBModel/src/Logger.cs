@@ -352,7 +352,7 @@ namespace DBModel
         /// </summary>
         public static string getLogWriterPath()
         {
-            return Path.Combine(_progPath, _logPath);
+            return Path.Combine(_progPath ?? @"C:\codlogs", _logPath);
         }
 
         /// <summary>
@@ -360,7 +360,7 @@ namespace DBModel
         /// </summary>
         public static string getErrorWriterPath()
         {
-            return Path.Combine(_progPath, _errorPath);
+            return Path.Combine(_progPath ?? @"C:\codlogs", _errorPath);
         }
 
     }
