@@ -566,7 +566,7 @@ namespace DBModel
                 if (o.GetType() == typeof(Domain))
                 {
                     Domain d = (Domain)o;
-                    d.changeState(System.Data.EntityState.Added);
+                    d.changeState(d.EntityState == System.Data.EntityState.Deleted ? System.Data.EntityState.Unchanged : System.Data.EntityState.Added);
                     this.Domains.Add(d);
                 }
             }
