@@ -430,7 +430,11 @@ namespace DBModel
             foreach (Tool t in tools)
                 Tools.Remove(t);
 
-            return dbDelete(_update);
+            bool ret = dbDelete(_update);
+            if (ret && _data != null)
+                _data.Remove(this);
+
+            return ret;
         }
 
         public bool canBeDeleted()
