@@ -367,9 +367,9 @@ namespace DTInsertAttribute.Tools.SUBs
 
     public Hashtable GetDatenAsHashTable(object _TabSource, bool _FirstRowIsHeader, int MaxEmptyRows, bool ReturnEmptyRows)
     {
-      // Sheet selection: a boxed int picks the sheet at that 1-based position in Sheets, and a
-      // string picks a sheet by name, ignoring case. Null or any other type reads all sheets,
-      // including a boxed long, because the unboxing cast needs exactly int.
+      // Sheet selection: a boxed int picks the sheet at that 1-based position in Sheets (0 reads
+      // all sheets), and a string picks a sheet by name, ignoring case. Null or any other type
+      // reads all sheets, including a boxed long, because the unboxing cast needs exactly int.
       bool _alle = true;
       int _WorkSheetCount = 1;
       int _vonSheet = 0;
@@ -380,7 +380,7 @@ namespace DTInsertAttribute.Tools.SUBs
         {
 
           _vonSheet = (int)_TabSource;
-          _alle = false;                                 // es ist ein Int - also das TabSheetNr Blatt
+          _alle = (_vonSheet == 0);                      // es ist ein Int - also das TabSheetNr Blatt
         }
         catch
         {
@@ -472,7 +472,7 @@ namespace DTInsertAttribute.Tools.SUBs
         {
 
           _vonSheet = (int)_TabSource;
-          _alle = false;                                 // es ist ein Int - also das TabSheetNr Blatt
+          _alle = (_vonSheet == 0);                      // es ist ein Int - also das TabSheetNr Blatt
         }
         catch
         {
@@ -574,7 +574,7 @@ namespace DTInsertAttribute.Tools.SUBs
         {
 
           _vonSheet = (int)_TabSource;
-          _alle = false;                                 // es ist ein Int - also das TabSheetNr Blatt
+          _alle = (_vonSheet == 0);                      // es ist ein Int - also das TabSheetNr Blatt
         }
         catch
         {
@@ -836,7 +836,7 @@ namespace DTInsertAttribute.Tools.SUBs
           try
           {
             _vonSheet = (int)_TabSource;
-            _alle = false;               // es ist ein Int - also das TabSheetNr Blatt
+            _alle = (_vonSheet == 0);    // es ist ein Int - also das TabSheetNr Blatt
           }
           catch
           {
@@ -867,7 +867,7 @@ namespace DTInsertAttribute.Tools.SUBs
           try
           {
             // When several sheets match, the last match wins.
-            foreach (Microsoft.Office.Interop.Excel.Worksheet _ws in this._CurrentWB.Sheets)
+            foreach (Microsoft.Office.Interop.Excel.Worksheet _ws in WriteExcelMappe.Sheets)
             {
               if ((_alle == true) || (_WorkSheetCount == _vonSheet) || (_ws.Name.ToUpper() == _vonSheetName.ToUpper()))
               {
@@ -991,9 +991,8 @@ namespace DTInsertAttribute.Tools.SUBs
           // Text format plus the leading apostrophe stop Excel from converting the value, so 007
           // stays 007 and =A1 is not treated as a formula.
           _r.NumberFormat = "@"; //Format für Text für alle Zellen der Spalte setzen
-          // Values are fetched by the key's string form, so inner tables need keys equal to their
-          // ToString. A null value makes ToString throw.
-          _r.Value2 = "'" + _ht[_Column.ToString()].ToString();
+          // Values are fetched by the column key itself. A null value makes ToString throw.
+          _r.Value2 = "'" + _ht[_Column].ToString();
           _columnToWrite++;
         }
       }
