@@ -5,6 +5,7 @@ using Autodesk.AutoCAD.Geometry;
 using frmsExtensions;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace AcObjectExtensions
 {
@@ -35,6 +36,7 @@ namespace AcObjectExtensions
                 {
                     DBDictionary SubDictClone = (DBDictionary)(((DBDictionary)DictObjFrom).Clone());
                     _ToDictionary.SetAt(strKey, SubDictClone);
+                    _tr.AddNewlyCreatedDBObject(SubDictClone, true);
                     // The nested clone is passed as the owner, so the entries of the source
                     // sub-dictionary are written into SubDictClone.
                     dtClone((DBDictionary)DictObjFrom, _tr, SubDictClone);
@@ -43,8 +45,8 @@ namespace AcObjectExtensions
                 {
                     DBObject DictObjClone = (DBObject)(DictObjFrom.Clone());
                     _ToDictionary.SetAt(strKey, DictObjClone);
-                    // The clone is registered with the transaction right after SetAt. Only this
-                    // branch registers its clone; the sub-dictionary branch above does not.
+                    // The clone is registered with the transaction right after SetAt. Both
+                    // branches register their clones.
                     _tr.AddNewlyCreatedDBObject(DictObjClone, true);
                 }
                 // The source was opened through the transaction, and it is closed explicitly on
@@ -74,6 +76,7 @@ namespace AcObjectExtensions
                     DBDictionary SubDictClone = (DBDictionary)DictObjFrom.Clone();
                     // SetAt replaces any entry in the owner that already has this key.
                     _OwnerDictionary.SetAt(strKey, SubDictClone);
+                    _tr.AddNewlyCreatedDBObject(SubDictClone, true);
                     dtClone((DBDictionary)DictObjFrom, _tr, SubDictClone);
                 }
                 else
@@ -262,7 +265,7 @@ namespace AcObjectExtensions
 
                     //convert regions to polylines
                     if (rnrOpen > 0 && cvs.Count > 0)
-                        foreach (DBObject dbo in cvs)
+                        foreach (DBObject dbo in new List<DBObject>(cvs.Cast<DBObject>()))
                         {
                             Region rg = dbo as Region;
                             if (rg != null)
@@ -270,13 +273,14 @@ namespace AcObjectExtensions
                                 DBObjectCollection rgBounds = _Region.dtConvertToPolylines(rg);
                                 foreach (DBObject cvrg in rgBounds) rcvs.Add(cvrg);
 
-                                // Removing the region inside this foreach changes cvs while it is
-                                // being enumerated.
+                                // The foreach runs over a snapshot of cvs, so removing the
+                                // region does not disturb the enumeration.
                                 cvs.Remove(rg);
                             }
                         }
-                    // Once cvs is empty the outer loop stops. Any other state runs the loop again.
-                    if (cvs.Count == 0) found = true;
+                    // Once cvs is empty or no open curve was left the outer loop stops. Any other
+                    // state runs the loop again.
+                    if (cvs.Count == 0 || iStart < 0) found = true;
                 }
             }
 
