@@ -30,7 +30,7 @@ namespace AcObjectExtensions
 
                 // Relies on a transaction the caller has already started; without one,
                 // TopTransaction is null and GetObject throws.
-                using (Transaction _ctx = _cdb.TransactionManager.TopTransaction)
+                Transaction _ctx = _cdb.TransactionManager.TopTransaction;
                 {
 
                     // The object is opened through the caller's transaction, which then owns it.
@@ -54,18 +54,12 @@ namespace AcObjectExtensions
                             // no entry, a null id or no extension dictionary.
                             ResultBuffer _rb = _Xdata.Data;
 
+                            if (_rb != null)
                             foreach (TypedValue _tval in _rb)
                             {
                                 _XdataExt.Add(_tval);
                             }
-
-                            _Xdata.Close();
                         }
-
-
-
-                        _okf.Close();
-                        _edb.Close();
                     }
                 }
             }
@@ -89,7 +83,7 @@ namespace AcObjectExtensions
             {
                 Database _cdb = _oid.Database;
 
-                using (Transaction _ctx = _cdb.TransactionManager.TopTransaction)
+                Transaction _ctx = _cdb.TransactionManager.TopTransaction;
                 {
                     // Opened for write because the extension dictionary may have to be created.
                     DBObject _edb = _ctx.GetObject(_oid, OpenMode.ForWrite);
@@ -122,10 +116,6 @@ namespace AcObjectExtensions
                     // is committed or rolled back with it.
                     _ctx.AddNewlyCreatedDBObject(_hrec, true);   // fügt den Eintrag hinzu
 
-
-                    _okf.Close();
-                    _edb.Close();
-
                 }
 
             }
@@ -142,7 +132,7 @@ namespace AcObjectExtensions
         {
             Database _cdb = _oid.Database;
 
-            using (Transaction _ctx = _cdb.TransactionManager.TopTransaction)
+            Transaction _ctx = _cdb.TransactionManager.TopTransaction;
             {
                 DBObject _edb = _ctx.GetObject(_oid, OpenMode.ForWrite);
 
@@ -157,10 +147,6 @@ namespace AcObjectExtensions
                 // == setAt
                 _xdict.SetAt(_ApplicationNameDisplayed, _hrec); // fügt den Eintrag hinzu
                 _ctx.AddNewlyCreatedDBObject(_hrec, true);   // fügt den Eintrag hinzu
-
-
-                _okf.Close();
-                _edb.Close();
 
             }
         }
@@ -177,7 +163,7 @@ namespace AcObjectExtensions
 
             Database _cdb = _oid.Database;
 
-            using (Transaction _ctx = _cdb.TransactionManager.TopTransaction)
+            Transaction _ctx = _cdb.TransactionManager.TopTransaction;
             {
                 DBObject _edb = _ctx.GetObject(_oid, OpenMode.ForWrite);
 
@@ -192,9 +178,6 @@ namespace AcObjectExtensions
                 // == setAt
                 _xdict.SetAt(_ApplicationNameDisplayed, _hrec); // fügt den Eintrag hinzu
                 _ctx.AddNewlyCreatedDBObject(_hrec, true);   // fügt den Eintrag hinzu
-
-                _okf.Close();
-                _edb.Close();
             }
 
 
@@ -414,7 +397,7 @@ namespace AcObjectExtensions
         public static string ObjectID2Handle(ObjectId _oID)
         {
             string _tH = "";
-            using (Transaction _ctx = _oID.Database.TransactionManager.TopTransaction)
+            Transaction _ctx = _oID.Database.TransactionManager.TopTransaction;
             {
                 // The cast to Entity throws for ids of non-entity objects such as dictionaries or
                 // table records.
@@ -422,8 +405,6 @@ namespace AcObjectExtensions
                 // The handle is written in hexadecimal, which is the form Handle2ObjectID reads
                 // back.
                 _tH = _ent.Handle.ToString();
-                _ent.Close();
-                _ent.Dispose();
             }
             return _tH;
         }
