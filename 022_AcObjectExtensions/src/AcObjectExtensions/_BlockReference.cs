@@ -70,10 +70,16 @@ namespace AcObjectExtensions
                                 _btr.Close();
 
                                 // Rückgabe aufbauen
-                                Return.Add(resultEntity);
+                                Return.Add(_CreateNewObjects ? (object)resultEntity.ObjectId : resultEntity);
                             }
                             catch { }
                         }
+                    }
+
+                    // Die Blockreferenz erst nach gelungener Explosion löschen
+                    if (_EraseBlockReference == true)
+                    {
+                        _br.Erase(true);
                     }
                 }
                 catch
@@ -476,7 +482,11 @@ namespace AcObjectExtensions
                     if (eEnt.GetType() == typeof(BlockReference))
                     {
                         BlockReference brRef = (BlockReference)eEnt;
-                        brRef.dtGetClippedObjects(_tr, out _EntitiesAussen, out _EntitiesInnen, _recursiv);
+                        List<Entity> nestedInnen;
+                        List<Entity> nestedAussen;
+                        brRef.dtGetClippedObjects(_tr, out nestedInnen, out nestedAussen, _recursiv);
+                        _EntitiesInnen.AddRange(nestedInnen);
+                        _EntitiesAussen.AddRange(nestedAussen);
                     }
                 }
             }
@@ -493,6 +503,7 @@ namespace AcObjectExtensions
             {
                 foreach (object ptrOId in ptrBr_Ents)
                 {
+                    if (((ObjectId)ptrOId).IsErased) continue;
                     Entity eEnt = (Entity)_tr.GetObject((ObjectId)ptrOId, OpenMode.ForWrite);
                     _EntitiesInnen.Add(eEnt);
                 }
@@ -511,6 +522,11 @@ namespace AcObjectExtensions
                 //***************************
                 foreach (object ptrOId in ptrBr_Ents)
                 {
+                    if (((ObjectId)ptrOId).IsErased)
+                    {
+                        pm.MeterProgress();
+                        continue;
+                    }
                     Entity eEnt = (Entity)_tr.GetObject((ObjectId)ptrOId, OpenMode.ForWrite);
 
                     // Entität prüfen ob innerhalb / entlang / außerhalb des Cliprahmens liegend
