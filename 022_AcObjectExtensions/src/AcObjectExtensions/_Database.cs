@@ -539,14 +539,14 @@ namespace AcObjectExtensions
                             ret = _TargetDB.dtImportBlocks(t2, _db, new List<string>(new string[] { _BlockNameForExport }));
                             t2.Commit();
                         }
+                        // CloseInput(true) loads the whole file into memory and releases the input
+                        // file. The input is closed before the save writes to the same path.
+                        _TargetDB.CloseInput(true);
                         if (ret) {
                             _TargetDB.SaveAs(_TargetFileName, DwgVersion.Current);
                         }
-                        // CloseInput(true) loads the whole file into memory and releases the input
-                        // file. The database is closed after the save that wrote to the same path.
-                        _TargetDB.CloseInput(true);
                     }
-                } catch { }
+                } catch { ret = false; }
 
             }
             return ret;
@@ -858,6 +858,7 @@ namespace AcObjectExtensions
                             PlotSettings _ps = new PlotSettings(false);
                             _ps.CopyFrom(_plotSettings);
                             _ps.AddToPlotSettingsDictionary(_db);
+                            _ps.Close();
                             _nIdCol.Add(_plotSettingsId);
                         }
                         _plotSettings.Close();
@@ -1743,7 +1744,6 @@ namespace AcObjectExtensions
                             if (_AttributeTags.ContainsKey(((AttributeDefinition)_Entity).Tag.ToUpper())) {
                                 _AttributeTags[((AttributeDefinition)_Entity).Tag.ToUpper()] = true;
                             } else {
-                                bool _IstWildcard = false;
                                 foreach (string _att in _Attributes) {
                                     // A "*" at the end makes the entry a prefix wildcard, for
                                     // example "POS*" matches the tags "POS1" and "POSX". An empty
@@ -1751,37 +1751,27 @@ namespace AcObjectExtensions
                                     // length of -1.
                                     string _vorKennung = _att.Substring(0, _att.Length - 1);
                                     if (_att.EndsWith("*") && ((AttributeDefinition)_Entity).Tag.ToUpper().StartsWith(_vorKennung.ToUpper())) {
-                                        // A tag that matched a wildcard gets its own key, so it is
-                                        // counted as found for this block.
-                                        _AttributeTags[((AttributeDefinition)_Entity).Tag.ToUpper()] = true;
-                                        _IstWildcard = true;
-                                        break;
+                                        // The wildcard entry itself is marked as found for this
+                                        // block.
+                                        _AttributeTags[_att.ToUpper()] = true;
                                     }
-                                }
-                                if (_IstWildcard && !_Attributes.Contains(((AttributeDefinition)_Entity).Tag)) {
-                                    // The matched tag is appended to the caller's list. That list
-                                    // grows across blocks and calls, and later blocks must then
-                                    // contain these tags too.
-                                    _Attributes.Add(((AttributeDefinition)_Entity).Tag);
                                 }
                             }
                         }
                         _Entity.Close();
                     }
                     _BlockBTR.Close();
-                    // This stays true only when every entry without a wildcard was found in this
+                    // This stays true only when every entry, exact or wildcard, was found in this
                     // block. Only then is the block name added.
                     bool _AtLeastOneFalse = true;
                     foreach (string _Att in _Attributes) {
                         //Alle Attribute abgearbeitet
-                        if (!_Att.EndsWith("*")) {
-                            if (!_AttributeTags[_Att.ToUpper()]) {
-                                _AtLeastOneFalse = false;
-                            }
-                            // The flags are reset after each block, so found tags do not carry
-                            // over to the next block.
-                            _AttributeTags[_Att.ToUpper()] = false;
+                        if (!_AttributeTags[_Att.ToUpper()]) {
+                            _AtLeastOneFalse = false;
                         }
+                        // The flags are reset after each block, so found tags do not carry
+                        // over to the next block.
+                        _AttributeTags[_Att.ToUpper()] = false;
                     }
                     if (_AtLeastOneFalse) {
                         _Ret.Add(_BlockName);
