@@ -262,14 +262,17 @@ namespace AcObjectExtensions
                 try
                 {
                     // The database is created without a default drawing, because ReadDwgFile fills
-                    // it. A file that is missing or fails to read returns null, or a partly built
-                    // Database if the read threw after construction.
+                    // it. A file that is missing or fails to read returns null.
                     db = new Database(false, true);
                     // FileShare.None asks for exclusive access. The empty string is passed as the
                     // password.
                     db.ReadDwgFile(_FullFileName, FileShare.None, true, "");
                 }
-                catch { }
+                catch
+                {
+                    if (db != null) db.Dispose();
+                    db = null;
+                }
             }
             return db;
         }
