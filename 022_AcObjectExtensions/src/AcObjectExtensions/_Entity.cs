@@ -217,6 +217,8 @@ namespace AcObjectExtensions
                         Hatch _CloneHatch = (Hatch)_OldHatch.Clone();
                         _owner.dtAppendEntity(_tr, _CloneHatch);
                         DBObjectCollection _NewBoundaries = new DBObjectCollection();
+                        int _InnenCount = _EntitiesInnen.Count;
+                        int _AussenCount = _EntitiesAussen.Count;
                         try
                             {
                             Region _HatchRegion = _CloneHatch.dtConvertToRegion();
@@ -280,6 +282,13 @@ namespace AcObjectExtensions
                         catch
                             {
                             // If any region step fails, the whole hatch is put outside as a clone.
+                            if (!_CloneHatch.IsErased)
+                                {
+                                _CloneHatch.Erase(true);
+                                _CloneHatch.Close();
+                                }
+                            _EntitiesInnen.RemoveRange(_InnenCount, _EntitiesInnen.Count - _InnenCount);
+                            _EntitiesAussen.RemoveRange(_AussenCount, _EntitiesAussen.Count - _AussenCount);
                             _EntitiesAussen.Add((Entity)_OldHatch.Clone());
                             }
                         finally
