@@ -92,7 +92,7 @@ namespace AcObjectExtensions
 
     private static int GetDllArchitecture()
     {
-      return 32;
+      return IntPtr.Size * 8;
     }
 
     /// <summary>
@@ -114,7 +114,7 @@ namespace AcObjectExtensions
         // number.
         string TheId = TmpStr1.Remove(idxValueEnd);
         IntPtr ptr;
-        // GetDllArchitecture always returns 32, so the 32-bit parse is the one used.
+        // GetDllArchitecture reports the pointer width of the host process, which selects the parse.
         if (64 == GetDllArchitecture())
         {
           ptr = new IntPtr(System.Convert.ToInt64(TheId));
