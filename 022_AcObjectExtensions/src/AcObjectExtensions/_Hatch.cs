@@ -56,8 +56,9 @@ namespace AcObjectExtensions
           ;
           Polyline2d poly = new Polyline2d(Poly2dType.SimplePoly, vertices, 0, true, 0, 0, bulges);
           Region reg = poly.dtConvertToRegion();
-          // Loop types are flags, so any value above External counts as inner here.
-          if (loop.LoopType > HatchLoopTypes.External)
+          // Loop types are flags, so only loops carrying the External or Outermost flag count as
+          // inner here.
+          if ((loop.LoopType & (HatchLoopTypes.External | HatchLoopTypes.Outermost)) != 0)
           {
             TmpInnerCurves.Add(reg);
           }
@@ -80,7 +81,10 @@ namespace AcObjectExtensions
             else if (crv.GetType() == typeof(CircularArc2d))
             {
               CircularArc2d arcSeg = (CircularArc2d)crv;
-              Arc arc = new Arc(arcSeg.Center.dtToPoint3d(), arcSeg.Radius, arcSeg.StartAngle, arcSeg.EndAngle);
+              double refAngle = arcSeg.ReferenceVector.Angle;
+              Arc arc = arcSeg.IsClockWise
+                ? new Arc(arcSeg.Center.dtToPoint3d(), arcSeg.Radius, refAngle - arcSeg.EndAngle, refAngle - arcSeg.StartAngle)
+                : new Arc(arcSeg.Center.dtToPoint3d(), arcSeg.Radius, refAngle + arcSeg.StartAngle, refAngle + arcSeg.EndAngle);
               dbObjs.Add(arc);
             }
           }
@@ -92,7 +96,14 @@ namespace AcObjectExtensions
             DBObjectCollection fromCurve = Region.CreateFromCurves(dbObjsPoly);
             // Only the first region created is kept; on failure the loop is silently dropped.
             Region region = (Region)fromCurve[0];
-            TmpInnerCurves.Add(region);
+            if ((loop.LoopType & (HatchLoopTypes.External | HatchLoopTypes.Outermost)) != 0)
+            {
+              TmpInnerCurves.Add(region);
+            }
+            else
+            {
+              TmpOuterCurves.Add(region);
+            }
           }
           catch
           {

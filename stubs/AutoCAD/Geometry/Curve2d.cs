@@ -26,15 +26,17 @@ namespace Autodesk.AutoCAD.Geometry
         public CircularArc2d(Point2d center, double radius, double startAngle, double endAngle, Vector2d referenceVector, bool isClockWise)
         {
             Center = center; Radius = radius; StartAngle = startAngle; EndAngle = endAngle; IsClockWise = isClockWise;
+            ReferenceVector = referenceVector;
         }
+        public Vector2d ReferenceVector { get; }
         public Point2d Center { get; }
         public double Radius { get; }
         public double StartAngle { get; }
         public double EndAngle { get; }
         public bool IsClockWise { get; }
         private Point2d At(double a) => new Point2d(Center.X + Radius * Math.Cos(a), Center.Y + Radius * Math.Sin(a));
-        public override Point2d StartPoint => At(IsClockWise ? -StartAngle : StartAngle);
-        public override Point2d EndPoint => At(IsClockWise ? -EndAngle : EndAngle);
+        public override Point2d StartPoint => At(ReferenceVector.Angle + (IsClockWise ? -StartAngle : StartAngle));
+        public override Point2d EndPoint => At(ReferenceVector.Angle + (IsClockWise ? -EndAngle : EndAngle));
     }
 
     public partial class Curve2dCollection : Collection<Curve2d>, IDisposable
