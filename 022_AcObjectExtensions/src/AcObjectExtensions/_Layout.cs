@@ -82,7 +82,7 @@ namespace AcObjectExtensions
             {
                 // Failures are swallowed; the following lookup by the original name then throws
                 // KeyNotFoundException.
-                _ddb.WblockCloneObjects(_LayoutArray, _ddb.LayoutDictionaryId, _Idmap, DuplicateRecordCloning.Ignore, false);
+                _cLayout.Database.WblockCloneObjects(_LayoutArray, _ddb.LayoutDictionaryId, _Idmap, DuplicateRecordCloning.Ignore, false);
             }
             catch { }
 
@@ -99,6 +99,7 @@ namespace AcObjectExtensions
                 _DDBLayout.LayoutName = _NewName;
                 _DDBLayout.Close();
 
+                _ltr.Commit();
                 _ltr.Dispose();
             }
 
@@ -111,9 +112,13 @@ namespace AcObjectExtensions
                 {
                     // Ignore keeps existing records in the target, so shared styles and blocks are
                     // not overwritten by the returning clone.
-                    _cdb.WblockCloneObjects(_LayoutArray, _cdb.LayoutDictionaryId, _Idmap, DuplicateRecordCloning.Ignore, false);
+                    _ddb.WblockCloneObjects(_LayoutArray, _cdb.LayoutDictionaryId, _Idmap, DuplicateRecordCloning.Ignore, false);
                 }
-                catch { }
+                catch
+                {
+                    _ddb.Dispose();
+                    throw;
+                }
 
                 // The scratch database must live until the clone back completes.
                 _ddb.Dispose();
