@@ -20,7 +20,6 @@ namespace AcObjectExtensions
 
             _R = _DBO.GetType() == _CheckType;
 
-            _DBO.Close();
             return _R;
         }
 
