@@ -130,11 +130,13 @@ namespace AcObjectExtensions
             double currentParam = startParam;
             // Looks at the vertex triple start, middle, end. The middle vertex is removed when
             // either adjacent segment has zero length, or when both have the same direction within
-            // 1e-7. The triple is only tested when the bulges at the middle and end vertices are
-            // zero, or when that vertex is the last one.
+            // 1e-7. The triple is only tested when the bulge at the start vertex is zero and the
+            // bulges at the middle and end vertices are zero, or when that vertex is the last one.
             while (currentParam <= endParam)
             {
                 double startValue = currentParam;
+                if (!isClosed && startValue + 2 > endParam)
+                    break;
                 double middleValue = startValue + 1;
                 if (middleValue > endParam)
                     middleValue = 0;
@@ -144,7 +146,7 @@ namespace AcObjectExtensions
 
                 // Check if Bulge is zero
                 bool remove = false;
-                if (middleValue == endParam || _pl.GetBulgeAt(Convert.ToInt16(middleValue)) == 0)
+                if (_pl.GetBulgeAt(Convert.ToInt16(startValue)) == 0 && (middleValue == endParam || _pl.GetBulgeAt(Convert.ToInt16(middleValue)) == 0))
                 {
                     if (endValue == endParam || _pl.GetBulgeAt(Convert.ToInt16(endValue)) == 0)
                     {
@@ -215,7 +217,7 @@ namespace AcObjectExtensions
             // solid.
             Solid3d res = new Solid3d();
             Region reg = _Region.dtConvertToRegion(_polyline);
-            res.Extrude(reg, _Length, _Verjüngungswinkel);
+            res.Extrude(reg, _Length, _Verjüngungswinkel * Math.PI / 180.0);
             reg.Dispose();
             return res;
         }
@@ -256,7 +258,7 @@ namespace AcObjectExtensions
         {
             Solid3d res = new Solid3d();
             Region reg = _Region.dtConvertToRegion(_polyline);
-            res.Extrude(reg, _Length, _Verjüngungswinkel);
+            res.Extrude(reg, _Length, _Verjüngungswinkel * Math.PI / 180.0);
             reg.Dispose();
             return res;
         }
