@@ -20,7 +20,7 @@ namespace AcObjectExtensions
             // Turn the region into loop wires.
             DBObjectCollection wires = new DBObjectCollection();
             reg.Explode(wires);
-            Plane p1 = new Plane(new Point3d(0, 0, 0), reg.Normal);
+            Plane p1 = reg.GetPlane();
             using (p1)
             {
                 bool finished = false;
@@ -104,7 +104,7 @@ namespace AcObjectExtensions
                     }
                     if (empty > 0 && wires.Count > 0)
                     {
-                        foreach (DBObject obj in wires)
+                        foreach (DBObject obj in wires.Cast<DBObject>().ToArray())
                         {
                             Region regTmp = obj as Region;
                             if (regTmp != null)
