@@ -243,33 +243,48 @@ namespace AcObjectExtensions
       return _RibbonPanel;
     }
 
+    private static RibbonButton dtFindRowButton(RibbonRowPanel _RowPanel, string _ButtonName)
+    {
+      foreach (RibbonItem ri in _RowPanel.Items)
+      {
+        if (ri.GetType() == typeof (RibbonButton) && ri.Name != null && ri.Name.ToUpper() == _ButtonName.ToUpper())
+          return (RibbonButton) ri;
+      }
+      return null;
+    }
+
     private static void dtAddRibbonButton(this RibbonPanel _RibbonPanel, string _ButtonName, string _Command,
                                           string _CommandDescription, byte[] _imageData)
     {
       RibbonButton _RibbonButton = null;
       foreach (RibbonItem rp in _RibbonPanel.Source.Items)
       {
-        // Only the panel's top-level items are searched, so a button that sits inside a row panel
-        // is not found and a second one is added.
+        // The panel's top-level items and the buttons inside its row panels are searched.
         if (rp.GetType() == typeof (RibbonButton) && rp.Name.ToUpper() == _ButtonName.ToUpper())
         {
           _RibbonButton = (RibbonButton) rp;
           break;
         }
+        if (rp.GetType() == typeof (RibbonRowPanel))
+          _RibbonButton = dtFindRowButton((RibbonRowPanel) rp, _ButtonName);
+        if (_RibbonButton != null)
+          break;
       }
 
       var _RowPanel = new RibbonRowPanel();
 
-      // The last row panel in the list is used, and a new one is started once it holds 3 buttons.
+      // The last image row panel in the list is used, and a new one is started once it holds 3 buttons.
       if (_RibbonPanel.Source.Items.Count == 0)
         _RibbonPanel.Source.Items.Add(_RowPanel);
       else
       {
         foreach (RibbonItem item in _RibbonPanel.Source.Items)
         {
-          if (item.GetType() == typeof (RibbonRowPanel))
+          if (item.GetType() == typeof (RibbonRowPanel) && !(item.Name ?? "").StartsWith("ZENVEVEX-Textphrasen"))
             _RowPanel = (RibbonRowPanel) item;
         }
+        if (_RibbonButton == null && !_RibbonPanel.Source.Items.Contains(_RowPanel))
+          _RibbonPanel.Source.Items.Add(_RowPanel);
       }
       int _num = 0;
       foreach (RibbonItem item in _RowPanel.Items)
@@ -277,7 +292,7 @@ namespace AcObjectExtensions
         if (item.GetType() == typeof (RibbonButton))
           _num++;
       }
-      if (_num >= 3)
+      if (_num >= 3 && _RibbonButton == null)
       {
         _RowPanel = new RibbonRowPanel();
         _RibbonPanel.Source.Items.Add(_RowPanel);
@@ -333,8 +348,8 @@ namespace AcObjectExtensions
       RibbonButton _RibbonButton = null;
 
       int _num = 0;
-      // Rows are counted only until a button of the same name is found, so the count can stop
-      // early.
+      // Text rows are counted only until a top-level button of the same name is found, so the
+      // count can stop early.
       foreach (RibbonItem rp in _RibbonPanel.Source.Items)
       {
         if (rp.GetType() == typeof (RibbonButton) && rp.Name.ToUpper() == _ButtonName.ToUpper())
@@ -343,7 +358,12 @@ namespace AcObjectExtensions
           break;
         }
         if (rp.GetType() == typeof (RibbonRowPanel))
-          _num++;
+        {
+          if (_RibbonButton == null)
+            _RibbonButton = dtFindRowButton((RibbonRowPanel) rp, _ButtonName);
+          if ((rp.Name ?? "").StartsWith("ZENVEVEX-Textphrasen"))
+            _num++;
+        }
       }
 
       var _RowPanel = new RibbonRowPanel();
@@ -351,7 +371,7 @@ namespace AcObjectExtensions
       // Text buttons are kept in row panels whose names start with this prefix, so that they stay
       // apart from the image rows.
       _RowPanel.Name = "ZENVEVEX-Textphrasen";
-      if (_num == 0)
+      if (_num == 0 && _RibbonButton == null)
       {
         if (_RibbonPanel.Source.Items.Count > 0)
         {
@@ -366,7 +386,7 @@ namespace AcObjectExtensions
       {
         foreach (RibbonItem ri in _RibbonPanel.Source.Items)
         {
-          if (ri.GetType() == typeof (RibbonRowPanel) && ((RibbonRowPanel) ri).Name.StartsWith("ZENVEVEX-Textphrasen"))
+          if (ri.GetType() == typeof (RibbonRowPanel) && (((RibbonRowPanel) ri).Name ?? "").StartsWith("ZENVEVEX-Textphrasen"))
             _RowPanel = (RibbonRowPanel) ri;
         }
       }
@@ -376,7 +396,7 @@ namespace AcObjectExtensions
         if (ri.GetType() == typeof (RibbonButton))
           _i++;
       }
-      if (_i >= 3)
+      if (_i >= 3 && _RibbonButton == null)
       {
         int _is = 0;
         int _j = 0;
@@ -385,7 +405,7 @@ namespace AcObjectExtensions
         foreach (RibbonItem ri in _RibbonPanel.Source.Items)
         {
           _j++;
-          if (ri.GetType() == typeof (RibbonRowPanel) && ((RibbonRowPanel) ri).Name.StartsWith("ZENVEVEX-Textphrasen"))
+          if (ri.GetType() == typeof (RibbonRowPanel) && (((RibbonRowPanel) ri).Name ?? "").StartsWith("ZENVEVEX-Textphrasen"))
           {
             _RowPanel = (RibbonRowPanel) ri;
             _is = _j;
