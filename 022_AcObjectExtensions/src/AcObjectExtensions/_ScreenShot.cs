@@ -91,9 +91,9 @@ namespace AcObjectExtensions
                 {
                     if (_format == BildFormat.BMP)
                     {
-                        // Bitmap.Save(string) with no format argument picks the encoder from the
-                        // bitmap's raw format, not from the file extension.
-                        bitmap.Save(TargetFile);
+                        // The BMP encoder is named explicitly, because Bitmap.Save(string) with no format
+                        // argument picks the encoder from the bitmap's raw format, not from the file extension.
+                        bitmap.Save(TargetFile, System.Drawing.Imaging.ImageFormat.Bmp);
                     }
                     else
                     {
@@ -253,7 +253,7 @@ namespace AcObjectExtensions
 
                     try
                     {
-                        bitmap.Save(TargetFile);
+                        bitmap.Save(TargetFile, System.Drawing.Imaging.ImageFormat.Bmp);
                         result = true;
                     }
                     catch
