@@ -200,7 +200,7 @@ namespace DTInsertAttribute.Tools.SUBs
                             Layer.Name = layer_name;
                             // The int colour is cast to short, so callers must pass a valid colour
                             // index. Values outside the short range wrap during the cast.
-                            Layer.Color = ACADCOLORS.Color.FromColorIndex(ACADCOLORS.ColorMethod.None, (short)layer_color);
+                            Layer.Color = ACADCOLORS.Color.FromColorIndex(ACADCOLORS.ColorMethod.ByAci, (short)layer_color);
                             try
                             {
                                 // The table is opened for read and upgraded only right before Add,
@@ -757,7 +757,7 @@ namespace DTInsertAttribute.Tools.SUBs
                             {
                                 LayTbl = (LayerTable)LTid.Open(OpenMode.ForRead);
                                 Layer.Name = layer_name;
-                                Layer.Color = ACADCOLORS.Color.FromColorIndex(ACADCOLORS.ColorMethod.None, (short)layer_color);
+                                Layer.Color = ACADCOLORS.Color.FromColorIndex(ACADCOLORS.ColorMethod.ByAci, (short)layer_color);
                                 try
                                 {
                                     LayTbl.UpgradeOpen();
