@@ -876,6 +876,13 @@ namespace DTInsertAttribute.Tools.SUBs
 
             ArrayList _Zeilen = new ArrayList();
             _Zeilen.AddRange(_daten.Keys);
+            _Zeilen.Sort();
+
+            int _minSpalte = int.MaxValue;
+            foreach (object v in _SortHeader.Values)
+            {
+                if ((int)v < _minSpalte) { _minSpalte = (int)v; }
+            }
 
             int _spaltenIndex = 0;
 			//HashTable mit Spaltenzuweisung falls Spalten verschoben sind könnte Spalte umgesortiert werden
@@ -885,6 +892,7 @@ namespace DTInsertAttribute.Tools.SUBs
                 Hashtable _Zeile = (Hashtable)_daten[_Zeilen[cntRow - _StartRow]];
                 ArrayList _Zeilengesamt = new ArrayList();
                 _Zeilengesamt.AddRange(_Zeile.Keys);
+                _Zeilengesamt.Sort();
                 int _cntS = 0;
 
                 //Zuordnung der Spaltennamen
@@ -892,19 +900,18 @@ namespace DTInsertAttribute.Tools.SUBs
                 {
                     // Lookup uses o.ToString(), so a data cell key maps to a column only if its
                     // text equals a header text. With no match, the column is the position of the
-                    // key in the row's key enumeration, which follows Hashtable order, not column
-                    // number.
+                    // key among the row's sorted keys.
                     if (_SortHeader.Count > 0 && _SortHeader.ContainsKey(o.ToString()))
                     {
-                        _spaltenIndex = (int)_SortHeader[o.ToString()];
+                        _spaltenIndex = (int)_SortHeader[o.ToString()] - _minSpalte;
                     }
                     else
                     {
                         _spaltenIndex = _cntS;
                     }
                     // The written column is the looked-up or positional index plus _StartColumn.
-                    // Header positions come from the original column numbers, so a header read
-                    // from column 1 and written at start column 1 lands in column 2.
+                    // Header positions come from the original column numbers, counted from the
+                    // lowest header column, so they line up with the positional data columns.
                     MicrosoftExcel.Range _rangeRow = _range[cntRow, _spaltenIndex + _StartColumn];
                     _rangeRow.NumberFormat = "@"; //Textformat vorteil sonst interpretiert Excel die Daten
                     o.ToString();
