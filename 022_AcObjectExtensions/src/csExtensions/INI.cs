@@ -52,7 +52,12 @@ namespace csExtensions
             Dictionary<string, Dictionary<string, string>> retval = new Dictionary<string, Dictionary<string, string>>();
             Dictionary<string, string> vals;
 
-            foreach (string section in INIGetSections())
+            string[] sections = INIGetSections();
+            if (sections == null)
+            {
+                return retval;
+            }
+            foreach (string section in sections)
             {
                 vals = new Dictionary<string, string>();
                 foreach (string key in INIGetKeys(section))
@@ -268,7 +273,7 @@ namespace csExtensions
                             }
                             else if (rs && !(tempLine.StartsWith(";")))
                             {
-                                objSubKeyList.Add(tempLine.Split(charSeparators));
+                                objSubKeyList.Add(tempLine.Split(charSeparators, 2));
                             }
                         }
                     }
