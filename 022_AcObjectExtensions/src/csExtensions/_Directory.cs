@@ -321,7 +321,7 @@ namespace csExtensions
             string _extension = dtGetExtension(_fileFullPath);
             // The extension from DirectoryInfo includes the dot, e.g. ".dwg" has length 4; the dot
             // is part of that length, so only the extension length is removed.
-            int _extLen = _extension != null && _extension != "" ? _extension.Length + 1 : 0;
+            int _extLen = _extension != null && _extension != "" ? _extension.Length : 0;
             string _tmpStr = dtGetName(_fileFullPath);
             return _tmpStr.Substring(0, (_tmpStr.Length - _extLen));
         }
@@ -359,15 +359,15 @@ namespace csExtensions
         private static string dtGetUNCBase(this string _fileFullPath)
         {
             var _tmpStr = dtGetStructure(_fileFullPath);
-            if (_tmpStr == null || _tmpStr.Length == 0)
+            if (_tmpStr == null || _tmpStr.Length < 3)
             {
                 return null;
             }
             else
             {
-                // Split on a UNC path "\\srv\share" gives "", "", "srv", "share", so element 0 is
-                // empty here and the result is just "\\".
-                return "\\\\" + _tmpStr[0];
+                // Split on a UNC path "\\srv\share" gives "", "", "srv", "share", so the server
+                // name is element 2.
+                return "\\\\" + _tmpStr[2];
             }
         }
 
