@@ -93,9 +93,10 @@ namespace csExtensions
             {
                 // Returns null both when the key is missing and when opening it throws, so callers
                 // cannot tell the two apart.
-                if (_regKey.dtSubKey_Exist(_SubKeyName))
+                RegistryKey _sub = _regKey.OpenSubKey(_SubKeyName, _Writeable);
+                if (_sub != null)
                 {
-                    return _regKey.OpenSubKey(_SubKeyName, _Writeable);
+                    return _sub;
                 }
                 else
                 {
@@ -117,8 +118,8 @@ namespace csExtensions
         /// <param name="_Writeable">Ist der Registry SubKey beschreibbar zu öffnen, oder nur zu lesen</param>
         public static RegistryKey dtGetSubKey(this RegistryKey _regKey, string _SubKeyName, bool _Writeable, bool _AddIfDoesntExist)
         {
-            // _AddIfDoesntExist is ignored and the key is always created when missing.
-            return _regKey.dtGetOrCreateSubKey(_SubKeyName, _Writeable);
+            // The key is only created when missing if _AddIfDoesntExist is set.
+            return _AddIfDoesntExist ? _regKey.dtGetOrCreateSubKey(_SubKeyName, _Writeable) : _regKey.dtGetSubKey(_SubKeyName, _Writeable);
         }
 
         /// <summary>
@@ -132,15 +133,11 @@ namespace csExtensions
         {
             try
             {
-                RegistryKey _retval;
-                if (_regKey.dtSubKey_Exist(_SubKeyName))
+                RegistryKey _retval = _regKey.OpenSubKey(_SubKeyName, _Writeable);
+                if (_retval == null)
                 {
-                    _retval = _regKey.OpenSubKey(_SubKeyName, _Writeable);
-                }
-                else
-                {
-                    // A new key gets the parent's rule set plus FullControl for each identity
-                    // already listed on the parent.
+                    // A new key gets the parent's rule set plus, for each identity already
+                    // listed on the parent, the rights and type that identity already has.
                     RegistrySecurity rs = _regKey.GetAccessControl();
 
                     AuthorizationRuleCollection _AccessRuleCollection = rs.GetAccessRules(true, true, typeof(NTAccount));
@@ -150,9 +147,9 @@ namespace csExtensions
                         var _user = _ar.IdentityReference.Value;
                         string _UserGroup = _user;
 
-                        rs.AddAccessRule(new RegistryAccessRule(_UserGroup, RegistryRights.FullControl, InheritanceFlags.ContainerInherit, PropagationFlags.InheritOnly, AccessControlType.Allow));
-                        rs.AddAccessRule(new RegistryAccessRule(_UserGroup, RegistryRights.FullControl, InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow));
-                        rs.AddAccessRule(new RegistryAccessRule(_UserGroup, RegistryRights.FullControl, InheritanceFlags.ObjectInherit, PropagationFlags.None, AccessControlType.Allow));
+                        rs.AddAccessRule(new RegistryAccessRule(_UserGroup, _ar.RegistryRights, InheritanceFlags.ContainerInherit, PropagationFlags.InheritOnly, _ar.AccessControlType));
+                        rs.AddAccessRule(new RegistryAccessRule(_UserGroup, _ar.RegistryRights, InheritanceFlags.ContainerInherit, PropagationFlags.None, _ar.AccessControlType));
+                        rs.AddAccessRule(new RegistryAccessRule(_UserGroup, _ar.RegistryRights, InheritanceFlags.ObjectInherit, PropagationFlags.None, _ar.AccessControlType));
                     }
 
                     // A created key is always opened ReadWriteSubTree, whatever _Writeable says;
