@@ -33,10 +33,12 @@ namespace csExtensions
             {
                 foreach (string _tz in _String._Trennzeichen)
                 {
-                    // Replacements run in order, so "cat." becomes "dog." here already, before the
-                    // two-sided pass sees it.
-                    bearbeitet = bearbeitet.Replace(_searchAfter + _tz, _replaceWith + _tz);
-                    bearbeitet = bearbeitet.Replace(_tz + _searchAfter, _tz + _replaceWith);
+                    // Replacements run in order, so a text starting with "cat." becomes "dog." here
+                    // already, before the two-sided pass sees it.
+                    if (bearbeitet.StartsWith(_searchAfter + _tz, StringComparison.Ordinal))
+                        bearbeitet = _replaceWith + bearbeitet.Substring(_searchAfter.Length);
+                    if (bearbeitet.EndsWith(_tz + _searchAfter, StringComparison.Ordinal))
+                        bearbeitet = bearbeitet.Substring(0, bearbeitet.Length - _searchAfter.Length) + _replaceWith;
                     foreach (string _tz2 in _String._Trennzeichen)
                     {
                         bearbeitet = bearbeitet.Replace(_tz2 + _searchAfter + _tz, _tz2 + _replaceWith + _tz);
