@@ -202,14 +202,14 @@ namespace AcObjectExtensions.StatusDialog
             this.PerformStep(false);
         }
         /// <summary>
-        /// prg.Value is set to the finished count. If InitProgress lowered Maximum below that
-        /// count, this throws ArgumentOutOfRangeException.
+        /// prg.Value is set to the finished count, limited to the current Maximum of the progress
+        /// bar.
         /// </summary>
         public void PerformStep(bool _EndWithError)
         {
             this._Finished++;
             this.Status_Finished.Text = this._Finished.ToString();
-            this.prg.Value = this._Finished;
+            this.prg.Value = Math.Min(this._Finished, this.prg.Maximum);
 
             if (_EndWithError)
             {
