@@ -72,9 +72,10 @@ namespace AcObjectExtensions
 
         internal static void dtTransformAttributes(this AttributeCollection _atts, Transaction _tr, Matrix3d _TransMatrix)
         {
-            // Erased attribute ids are not filtered here, unlike in dtDeleteAll.
+            // Erased attribute ids are skipped, as in dtDeleteAll.
             foreach (ObjectId attref in _atts)
             {
+                if (attref.IsErased == true) continue;
                 AttributeReference tmp =
                     _tr.GetObject(attref, OpenMode.ForWrite) as AttributeReference;
                 tmp.TransformBy(_TransMatrix);
@@ -190,11 +191,12 @@ namespace AcObjectExtensions
         {
             // Texts are read before removing fields so the displayed values can be written back as
             // plain text.
-            Dictionary<string, string> tmp = dtGetAttributes(_atts, _tr);
+            Dictionary<ObjectId, string> tmp = new Dictionary<ObjectId, string>();
 
             foreach (ObjectId ob in _atts)
             {
                 AttributeReference ar = _tr.GetObject(ob, OpenMode.ForWrite) as AttributeReference;
+                tmp[ob] = ar.TextString;
 
                 if (ar.HasFields == true)
                 {
@@ -204,7 +206,12 @@ namespace AcObjectExtensions
             }
 
             // Writes the saved values back once the field links are removed.
-            dtSetAttributes(_atts, _tr, tmp);
+            foreach (KeyValuePair<ObjectId, string> kv in tmp)
+            {
+                AttributeReference ar = _tr.GetObject(kv.Key, OpenMode.ForWrite) as AttributeReference;
+                ar.TextString = kv.Value;
+                ar.Close();
+            }
         }
     }
 }
