@@ -82,13 +82,18 @@ namespace AcObjectExtensions
                                 BlockTableRecord eBTREneu = (BlockTableRecord)_tr.GetObject(_br.OwnerId, OpenMode.ForWrite, false);
                                 eBTREneu.dtAppendEntity(_tr, eResult);
                                 eBTREneu.Close();
-                                _returns.Add(eResult);
+                                _returns.Add(_CreateNewObjects ? (object)eResult.ObjectId : eResult);
                             }
                             catch
                             {
                                 // Bei Fehler wird übersprungen
                             }
                         }
+                    }
+                    // The reference is erased only once Explode has given its parts.
+                    if (_EraseBlockReference == true)
+                    {
+                        _br.Erase(true);
                     }
                 }
                 catch
@@ -458,7 +463,11 @@ namespace AcObjectExtensions
                     Entity ent = (Entity)_tr.GetObject(id, OpenMode.ForWrite, false);
                     if (ent.GetType() == typeof(BlockReference))
                     {
-                        ((BlockReference)ent).dtGetClippedObjects(_tr, out _EntitiesAussen, out _EntitiesInnen, _recursiv);
+                        List<Entity> subInnen;
+                        List<Entity> subAussen;
+                        ((BlockReference)ent).dtGetClippedObjects(_tr, out subInnen, out subAussen, _recursiv);
+                        _EntitiesInnen.AddRange(subInnen);
+                        _EntitiesAussen.AddRange(subAussen);
                     }
                 }
             }
@@ -473,6 +482,7 @@ namespace AcObjectExtensions
                 // Direkt Original in den Innenbestand schieben
                 foreach (object io in Objects)
                 {
+                    if (((ObjectId)io).IsErased) continue;
                     Entity eT = (Entity)_tr.GetObject((ObjectId)io, OpenMode.ForWrite, false);
                     _EntitiesInnen.Add(eT);
                 }
@@ -490,6 +500,7 @@ namespace AcObjectExtensions
                 // Erstmal die Objekte innerhalb der Clipregion ermitteln
                 foreach (object o in Objects)
                 {
+                    if (((ObjectId)o).IsErased) { pm.MeterProgress(); continue; }
                     Entity entObject = (Entity)_tr.GetObject((ObjectId)o, OpenMode.ForWrite, false);
                     List<Entity> entsInnen = new List<Entity>();
                     List<Entity> entsAußen = new List<Entity>();
