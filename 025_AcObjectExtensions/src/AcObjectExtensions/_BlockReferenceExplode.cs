@@ -178,9 +178,7 @@ namespace AcObjectExtensions
                 foreach (DBObject newEnt in newEntities)
                 {
                     Entity ent = (Entity)newEnt;
-                    // The parts are transformed again by the block transform after Explode, so
-                    // their final placement is the product of both transforms.
-                    ent.TransformBy(et);
+                    // Explode already places the parts in the owner's space.
                     CurrentSpace.dtAppendEntity(_tr, ent);
                     _return.Add(ent);
                 }
@@ -203,8 +201,8 @@ namespace AcObjectExtensions
         internal static List<EntitySpatialId> dtExplodeRecursiv(this BlockReference _br, Transaction _tr, bool _EraseBlockReference, bool _CreateNewObjects, ref List<EntitySpatialId> _return, ref List<BlockReferenceToOwner> _brtoo)
         {
             Database db = _br.Database;
-            // Erasing is passed down to each nested level, so nested references inside the
-            // definitions can be erased too.
+            // Erasing applies only to this reference; nested references belong to shared
+            // definitions and are not erased.
             List<EntitySpatialId> _exploded = _br.dtExplode(_tr, _EraseBlockReference, _CreateNewObjects);
             ObjectIdCollection _contains = new ObjectIdCollection();
             foreach (EntitySpatialId _es in _exploded)
@@ -218,7 +216,7 @@ namespace AcObjectExtensions
                     // Each nested reference is recorded with its parent before recursion, so
                     // _brtoo lists parents ahead of their children.
                     _brtoo.Add(new BlockReferenceToOwner(_expEnt.ObjectId, _br.ObjectId));
-                    dtExplodeRecursiv((BlockReference)_expEnt, _tr, _EraseBlockReference, _CreateNewObjects, ref _return, ref _brtoo);
+                    dtExplodeRecursiv((BlockReference)_expEnt, _tr, false, _CreateNewObjects, ref _return, ref _brtoo);
                 }
                 else
                 {
