@@ -151,9 +151,9 @@ namespace AcObjectExtensions
             foreach (ObjectId id in _bt)
             {
                 BlockTableRecord btr = (BlockTableRecord)_tr.GetObject(id, OpenMode.ForRead, false);
-                // The _IncludeXRef flag is not read; xrefs and dependent blocks are always left
+                // Xrefs are left out unless _IncludeXRef is set; dependent blocks are always left
                 // out.
-                if (id.IsValid && !id.IsErased && !btr.IsLayout && !btr.IsFromExternalReference && !btr.IsFromOverlayReference)
+                if (id.IsValid && !id.IsErased && !btr.IsLayout && (_IncludeXRef || (!btr.IsFromExternalReference && !btr.IsFromOverlayReference)))
                 {
                     if (_IncludeAnonym || (!_IncludeAnonym && !btr.IsAnonymous))
                     {
