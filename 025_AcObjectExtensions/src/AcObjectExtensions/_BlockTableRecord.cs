@@ -380,7 +380,7 @@ namespace AcObjectExtensions
                         _tr.AddNewlyCreatedDBObject(attdef, true);
 
                         //add the new attribut to all open instances of this block
-                        ObjectIdCollection blkRefIds = _btr.GetBlockReferenceIds(false, true);
+                        ObjectIdCollection blkRefIds = _btr.GetBlockReferenceIds(true, true);
 
                         foreach (ObjectId id0 in blkRefIds)
                         {
