@@ -29,9 +29,8 @@ namespace AcObjectExtensions
         internal static DBObjectCollection dtSplitAt(this Curve _cc, Transaction _tr, Curve _SplitAtElement)
         {
             DBObjectCollection _DBObjectCollection = new DBObjectCollection();
-            // ExtendBoth also returns crossings that lie on the extension of either curve,
-            // including points that are off _cc.
-            Point3dCollection _Point3dCollection = _SplitAtElement.dtIntersectWith(_cc, Intersect.ExtendBoth);
+            // OnBothOperands returns only crossings that lie on both curves.
+            Point3dCollection _Point3dCollection = _SplitAtElement.dtIntersectWith(_cc, Intersect.OnBothOperands);
             if (_Point3dCollection.Count > 0)
             {
                 DoubleCollection _ParamsCollection = new DoubleCollection();
@@ -67,8 +66,8 @@ namespace AcObjectExtensions
                     // GetParameterAtPoint throws for a point that is not on the curve, and such
                     // points are skipped.
                     _anZ = _cc.GetParameterAtPoint(anZ);
-                    _Params.Add(_anZ);
                     _ParamsToPoint.Add(_anZ, anZ);
+                    _Params.Add(_anZ);
                 }
                 catch { }
             }
