@@ -835,7 +835,7 @@ namespace AcObjectExtensions
                     sourcedb.CloseInput(true);
                     sourcedb.Dispose();
                 }
-                catch { }
+                catch { result = false; }
             }
             return result;
         }
@@ -2232,7 +2232,7 @@ namespace AcObjectExtensions
                 {
                     // References are erased before their definitions so that no remaining entity
                     // points at a definition that has been removed.
-                    using (RasterImage _dbObj = (RasterImage)_tr.GetObject(_id, OpenMode.ForWrite))
+                    using (RasterImage _dbObj = (RasterImage)_tr.GetObject(_id, OpenMode.ForWrite, false, true))
                     {
                         // erase image reference at first...
                         _dbObj.Erase(true);
@@ -2293,7 +2293,7 @@ namespace AcObjectExtensions
                 ObjectIdCollection _objIdCol = _db.dtGetAllObjectIds(_tr, new List<Type>() { typeof(PdfReference) });
                 foreach (ObjectId _id in _objIdCol)
                 {
-                    using (PdfReference _dbObj = (PdfReference)_tr.GetObject(_id, OpenMode.ForWrite))
+                    using (PdfReference _dbObj = (PdfReference)_tr.GetObject(_id, OpenMode.ForWrite, false, true))
                     {
                         // erase pdf reference at first...
                         _dbObj.Erase(true);
@@ -2644,7 +2644,6 @@ namespace AcObjectExtensions
                             { _atrlist[((AttributeDefinition)_atrt).Tag.ToUpper()] = true; }
                             else
                             {
-                                bool _Containtemp = false;
                                 foreach (string _Str in _Attributes)
                                 {
                                     // A pattern ending in '*' matches by prefix. For example,
@@ -2654,16 +2653,9 @@ namespace AcObjectExtensions
                                     if (_Str.EndsWith("*") &&
                                         ((AttributeDefinition)_atrt).Tag.ToUpper().StartsWith(_temp.ToUpper()))
                                     {
-                                        _atrlist[((AttributeDefinition)_atrt).Tag.ToUpper()] = true;
-                                        _Containtemp = true;
-                                        break;
+                                        _atrlist[_Str.ToUpper()] = true;
                                     }
                                 }
-                                // A tag found through a wildcard is appended to the caller's
-                                // _Attributes list. Later blocks then require that tag by its
-                                // exact name, and the caller sees the list grow.
-                                if (_Containtemp && !_Attributes.Contains(((AttributeDefinition)_atrt).Tag)) 
-                                { _Attributes.Add(((AttributeDefinition)_atrt).Tag); }
                             }
                         }
                         _atrt.Close();
@@ -2672,14 +2664,11 @@ namespace AcObjectExtensions
                     bool _atrOK = true;
                     foreach (string _Attribute in _Attributes)
                     {
-                        if (!_Attribute.EndsWith("*")) // Fuer den Einbau von * am Namensende
+                        if (!_atrlist[_Attribute.ToUpper()])
                         {
-                            if (!_atrlist[_Attribute.ToUpper()])
-                            {
-                                _atrOK = false;
-                            }
-                            _atrlist[_Attribute.ToUpper()] = false;
+                            _atrOK = false;
                         }
+                        _atrlist[_Attribute.ToUpper()] = false;
                     }
                     if (_atrOK) { _Blocks.Add(_name); }
                 }
