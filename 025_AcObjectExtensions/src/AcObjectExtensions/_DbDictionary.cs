@@ -31,6 +31,7 @@ namespace AcObjectExtensions
                     // The cloned sub-dictionary is added to the target before recursing, so its
                     // children are set on an object that already has an owner.
                     _ToDictionary.SetAt(DictKey, dictclone);
+                    _tr.AddNewlyCreatedDBObject(dictclone, true);
                     // Recursion fills the clone with copies of the source sub-dictionary's
                     // entries; the value it returns is discarded.
                     dtClone((DBDictionary)Dbo, _tr, dictclone);
@@ -43,9 +44,7 @@ namespace AcObjectExtensions
                     // committed with it.
                     _tr.AddNewlyCreatedDBObject(dboNew, true);
                 }
-                // Dbo was obtained from the transaction, so closing it here runs alongside the
-                // transaction's own handling of the object.
-                Dbo.Close();
+                // Dbo was obtained from the transaction, which handles closing it.
             }
         }
 
@@ -69,6 +68,7 @@ namespace AcObjectExtensions
                     // Unter DB-Dictionaries Wiederhohlt diese Funktion antreffen
                     DBDictionary newkey = (DBDictionary)Dbo.Clone();
                     _OwnerDictionary.SetAt(DictKey, newkey);
+                    _tr.AddNewlyCreatedDBObject(newkey, true);
                     dtClone((DBDictionary)Dbo, _tr, newkey);
                 }
                 else
@@ -77,7 +77,6 @@ namespace AcObjectExtensions
                     _OwnerDictionary.SetAt(DictKey, dboNew);
                     _tr.AddNewlyCreatedDBObject(dboNew, true);
                 }
-                Dbo.Close();
             }
             return dictclone;
         }
@@ -113,9 +112,7 @@ namespace AcObjectExtensions
                         // be committed together with the named objects dictionary entry.
                         _tr.AddNewlyCreatedDBObject(NewDictionary, true);
                         DictId = NewDictionary.ObjectId;
-                        NewDictionary.Close();
                     }
-                    NamedObjectsDictionary.Close();
                 }
             }
             catch
