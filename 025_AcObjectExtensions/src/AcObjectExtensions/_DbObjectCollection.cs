@@ -103,6 +103,7 @@ namespace AcObjectExtensions
                         // tolerance; near misses start a new polyline on the next pass.
                         if (cvs.Count == intErrCount) blnFertig = true;
                     }
+                    else blnFertig = true;
 
                     if (intErrCount > 0 && cvs.Count > 0)
                     {
