@@ -73,6 +73,9 @@ namespace AcObjectExtensions
         {
             ObjectId _field = ObjectId.Null;
 
+            if (_att.ExtensionDictionary.IsNull)
+                return _field;
+
             DBDictionary _fieldDictID = (DBDictionary)_att.ExtensionDictionary.Open(OpenMode.ForRead);
 
             if (_fieldDictID.Contains(fldDictName)) //--Check to see if the Field dictionary exists
