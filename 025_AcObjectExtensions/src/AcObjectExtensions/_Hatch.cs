@@ -66,9 +66,9 @@ namespace AcObjectExtensions
                     Polyline2d _plLoop = new Polyline2d(Poly2dType.SimplePoly, _points, 0, true, 0, 0, _bulges);
                     Region _curRegion = _Polyline.dtConvertToRegion(_plLoop);
 
-                    // Loop types with a value above External go to the union list; all others go
+                    // Loop types flagged External or Outermost go to the union list; all others go
                     // to the subtract list.
-                    if (_curHatchLoop.LoopType > HatchLoopTypes.External)
+                    if ((_curHatchLoop.LoopType & (HatchLoopTypes.External | HatchLoopTypes.Outermost)) != 0)
                     {
                         _addRegions.Add(_curRegion);
                     }
@@ -93,7 +93,10 @@ namespace AcObjectExtensions
                         else if (_curve.GetType() == typeof(CircularArc2d))
                         {
                             CircularArc2d _edge = (CircularArc2d)_curve;
-                            Arc _arc = new Arc(_Point.dtToPoint3d(_edge.Center), _edge.Radius, _edge.StartAngle, _edge.EndAngle);
+                            double _refAng = _edge.ReferenceVector.Angle;
+                            double _startAng = _edge.IsClockWise ? _refAng - _edge.EndAngle : _refAng + _edge.StartAngle;
+                            double _endAng = _edge.IsClockWise ? _refAng - _edge.StartAngle : _refAng + _edge.EndAngle;
+                            Arc _arc = new Arc(_Point.dtToPoint3d(_edge.Center), _edge.Radius, _startAng, _endAng);
                             _border.Add(_arc);
                         }
                     }
@@ -106,7 +109,14 @@ namespace AcObjectExtensions
                     {
                         DBObjectCollection _dbOCol = Region.CreateFromCurves(_collection);
                         Region _curRegion = (Region)(_dbOCol[0]);
-                        _addRegions.Add(_curRegion);
+                        if ((_curHatchLoop.LoopType & (HatchLoopTypes.External | HatchLoopTypes.Outermost)) != 0)
+                        {
+                            _addRegions.Add(_curRegion);
+                        }
+                        else
+                        {
+                            _removeRegion.Add(_curRegion);
+                        }
                     }
                     catch{ }
                     
