@@ -86,7 +86,7 @@ namespace AcObjectExtensions
                 Layout tLayout = (Layout)tr.GetObject(tempDbLayouts[_cLayout.LayoutName], OpenMode.ForWrite);
                 tLayout.LayoutName = _NewName;
                 tLayout.Close();
-                tr.Dispose();
+                tr.Commit();
             }
 
             mapping = new IdMapping();
@@ -99,7 +99,7 @@ namespace AcObjectExtensions
                     dBase.LayoutDictionaryId, mapping,
                     DuplicateRecordCloning.Replace, false);
             }
-            catch (Exception ex) { }            
+            catch (Exception ex) { tempDB.Dispose(); throw; }
             tempDB.Dispose();
         }
         /// <summary>
