@@ -344,8 +344,13 @@ namespace AcObjectExtensions
 
       if (Alpha == double.MinValue && Beta == double.MinValue)
       {
-        // Two vertical lines: X is the first line's X and Y is the second line's lower-X endpoint
-        // Y.
+        if (ox != dx)
+        {
+          _isParallel = true;
+          return _intPoint;
+        }
+        // Two vertical lines at the same X: X is the first line's X and Y is the second line's
+        // lower-X endpoint Y.
         _intPoint = new Point3d(ox, dy, 0);
       }
       else if (Alpha == double.MinValue)
@@ -369,9 +374,10 @@ namespace AcObjectExtensions
       //>> tests if is is on the the 2 given segments
       if (!Stretch)
       {
-        // Only the X ranges are checked, so on a vertical segment any point at its X counts as
-        // within range.
-        if (ox <= z && z <= cx && dx <= z && z <= ax)
+        // The X ranges are checked, and for a vertical segment its Y range as well.
+        if (ox <= z && z <= cx && dx <= z && z <= ax
+          && (Alpha != double.MinValue || (System.Math.Min(oy, cy) <= _intPoint.Y && _intPoint.Y <= System.Math.Max(oy, cy)))
+          && (Beta != double.MinValue || (System.Math.Min(dy, ay) <= _intPoint.Y && _intPoint.Y <= System.Math.Max(dy, ay))))
         {
         }
         else
