@@ -21,7 +21,6 @@ namespace AcObjectExtensions
             bool nCheck = false;
             DBObject ent = _tr.GetObject(_oid, OpenMode.ForRead);
             nCheck = ent.GetType() == _CheckType;
-            ent.Close();
             return nCheck;
         }
         internal static string dtToHandleString(this ObjectId _oid)
