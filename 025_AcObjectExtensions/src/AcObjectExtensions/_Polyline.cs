@@ -117,13 +117,15 @@ namespace AcObjectExtensions
 			while(pos  <= EndParam)
 			{
 				double nextPos = pos + 1;
+				if (!closed && nextPos + 1 > EndParam) break;
 				if(nextPos > EndParam) nextPos = 0;
 
 				double nextNextPos = nextPos + 1;
 				if (nextNextPos > EndParam) nextNextPos = 0;
 
 				bool _delete = false;
-				if ((nextPos == EndParam || _pl.GetBulgeAt((int)Convert.ToInt16(nextPos)) == 0) &&
+				if (_pl.GetBulgeAt((int)Convert.ToInt16(pos)) == 0 &&
+					(nextPos == EndParam || _pl.GetBulgeAt((int)Convert.ToInt16(nextPos)) == 0) &&
 					(nextNextPos == EndParam || _pl.GetBulgeAt((int)Convert.ToInt16(nextNextPos)) == 0))
 				{
 					Point3d _last = _pl.GetPointAtParameter(pos);
@@ -167,7 +169,7 @@ namespace AcObjectExtensions
 						// vertex is tested against the same pos.
 						EndParam = EndParam - 1;
 					}
-					catch { }
+					catch { pos += 1; }
 				}
 				else
 				pos += 1;			
