@@ -21,7 +21,7 @@ namespace AcObjectExtensions
 			DBObjectCollection objSet = new DBObjectCollection();
 			reg.Explode(objSet);
 
-			Plane plane = new Plane(new Point3d(0, 0, 0), reg.Normal);
+			Plane plane = reg.GetPlane();
 			using (plane)
 			{
 				bool complete = false;
@@ -60,7 +60,7 @@ namespace AcObjectExtensions
 						Curve cv = (Curve)objSet[firstOpen];
 						Polyline pl = new Polyline();
 						pl.SetPropertiesFrom(reg);
-						// Vertices are 2D in the plane through the origin with the region normal;
+						// Vertices are 2D in the plane of the region;
 						// TransformBy below maps them back to world coordinates.
 						pl.AddVertexAt(pl.NumberOfVertices, cv.StartPoint.Convert2d(plane), BulgeFromCurve(cv, false), 0.0, 0.0);
 						pl.AddVertexAt(pl.NumberOfVertices, cv.EndPoint.Convert2d(plane), 0.0, 0.0, 0.0);
