@@ -364,7 +364,7 @@ namespace AcObjectExtensions
                         break;
                     }
                 }
-                if (rbtn.GetType() == typeof(RibbonRowPanel))
+                if (rbtn.GetType() == typeof(RibbonRowPanel) && rbtn.Name != null && rbtn.Name.StartsWith("ZENVEVEX-Textphrasen"))
                 {
                     iTextbtnid++;
                 }
