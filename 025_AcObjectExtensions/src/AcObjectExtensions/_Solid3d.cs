@@ -127,6 +127,10 @@ namespace AcObjectExtensions
                                 }
                                 // When the probe is outside, it steps back towards startTemp.
                                 Vector3d v2 = endTemp.GetVectorTo(startTemp);
+                                while (1 / _LenP1P2 >= v2.Length)
+                                {
+                                    _LenP1P2 = _LenP1P2 * 10;
+                                }
                                 Vector3d v3 = v2.GetNormal().MultiplyBy(1 / (_LenP1P2));
                                 endTemp = endTemp.Add(v3);
                             }
