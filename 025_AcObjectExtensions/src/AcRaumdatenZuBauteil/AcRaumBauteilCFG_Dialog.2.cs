@@ -333,7 +333,7 @@ namespace AcRaumdatenZuBauteil
                 cfg.LayerRasterPolygone = txtLayerRastPol.Text;
                 cfg.LayerRasterBezeichnung = txtRasterBezeichnung.Text;
                 cfg.SchraffurLayer = txtSchraffurLayer.Text;
-                cfg.RasterTargetAttribut = (string)(lbxTargetAtts.SelectedItem);
+                cfg.RasterTargetAttribut = (string)(lbxTargetAtts.SelectedItem ?? (lbxTargetAtts.Items.Count == 1 ? lbxTargetAtts.Items[0] : null));
 
                 
                 //Liste mit den zugeordneten Attributen aus dem Dialog in cfg übernehmen
@@ -394,6 +394,10 @@ namespace AcRaumdatenZuBauteil
                     {
                         _configfilePath = filename;
                         cfg.changeConfigFile(_configfilePath);
+                    }
+                    else
+                    {
+                        return;
                     }
                 }
 
