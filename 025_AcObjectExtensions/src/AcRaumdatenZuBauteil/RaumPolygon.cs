@@ -191,9 +191,12 @@ namespace AcRaumdatenZuBauteil
 					{
 						foreach (Bauteil bt in _Bauteile)
 						{
-							// Throws KeyNotFoundException when a component has no attribute with
-							// the upper-cased target tag, so keys in _Attributes must be upper
-							// case.
+							// A component with no attribute with the upper-cased target tag is
+							// skipped, so keys in _Attributes must be upper case.
+							if (!bt._Attributes.ContainsKey(kv.Key))
+							{
+								continue;
+							}
 							_ar = (AttributeReference)_tr.GetObject(bt._Attributes[kv.Key], OpenMode.ForWrite);
 							_ar.TextString = kv.Value;
 							_ar.Close();
