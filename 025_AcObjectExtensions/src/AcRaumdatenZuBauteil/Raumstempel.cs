@@ -21,18 +21,16 @@ namespace AcRaumdatenZuBauteil
 		/// </summary>
 		public Point3dCollection _BoundingBox;
 		/// <summary>
-		/// Builds a quadrilateral around the stamp from its extents, rotated about the insert
-		/// point, scaled by the X factor and grown by 10 % about the extents centre.
+		/// Builds a quadrilateral around the stamp from its world extents, which already include
+		/// rotation and scale, grown by 10 % about the extents centre.
 		/// </summary>
 		public Raumstempel(Transaction _tr, BlockReference _br, BlockTableRecord _ms)
 		{
 			_AttributDaten = _br.dtGetAttributes(_tr);
 			_InsertPoint = _br.Position;
 			Extents3d _Extent = _br.GeometricExtents;
-			double _Winkel = _br.Rotation;
 			Point3d cpt = _Extent.MinPoint.dtGetMidPointTo(_Extent.MaxPoint);
-			var mat = Matrix3d.Rotation(_Winkel, Vector3d.ZAxis, _InsertPoint);
-			Matrix3d _Mat = mat.PostMultiplyBy(Matrix3d.Scaling(_br.ScaleFactors.X, _InsertPoint)).PostMultiplyBy(Matrix3d.Scaling(1.1, cpt));
+			Matrix3d _Mat = Matrix3d.Scaling(1.1, cpt);
 			Point3d _p1 = _Extent.MinPoint.TransformBy(_Mat);
 			// The corner points use Z 0 instead of the extents' Z values.
 			Point3d _p2 = new Point3d(_Extent.MaxPoint.X,_Extent.MinPoint.Y,0).TransformBy(_Mat);
