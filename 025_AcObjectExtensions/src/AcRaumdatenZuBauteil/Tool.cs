@@ -100,6 +100,8 @@ namespace AcRaumdatenZuBauteil
                     btr_Modelspace.dtAppendEntity(acTrans, o2c.BoundaryObject);
                     o2c.BoundaryObject.Close();
                     _nbr.Close();
+                    /*Alten Blockverweis entfernen*/
+                    acTrans.GetObject(blockId, OpenMode.ForWrite).Erase();
                 }
 
                 btr_Modelspace.Close();
@@ -392,8 +394,9 @@ namespace AcRaumdatenZuBauteil
                     _PM.MeterProgress();
                     if (pl._Raumstempel != null)
                     {
-                        // The indexer throws if the stamp lacks the colour attribute named in the
-                        // configuration.
+                        // A stamp that lacks the colour attribute named in the configuration is
+                        // skipped.
+                        if (!pl._Raumstempel._AttributDaten.ContainsKey(_Config.FarbenAttribut)) continue;
                         string _stw = pl._Raumstempel._AttributDaten[_Config.FarbenAttribut];
 
                         int _fbind = _Config.GetFarbeByValue(_stw);
