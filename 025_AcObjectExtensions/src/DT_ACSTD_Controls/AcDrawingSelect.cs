@@ -52,7 +52,10 @@ namespace DT_ACSTD_Controls
                     this.dlg_openFile.FileName = this.FileName;
                 }
             }
-            this.dlg_openFile.ShowDialog();
+            if (this.dlg_openFile.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
             this.FileName = this.dlg_openFile.FileName;
             this.txt_SelectedFile.Text = FileName;
         }
