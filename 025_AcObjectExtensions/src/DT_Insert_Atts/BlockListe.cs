@@ -1294,11 +1294,11 @@ namespace DT_Insert_Atts
                                                 if (s.Trim() != "" && s.Trim().dtIsDouble(','))
                                                 {
                                                     s = s.Trim().Replace(",", ".");
-                                                    ss = Convert.ToDouble(s);
+                                                    ss = Convert.ToDouble(s, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 else if (s.Trim() != "" && s.Trim().dtIsDouble('.'))
                                                 {
-                                                    ss = Convert.ToDouble(s);
+                                                    ss = Convert.ToDouble(s, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 rng.set_Value(Microsoft.Office.Interop.Excel.XlRangeValueDataType.xlRangeValueDefault,ss);
                                                 j += 1;
@@ -1325,11 +1325,11 @@ namespace DT_Insert_Atts
                                                 if (s.Trim() != "" && s.Trim().dtIsDouble(','))
                                                 {
                                                     s = s.Trim().Replace(",", ".");
-                                                    ss = Convert.ToDouble(s);
+                                                    ss = Convert.ToDouble(s, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 else if (s.Trim() != "" && s.Trim().dtIsDouble('.'))
                                                 {
-                                                    ss = Convert.ToDouble(s);
+                                                    ss = Convert.ToDouble(s, System.Globalization.CultureInfo.InvariantCulture);
                                                 }
                                                 rng.set_Value(Microsoft.Office.Interop.Excel.XlRangeValueDataType.xlRangeValueDefault, ss);
                                                 j += 1;
@@ -2169,8 +2169,8 @@ namespace DT_Insert_Atts
                 iZeile4 = iBuildSchema;
             }
             double _fTextHeight = 0;
-            // The height is parsed with the current culture, and text that does not parse gives 0.
-            double.TryParse(this.txt_StkTextHoehe.Text, out _fTextHeight);
+            // The height accepts a comma or a point as decimal separator, and text that does not parse gives 0.
+            double.TryParse(this.txt_StkTextHoehe.Text.Replace(",", "."), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _fTextHeight);
 
             BlockAttribValCounter _BlkCountEx = new BlockAttribValCounter();
             // Column indices are passed in the order block name, count, symbol, description, with
@@ -2315,7 +2315,7 @@ namespace DT_Insert_Atts
 
 
                 double _fTextHeight = 0;
-                double.TryParse(this.txt_StkTextHoehe.Text, out _fTextHeight);
+                double.TryParse(this.txt_StkTextHoehe.Text.Replace(",", "."), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _fTextHeight);
 
                 // In this branch iZeile1 is the block name column, iZeile2 the symbol column and
                 // iZeile3 the count column. -1 means the column is not used.
@@ -2764,7 +2764,7 @@ namespace DT_Insert_Atts
                         }
                         GetAnzahlOverMS(_dat, _sA1, _BlockTable, istAnz, IsAdded);
                     }
-                    else if (!IsAdded && VonBlock != "*Model_Space" && _BlockTable.ContainsKey(VonBlock))
+                    else if (!IsAdded && VonBlock != "*Model_Space".ToUpper() && _BlockTable.ContainsKey(VonBlock))
                     {
                         // This branch is reached only when VonBlock directly contains the counted
                         // block. The chain's share is the chain product times that direct count.
