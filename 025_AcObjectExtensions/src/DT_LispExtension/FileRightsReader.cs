@@ -29,9 +29,9 @@ namespace DT_LispExtension
                 for (int i = 0; i < collection.Count; i++)
                 {
                     FileSystemAccessRule rule = (FileSystemAccessRule)collection[i];
-                    // Only rules naming the user's own SID count; the first one whose rights cover
-                    // the asked bits decides, so rule order matters.
-                    if (identity.User.Equals(rule.IdentityReference))
+                    // Only rules naming the user's own SID or one of the user's group SIDs count;
+                    // the first one whose rights cover the asked bits decides, so rule order matters.
+                    if (identity.User.Equals(rule.IdentityReference) || identity.Groups.Contains(rule.IdentityReference))
                     {
                         if (AccessControlType.Deny.Equals(rule.AccessControlType))
                         {
@@ -73,7 +73,7 @@ namespace DT_LispExtension
                 for (int i = 0; i < collection.Count; i++)
                 {
                     FileSystemAccessRule rule = (FileSystemAccessRule)collection[i];
-                    if (identity.User.Equals(rule.IdentityReference))
+                    if (identity.User.Equals(rule.IdentityReference) || identity.Groups.Contains(rule.IdentityReference))
                     {
                         if (AccessControlType.Deny.Equals(rule.AccessControlType))
                         {
