@@ -507,9 +507,10 @@ namespace DWGbasedBlockBibo
 
             if (lvw_Search.Visible)
             {
+               if (lvw_Search.SelectedItems.Count > 0)
                _nI= (NodeInfo)lvw_Search.SelectedItems[0].Tag;
             }
-            else if (trv_Struktur.SelectedNode.Tag != null)
+            else if (trv_Struktur.SelectedNode != null && trv_Struktur.SelectedNode.Tag != null)
             {
                 if(trv_Struktur.SelectedNode.Tag.GetType()==typeof(NodeInfo))
                 _nI = (NodeInfo)trv_Struktur.SelectedNode.Tag;
