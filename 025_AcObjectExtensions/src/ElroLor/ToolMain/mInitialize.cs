@@ -79,11 +79,13 @@ namespace ElroLor.ToolMain
                 
             Database workingDb = HostApplicationServices.WorkingDatabase;
             Autodesk.AutoCAD.ApplicationServices.Document pDoc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-            // This assumes an active document exists when the add-in loads; with none, pDoc is
-            // null and startup throws here.
-            Autodesk.AutoCAD.EditorInput.Editor pEd = pDoc.Editor;
+            // With no active document when the add-in loads, pDoc is null and the banner is
+            // skipped.
+            Autodesk.AutoCAD.EditorInput.Editor pEd = pDoc != null ? pDoc.Editor : null;
 
             
+                if (pEd != null)
+                {
                 pEd.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
                 pEd.WriteMessage("\n" + _Company);
                 pEd.WriteMessage("\n" + _ApplicationNameDisplayed);
@@ -93,6 +95,7 @@ namespace ElroLor.ToolMain
                     pEd.WriteMessage("\n" + command);
                 }
                 pEd.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+                }
                 _Application_Idle = new System.EventHandler(Application_Idle);
                 Autodesk.AutoCAD.ApplicationServices.Core.Application.Idle += _Application_Idle;
 
@@ -185,6 +188,7 @@ namespace ElroLor.ToolMain
         void Application_Idle(object sender, EventArgs e)
         {
             Autodesk.AutoCAD.ApplicationServices.Document pDoc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+            if (pDoc == null) return;
             Autodesk.AutoCAD.EditorInput.Editor pEd = pDoc.Editor;
 
             pEd.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
