@@ -523,7 +523,7 @@ namespace ElroLor.Tools.AttribByLayer
                     Database tmpDB = tmpObjID.Database;
                     // Uses the top transaction that is already open, so the caller must have
                     // started one, or this is null.
-                    using (Transaction pTransaction = tmpDB.TransactionManager.TopTransaction)
+                    Transaction pTransaction = tmpDB.TransactionManager.TopTransaction;
                     {
                         DBObject dbObj = pTransaction.GetObject(tmpObjID, OpenMode.ForRead);
 
@@ -616,7 +616,7 @@ namespace ElroLor.Tools.AttribByLayer
                     ObjectId tmpObjID = pNestedEntRes.ObjectId;
                     Database tmpDB = tmpObjID.Database;
 
-                    using (Transaction tr = tmpDB.TransactionManager.TopTransaction)
+                    Transaction tr = tmpDB.TransactionManager.TopTransaction;
                     {
                         DBObject dbObj = tr.GetObject(tmpObjID, OpenMode.ForRead);
 
@@ -626,17 +626,19 @@ namespace ElroLor.Tools.AttribByLayer
                         {
                             // liefert bei Attributen das übergeordnete BlockReference
                             ObjectId[] ContainerObjs = pNestedEntRes.GetContainers();
-                            // Assumes at least one container; picking a top-level entity with no
-                            // container fails here.
-                            DBObject dbObj2 = tr.GetObject(ContainerObjs[0], OpenMode.ForRead);
-                            if (dbObj2.GetType() == _was)
+                            // A top-level entity with no container is not accepted.
+                            if (ContainerObjs.Length > 0)
                             {
-                                bEntNotSelected = true;
+                                DBObject dbObj2 = tr.GetObject(ContainerObjs[0], OpenMode.ForRead);
+                                if (dbObj2.GetType() == _was)
+                                {
+                                    bEntNotSelected = true;
+                                }
+                                dbObj2.Close();
                             }
-                            dbObj2.Close();
                         }
                         else if (_ExactMatch && (dbObj.GetType() == _was) ||
-                         !_ExactMatch && (dbObj.GetType().IsSubclassOf(_was)))
+                         !_ExactMatch && (_was.IsAssignableFrom(dbObj.GetType())))
                         {
                             bEntNotSelected = true;
                         }
