@@ -33,10 +33,12 @@ namespace ElroLor.Tools.DXF2Layout
         // Hence we are writing the results to the command line.
         private static void ButtonPressedMessage(string name)
         {
-            // Assumes an active document exists; with none open, doc would be null and the call on
-            // its Editor would throw.
+            // Writes nothing when no document is active, since there is then no Editor to write
+            // to.
             Document doc =
                 Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+            if (doc == null)
+                return;
             Editor ed = doc.Editor;
             ed.WriteMessage(name + " button pressed.\n");
         }
@@ -46,6 +48,8 @@ namespace ElroLor.Tools.DXF2Layout
             if (_uc != null)
             {
                  Document doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+                if (doc == null)
+                    return;
                 Editor ed = doc.Editor;
                 // The placeholders are written literally because no arguments are passed to format
                 // them.
