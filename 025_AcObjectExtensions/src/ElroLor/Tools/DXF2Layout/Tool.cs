@@ -98,6 +98,8 @@ namespace ElroLor.Tools.DXF2Layout
                     rk.SetValue("Vorlage", strDef, Microsoft.Win32.RegistryValueKind.String);
                 }
                 OFD.Dispose();
+                if (!System.IO.File.Exists(strDef))
+                { return; }
             }
 
 
@@ -706,6 +708,7 @@ namespace ElroLor.Tools.DXF2Layout
                         CurrentTransaction.AddNewlyCreatedDBObject(attRef, true);
                     }
                 }
+                obj.Close();
             }
 
             BlkTblRec.Close();
