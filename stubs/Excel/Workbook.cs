@@ -202,6 +202,8 @@ namespace Microsoft.Office.Interop.Excel
         public Range Rows => new Range(_ws, _row, _col, _rows, _cols, _rows);
         public Range Columns => new Range(_ws, _row, _col, _rows, _cols, _cols);
         public int Count => checked((int)_count);
+        public int Row => _row;
+        public int Column => _col;
 
         /// <summary>The first cell's value as shown, through its number format.</summary>
         public string Text

@@ -167,7 +167,7 @@ namespace ElroLor.Tools.Ringleitung.ConfigUI
             for (int i = 1; i < _columnCount + 1; i++)
             {
                 string value = readCell(_cells, _rowNumber, i);
-                if (value.Trim() != "")
+                if (value != null && value.Trim() != "")
                 {
                     values.Add(value);
                 }
@@ -214,10 +214,10 @@ namespace ElroLor.Tools.Ringleitung.ConfigUI
         {
             List<List<string>> values = new List<List<string>>();
             Range _usRange = _ws.UsedRange;
-            // UsedRange counts are taken as if the range starts at A1; cells are then read from
+            // UsedRange counts are extended by the range's start offset; cells are then read from
             // row 1 and column 1 through these counts.
-            int columnCount = _usRange.Columns.Count;
-            int rowCount = _usRange.Rows.Count;
+            int columnCount = _usRange.Column - 1 + _usRange.Columns.Count;
+            int rowCount = _usRange.Row - 1 + _usRange.Rows.Count;
             // At most the first ten rows are returned as candidate header lines; for example, a
             // 250-row sheet yields ten lists.
             if (rowCount > 10)
