@@ -581,6 +581,7 @@ string sNewINI = frmsExtensions.StandardDialogs.dtOpenFileDialog(oCurrentAssembl
                             //get the hashtable from the spreadsheet named : tabname and the row : key
                             Hashtable htRow = (Hashtable)htInSheet[key];
                             bool hasAllRequiredValues = true;
+                            attributsFieldsInColumns.Clear();
                             //check for necessary values
                             //Spalten definieren
                             foreach (IdentityField idf in oExcelConfig._identityFields)
@@ -983,7 +984,7 @@ AppMessagebox.YesNo(" Beinhalten die ZeichnungsTexte ausschließlich die Raumnum
                                 filterMaxWidth = tmpRowColMinPointXOffset;
                             }
                             tmpRowColMinPointXOffset = 0;
-                            rowMinPointYOffset = filterMaxHeigth;
+                            rowMinPointYOffset = rowMinPointYOffset + tmpRowMinPointYOffset;
                             filterMaxHeigth = filterMaxHeigth + tmpRowMinPointYOffset;
                             rowColMinPointXOffset = 0;
                             tmpRowMinPointYOffset = 0;
@@ -1056,7 +1057,7 @@ AppMessagebox.YesNo(" Beinhalten die ZeichnungsTexte ausschließlich die Raumnum
                                     filterMaxWidth = tmpRowColMinPointXOffset;
                                 }
                                 tmpRowColMinPointXOffset = 0;
-                                rowMinPointYOffset = filterMaxHeigth;
+                                rowMinPointYOffset = rowMinPointYOffset + tmpRowMinPointYOffset;
                                 filterMaxHeigth = filterMaxHeigth + tmpRowMinPointYOffset;
                                 rowColMinPointXOffset = 0;
                                 tmpRowMinPointYOffset = 0;
