@@ -186,15 +186,16 @@ namespace ElroLor.Tools.SUBs
                             LayerTable layertable = (LayerTable)lay_id.Open(OpenMode.ForRead);
 
                             LayerTableRecord layer = new LayerTableRecord();
-                            layer.Name = layer_name;
-
-                            layer.Color = Autodesk.AutoCAD.Colors.Color.FromColorIndex(Autodesk.AutoCAD.Colors.ColorMethod.None, (short)layer_color);
                             try
                             {
+                                layer.Name = layer_name;
+
+                                layer.Color = Autodesk.AutoCAD.Colors.Color.FromColorIndex(Autodesk.AutoCAD.Colors.ColorMethod.ByAci, (short)layer_color);
                                 // The table is opened for read first and upgraded only just before
                                 // Add, so write access is held for as short a time as possible.
                                 layertable.UpgradeOpen();
                                 layertable.Add(layer);
+                                success = true;
                             }
                             catch { }
                             finally
@@ -207,7 +208,6 @@ namespace ElroLor.Tools.SUBs
                             layertable.Dispose();
                             tr.Commit();
                         }
-                        success = true;
                     }
                 }
             }
@@ -761,7 +761,7 @@ namespace ElroLor.Tools.SUBs
                                 // layer_color is cast to short without a range check. A value such
                                 // as 7 gives the index colour 7, and anything outside the index
                                 // range is left to FromColorIndex to reject.
-                                layer.Color = Autodesk.AutoCAD.Colors.Color.FromColorIndex(Autodesk.AutoCAD.Colors.ColorMethod.None, (short)layer_color);
+                                layer.Color = Autodesk.AutoCAD.Colors.Color.FromColorIndex(Autodesk.AutoCAD.Colors.ColorMethod.ByAci, (short)layer_color);
                                 try
                                 {
                                     layertable.UpgradeOpen();
