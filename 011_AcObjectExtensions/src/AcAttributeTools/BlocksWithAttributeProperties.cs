@@ -81,7 +81,10 @@ namespace AcAttributeTools
 								_atRef.Erase(true);
 							else
 								if (_attDefList.Count > 0)
+								{
 									_attDefList[0].Sync(_atRef);
+									try{_atRef.Height = (double)_attDefList[0].Height * Math.Abs(_br1.ScaleFactors.Y); }catch{}
+								}
 						}
 					}
 					if (_Add)
