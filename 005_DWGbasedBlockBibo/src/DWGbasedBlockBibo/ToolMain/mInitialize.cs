@@ -184,18 +184,20 @@ namespace DWGbasedBlockBibo.ToolMain
             _CommandsDisplayed.Add("-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
 
             Database db = HostApplicationServices.WorkingDatabase;
-            // Assumes a document is open at load time; with none open, doc is null and the next
-            // line throws.
+            // With no document open at load time, doc is null and the messages are skipped.
             Document doc = Application.DocumentManager.MdiActiveDocument;
-            Editor ed = doc.Editor;
-            ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
-            ed.WriteMessage("\nNorthwind Software");
-            ed.WriteMessage("\nDWGbasedBlockBibo - Drawing based block library");
-            foreach (string cd in _CommandsDisplayed)
+            if (doc != null)
             {
-                ed.WriteMessage("\n" + cd);
+                Editor ed = doc.Editor;
+                ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+                ed.WriteMessage("\nNorthwind Software");
+                ed.WriteMessage("\nDWGbasedBlockBibo - Drawing based block library");
+                foreach (string cd in _CommandsDisplayed)
+                {
+                    ed.WriteMessage("\n" + cd);
+                }
+                ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
             }
-            ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
 
 
             {
@@ -243,6 +245,7 @@ namespace DWGbasedBlockBibo.ToolMain
         private void Application_Idle(object sender, EventArgs e)
         {
             Document doc = Application.DocumentManager.MdiActiveDocument;
+            if (doc == null) return;
             Editor _ed = doc.Editor;
             _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
             try
