@@ -259,6 +259,7 @@ namespace DWGbasedBlockBibo
                             {
                                 System.Drawing.Image tmpImage16 = System.Drawing.Image.FromFile(_ImageName16);
                                 newImage16 = new Bitmap(tmpImage16, new Size(16, 16));
+                                tmpImage16.Dispose();
                                 ils_Icons.Images.Add(newImage16);
                                 _blockInfo.Image16 = newImage16;
                             }
@@ -266,6 +267,7 @@ namespace DWGbasedBlockBibo
                             {
                                 System.Drawing.Image tmpImage24 = System.Drawing.Image.FromFile(_ImageName24);
                                 newImage24 = new Bitmap(tmpImage24, new Size(24, 24));
+                                tmpImage24.Dispose();
                                 ils_Icons24.Images.Add(newImage24);
                                 _blockInfo.Image24 = newImage24;
                             }
@@ -273,6 +275,7 @@ namespace DWGbasedBlockBibo
                             {
                                 System.Drawing.Image tmpImage32 = System.Drawing.Image.FromFile(_ImageName32);
                                 newImage32 = new Bitmap(tmpImage32, new Size(32, 32));
+                                tmpImage32.Dispose();
                                 ils_Icons32.Images.Add(newImage32);
                                 _blockInfo.Image32 = newImage32;
                             }
@@ -280,6 +283,7 @@ namespace DWGbasedBlockBibo
                             {
                                 System.Drawing.Image tmpImage256 = System.Drawing.Image.FromFile(_ImageName256);
                                 newImage256 = new Bitmap(tmpImage256, new Size(256, 256));
+                                tmpImage256.Dispose();
                                 ils_Icons256.Images.Add(newImage256);
                                 _blockInfo.Image256 = newImage256;
                             }
