@@ -329,6 +329,7 @@ namespace DWGbasedBlockBibo
                                 // The bitmap is redrawn at the fixed list size, so a cache file of
                                 // another size still fits the image list.
                                 _Bmp = new Bitmap(_OrgImg16, new Size(16, 16));
+                                _OrgImg16.Dispose();
                                 ils_Icons.Images.Add(_Bmp);
                                 _ni.Image16 = _Bmp;
                             }
@@ -336,6 +337,7 @@ namespace DWGbasedBlockBibo
                             {
                                 Image _OrgImg24 = Image.FromFile(_filePath24);
                                 _Bmp = new Bitmap(_OrgImg24, new Size(24, 24));
+                                _OrgImg24.Dispose();
                                 ils_Icons24.Images.Add(_Bmp);
                                 _ni.Image24 = _Bmp;
                             }
@@ -343,6 +345,7 @@ namespace DWGbasedBlockBibo
                             {
                                 Image _OrgImg32 = Image.FromFile(_filePath32);
                                 _Bmp = new Bitmap(_OrgImg32, new Size(32, 32));
+                                _OrgImg32.Dispose();
                                 ils_Icons32.Images.Add(_Bmp);
                                 _ni.Image32 = _Bmp;
                             }
@@ -350,6 +353,7 @@ namespace DWGbasedBlockBibo
                             {
                                 Image _OrgImg256 = Image.FromFile(_filePath256);
                                 _Bmp = new Bitmap(_OrgImg256, new Size(256, 256));
+                                _OrgImg256.Dispose();
                                 ils_Icons256.Images.Add(_Bmp);
                                 _ni.Image256 = _Bmp;
                             }
