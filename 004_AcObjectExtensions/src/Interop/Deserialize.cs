@@ -68,7 +68,7 @@ namespace Interop
 
             try
             {
-                FileStream _filestream = new FileStream(_binaryfile, FileMode.Open);
+                FileStream _filestream = new FileStream(_binaryfile, FileMode.Open, FileAccess.Read);
                 BinaryFormatter _formatter = new BinaryFormatter();
                 _obj = _formatter.Deserialize(_filestream);
                 _filestream.Close();
