@@ -46,7 +46,7 @@ namespace Interop
             object Object = new object();
             try
             {
-                FileStream readFileStream = new FileStream(_binaryfile, FileMode.Open);
+                FileStream readFileStream = new FileStream(_binaryfile, FileMode.Open, FileAccess.Read);
                 BinaryFormatter binaryFormatter = new BinaryFormatter();
                 Object = binaryFormatter.Deserialize(readFileStream);
                 readFileStream.Close();
