@@ -72,7 +72,7 @@ namespace Interop
             try
             {
                 // Create a new file stream to read the serialized object from the file
-                FileStream saveFile = new FileStream(_binaryfile, FileMode.Open);
+                FileStream saveFile = new FileStream(_binaryfile, FileMode.Open, FileAccess.Read);
                 // Create a BinaryFormatter object to perform the deserialization
                 BinaryFormatter formatter = new BinaryFormatter();
 
