@@ -19,14 +19,16 @@ namespace Interop
 
             // Client and server must use the same length-prefixed UTF-16 framing from
             // PipeCommandString.
-            NamedPipeClientStream _pipeClient = new NamedPipeClientStream(".", _pipe, PipeDirection.InOut, PipeOptions.None, TokenImpersonationLevel.Impersonation);
-            _pipeClient.Connect(TIMEOUT);
-
-            PipeCommandString _pipeCommandString = new PipeCommandString(_pipeClient);
-            if (_pipeCommandString.ReadString() == _identifier)      //Connection ok
+            using (NamedPipeClientStream _pipeClient = new NamedPipeClientStream(".", _pipe, PipeDirection.InOut, PipeOptions.None, TokenImpersonationLevel.Impersonation))
             {
-                _pipeCommandString.WriteString(_sendstring);         //send
-                _result = _pipeCommandString.ReadString();           //receive
+                _pipeClient.Connect(TIMEOUT);
+
+                PipeCommandString _pipeCommandString = new PipeCommandString(_pipeClient);
+                if (_pipeCommandString.ReadString() == _identifier)      //Connection ok
+                {
+                    _pipeCommandString.WriteString(_sendstring);         //send
+                    _result = _pipeCommandString.ReadString();           //receive
+                }
             }
 
             return _result;
