@@ -22,7 +22,16 @@ namespace Interop
             len = ioStream.ReadByte() * 256;
             len += ioStream.ReadByte();
             byte[] inBuffer = new byte[len];
-            ioStream.Read(inBuffer, 0, len);
+            int offset = 0;
+            while (offset < len)
+            {
+                int read = ioStream.Read(inBuffer, offset, len - offset);
+                if (read <= 0)
+                {
+                    break;
+                }
+                offset += read;
+            }
 
             return streamEncoding.GetString(inBuffer);
         }
@@ -49,13 +58,15 @@ namespace Interop
         public static string SendAndReceive(string _pipe, string _sendstring, string _identifier)
         {
             string retval = "";
-            NamedPipeClientStream pipe = new NamedPipeClientStream(".", _pipe, PipeDirection.InOut, PipeOptions.None, TokenImpersonationLevel.Impersonation);
-            pipe.Connect(TIMEOUT);
-            PipeCommandString pipeIO = new PipeCommandString(pipe);
-            if(pipeIO.ReadString() == _identifier)
+            using (NamedPipeClientStream pipe = new NamedPipeClientStream(".", _pipe, PipeDirection.InOut, PipeOptions.None, TokenImpersonationLevel.Impersonation))
             {
-                pipeIO.WriteString(_sendstring);
-                retval = pipeIO.ReadString();
+                pipe.Connect(TIMEOUT);
+                PipeCommandString pipeIO = new PipeCommandString(pipe);
+                if(pipeIO.ReadString() == _identifier)
+                {
+                    pipeIO.WriteString(_sendstring);
+                    retval = pipeIO.ReadString();
+                }
             }
             return retval;
         }
