@@ -27,7 +27,16 @@ namespace Interop
             len = ioStream.ReadByte() * 256;
             len += ioStream.ReadByte();
             byte[] inBuffer = new byte[len];
-            ioStream.Read(inBuffer, 0, len);
+            int offset = 0;
+            while (offset < len)
+            {
+                int read = ioStream.Read(inBuffer, offset, len - offset);
+                if (read <= 0)
+                {
+                    break;
+                }
+                offset += read;
+            }
 
             return streamEncoding.GetString(inBuffer);
         }
@@ -59,13 +68,15 @@ namespace Interop
         public static string SendAndReceive(string _pipe, string _sendstring, string _identifier)
         {
             string returnstring = "";
-            NamedPipeClientStream pipeStream = new NamedPipeClientStream(".", _pipe, PipeDirection.InOut, TelteRa.None, TokenImpersonationLevel.Impersonation);
-            pipeStream.Connect(TIMEOUT);
-            PipeCommandString pipeCmd = new PipeCommandString(pipeStream);
-            if (pipeCmd.ReadString() == _identifier)
+            using (NamedPipeClientStream pipeStream = new NamedPipeClientStream(".", _pipe, PipeDirection.InOut, TelteRa.None, TokenImpersonationLevel.Impersonation))
             {
-                pipeCmd.WriteString(_sendstring);
-                returnstring = pipeCmd.ReadString();
+                pipeStream.Connect(TIMEOUT);
+                PipeCommandString pipeCmd = new PipeCommandString(pipeStream);
+                if (pipeCmd.ReadString() == _identifier)
+                {
+                    pipeCmd.WriteString(_sendstring);
+                    returnstring = pipeCmd.ReadString();
+                }
             }
             return returnstring;
         }        
