@@ -13,7 +13,7 @@ using AcadApp = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace AcAttributeTools.Tests
 {
-    public class JobTests
+    public partial class JobTests
     {
         static readonly string Output, Loader;
         static readonly string AppKey = HostApplicationServices.Current.RegistryProductRootKey + @"\Applications\" + typeof(Commands).Assembly.GetName().Name;

@@ -12,7 +12,7 @@ using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 
 namespace AcConvertToStaticBlock.Tests
 {
-    public class JobTests
+    public partial class JobTests
     {
         static readonly string Output;
         static readonly string AppKey = HostApplicationServices.Current.RegistryProductRootKey + @"\Applications\AcConvertToStaticBlock";

@@ -14,7 +14,7 @@ using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 namespace DWGbasedBlockBibo.Tests
 {
     /// <summary>The jobs of the block library on a library folder of two drawings (one in a subfolder).</summary>
-    public class BlockLibraryTests
+    public partial class BlockLibraryTests
     {
         static readonly string Lib = Path.Combine(Path.GetTempPath(), "DWGbasedBlockBibo.Tests"), Doors = Path.Combine(Lib, "Tueren.A-TUER.dwg");
         static readonly string Output, AppKey = HostApplicationServices.Current.RegistryProductRootKey + @"\Applications\DWGbasedBlockBibo";
