@@ -199,7 +199,7 @@ namespace AcObjectExtensions
                         }
                         _Ende--;
                     }
-                    catch { }
+                    catch { cp++; }
                 }
             }
             return;
