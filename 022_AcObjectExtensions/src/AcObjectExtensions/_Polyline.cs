@@ -200,6 +200,7 @@ namespace AcObjectExtensions
                 }
                 catch
                 {
+                    currentParam += 1;
                 }
             }
         }
