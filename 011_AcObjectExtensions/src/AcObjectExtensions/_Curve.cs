@@ -21,9 +21,8 @@ namespace AcObjectExtensions
         {
             DBObjectCollection rc = new DBObjectCollection();
 
-            // ExtendBoth also counts points where the extensions of either element would cross, so
-            // a split can fall where the elements themselves do not meet.
-            Point3dCollection pntC = _SplitAtElement.dtIntersectWith(_cc, Intersect.ExtendBoth);
+            // OnBothOperands counts only points where the elements themselves meet.
+            Point3dCollection pntC = _SplitAtElement.dtIntersectWith(_cc, Intersect.OnBothOperands);
             if (pntC.Count > 0)
             {
                 DoubleCollection _paramsCollection;
@@ -61,8 +60,8 @@ namespace AcObjectExtensions
                 {
                     // A point whose parameter lookup throws is dropped and gets no parameter.
                     _currentParameter = _cc.GetParameterAtPoint(currentPoint);
-                    _parameters.Add(_currentParameter);
                     _parameterPointHashtable.Add(_currentParameter, currentPoint);
+                    _parameters.Add(_currentParameter);
                 }
                 catch
                 {
