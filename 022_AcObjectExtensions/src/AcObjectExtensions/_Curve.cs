@@ -10,14 +10,12 @@ namespace AcObjectExtensions
     public static class _Curve
     {
         /// <summary>
-        /// Intersections are taken with both curves extended, so crossings on the extension of
-        /// either curve are found too. Points that do not lie on this curve are dropped when the
-        /// parameters are read.
+        /// Intersections are taken only where both curves themselves cross.
         /// </summary>
         public static DBObjectCollection dtSplitAt(this Curve _cc, Transaction _tr, Curve _SplitAtElement)
         {
             DBObjectCollection _Out = new DBObjectCollection();
-            Point3dCollection _pnt3d_TMP = dtIntersectWith(_SplitAtElement, _cc, Autodesk.AutoCAD.DatabaseServices.Intersect.ExtendBoth);
+            Point3dCollection _pnt3d_TMP = dtIntersectWith(_SplitAtElement, _cc, Autodesk.AutoCAD.DatabaseServices.Intersect.OnBothOperands);
             if (_pnt3d_TMP.Count >0)
             {
                 DoubleCollection _docCollParam = new DoubleCollection();
@@ -62,11 +60,11 @@ namespace AcObjectExtensions
                     // A point that is not on the curve makes this call throw, and that point is
                     // skipped.
                     pnt_TMP_PARAM = _cc.GetParameterAtPoint(pnt);
-                    _lPARAM.Add(pnt_TMP_PARAM);
                     // Hashtable.Add throws on a key that is already present, so two points with
                     // the same parameter throw here and the catch skips the second one. This also
                     // keeps the list free of repeated parameters.
                     _PNT_PARAM.Add(pnt_TMP_PARAM, pnt);
+                    _lPARAM.Add(pnt_TMP_PARAM);
                 }
                 catch
                 {
