@@ -430,9 +430,9 @@ namespace AcObjectExtensions
             //Copy list because Last Point is the same. Because of Asociative Source
             int length = _points.Count;
 
-            // Exact comparison, unlike the tolerant check above. After that append it normally
-            // finds the list already closed, so no extra slot is added.
-            if (_points[0] != _points[length - 1])
+            // Same tolerance as the check above, so after it the list counts as closed and no
+            // extra slot is added.
+            if (!_points[0].dtIsEqualTo(_points[length - 1], 0.000001))
             {
                 length += 1;
             }
