@@ -461,9 +461,8 @@ namespace AcObjectExtensions
             Single _angle = 0;
             // Polygon mit Identischer End- und Startcoo erzwingen
             int n = _points.Count;
-            // Exact comparison here, unlike the tolerant check above; after that append the two
-            // points are identical, so n normally stays at Count.
-            if (_points[0] != _points[n-1])
+            // Same tolerance as the check above, so after it n stays at Count.
+            if (!_points[0].dtIsEqualTo(_points[n-1], 1e-06))
             {
                 n += 1;
             }
