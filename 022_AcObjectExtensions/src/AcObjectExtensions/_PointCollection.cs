@@ -467,7 +467,7 @@ namespace AcObjectExtensions
 
             // There should be a first and last point that is the same.  If not, make it so.
 
-            if (_points[0] != _points[count - 1]) count++;
+            if (!_points[0].dtIsEqualTo(_points[count - 1], 1e-06)) count++;
 
             // Take the poLine and adds the first point to its last vertext
 
