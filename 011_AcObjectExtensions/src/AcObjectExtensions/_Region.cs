@@ -113,7 +113,7 @@ namespace AcObjectExtensions
                     }
                     if (nOthers > 0 && dbObjColEx.Count > 0)
                     {
-                        foreach (DBObject dbObj in dbObjColEx)
+                        foreach (DBObject dbObj in dbObjColEx.Cast<DBObject>().ToList())
                         {
                             Region reg1 = dbObj as Region;
                             if (reg1 == null)
