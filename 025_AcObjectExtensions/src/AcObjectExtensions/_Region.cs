@@ -4,6 +4,7 @@ using Autodesk.AutoCAD.Geometry;
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace AcObjectExtensions
 {
@@ -114,7 +115,7 @@ namespace AcObjectExtensions
 					}
 					if (numClosed > 0 && objSet.Count > 0)
 					{
-						foreach (DBObject obj in objSet)
+						foreach (DBObject obj in objSet.Cast<DBObject>().ToList())
 						{
 							Region r = obj as Region;
 							if (r != null)
