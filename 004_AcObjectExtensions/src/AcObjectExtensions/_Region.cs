@@ -35,7 +35,7 @@ namespace AcObjectExtensions
             // Exploding gives the region's edge curves, or sub-regions for a region made of
             // several parts.
             reg.Explode(exRegCol);
-            using (Plane plane = new Plane(new Point3d(0, 0, 0), reg.Normal))
+            using (Plane plane = reg.GetPlane())
             {
                 // Each pass takes closed curves straight over and chains open curves into one
                 // polyline. Passes repeat until only non-curves remain or nothing is left.
@@ -75,9 +75,8 @@ namespace AcObjectExtensions
                         Curve cvCurrent = exRegCol[openIndex] as Curve;
                         Polyline pline = new Polyline();
                         pline.SetPropertiesFrom(reg);
-                        // Points are flattened into a plane through the origin with the region's
-                        // normal. The transform below moves the finished polyline back to world
-                        // coordinates.
+                        // Points are flattened into the region's plane. The transform below moves
+                        // the finished polyline back to world coordinates.
                         pline.AddVertexAt(pline.NumberOfVertices, cvCurrent.StartPoint.Convert2d(plane),
                             BulgeFromCurve(cvCurrent, false), 0, 0);
                         pline.AddVertexAt(pline.NumberOfVertices, cvCurrent.EndPoint.Convert2d(plane), 0, 0, 0);
