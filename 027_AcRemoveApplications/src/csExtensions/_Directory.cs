@@ -368,9 +368,9 @@ namespace csExtensions
         private static string dtGetBaseName(this string _fileFullPath)
         {
             string fix   = _fileFullPath.dtGetExtension();
-            // The dot is counted in the length to strip: "f.txt" has extension ".txt" (4) plus 1,
-            // leaving "f".
-            int    len   = fix != null && fix != "" ? fix.Length + 1 : 0;
+            // The extension includes the dot, so its length alone is stripped: "f.txt" has
+            // extension ".txt" (4), leaving "f".
+            int    len   = fix != null && fix != "" ? fix.Length : 0;
             string fName = _fileFullPath.dtGetName();
 
             return fName.Substring(0,fName.Length - len);
@@ -409,15 +409,15 @@ namespace csExtensions
         }        
 
         /// <summary>
-        /// Splitting "\\srv\share" gives empty leading entries, so structur[0] is empty for a UNC
-        /// path. The host name is found only when the input lacks the leading backslashes.
+        /// Splitting "\\srv\share" gives "", "", "srv", "share", so the host name is structur[2].
+        /// A path that does not start with "\\" gives null.
         /// </summary>
         private static string dtGetUNCBase(this string _fileFullPath){
 
             string[] structur = _fileFullPath.dtGetStructure();
 
-            return structur == null || structur.Length == 0 ? null
-                                                            : @"\\" + structur[0];
+            return structur == null || structur.Length < 3 || !_fileFullPath.StartsWith(@"\\") ? null
+                                                            : @"\\" + structur[2];
         }
 
         private static string[] dtGetStructure(this string _fileFullPath){
