@@ -40,8 +40,8 @@ namespace csExtensions
 
             foreach (string _t in _Trennzeichen)
             {
-                _Ret = _Ret.Replace(_searchAfter + _t, _replaceWith + _t);
-                _Ret = _Ret.Replace(_t + _searchAfter, _t + _replaceWith);
+                if (_Ret.StartsWith(_searchAfter + _t, StringComparison.Ordinal)) _Ret = _replaceWith + _Ret.Substring(_searchAfter.Length);
+                if (_Ret.EndsWith(_t + _searchAfter, StringComparison.Ordinal)) _Ret = _Ret.Substring(0, _Ret.Length - _searchAfter.Length) + _replaceWith;
                 foreach (string _trennzeichen in _Trennzeichen)
                 {
                     // Covers a word with a separator on both sides, e.g. ".ab," where "ab" is
