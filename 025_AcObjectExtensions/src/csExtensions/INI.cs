@@ -53,7 +53,12 @@ namespace csExtensions
             Dictionary<String, Dictionary<String, String>> _Ret_INI = new Dictionary<string, Dictionary<string, string>>();
 
             Dictionary<string, string> _Elements;
-            foreach (String _sStr in INIGetSections())
+            String[] _Sections = INIGetSections();
+            if (_Sections == null)
+            {
+                return _Ret_INI;
+            }
+            foreach (String _sStr in _Sections)
             {
 
                 _Elements = new Dictionary<string, string>();
@@ -254,7 +259,7 @@ namespace csExtensions
                             {
                                 // Lines of every section with the matching name are collected, so
                                 // when a section appears twice the first matching key wins.
-                                _KeyVarArrayAll.Add(line.Split(_pChar));
+                                _KeyVarArrayAll.Add(line.Split(_pChar, 2));
                             }
 
 
@@ -269,8 +274,7 @@ namespace csExtensions
                             // shows a message and returns null.
                             if (_a[0].ToUpper() == Key.ToUpper())
                             {
-                                // Returns only the text between the first and second '=', so a
-                                // value containing '=' is cut there.
+                                // Returns all text after the first '=', so a value may contain '='.
                                 return _a[1];
                             }
                         }
