@@ -216,9 +216,7 @@ namespace AcObjectExtensions
 							_ltr.Name = layer_name;
 
 							// vergebe die layerfarbe
-							_ltr.Color = Autodesk.AutoCAD.Colors.Color.FromColorIndex(Autodesk.AutoCAD.Colors.ColorMethod.None, (short)layer_color);
-							// Any failure to add, such as a name the table rejects, is swallowed,
-							// but p_responc is still set to true further down.
+							_ltr.Color = Autodesk.AutoCAD.Colors.Color.FromColorIndex(Autodesk.AutoCAD.Colors.ColorMethod.ByAci, (short)layer_color);
 							try
 							{
 
@@ -229,6 +227,7 @@ namespace AcObjectExtensions
 									// the add.
 									_lt.UpgradeOpen();
 									_lt.Add(_ltr);
+									p_responc = true;
 								}
 								catch { }
 							}
@@ -243,9 +242,6 @@ namespace AcObjectExtensions
 							tr.Commit();
 						}
 						_tm.Dispose();
-						// Also true when the add failed silently; false only when the layer
-						// already existed or an exception reached the outer catch.
-						p_responc = true;
 					}
 				}
 			}
@@ -753,7 +749,7 @@ namespace AcObjectExtensions
 								_ltr.Name = layer_name;
 
 								// vergebe die layerfarbe
-								_ltr.Color = Autodesk.AutoCAD.Colors.Color.FromColorIndex(Autodesk.AutoCAD.Colors.ColorMethod.None, (short)layer_color);
+								_ltr.Color = Autodesk.AutoCAD.Colors.Color.FromColorIndex(Autodesk.AutoCAD.Colors.ColorMethod.ByAci, (short)layer_color);
 								try
 								{
 									// fuege den neuen layer der Tabelle hinzu
