@@ -207,6 +207,7 @@ namespace DTInsertAttribute.Tools.SUBs
                                 // so the write open is held as briefly as possible.
                                 LayTbl.UpgradeOpen();
                                 LayTbl.Add(Layer);
+                                bResult = true;
                             }
                             catch { }
                             finally
@@ -216,13 +217,9 @@ namespace DTInsertAttribute.Tools.SUBs
                             }
                             LayTbl.Close();
                             LayTbl.Dispose();
-                            // bResult is set after the commit, outside the inner try, so it
-                            // reports that the block finished. It does not confirm that Add
-                            // succeeded.
                             Trans.Commit();
                         }
                         TM.Dispose();
-                        bResult = true;
                     }
                 }
             }
