@@ -960,28 +960,36 @@ namespace DTInsertAttribute.Tools.SUBs
     /// <param name="_StartRow">der Beginn der ersten Zeile für einen Export</param>
     private void WriteDatenInRow(Microsoft.Office.Interop.Excel.Worksheet _ws, Hashtable _daten, Hashtable _SortHeader, int _StartRow, int _StartColumn)
     {
-      // Rows are written one after another from _StartRow in Hashtable key order, which is
-      // unsorted. The row keys themselves are never used as positions.
+      // Rows are written one after another from _StartRow in sorted key order. The row keys
+      // themselves are never used as positions.
       int _zeilenAnzahl = _daten.Count;
       Microsoft.Office.Interop.Excel.Range _cells = _ws.Cells;
       ArrayList _toString = new ArrayList();
       _toString.AddRange(_daten.Keys);
+      _toString.Sort();
+      int _minColumn = int.MaxValue;
+      foreach (object _v in _SortHeader.Values)
+      {
+        if ((int)_v < _minColumn) { _minColumn = (int)_v; }
+      }
       int _sortColumn = 0;
       for (int _rowToWrite = _StartRow; _rowToWrite < (_StartRow + _zeilenAnzahl); _rowToWrite++)
       {
         Hashtable _ht = ((Hashtable)(_daten[_toString[_rowToWrite - _StartRow]]));
         ArrayList _Columns = new ArrayList();
         _Columns.AddRange(_ht.Keys);
+        _Columns.Sort();
         int _columnToWrite = 0;
         foreach (Object _Column in _Columns)
         {
-          // A column key whose string form is a header text goes to that header's column; other
-          // keys use their position in key order. Example: with _StartColumn 1, header key 3 lands
-          // in column 4, and the first unmatched key lands in column 1.
+          // A column key whose string form is a header text goes to that header's column, counted
+          // from the lowest header column; other keys use their position in sorted key order.
+          // Example: with _StartColumn 1 and headers from column 1, header key 3 lands in column 3,
+          // and the first unmatched key lands in column 1.
           if (_SortHeader.Count > 0 && _SortHeader.ContainsKey(_Column.ToString()))
           {
             // The header map's value must be a boxed int for this cast.
-            _sortColumn = (int)_SortHeader[_Column.ToString()];
+            _sortColumn = (int)_SortHeader[_Column.ToString()] - _minColumn;
           }
           else
           {
