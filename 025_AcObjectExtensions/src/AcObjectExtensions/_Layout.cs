@@ -72,7 +72,7 @@ namespace AcObjectExtensions
             {
                 // Failures of the clone are swallowed, so the lookup by the old name below is what
                 // fails if nothing was copied.
-                tempDB.WblockCloneObjects(layoutIds,
+                _cLayout.Database.WblockCloneObjects(layoutIds,
                     tempDB.LayoutDictionaryId, mapping,
                     DuplicateRecordCloning.Replace, false);
             }
@@ -95,7 +95,7 @@ namespace AcObjectExtensions
             try
             {
                 // Replace cloning means a layout already named like the new one is overwritten.
-                dBase.WblockCloneObjects(layoutIds,
+                tempDB.WblockCloneObjects(layoutIds,
                     dBase.LayoutDictionaryId, mapping,
                     DuplicateRecordCloning.Replace, false);
             }
