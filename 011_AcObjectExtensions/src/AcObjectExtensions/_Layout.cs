@@ -115,7 +115,7 @@ namespace AcObjectExtensions
                 // not overwritten.
                 _dbTemp.WblockCloneObjects(_ObjIdColl, _dbActual.LayoutDictionaryId, _IDMap, DuplicateRecordCloning.Ignore, false);
             }
-            catch { }
+            catch { _dbTemp.Dispose(); throw; }
 
             _dbTemp.Dispose();
         }
