@@ -80,9 +80,10 @@ namespace AcObjectExtensions
         /// <returns></returns>
         internal static ObjectId dtGetField(this AttributeReference _att)
         {
-            // Returns ObjectId.Null when the ACAD_FIELD dictionary or its TEXT entry is missing.
-            // The attribute must already have an extension dictionary.
+            // Returns ObjectId.Null when the extension dictionary, the ACAD_FIELD dictionary or
+            // its TEXT entry is missing.
             ObjectId fieldsId = ObjectId.Null;
+            if (_att.ExtensionDictionary.IsNull) return fieldsId;
 
             DBDictionary extDict = (DBDictionary)(((DBObject)_att).ExtensionDictionary.Open(OpenMode.ForRead));
 
