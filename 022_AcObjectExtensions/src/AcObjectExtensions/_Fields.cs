@@ -59,12 +59,12 @@ namespace AcObjectExtensions
     } // METHOD
 
     /// <summary>
-    /// Returns ObjectId.Null when the attribute has no field entry; the ExtensionDictionary is
-    /// opened without a check, so it must exist.
+    /// Returns ObjectId.Null when the attribute has no extension dictionary or no field entry.
     /// </summary>
     public static ObjectId dtGetField(this AttributeReference _att)
     {
       ObjectId rObjId = ObjectId.Null;
+      if (_att.ExtensionDictionary.IsNull) return rObjId;
       DBDictionary dict = (DBDictionary)_att.ExtensionDictionary.Open(OpenMode.ForRead);
       if (dict.Contains(fldDictName))
       {
