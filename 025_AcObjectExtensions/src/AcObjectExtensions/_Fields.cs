@@ -104,7 +104,7 @@ namespace AcObjectExtensions
 
         static private int GetDllArchitecture()
         {
-            return 32;
+            return IntPtr.Size * 8;
         }
 
         /// <summary>
