@@ -107,17 +107,17 @@ namespace AcObjectExtensions
 
                     if (intErrCount > 0 && cvs.Count > 0)
                     {
-                        foreach (DBObject dbo in cvs)
+                        for (int j = cvs.Count - 1; j >= 0; j--)
                         {
                             // Regions are among the non-curve objects and are converted to
                             // polylines here rather than joined.
-                            Region reArc = dbo as Region;
+                            Region reArc = cvs[j] as Region;
                             if (reArc != null)
                             {
                                 DBObjectCollection colDBO = reArc.dtConvertToPolylines();
                                 foreach (DBObject dbo1 in colDBO) Result.Add(dbo1);
-                                // Removing inside the foreach over cvs changes the collection
-                                // while it is being enumerated.
+                                // The collection is walked backwards, so removing the region
+                                // does not disturb the items still to visit.
                                 cvs.Remove(reArc);
                             }
                         }
