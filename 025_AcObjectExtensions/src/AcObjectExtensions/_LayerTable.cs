@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.Colors;
@@ -155,9 +156,9 @@ namespace AcObjectExtensions
             LayerFilter lfPfilter = lfTree.Root;
             foreach (string item in _ParentNames)
             {
-                // If a path element is missing, lfPfilter becomes null and the next lookup or the
-                // add below throws a NullReferenceException. There is no catch in this method.
+                // If a path element is missing, nothing is added.
                 lfPfilter = dtLayerFilterSearch(lfPfilter, item, false);
+                if (lfPfilter == null) return;
             }
             // Only an existing direct child blocks creation; a filter with the same name elsewhere
             // in the tree does not.
@@ -365,9 +366,8 @@ namespace AcObjectExtensions
         {
             if (_DeleteIfHasNestedFilters)
             {
-                // Children are removed while NestedFilters is being enumerated, which depends on
-                // the collection tolerating changes during the loop.
-                foreach (LayerFilter lf in _lf.NestedFilters)
+                // The children are copied first, so removing them does not disturb the loop.
+                foreach (LayerFilter lf in _lf.NestedFilters.Cast<LayerFilter>().ToList())
                 {
                     lf.dtLayerFilterDelete(_DeleteIfHasNestedFilters);
                 }
