@@ -156,9 +156,9 @@ namespace AcObjectExtensions
             foreach (string lfName in _ParentNames)
             {
                 // Each name is looked up only among the direct children of the previous level, so
-                // the list is a path from the root. If a name is missing the lookup returns null
-                // and the next step or the add below throws.
+                // the list is a path from the root. If a name is missing nothing is added.
                 lfparent = lfparent.dtLayerFilterSearch(lfName, false);
+                if (lfparent == null) return;
             }
             
             var lf = lfparent.dtLayerFilterSearch(_Name, false);
