@@ -176,7 +176,7 @@ namespace AcObjectExtensions
 
         /// <summary>
         /// Also leaves out dependent names, for example records that come from an external
-        /// reference; the _IncludeXRef flag is not used in the shown code.
+        /// reference; external references themselves only with _IncludeXRef set.
         /// </summary>
         internal static List<string> dtGetBlockNames(this BlockTable _bt, Transaction _tr, bool _IncludeAnonym, bool _IncludeXRef)
         {
@@ -186,7 +186,7 @@ namespace AcObjectExtensions
                 BlockTableRecord _btr = (BlockTableRecord)_tr.GetObject(_id, OpenMode.ForRead);
 
 
-                if (_id.IsValid && !_id.IsErased && !_btr.IsLayout && !_btr.IsFromExternalReference && !_btr.IsFromOverlayReference)
+                if (_id.IsValid && !_id.IsErased && !_btr.IsLayout && (_IncludeXRef || (!_btr.IsFromExternalReference && !_btr.IsFromOverlayReference)))
                 {
                     if (_IncludeAnonym || (!_IncludeAnonym && !_btr.IsAnonymous))
                     {
