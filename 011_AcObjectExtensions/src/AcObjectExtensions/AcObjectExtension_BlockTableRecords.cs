@@ -376,7 +376,7 @@ namespace AcObjectExtensions
                         _btr.AppendEntity(_foundAttrdef);
                         _tr.AddNewlyCreatedDBObject(_foundAttrdef, true);
                         //Eventuelle Einfügeobjekte des Blocks um die neuen Parameter erweitern.
-                        ObjectIdCollection _blRefIds = _btr.GetBlockReferenceIds(false, true);
+                        ObjectIdCollection _blRefIds = _btr.GetBlockReferenceIds(true, true);
                         foreach (ObjectId _Id in _blRefIds)
                         {
                             // A reference that cannot be opened for write or updated is skipped,
