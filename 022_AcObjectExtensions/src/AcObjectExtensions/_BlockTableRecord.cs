@@ -442,7 +442,7 @@ namespace AcObjectExtensions
                         _tr.AddNewlyCreatedDBObject(_ad, true);
 
                         //jetzt alle alten Referenten durchsuchen und neue Atts hinzufügen.
-                        ObjectIdCollection _Ids = _btr.GetBlockReferenceIds(false, true);
+                        ObjectIdCollection _Ids = _btr.GetBlockReferenceIds(true, true);
                         // Every reference to the definition gets a matching attribute reference,
                         // positioned with the reference's block transform.
                         foreach (ObjectId _Oid in _Ids)
