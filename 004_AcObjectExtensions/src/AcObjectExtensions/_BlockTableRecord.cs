@@ -377,7 +377,7 @@ namespace AcObjectExtensions
                         // Existing references get a matching attribute at once, placed through
                         // each reference's block transform, so their attributes stay in step with
                         // the definition.
-                        ObjectIdCollection idsBr = _btr.GetBlockReferenceIds(false, true);
+                        ObjectIdCollection idsBr = _btr.GetBlockReferenceIds(true, true);
 
                         foreach (ObjectId idbr in idsBr)
                         {
