@@ -115,7 +115,7 @@ namespace AcAttributeTools {
                                                         _newBtr.AppendEntity(_acAtt);
                                                         tr.AddNewlyCreatedDBObject(_acAtt, true);
 
-                                                        _refs = _newBtr.GetBlockReferenceIds(false, true);
+                                                        _refs = _newBtr.GetBlockReferenceIds(true, true);
                                                 }
 
                                                 foreach (ObjectId _BrefID in _refs) {
