@@ -193,8 +193,9 @@ namespace AcAttributeTools
                                     _Btr.AppendEntity(_ad);
                                     _Tr.AddNewlyCreatedDBObject(_ad, true);
                                     // Collected after the append, so every insert, including
-                                    // nested ones, gets the new attribute.
-                                    _bRefObjIds = _Btr.GetBlockReferenceIds(false, true);
+                                    // nested ones, gets the new attribute; inserts of the blocks
+                                    // that hold a nested one are not inserts of this block.
+                                    _bRefObjIds = _Btr.GetBlockReferenceIds(true, true);
                                 }
                                 foreach (ObjectId _id in _bRefObjIds)
                                 {
