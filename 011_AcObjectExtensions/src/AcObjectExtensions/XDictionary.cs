@@ -45,6 +45,7 @@ namespace AcObjectExtensions
                             ResultBuffer _rb = _xrec.Data;
                             // Entries are copied in stored order, so positional readers see the
                             // same order the writer used.
+                            if (_rb != null)
                             foreach (TypedValue _tv in _rb)
                             {
                                 xdata.Add(_tv);
