@@ -42,6 +42,7 @@ namespace AcObjectExtensions
               ResultBuffer Data = xRecord.Data;
               // Entries are copied one by one so the returned list does not depend on the
               // Xrecord's own buffer.
+              if (Data != null)
               foreach (TypedValue value in Data)
               {
                 DataOld.Add(value);
@@ -325,7 +326,7 @@ namespace AcObjectExtensions
 
       Transaction tr = _oID.Database.TransactionManager.TopTransaction;
       {
-        Entity ent = (Entity)tr.GetObject(_oID, OpenMode.ForRead);
+        DBObject ent = tr.GetObject(_oID, OpenMode.ForRead);
         _Handle = ent.Handle.ToString();
         ent.Close();
         ent.Dispose();
