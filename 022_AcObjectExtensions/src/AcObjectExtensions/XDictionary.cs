@@ -399,9 +399,8 @@ namespace AcObjectExtensions
             string _tH = "";
             Transaction _ctx = _oID.Database.TransactionManager.TopTransaction;
             {
-                // The cast to Entity throws for ids of non-entity objects such as dictionaries or
-                // table records.
-                Autodesk.AutoCAD.DatabaseServices.Entity _ent = (Autodesk.AutoCAD.DatabaseServices.Entity)(_ctx.GetObject(_oID, OpenMode.ForRead));
+                // Any database object is accepted, including dictionaries or table records.
+                DBObject _ent = _ctx.GetObject(_oID, OpenMode.ForRead);
                 // The handle is written in hexadecimal, which is the form Handle2ObjectID reads
                 // back.
                 _tH = _ent.Handle.ToString();
