@@ -42,6 +42,7 @@ namespace AcObjectExtensions
                             Xrecord oXRecord = (Xrecord)_oTransaction.GetObject(oXRecordID, OpenMode.ForRead);
 
                             ResultBuffer rb = oXRecord.Data;
+                            if (rb != null)
                             foreach (TypedValue tv in rb)
                             {
                                 _returnValues.Add(tv);
@@ -320,12 +321,11 @@ namespace AcObjectExtensions
         public static string ObjectID2Handle(ObjectId _oID)
         {
             string _returnSt = "";
-            // The using block disposes the caller's top transaction, which ends it for any later
-            // call in the same command.
-            using (Transaction _oTransaction = _oID.Database.TransactionManager.TopTransaction)
+            // Works in the caller's top transaction and leaves it open.
+            Transaction _oTransaction = _oID.Database.TransactionManager.TopTransaction;
             {
                 // Zeichnungsobjekt lesend öffnen
-                Entity _myentity = (Entity)_oTransaction.GetObject(_oID, OpenMode.ForRead);
+                DBObject _myentity = _oTransaction.GetObject(_oID, OpenMode.ForRead);
                 // Handle.ToString gives hex digits without a prefix, and Handle2ObjectID reads
                 // that same form back.
                 _returnSt = _myentity.Handle.ToString();
