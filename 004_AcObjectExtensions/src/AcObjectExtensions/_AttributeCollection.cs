@@ -93,9 +93,10 @@ namespace AcObjectExtensions {
         ///<param name="_tr">Managed transaction object.</param>
         ///<param name="_TransMatrix">TransformationMatrix.</param>
         internal static void dtTransformAttributes(this AttributeCollection _atts, Transaction _tr, Autodesk.AutoCAD.Geometry.Matrix3d _TransMatrix) {
-            // Every id is opened for write with no erased check or layer unlock, so an erased
-            // attribute or one on a locked layer makes this throw.
+            // Erased attributes are skipped; there is no layer unlock, so one on a locked layer
+            // makes this throw.
             foreach (ObjectId _attID in _atts) {
+                if (_attID.IsErased) continue;
                 AttributeReference _attRef = (AttributeReference)_tr.GetObject(_attID, OpenMode.ForWrite);
                 _attRef.TransformBy(_TransMatrix);
                 _attRef.Close();
@@ -210,20 +211,21 @@ namespace AcObjectExtensions {
         ///<param name="_atts">Attribute Colleciton.</param>
         ///<param name="_tr">Managed transaction object.</param>
         internal static void dtRemoveFieldLinks(this AttributeCollection _atts, Transaction _tr) {
-            // Reads the displayed values before the fields are removed, keyed by the exact tag, so
-            // they can be written back afterwards.
-            Dictionary<string, string> _oldAttValue = dtGetAttributes(_atts, _tr);
+            // Reads the displayed values before the fields are removed, per attribute, so they can
+            // be written back afterwards.
+            Dictionary<ObjectId, string> _oldAttValue = new Dictionary<ObjectId, string>();
 
             foreach (ObjectId _attID in _atts) {
                 AttributeReference _attr = (AttributeReference)_tr.GetObject(_attID, OpenMode.ForWrite);
+                _oldAttValue[_attID] = _attr.TextString;
                 // Only attributes that actually carry a field are changed.
                 if (_attr.HasFields) _attr.RemoveField();
                 _attr.Close();
             } //for
 
-            // Writing the saved text back keeps what was displayed. With duplicate tags, every
-            // attribute sharing a tag receives the first one's value.
-            _atts.dtSetAttributes(_tr, _oldAttValue);
+            // Writing the saved text back keeps what was displayed.
+            foreach (KeyValuePair<ObjectId, string> _kv in _oldAttValue)
+                ((AttributeReference)_tr.GetObject(_kv.Key, OpenMode.ForWrite)).TextString = _kv.Value;
         } //func
     } //class
 } //namespace
