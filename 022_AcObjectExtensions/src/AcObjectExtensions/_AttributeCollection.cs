@@ -101,7 +101,8 @@ namespace AcObjectExtensions
         {
             foreach (ObjectId _ItemId in _atts)
             {
-                // Unlike the readers, erased ids are not skipped here, and opening one throws.
+                // Erased ids are skipped, as in the readers.
+                if (_ItemId.IsErased) continue;
                 AttributeReference _sourceref = (AttributeReference)_tr.GetObject(_ItemId, OpenMode.ForWrite);
 
                 _sourceref.TransformBy(_TransMatrix);
@@ -236,22 +237,23 @@ namespace AcObjectExtensions
         public static void dtRemoveFieldLinks(this AttributeCollection _atts, Transaction _tr)
         {
             //fix HasFields Bug
-            Dictionary<string, string> _oldvals = _atts.dtGetAttributes(_tr);
+            Dictionary<ObjectId, string> _oldvals = new Dictionary<ObjectId, string>();
             // Each value is read before its field is removed, and written back afterwards, so the
             // attribute keeps its displayed text as plain text. Reading after RemoveField would
             // lose the value.
             foreach (ObjectId _ItemId in _atts)
             {
                 AttributeReference _sourceref = (AttributeReference)_tr.GetObject(_ItemId, OpenMode.ForWrite);
+                _oldvals[_ItemId] = _sourceref.TextString;
                 if (_sourceref.HasFields)
                 {
                     _sourceref.RemoveField();
                 }
             _sourceref.Close();
         }
-        // Uses the case-sensitive dictionary from dtGetAttributes; for duplicate tags, every
-        // attribute gets the first one's text.
-        _atts.dtSetAttributes(_tr, _oldvals);
+        // Each attribute gets its own text back, also where tags repeat.
+        foreach (KeyValuePair<ObjectId, string> _kv in _oldvals)
+            ((AttributeReference)_tr.GetObject(_kv.Key, OpenMode.ForWrite)).TextString = _kv.Value;
         }
         #endregion
 
