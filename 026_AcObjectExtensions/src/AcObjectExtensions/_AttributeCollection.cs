@@ -74,6 +74,7 @@ namespace AcObjectExtensions
             AttributeReference _Att;
             foreach (ObjectId _attId in _atts)
             {
+                if (_attId.IsErased) continue;
                 _Att = (AttributeReference)_tr.GetObject(_attId, OpenMode.ForWrite);
                 _Att.TransformBy(_TransMatrix);
                 _Att.Close();
@@ -170,17 +171,19 @@ namespace AcObjectExtensions
 
         public static void dtRemoveFieldLinks(this AttributeCollection _atts, Transaction _tr)
         {
-            Dictionary<string, string> curValues = dtGetAttributes(_atts, _tr);
+            Dictionary<ObjectId, string> curValues = new Dictionary<ObjectId, string>();
 
             AttributeReference _Att;
             foreach (ObjectId _attId in _atts)
             {
                 _Att = (AttributeReference)_tr.GetObject(_attId, OpenMode.ForWrite);
+                curValues[_attId] = _Att.TextString;
                 if (_Att.HasFields) _Att.RemoveField();
                 _Att.Close();
             }
 
-            dtSetAttributes(_atts, _tr, curValues);
+            foreach (KeyValuePair<ObjectId, string> kv in curValues)
+                ((AttributeReference)_tr.GetObject(kv.Key, OpenMode.ForWrite)).TextString = kv.Value;
         }
     }
 }
