@@ -109,9 +109,12 @@ namespace DT_ACSTD_Controls
                 }
             }
 
-            dlg_openFile.ShowDialog();
-            // Whatever the dialog holds after closing becomes FileName. Writing the text box then
-            // re-runs the enable check in txt_SelectedFile_TextChanged.
+            if (dlg_openFile.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
+            // The chosen file becomes FileName. Writing the text box then re-runs the enable
+            // check in txt_SelectedFile_TextChanged.
             FileName = dlg_openFile.FileName;
             txt_SelectedFile.Text = FileName;
         }
