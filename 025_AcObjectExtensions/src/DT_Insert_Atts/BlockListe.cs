@@ -2745,7 +2745,7 @@ namespace DT_Insert_Atts
                         IsAdded = false;
                     }
                     System.Collections.Hashtable _hsA = (System.Collections.Hashtable)_dat[_keys[i]];
-                    string _sA1 = (string)_keys[i];
+                    string _sA1 = ((string)_keys[i]).ToUpper();
                     if (_hsA.ContainsKey(VonBlock))
                     {
                         // Coming from model space, the product starts at the model space insert
