@@ -113,7 +113,7 @@ namespace AcRemoveApplications
 
         /// <summary>
         /// Clears entries whose objects are zombies (class not loaded) from each dictionary, then
-        /// drops the dictionaries that had such entries from the named objects dictionary.
+        /// drops the dictionaries left empty by that from the named objects dictionary.
         /// </summary>
         private static void RemoveDictionaryObjects(Autodesk.AutoCAD.DatabaseServices.Database _cdb)
         {
@@ -149,7 +149,7 @@ namespace AcRemoveApplications
                             // list above.
                             dbd.Remove(_r);
                         }
-                        if (_toRemove.Count > 0)
+                        if (_toRemove.Count > 0 && dbd.Count == 0)
                             clean_me.Add(dbdictid);
                     }
 
