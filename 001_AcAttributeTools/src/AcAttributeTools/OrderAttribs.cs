@@ -172,7 +172,7 @@ namespace AcAttributeTools
                            newAttDef = (AttributeDefinition)((Entity)myNotAppliedAttdef[attdef]).Clone();
                            myBlock.AppendEntity(newAttDef);
                            myTrans.AddNewlyCreatedDBObject(newAttDef, true);
-                           btrIds = myBlock.GetBlockReferenceIds(false, true);
+                           btrIds = myBlock.GetBlockReferenceIds(true, true);
                        }
 
                        foreach (ObjectId id in btrIds)
