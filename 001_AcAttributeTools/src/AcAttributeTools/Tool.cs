@@ -47,10 +47,11 @@ namespace AcAttributeTools
 
 
             MovingUnit movableItem = new MovingUnit();
-            // The prompt repeats until at least one attribute of the given insert is picked. Picks
-            // on other inserts are ignored, so this loop ends only after a valid pick.
-            while (movableItem.Attributes.Count == 0)
-                movableItem = Tool.selectMovingAttributesFromBlock(out _attObjectId, _blockObjectId, _blockName);
+            // Picks on other inserts are ignored; with no attribute of the given insert picked the
+            // config stays as it is.
+            movableItem = Tool.selectMovingAttributesFromBlock(out _attObjectId, _blockObjectId, _blockName);
+            if (movableItem.Attributes.Count == 0)
+                return _cfg;
 
             _cfg.MovingUnits.Add(movableItem);
 
@@ -111,10 +112,10 @@ namespace AcAttributeTools
             {
                 string msg = Res.edSelectInsertForMoving;
 
-                // Asking again until a name comes back means a cancelled pick does not leave the
-                // command. The user must pick an insert.
-                while (blockName == "")
-                    blockName = Tool.selectBlock(msg, _cfg.MovingUnits, out blockObjectId);
+                // A cancelled pick returns an empty name and ends the command.
+                blockName = Tool.selectBlock(msg, _cfg.MovingUnits, out blockObjectId);
+                if (blockName == "")
+                    return;
 
                 List<string> attList = _cfg.getAttributeList(blockName);
                 // A null list means no moving unit exists yet for this block name, so the user is
@@ -122,6 +123,8 @@ namespace AcAttributeTools
                 if (attList == null)
                 {
                     _cfg = addToConfig(_cfg, out attObjectId, blockObjectId, blockName);
+                    if (_cfg.getAttributeList(blockName) == null)
+                        return;
                 }
                 using (Transaction tr = ToolMain.mInitialize._ed.Document.Database.TransactionManager.StartTransaction())
                 {
@@ -197,6 +200,8 @@ namespace AcAttributeTools
                 {
                     using (AttributeReference attRef = _BlockReference.dtGetAttributeObject(_blockRef, tr, s, false))
                     {
+                        if (attRef == null)
+                            continue;
 
                         if (!fvalue)
                         {
