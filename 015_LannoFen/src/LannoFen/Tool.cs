@@ -191,6 +191,8 @@ namespace LannoFen
                                     }
                                 }
                                 MInsertBlock mInsert = (MInsertBlock)ent;
+                                mInsert.Columns = 1;
+                                mInsert.Rows = 1;
                                 mInsert.ExplodeToOwnerSpace();
                                 ent.Erase(true);
                             }
