@@ -31,7 +31,7 @@ namespace AcObjectExtensions
             Scale3d _Scale = _br.ScaleFactors;
             // Non-uniformly scaled references cannot be rebuilt by cloning and transforming the
             // definition entities, so they go through Explode instead. The attributes are not
-            // converted to text here and the reference itself is never erased on this path.
+            // converted to text here.
             if (!_Scale.IsProportional())	// Ungleichmäßige Skalierung
             {
                 AcMain.ErrorHandler.PrintError(new System.Exception(_br.Name + " ungleichmäßig (" + _Scale.X.ToString("#0.###") + " " + _Scale.Y.ToString("#0.###") + " " + _Scale.Z.ToString("#0.###") + ") skaliert. Auflösen nicht vollständig möglich!"));
@@ -71,6 +71,11 @@ namespace AcObjectExtensions
                             {
                             }
                         }
+                    }
+                    // The reference is erased only once Explode has given its parts.
+                    if (_EraseBlockReference)
+                    {
+                        _br.Erase(true);
                     }
                 }
                 catch
