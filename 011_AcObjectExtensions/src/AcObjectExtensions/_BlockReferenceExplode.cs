@@ -177,8 +177,8 @@ namespace AcObjectExtensions
         {
             Database _db = _br.Database;
 
-            // Each level uses the same erase and create flags, so with erasing switched on every
-            // nested reference is erased as well.
+            // Erasing applies only to this reference; nested references belong to shared
+            // definitions and are not erased.
             List<EntitySpatialId> _resultsofrun = _br.dtExplode(_tr, _EraseBlockReference, _CreateNewObjects);
 
             ObjectIdCollection _breIds = new ObjectIdCollection();
@@ -194,7 +194,7 @@ namespace AcObjectExtensions
                     // can be rebuilt afterwards.
                     _brtoo.Add(new BlockReferenceToOwner(_en.ObjectId, _br.ObjectId));
                     // rekursiv wieder abtauchen in den neuen Block 
-                    _BlockReferenceExplode.dtExplodeRecursiv((BlockReference)_en, _tr, _EraseBlockReference, _CreateNewObjects, ref _return, ref _brtoo);
+                    _BlockReferenceExplode.dtExplodeRecursiv((BlockReference)_en, _tr, false, _CreateNewObjects, ref _return, ref _brtoo);
                 }
                 else
                 {
