@@ -653,13 +653,12 @@ namespace AcObjectExtensions
                         if (_delete == true)
                         {
                             // Only references whose tag has no matching definition are erased, and
-                            // only when _delete is true; the text is still written back and the
-                            // object closed afterwards.
+                            // only when _delete is true; the object is closed afterwards.
                             tmp.Erase(true);
                         }
                     }
                     // Textwert wiederherstellen (da Attdef den ursprünglichen Wert zurückschreibt)
-                    tmp.TextString = actTextString;
+                    if (!tmp.IsErased) tmp.TextString = actTextString;
                     tmp.Close();
                 }
             }
