@@ -824,15 +824,15 @@ namespace AcObjectExtensions
                     // only if the import succeeded. Any error is swallowed and false is returned.
                     Database sourcedb = new Database(false, false);
                     // The file is read with FileShare.ReadWrite so another process can keep it
-                    // open. SaveAs then writes to the same path.
+                    // open. The input is closed before SaveAs writes to the same path.
                     sourcedb.ReadDwgFile(_TargetFileName, System.IO.FileShare.ReadWrite, true, "");
                     using (Transaction sourceTr = sourcedb.TransactionManager.StartTransaction())
                     {
                         result = sourcedb.dtImportBlocks(sourceTr, _db, new List<string>() { _BlockNameForExport });
                         sourceTr.Commit();
                     }
-                    if (result) sourcedb.SaveAs(_TargetFileName, DwgVersion.Current);
                     sourcedb.CloseInput(true);
+                    if (result) sourcedb.SaveAs(_TargetFileName, DwgVersion.Current);
                     sourcedb.Dispose();
                 }
                 catch { result = false; }
@@ -2358,7 +2358,7 @@ namespace AcObjectExtensions
                 ObjectIdCollection _objIdCol = _db.dtGetAllObjectIds(_tr, new List<Type>() { typeof(Autodesk.AutoCAD.DatabaseServices.DwfReference) });
                 foreach (ObjectId _id in _objIdCol)
                 {
-                    using (DBObject _dbObj = _tr.GetObject(_id, OpenMode.ForWrite))
+                    using (DBObject _dbObj = _tr.GetObject(_id, OpenMode.ForWrite, false, true))
                     {
                         // erase dwf reference at first...
                         _dbObj.Erase(true);
@@ -2414,7 +2414,7 @@ namespace AcObjectExtensions
                 ObjectIdCollection _objIdCol = _db.dtGetAllObjectIds(_tr, new List<Type>() { typeof(DgnReference) });
                 foreach (ObjectId _id in _objIdCol)
                 {
-                    using (DBObject _dbObj = _tr.GetObject(_id, OpenMode.ForWrite))
+                    using (DBObject _dbObj = _tr.GetObject(_id, OpenMode.ForWrite, false, true))
                     {
                         // erase dgn reference at first...
                         _dbObj.Erase(true);
@@ -2687,7 +2687,7 @@ namespace AcObjectExtensions
         internal static List<string> dtGetBlocksWithAttribute(this Database _db, List<string> _Attributes, bool _MustHaveAll)
         {
             // With _MustHaveAll the AND variant is used. Otherwise a block qualifies if any one of
-            // the listed tags is present; no wildcard handling is done here.
+            // the listed tags, or a tag matching an entry ending in '*', is present.
             if (_MustHaveAll) { return dtGetBlocksWithAttribute(_db, _Attributes); }
             Dictionary<string, bool> _atrlist = new Dictionary<string, bool>();
             foreach (string _atr in _Attributes)
@@ -2706,9 +2706,15 @@ namespace AcObjectExtensions
                     foreach (ObjectId _attrdefid in _btr)
                     {
                         Entity _atrt = (Entity)_tr.GetObject(_attrdefid, OpenMode.ForRead);
-                        if (_atrt.GetType() == typeof(AttributeDefinition) &&
-                            _atrlist.ContainsKey(((AttributeDefinition)_atrt).Tag.ToUpper()))
-                        { _atrlist[((AttributeDefinition)_atrt).Tag.ToUpper()] = true; }
+                        if (_atrt.GetType() == typeof(AttributeDefinition))
+                        {
+                            foreach (string _Str in _Attributes)
+                            {
+                                if (_Str.ToUpper() == ((AttributeDefinition)_atrt).Tag.ToUpper() || (_Str.EndsWith("*") &&
+                                    ((AttributeDefinition)_atrt).Tag.ToUpper().StartsWith(_Str.Substring(0, _Str.Length - 1).ToUpper())))
+                                { _atrlist[_Str.ToUpper()] = true; }
+                            }
+                        }
                         _atrt.Close();
                     }
                     _btr.Close();
