@@ -199,7 +199,7 @@ namespace AcObjectExtensions
 				// Speichern und löschen der Bitmap
 				try
 				{
-					_bit.Save(TargetFile);
+					_bit.Save(TargetFile, ImageFormat.Bmp);
 					created = true;
 
 				}
