@@ -223,6 +223,8 @@ namespace AcObjectExtensions
                 }
                 catch
                 {
+                    if (dbMaster != null) dbMaster.Dispose();
+                    dbMaster = null;
                 }
             }
             // Returns null if the file is missing or cannot be read; the caller owns and must
