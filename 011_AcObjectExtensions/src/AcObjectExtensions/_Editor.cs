@@ -274,11 +274,15 @@ namespace AcObjectExtensions
                     // A database with no default objects, made only to read into. It is not tied
                     // to any open document.
                     _db = new Database(false, true);
-                    // FileShare.None locks the file while it is read. Any read failure is
-                    // swallowed and returns a half-made Database, not null.
+                    // FileShare.None locks the file while it is read. A read failure returns
+                    // null.
                     _db.ReadDwgFile(_FullFileName, FileShare.None, true, "");
                 }
-                catch { }
+                catch
+                {
+                    if (_db != null) _db.Dispose();
+                    _db = null;
+                }
             }
             return _db;
         }
