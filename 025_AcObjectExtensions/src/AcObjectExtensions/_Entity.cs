@@ -101,10 +101,6 @@ namespace AcObjectExtensions {
 						// exist.
 						Curve cE = ((Curve)_ent.Clone());
 						DBObjectCollection colOfCurves = cE.dtSplitAt(_tr, boundingPoly);
-						if (_ent.OwnerId != ObjectId.Null) {
-							_ent.Erase(true);
-							_ent.Close();
-						}
 						foreach (Entity ent in colOfCurves) {
 							Curve curve = (Curve)ent;
 							// Each piece is classified by its midpoint parameter, e.g. params 2..4
@@ -119,10 +115,14 @@ namespace AcObjectExtensions {
 									} else {
 										_EntitiesAussen.Add(ent);
 									}
-								} catch { }
+								} catch { _EntitiesAussen.Add(ent); }
 							}
 						}
-					} catch { }
+						if (_ent.OwnerId != ObjectId.Null) {
+							_ent.Erase(true);
+							_ent.Close();
+						}
+					} catch { _EntitiesAussen.Add(_ent); }
 				} else {
 					if (_ent.GetType() == typeof(DBText)) {
 						OrderTextInnenAußen((DBText)_ent, _PolygonPoints, ref _EntitiesInnen, ref _EntitiesAussen);
@@ -146,6 +146,8 @@ namespace AcObjectExtensions {
 							Hatch hacAussen = (Hatch)_ent.Clone();
 							btr.dtAppendEntity(_tr, hacAussen);
 							DBObjectCollection dboColl = new DBObjectCollection();
+							int countInnen = _EntitiesInnen.Count;
+							int countAussen = _EntitiesAussen.Count;
 							try {
 								//Rgn
 								Region rgnHatchAußen = hacAussen.dtConvertToRegion();
@@ -203,6 +205,12 @@ namespace AcObjectExtensions {
 							} catch {
 								// If any step of the region work throws, the whole hatch goes to
 								// the outside list unchanged.
+								if (!hacAussen.IsErased) {
+									hacAussen.Erase(true);
+									hacAussen.Close();
+								}
+								_EntitiesInnen.RemoveRange(countInnen, _EntitiesInnen.Count - countInnen);
+								_EntitiesAussen.RemoveRange(countAussen, _EntitiesAussen.Count - countAussen);
 								_EntitiesAussen.Add((Hatch)hacZiel.Clone());
 							} finally {
 								foreach (DBObject dbo in dboColl) {
