@@ -193,6 +193,8 @@ namespace AcObjectExtensions
                             Hatch aHatch2 = (Hatch)aHatch.Clone();
                             btr.dtAppendEntity(_tr, aHatch2);
                             DBObjectCollection coll = new DBObjectCollection();
+                            int countInnen = _EntitiesInnen.Count;
+                            int countAussen = _EntitiesAussen.Count;
                             try
                             {
                                 Region aHatchRegion = aHatch2.dtConvertToRegion();
@@ -243,6 +245,9 @@ namespace AcObjectExtensions
                             {
                                 // If any region or boolean step throws, an unmodified clone of the
                                 // hatch goes to the outside list.
+                                if (!aHatch2.IsErased) { aHatch2.Erase(true); aHatch2.Close(); }
+                                _EntitiesInnen.RemoveRange(countInnen, _EntitiesInnen.Count - countInnen);
+                                _EntitiesAussen.RemoveRange(countAussen, _EntitiesAussen.Count - countAussen);
                                 _EntitiesAussen.Add((Hatch)aHatch.Clone());
                             }
                             finally { foreach (DBObject item in coll) { item.Erase(true); item.Close(); } }
