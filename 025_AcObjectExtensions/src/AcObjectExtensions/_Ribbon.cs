@@ -389,7 +389,7 @@ namespace AcObjectExtensions
                 {
                     if (rtira.GetType() == typeof(RibbonRowPanel))
                     {
-                        if (((RibbonRowPanel)rtira).Name.StartsWith("ZENVEVEX-Textphrasen"))
+                        if ((((RibbonRowPanel)rtira).Name ?? "").StartsWith("ZENVEVEX-Textphrasen"))
                         {
                             rRowPanel = (RibbonRowPanel)rtira;
                         }
@@ -413,7 +413,7 @@ namespace AcObjectExtensions
                     iNum ++;
                     if (rtira.GetType() == typeof(RibbonRowPanel))
                     {
-                        if (((RibbonRowPanel)rtira).Name.StartsWith("ZENVEVEX-Textphrasen"))
+                        if ((((RibbonRowPanel)rtira).Name ?? "").StartsWith("ZENVEVEX-Textphrasen"))
                         {
                             rRowPanel = (RibbonRowPanel)rtira;
                             iFNstart = iNum;
