@@ -11,8 +11,8 @@ namespace AcObjectExtensions
     internal static class _MText
     {
         /// <summary>
-        /// Backslashes are doubled so the result can be written back as contents without being read
-        /// as format codes; lines join with the paragraph code or nothing.
+        /// Backslashes are doubled and braces escaped so the result can be written back as contents
+        /// without being read as format codes; lines join with the paragraph code or nothing.
         /// </summary>
         internal static string dtGetTextSting(this MText _mText, bool _IncludeLineBreak)
         {
@@ -22,7 +22,7 @@ namespace AcObjectExtensions
             bool first = true;
             foreach (string tString in lines) 
             {
-                nString += (first ? "" : _IncludeLineBreak ? "\\P" : "") + tString.Replace(@"\", "\\\\");
+                nString += (first ? "" : _IncludeLineBreak ? "\\P" : "") + tString.Replace(@"\", "\\\\").Replace("{", "\\{").Replace("}", "\\}");
                 first = false;
             }
             
