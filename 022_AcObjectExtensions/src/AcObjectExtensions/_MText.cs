@@ -21,7 +21,7 @@ namespace AcObjectExtensions
 
             foreach (string _s in _sOrgArr)
             {
-                _sText += (!_First ? _IncludeLineBreak ? "\\P" : "" : "") + _s.Replace("\\", "\\\\");
+                _sText += (!_First ? _IncludeLineBreak ? "\\P" : "" : "") + _s.Replace("\\", "\\\\").Replace("{", "\\{").Replace("}", "\\}");
                 _First = false;
             }
             return _sText;
