@@ -43,8 +43,8 @@ namespace AcObjectExtensions
             List<Entity> cloneEnts = new List<Entity>();
             Scale3d blockScale = _br.ScaleFactors;
             // A non-uniform scale cannot be applied to every entity type by TransformBy, so this
-            // branch uses Explode and lets AutoCAD convert the geometry. The reference is never
-            // erased in this branch, whatever _EraseBlockReference says.
+            // branch uses Explode and lets AutoCAD convert the geometry. The reference is erased
+            // only once Explode has given its parts.
             if (!blockScale.IsProportional())
             {
                 // ungleichmäßig skaliert 
@@ -77,12 +77,16 @@ namespace AcObjectExtensions
                                 BlockTableRecord btr = (BlockTableRecord)_tr.GetObject(_br.OwnerId, OpenMode.ForWrite);
                                 btr.dtAppendEntity(_tr, ent);
                                 btr.Close();
-                                _return.Add(ent);
+                                _return.Add(_CreateNewObjects ? (object)ent.ObjectId : ent);
                             }
                             catch
                             {
                             }
                         }
+                    }
+                    if (_EraseBlockReference)
+                    {
+                        _br.Erase(true);
                     }
                 }
                 catch
@@ -412,7 +416,10 @@ namespace AcObjectExtensions
                     Entity ent = (Entity)_tr.GetObject(id, OpenMode.ForWrite);
                     if (ent.GetType() == typeof(BlockReference))
                     {
-                        ((BlockReference)ent).dtGetClippedObjects(_tr, out _EntitiesAussen, out _EntitiesInnen, _recursiv);
+                        List<Entity> innen, aussen;
+                        ((BlockReference)ent).dtGetClippedObjects(_tr, out innen, out aussen, _recursiv);
+                        _EntitiesInnen.AddRange(innen);
+                        _EntitiesAussen.AddRange(aussen);
                     }
                 }
             }
@@ -426,6 +433,7 @@ namespace AcObjectExtensions
                 // Wenn der Block nicht geclippt ist, werden alle Objekte zurückgegeben
                 foreach (object id in _Entities)
                 {
+                    if (((ObjectId)id).IsErased) continue;
                     Entity ent = (Entity)_tr.GetObject((ObjectId)id, OpenMode.ForWrite);
                     _EntitiesInnen.Add(ent);
                 }
@@ -438,6 +446,7 @@ namespace AcObjectExtensions
                 pm.Start("Clip Objects (" + _Entities.Count.ToString() + ")");
                 foreach (object id in _Entities)
                 {
+                    if (((ObjectId)id).IsErased) { pm.MeterProgress(); continue; }
                     Entity ent = (Entity)_tr.GetObject((ObjectId)id, OpenMode.ForWrite);
                     List<Entity> innen = new List<Entity>();
                     List<Entity> aussen = new List<Entity>();
