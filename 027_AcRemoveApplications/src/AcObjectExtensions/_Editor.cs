@@ -243,7 +243,11 @@ namespace AcObjectExtensions
                     db.ReadDwgFile(_FullFileName,
                       FileShare.None, true, "");
                 }
-                catch { }
+                catch
+                {
+                    if (db != null) db.Dispose();
+                    db = null;
+                }
             }
             return db;
         }
