@@ -156,9 +156,9 @@ namespace AcObjectExtensions
             foreach (string lfName in _ParentNames)
             {
                 // Each name is looked up only among the direct children of the previous level, so
-                // the list is a path from the root. If a name is missing the lookup returns null
-                // and the next step or the add below throws.
+                // the list is a path from the root. If a name is missing nothing is added.
                 lfparent = lfparent.dtLayerFilterSearch(lfName, false);
+                if (lfparent == null) return;
             }
             
             var lf = lfparent.dtLayerFilterSearch(_Name, false);
@@ -383,10 +383,10 @@ namespace AcObjectExtensions
         {
             if (_DeleteIfHasNestedFilters)
             {
-                // Removing a child while iterating the same collection can throw in the loop.
+                // The children are copied first, so removing them does not disturb the loop.
                 // Children are deleted depth first so the count check below can then pass for the
                 // parent.
-                foreach(LayerFilter nlf in _lf.NestedFilters)
+                foreach(LayerFilter nlf in _lf.NestedFilters.Cast<LayerFilter>().ToList())
                     nlf.dtLayerFilterDelete(_DeleteIfHasNestedFilters);
             }
             

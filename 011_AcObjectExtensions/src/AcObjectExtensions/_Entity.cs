@@ -38,6 +38,7 @@ namespace AcObjectExtensions
 
             SpatialFilterDefinition newDefinition = new SpatialFilterDefinition(apt2, Vector3d.ZAxis, 0.0, 0.0, 0.0, true);
             SpatialFilter filt = new SpatialFilter();
+            filt.Definition = newDefinition;
             blnIsinside = _ent.dtIsInside(_tr, _PolygonPoints, filt);
             return blnIsinside;
         }
@@ -147,7 +148,6 @@ namespace AcObjectExtensions
                         // database.
                         Curve aCurv = (Curve)_ent.Clone();
                         DBObjectCollection EntColl = aCurv.dtSplitAt(_tr, Polygon2d);
-                        if (_ent.OwnerId != ObjectId.Null) { _ent.Erase(true); _ent.Close(); }
                         foreach (DBObject _obj in EntColl)
                         {
                             Entity EntInPolygon = (Entity)_obj;
@@ -165,11 +165,12 @@ namespace AcObjectExtensions
                                     if (pointInMiddle.dtIsInside(_PolygonPoints)) { _EntitiesInnen.Add(EntInPolygon); }
                                     else { _EntitiesAussen.Add(EntInPolygon); }
                                 }
-                                catch { }
+                                catch { _EntitiesAussen.Add(EntInPolygon); }
                             }
                         }
+                        if (_ent.OwnerId != ObjectId.Null) { _ent.Erase(true); _ent.Close(); }
                     }
-                    catch { };
+                    catch { _EntitiesAussen.Add(_ent); };
                 }
                 else
                     //is a Text:only separate in _EntitiesInnen und _EntitiesAussen, do not split
@@ -192,6 +193,8 @@ namespace AcObjectExtensions
                             Hatch aHatch2 = (Hatch)aHatch.Clone();
                             btr.dtAppendEntity(_tr, aHatch2);
                             DBObjectCollection coll = new DBObjectCollection();
+                            int countInnen = _EntitiesInnen.Count;
+                            int countAussen = _EntitiesAussen.Count;
                             try
                             {
                                 Region aHatchRegion = aHatch2.dtConvertToRegion();
@@ -242,6 +245,9 @@ namespace AcObjectExtensions
                             {
                                 // If any region or boolean step throws, an unmodified clone of the
                                 // hatch goes to the outside list.
+                                if (!aHatch2.IsErased) { aHatch2.Erase(true); aHatch2.Close(); }
+                                _EntitiesInnen.RemoveRange(countInnen, _EntitiesInnen.Count - countInnen);
+                                _EntitiesAussen.RemoveRange(countAussen, _EntitiesAussen.Count - countAussen);
                                 _EntitiesAussen.Add((Hatch)aHatch.Clone());
                             }
                             finally { foreach (DBObject item in coll) { item.Erase(true); item.Close(); } }

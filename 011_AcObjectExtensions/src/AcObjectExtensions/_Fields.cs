@@ -80,9 +80,10 @@ namespace AcObjectExtensions
         /// <returns></returns>
         internal static ObjectId dtGetField(this AttributeReference _att)
         {
-            // Returns ObjectId.Null when the ACAD_FIELD dictionary or its TEXT entry is missing.
-            // The attribute must already have an extension dictionary.
+            // Returns ObjectId.Null when the extension dictionary, the ACAD_FIELD dictionary or
+            // its TEXT entry is missing.
             ObjectId fieldsId = ObjectId.Null;
+            if (_att.ExtensionDictionary.IsNull) return fieldsId;
 
             DBDictionary extDict = (DBDictionary)(((DBObject)_att).ExtensionDictionary.Open(OpenMode.ForRead));
 
@@ -105,11 +106,11 @@ namespace AcObjectExtensions
             return fieldsId;
         }
         /// <summary>
-        /// Always returns 32, so dtFindLinkedObjectId always takes the Int32 branch.
+        /// Returns 64 in a 64-bit process and 32 otherwise, so dtFindLinkedObjectId takes the matching branch.
         /// </summary>
         private static int GetDllArchitecture() //Gets the needed Dll Archiktecture
         {
-            return 32;
+            return IntPtr.Size * 8;
         }
         /// <summary>
         /// Returns the LinkedObjectId of a Field. Zero if not found

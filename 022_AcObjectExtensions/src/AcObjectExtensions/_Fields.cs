@@ -59,12 +59,12 @@ namespace AcObjectExtensions
     } // METHOD
 
     /// <summary>
-    /// Returns ObjectId.Null when the attribute has no field entry; the ExtensionDictionary is
-    /// opened without a check, so it must exist.
+    /// Returns ObjectId.Null when the attribute has no extension dictionary or no field entry.
     /// </summary>
     public static ObjectId dtGetField(this AttributeReference _att)
     {
       ObjectId rObjId = ObjectId.Null;
+      if (_att.ExtensionDictionary.IsNull) return rObjId;
       DBDictionary dict = (DBDictionary)_att.ExtensionDictionary.Open(OpenMode.ForRead);
       if (dict.Contains(fldDictName))
       {
@@ -92,7 +92,7 @@ namespace AcObjectExtensions
 
     private static int GetDllArchitecture()
     {
-      return 32;
+      return IntPtr.Size * 8;
     }
 
     /// <summary>
@@ -114,7 +114,7 @@ namespace AcObjectExtensions
         // number.
         string TheId = TmpStr1.Remove(idxValueEnd);
         IntPtr ptr;
-        // GetDllArchitecture always returns 32, so the 32-bit parse is the one used.
+        // GetDllArchitecture reports the pointer width of the host process, which selects the parse.
         if (64 == GetDllArchitecture())
         {
           ptr = new IntPtr(System.Convert.ToInt64(TheId));

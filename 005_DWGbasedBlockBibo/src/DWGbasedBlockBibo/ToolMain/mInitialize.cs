@@ -170,6 +170,9 @@ namespace DWGbasedBlockBibo.ToolMain
             _commands.Add(new CommandInfo("LizenzInfo-DWGbasedBlockBibo", "Lizenzinformationen anzeigen", false));
             _commands.Add(new CommandInfo(commands.cmdDWGbasedBlockBiboUnregister, commands.cmdDWGbasedBlockBiboUnregister_Description, false));
 
+            _Application_Idle = new EventHandler(Application_Idle);
+            Application.Idle += _Application_Idle;
+
 
             // Appends to a static list, so loading twice in one session prints every command
             // twice.
@@ -181,20 +184,20 @@ namespace DWGbasedBlockBibo.ToolMain
             _CommandsDisplayed.Add("-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
 
             Database db = HostApplicationServices.WorkingDatabase;
-            // Assumes a document is open at load time; with none open, doc is null and the next
-            // line throws.
+            // With no document open at load time, doc is null and the messages are skipped.
             Document doc = Application.DocumentManager.MdiActiveDocument;
-            Editor ed = doc.Editor;
-            ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
-            ed.WriteMessage("\nNorthwind Software");
-            ed.WriteMessage("\nDWGbasedBlockBibo - Drawing based block library");
-            foreach (string cd in _CommandsDisplayed)
+            if (doc != null)
             {
-                ed.WriteMessage("\n" + cd);
+                Editor ed = doc.Editor;
+                ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
+                ed.WriteMessage("\nNorthwind Software");
+                ed.WriteMessage("\nDWGbasedBlockBibo - Drawing based block library");
+                foreach (string cd in _CommandsDisplayed)
+                {
+                    ed.WriteMessage("\n" + cd);
+                }
+                ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
             }
-            ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
-            _Application_Idle = new System.EventHandler(Application_Idle);
-            Application.Idle += _Application_Idle;
 
 
             {
@@ -242,6 +245,7 @@ namespace DWGbasedBlockBibo.ToolMain
         private void Application_Idle(object sender, EventArgs e)
         {
             Document doc = Application.DocumentManager.MdiActiveDocument;
+            if (doc == null) return;
             Editor _ed = doc.Editor;
             _ed.WriteMessage("\n-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+-+");
             try

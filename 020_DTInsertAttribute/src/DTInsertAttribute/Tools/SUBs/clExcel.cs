@@ -367,9 +367,9 @@ namespace DTInsertAttribute.Tools.SUBs
 
     public Hashtable GetDatenAsHashTable(object _TabSource, bool _FirstRowIsHeader, int MaxEmptyRows, bool ReturnEmptyRows)
     {
-      // Sheet selection: a boxed int picks the sheet at that 1-based position in Sheets, and a
-      // string picks a sheet by name, ignoring case. Null or any other type reads all sheets,
-      // including a boxed long, because the unboxing cast needs exactly int.
+      // Sheet selection: a boxed int picks the sheet at that 1-based position in Sheets (0 reads
+      // all sheets), and a string picks a sheet by name, ignoring case. Null or any other type
+      // reads all sheets, including a boxed long, because the unboxing cast needs exactly int.
       bool _alle = true;
       int _WorkSheetCount = 1;
       int _vonSheet = 0;
@@ -380,7 +380,7 @@ namespace DTInsertAttribute.Tools.SUBs
         {
 
           _vonSheet = (int)_TabSource;
-          _alle = false;                                 // es ist ein Int - also das TabSheetNr Blatt
+          _alle = (_vonSheet == 0);                      // es ist ein Int - also das TabSheetNr Blatt
         }
         catch
         {
@@ -472,7 +472,7 @@ namespace DTInsertAttribute.Tools.SUBs
         {
 
           _vonSheet = (int)_TabSource;
-          _alle = false;                                 // es ist ein Int - also das TabSheetNr Blatt
+          _alle = (_vonSheet == 0);                      // es ist ein Int - also das TabSheetNr Blatt
         }
         catch
         {
@@ -574,7 +574,7 @@ namespace DTInsertAttribute.Tools.SUBs
         {
 
           _vonSheet = (int)_TabSource;
-          _alle = false;                                 // es ist ein Int - also das TabSheetNr Blatt
+          _alle = (_vonSheet == 0);                      // es ist ein Int - also das TabSheetNr Blatt
         }
         catch
         {
@@ -836,7 +836,7 @@ namespace DTInsertAttribute.Tools.SUBs
           try
           {
             _vonSheet = (int)_TabSource;
-            _alle = false;               // es ist ein Int - also das TabSheetNr Blatt
+            _alle = (_vonSheet == 0);    // es ist ein Int - also das TabSheetNr Blatt
           }
           catch
           {
@@ -867,7 +867,7 @@ namespace DTInsertAttribute.Tools.SUBs
           try
           {
             // When several sheets match, the last match wins.
-            foreach (Microsoft.Office.Interop.Excel.Worksheet _ws in this._CurrentWB.Sheets)
+            foreach (Microsoft.Office.Interop.Excel.Worksheet _ws in WriteExcelMappe.Sheets)
             {
               if ((_alle == true) || (_WorkSheetCount == _vonSheet) || (_ws.Name.ToUpper() == _vonSheetName.ToUpper()))
               {
@@ -960,28 +960,36 @@ namespace DTInsertAttribute.Tools.SUBs
     /// <param name="_StartRow">der Beginn der ersten Zeile für einen Export</param>
     private void WriteDatenInRow(Microsoft.Office.Interop.Excel.Worksheet _ws, Hashtable _daten, Hashtable _SortHeader, int _StartRow, int _StartColumn)
     {
-      // Rows are written one after another from _StartRow in Hashtable key order, which is
-      // unsorted. The row keys themselves are never used as positions.
+      // Rows are written one after another from _StartRow in sorted key order. The row keys
+      // themselves are never used as positions.
       int _zeilenAnzahl = _daten.Count;
       Microsoft.Office.Interop.Excel.Range _cells = _ws.Cells;
       ArrayList _toString = new ArrayList();
       _toString.AddRange(_daten.Keys);
+      _toString.Sort();
+      int _minColumn = int.MaxValue;
+      foreach (object _v in _SortHeader.Values)
+      {
+        if ((int)_v < _minColumn) { _minColumn = (int)_v; }
+      }
       int _sortColumn = 0;
       for (int _rowToWrite = _StartRow; _rowToWrite < (_StartRow + _zeilenAnzahl); _rowToWrite++)
       {
         Hashtable _ht = ((Hashtable)(_daten[_toString[_rowToWrite - _StartRow]]));
         ArrayList _Columns = new ArrayList();
         _Columns.AddRange(_ht.Keys);
+        _Columns.Sort();
         int _columnToWrite = 0;
         foreach (Object _Column in _Columns)
         {
-          // A column key whose string form is a header text goes to that header's column; other
-          // keys use their position in key order. Example: with _StartColumn 1, header key 3 lands
-          // in column 4, and the first unmatched key lands in column 1.
+          // A column key whose string form is a header text goes to that header's column, counted
+          // from the lowest header column; other keys use their position in sorted key order.
+          // Example: with _StartColumn 1 and headers from column 1, header key 3 lands in column 3,
+          // and the first unmatched key lands in column 1.
           if (_SortHeader.Count > 0 && _SortHeader.ContainsKey(_Column.ToString()))
           {
             // The header map's value must be a boxed int for this cast.
-            _sortColumn = (int)_SortHeader[_Column.ToString()];
+            _sortColumn = (int)_SortHeader[_Column.ToString()] - _minColumn;
           }
           else
           {
@@ -991,9 +999,8 @@ namespace DTInsertAttribute.Tools.SUBs
           // Text format plus the leading apostrophe stop Excel from converting the value, so 007
           // stays 007 and =A1 is not treated as a formula.
           _r.NumberFormat = "@"; //Format für Text für alle Zellen der Spalte setzen
-          // Values are fetched by the key's string form, so inner tables need keys equal to their
-          // ToString. A null value makes ToString throw.
-          _r.Value2 = "'" + _ht[_Column.ToString()].ToString();
+          // Values are fetched by the column key itself. A null value makes ToString throw.
+          _r.Value2 = "'" + _ht[_Column].ToString();
           _columnToWrite++;
         }
       }

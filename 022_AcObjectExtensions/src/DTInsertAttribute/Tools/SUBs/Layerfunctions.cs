@@ -200,13 +200,14 @@ namespace DTInsertAttribute.Tools.SUBs
                             Layer.Name = layer_name;
                             // The int colour is cast to short, so callers must pass a valid colour
                             // index. Values outside the short range wrap during the cast.
-                            Layer.Color = ACADCOLORS.Color.FromColorIndex(ACADCOLORS.ColorMethod.None, (short)layer_color);
+                            Layer.Color = ACADCOLORS.Color.FromColorIndex(ACADCOLORS.ColorMethod.ByAci, (short)layer_color);
                             try
                             {
                                 // The table is opened for read and upgraded only right before Add,
                                 // so the write open is held as briefly as possible.
                                 LayTbl.UpgradeOpen();
                                 LayTbl.Add(Layer);
+                                bResult = true;
                             }
                             catch { }
                             finally
@@ -216,13 +217,9 @@ namespace DTInsertAttribute.Tools.SUBs
                             }
                             LayTbl.Close();
                             LayTbl.Dispose();
-                            // bResult is set after the commit, outside the inner try, so it
-                            // reports that the block finished. It does not confirm that Add
-                            // succeeded.
                             Trans.Commit();
                         }
                         TM.Dispose();
-                        bResult = true;
                     }
                 }
             }
@@ -757,7 +754,7 @@ namespace DTInsertAttribute.Tools.SUBs
                             {
                                 LayTbl = (LayerTable)LTid.Open(OpenMode.ForRead);
                                 Layer.Name = layer_name;
-                                Layer.Color = ACADCOLORS.Color.FromColorIndex(ACADCOLORS.ColorMethod.None, (short)layer_color);
+                                Layer.Color = ACADCOLORS.Color.FromColorIndex(ACADCOLORS.ColorMethod.ByAci, (short)layer_color);
                                 try
                                 {
                                     LayTbl.UpgradeOpen();
