@@ -14,13 +14,7 @@ namespace ElroLor.Tests
         public void RoomDataToColour_SkipsAStampWithoutTheColourAttribute()
         {
             string cfg = Path.Combine(Path.GetTempPath(), "raum-ohne-nutzung.xml");
-            new AcRaumdatenZuBauteil.Config(cfg)
-            {
-                LayerPolygon = "R", FarbenAttribut = "NUTZUNG",
-                Farben = new List<AcRaumdatenZuBauteil.Farbe> { new AcRaumdatenZuBauteil.Farbe("Rot") { ARGB = -65536 } },
-                Farbzuweisungen = new List<AcRaumdatenZuBauteil.Farbzuweisung> { new AcRaumdatenZuBauteil.Farbzuweisung("Büro", "Rot") }
-            }.WriteXML();
-            AcRaumdatenZuBauteil.Properties.Settings.Default.ConfigFile = cfg;
+            ToolsTests.UseRoomColourConfig(cfg);
             Database db = Open(@"AcadStub drawing 1
 LayerTable
   LayerTableRecord Name=R

@@ -160,10 +160,9 @@ BlockTable
             to.Items.Add(item);
         }
 
-        [Fact]
-        public void RoomDataToColour_HatchesMappedRoomsWithoutIslands_AndConvertsStamps()
+        /// <summary>A room colour configuration (polygons on R, "Büro" in red) written to <paramref name="cfg"/> and made current.</summary>
+        internal static void UseRoomColourConfig(string cfg)
         {
-            string cfg = Path.Combine(Dir, "raum.xml");
             new AcRaumdatenZuBauteil.Config(cfg)
             {
                 LayerPolygon = "R", FarbenAttribut = "NUTZUNG",
@@ -171,6 +170,13 @@ BlockTable
                 Farbzuweisungen = new List<AcRaumdatenZuBauteil.Farbzuweisung> { new AcRaumdatenZuBauteil.Farbzuweisung("Büro", "Rot") }
             }.WriteXML();
             AcRaumdatenZuBauteil.Properties.Settings.Default.ConfigFile = cfg;
+        }
+
+        [Fact]
+        public void RoomDataToColour_HatchesMappedRoomsWithoutIslands_AndConvertsStamps()
+        {
+            string cfg = Path.Combine(Dir, "raum.xml");
+            UseRoomColourConfig(cfg);
             Database db = Open(@"AcadStub drawing 1
 LayerTable
   LayerTableRecord Name=R
