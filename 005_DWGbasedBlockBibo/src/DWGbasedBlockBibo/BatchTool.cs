@@ -155,9 +155,6 @@ namespace DWGbasedBlockBibo
         /// </summary>
         public static void RunToolBatchReallyOpenDocument(bool _SAVEDRAWING = false)
         {
-            // The name of the command in progress is read from the calling document.
-            string _commandCaller = (Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.CommandInProgress);
-
             frmsExtensions.DirectorySelector fds = new frmsExtensions.DirectorySelector("Zeichnungsverzeichnis wählen", "Zeichnungen die bearbeitet werden sollen:");
             
 

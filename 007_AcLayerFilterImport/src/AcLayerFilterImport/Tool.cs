@@ -546,11 +546,6 @@ namespace  AcLayerFilterImport
 							myT.Commit();
 						}
 					}
-					catch(Autodesk.AutoCAD.Runtime.Exception Ex)
-					{
-						retVal = false;
-						ToolMain.mInitialize._ed.WriteMessage( "\nError during copy: " + Ex.Message);
-					}
 					catch(System.Exception Ex)
 					{
 						retVal = false;

@@ -62,12 +62,7 @@ namespace AcAttributeTools
         public static Config addToConfig(Config _cfg, out ObjectId _attObjectId,ObjectId _blockObjectId, string _blockName)
         {
             _attObjectId = new ObjectId();
-            MovingUnit _movingUnit = new MovingUnit();
-            // Attributes starts out empty, so the selection always runs once.
-            if (_movingUnit.Attributes.Count == 0)
-            {
-                _movingUnit = selectMovingAttributesFromBlock(out _attObjectId, _blockObjectId, _blockName);
-            }
+            MovingUnit _movingUnit = selectMovingAttributesFromBlock(out _attObjectId, _blockObjectId, _blockName);
             if (_movingUnit.Attributes.Count == 0) return _cfg;
             _cfg.MovingUnits.Add(_movingUnit);
             return _cfg;
