@@ -76,25 +76,27 @@ namespace ElroLor.Tools.SUBs
         {
             _brScale = br.ScaleFactors;
             _brBasePoint = br.Position;
-            // The rotation angle, not a scale, seeds mScale, so the first default offered in the
-            // prompt is the rotation value.
-            mScale =  br.Rotation;
+            // The block's current X scale seeds mScale, so the first default offered in the
+            // prompt is the existing scale.
+            mScale =  br.ScaleFactors.X;
         }
         /// <summary>
-        /// This overload and the next leave _brBasePoint at the origin, so the distance is measured
-        /// from 0,0,0 rather than from the block.
+        /// This overload and the next set _brBasePoint to the block position, so the distance is
+        /// measured from the block.
         /// </summary>
         public BlockJigScale(BlockReference br, string _message) : base(br)
         {
             _brScale = br.ScaleFactors;
-            mScale = br.Rotation;
+            _brBasePoint = br.Position;
+            mScale = br.ScaleFactors.X;
             mMessage = _message;
         }
         public BlockJigScale(BlockReference br, string _message, Transaction tr) : base(br)
         {
             _tr = tr;
             _brScale = br.ScaleFactors;
-            mScale = br.Rotation;
+            _brBasePoint = br.Position;
+            mScale = br.ScaleFactors.X;
             mMessage = _message;
         }
 
@@ -104,7 +106,7 @@ namespace ElroLor.Tools.SUBs
             JigPromptDistanceOptions jigOpts = new JigPromptDistanceOptions();
             jigOpts.BasePoint = _brBasePoint;
             jigOpts.UseBasePoint = true;
-            // The default is whatever mScale holds: the rotation from the constructor, or the last
+            // The default is whatever mScale holds: the scale from the constructor, or the last
             // value applied by Update.
             jigOpts.DefaultValue = mScale;
             jigOpts.UserInputControls = UserInputControls.Accept3dCoordinates;
