@@ -623,8 +623,8 @@ namespace ElroLor.Tools.SUBs
                 if (_ColumnsBis == null)
                 {
                     // Without bounds, all used columns are read, so the keys run from 1 to
-                    // Columns.Count.
-                    colBis = range.Columns.Count;
+                    // the last used column.
+                    colBis = range.Column + range.Columns.Count - 1;
                 }
                 else
                 {
@@ -634,7 +634,7 @@ namespace ElroLor.Tools.SUBs
 
                 for (int i = colVon; i <= colBis; i++)
                 {
-                    Excel.Range rangedata = (Excel.Range)range[_row, i];
+                    Excel.Range rangedata = (Excel.Range)_ws.Cells[_row, i];
                     // .Text is the formatted display text, not the raw value, so for example a
                     // date comes back exactly as it is shown in the cell.
                     headers.Add(i, rangedata.Text);
@@ -661,7 +661,7 @@ namespace ElroLor.Tools.SUBs
             Excel.Range range = _ws.UsedRange;
             // UsedRange is read once, so Rows.Count and Columns.Count stay the same for the whole
             // loop.
-            for (int i = _startRow; i <= range.Rows.Count; i++)
+            for (int i = _startRow; i <= range.Row + range.Rows.Count - 1; i++)
             {
                 Hashtable tabrow = new Hashtable();
                 //Spalten holen
@@ -675,7 +675,7 @@ namespace ElroLor.Tools.SUBs
                 }
                 if (_ColumnsBis == null)
                 {
-                    colBis = range.Columns.Count;
+                    colBis = range.Column + range.Columns.Count - 1;
                 }
                 else
                 {
@@ -684,7 +684,7 @@ namespace ElroLor.Tools.SUBs
 
                 for (int j = colVon; j <= colBis; j++)
                 {
-                    Excel.Range rangedata = (Excel.Range)range[i, j];
+                    Excel.Range rangedata = (Excel.Range)_ws.Cells[i, j];
 
                     tabrow.Add(j, rangedata.Text);
                 }
@@ -707,7 +707,7 @@ namespace ElroLor.Tools.SUBs
                 }
                 // Stops the loop by moving i past the end. With MaxEmptyRows 0 or less this never
                 // matches, so every used row is read.
-                if (emptyRows == MaxEmptyRows) { i = range.Rows.Count + 1; }
+                if (MaxEmptyRows > 0 && emptyRows == MaxEmptyRows) { i = range.Row + range.Rows.Count; }
 
             }
             return tabblatt;
@@ -795,6 +795,7 @@ namespace ElroLor.Tools.SUBs
                                     // OpenXLS also replaces _CurrentWB, so later calls work on
                                     // this file.
                                     workbook = OpenXLS(_CurrentWB.Application, sFile);
+                                    if (workbook == null) workbook = _xlApp.Workbooks.Add("");
                                 }
                                 else
                                 {
@@ -987,9 +988,9 @@ namespace ElroLor.Tools.SUBs
                     // Text format plus a leading apostrophe keep Excel from turning values into
                     // numbers or dates.
                     oRg.NumberFormat = "@";
-                    // Looked up by k.ToString(), so a row keyed by ints (as GetWorkSheetDaten
-                    // returns) gives null here and ToString throws; only string keys work.
-                    oRg.Value2 = "'"+rowData[k.ToString()].ToString();
+                    // Looked up by the key itself, so rows keyed by ints (as GetWorkSheetDaten
+                    // returns) and rows keyed by strings both work.
+                    oRg.Value2 = "'"+rowData[k].ToString();
 
                     j++;
                 }
