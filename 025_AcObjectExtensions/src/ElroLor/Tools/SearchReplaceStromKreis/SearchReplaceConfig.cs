@@ -80,12 +80,14 @@ namespace ElroLor.Tools.SearchReplaceStromKreis
 
         #region Methods
         /// <summary>
-        /// Neither list is created here, so a freshly written default file has no entries and
-        /// leaves both lists null.
+        /// Both lists are created empty, so a freshly written default file has no entries and
+        /// searches nothing.
         /// </summary>
         private void InitializeNew(bool _CreateStandard, string _cFileName)
         {
             _CurrentFileName = _cFileName;
+            _SearchInAttributes = new List<string>();
+            _SearchTextOnLayers = new List<string>();
 
             Interop.Serialize.ToXMLfile(this, _CurrentFileName);
         }
@@ -181,7 +183,7 @@ namespace ElroLor.Tools.SearchReplaceStromKreis
             else if (_Settings.SR_LastConfigFile != "" && File.Exists(_Settings.SR_LastConfigFile) == false)
             {
                 // The remembered file has gone: a default is written there and returned directly,
-                // with both lists still null.
+                // with both lists empty.
                 _result = new SearchReplaceConfig(true, _Settings.SR_LastConfigFile);
             }
             else
