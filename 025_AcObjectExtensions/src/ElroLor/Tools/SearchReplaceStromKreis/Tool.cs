@@ -203,7 +203,7 @@ namespace ElroLor.Tools.SearchReplaceStromKreis
                 List<Point3dCollection> _SearchBorderList = new List<Point3dCollection>();
 
                 //everything within that border is also part of the UV except the lines from whitin the selected border 
-                foreach (ObjectId _oi in _Ids)
+                foreach (ObjectId _oi in _Ids.Cast<ObjectId>().ToList())
                 {
                     // The first picked boundary is skipped here, otherwise its own contents would
                     // be removed again from the set.
@@ -367,7 +367,7 @@ namespace ElroLor.Tools.SearchReplaceStromKreis
                 List<Point3dCollection> _SearchBorderList = new List<Point3dCollection>();
 
                 //everything within that border is also part of the UV except the lines from whitin the selected border 
-                    foreach (ObjectId _oi in _Ids)
+                    foreach (ObjectId _oi in _Ids.Cast<ObjectId>().ToList())
                     {
                         if (_oi != _BorderPolyLineId)
                         {
@@ -489,9 +489,9 @@ namespace ElroLor.Tools.SearchReplaceStromKreis
             List<Zuordnung> _zs = _daten.Ersetzungstabelle.Where(to => to.UVName.ToUpper() == _UVname.ToUpper()).ToList();
             foreach (Zuordnung _z in _zs)
             {
-                // Entries with a null Von or Nach are skipped, since string.Replace would reject
-                // or misuse them.
-                if (_z.Von != null && _z.Nach != null) { _Content = _Content.Replace(_z.Von, _z.Nach); }
+                // Entries with a null or empty Von or a null Nach are skipped, since string.Replace
+                // would reject or misuse them.
+                if (!string.IsNullOrEmpty(_z.Von) && _z.Nach != null) { _Content = _Content.Replace(_z.Von, _z.Nach); }
             }
             return _Content;
         }
