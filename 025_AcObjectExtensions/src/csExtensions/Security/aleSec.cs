@@ -389,7 +389,6 @@ namespace csExtensions.Security
             {
                 // Decrypt the incoming string
                 var decryptedStream = InternalDecrypt(Convert.FromBase64String(str), keyCrypt);
-                decryptedStream.FlushFinalBlock();
 
                 // Convert to encryted value into a readable string
                 var reader = new StreamReader(decryptedStream);
