@@ -19,7 +19,7 @@ namespace csExtensions
         /// <summary>
         /// Sets characters from the least significant bit upwards, and the result is reversed so
         /// the most significant bit comes first: 5 gives "0…0101". A negative x is shifted
-        /// arithmetically, so the loop never reaches 0 and z runs past 31.
+        /// arithmetically, so the loop stops after all 32 bits are set.
         /// </summary>
         internal static string dtToBinär32String( this int x, bool _reverse= true)
         {
@@ -31,7 +31,7 @@ namespace csExtensions
             }
     
             int z = 0;
-            for (; x != 0; x >>= 1)
+            for (; x != 0 && z < a.Length; x >>= 1)
             {
                 a[z++] = (x & 1) == 1 ? '1' : '0';
             }
