@@ -240,6 +240,7 @@ namespace SYDEFEN.LinkedObjects
                             List<TypedValue> _tvs = _dicEEDs["CIVILPLUSGEABEXTENSION"];
                             _UseHighlightColor = this.GetColorByEEDs(_tvs);
                         }
+                        wd.SubEntityTraits.Color = _UseHighlightColor;
 
                         // The branches below compare exact types, so subclasses of these types
                         // fall through to OtherEnts.
@@ -285,9 +286,8 @@ namespace SYDEFEN.LinkedObjects
                             // overlap the band.
                             txtpt = txtpt.Add(nodX.MultiplyBy(cHei / 2));
                             wd.Geometry.Text(txtpt, Vector3d.ZAxis, txtDir, _ozValue, false, normal);
-                            // The band colour is set only after the band has been drawn, so the
-                            // band uses _HighlightColor and this colour applies to the base
-                            // drawing.
+                            // The band colour is restored after the label, so this colour also
+                            // applies to the base drawing.
                             wd.SubEntityTraits.Color = _UseHighlightColor;
                             ViewHandlingRequired = base.WorldDraw(drawable, wd);
 
@@ -497,7 +497,7 @@ namespace SYDEFEN.LinkedObjects
 
             /// <summary>
             /// Fallback for all other types: fills the extents rectangle and labels its centre.
-            /// Returning false asks for ViewportDraw, while base.WorldDraw is never called here.
+            /// The entity itself is then drawn through base.WorldDraw, whose result is returned.
             /// </summary>
             public virtual bool OtherEnts(Type _ObjectType, WorldDraw wd, object _dimObject, double _txtSize, string _ozValue, TextStyle _normal, short _UseHighlightColor, Drawable drawable)
             {
@@ -525,7 +525,7 @@ namespace SYDEFEN.LinkedObjects
 
                 wd.SubEntityTraits.Color = _UseHighlightColor;
 
-                return false;
+                return base.WorldDraw(drawable, wd);
             }
 
             public override bool IsApplicable(RXObject overruledSubject)
