@@ -124,6 +124,7 @@ namespace SYDEFEN.ToolMain
         public override void miUnHighlight_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             if (!mInitialize._IsLizensiert) { PrisaLor.License.showLicenseError("CivilPLUS"); return; }
+            if (SelectedItem == null) return;
             List<string> _resultNames = new List<string>();
             GetSubNodeNames(SelectedItem, ref _resultNames);
             foreach (var item in _resultNames)
