@@ -201,7 +201,7 @@ namespace SYDEFEN.Utilities
                             //Faktor holen
                             string faktorstr = GetObjectData(ent, _tn,LO_EEDDatenType.EinheitFaktor);
                             if (faktorstr.Trim() == "")
-                                faktorstr = "1.0";
+                                faktorstr = "1";
                             faktor = Convert.ToDouble(faktorstr);
                         }
                         PropertyInfo pi = UnitToEntity.GetPropertyToEntityUnit(_tn.Unit, ent.GetType());
