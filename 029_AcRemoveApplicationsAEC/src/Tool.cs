@@ -87,7 +87,7 @@ namespace AcRemoveApplicationsAEC
 
                 // This second purge runs after the dictionaries are removed. Registrations that
                 // were still referenced by those dictionaries can now be purged too.
-                PurgeDatabase();
+                PurgeDatabase(_cdb);
 
                 tr.Commit();
             }
