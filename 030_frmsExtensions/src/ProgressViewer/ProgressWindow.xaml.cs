@@ -87,6 +87,9 @@ namespace frmsExtensions.ProgressViewer
             {
                 pi.progress = _value;
             }
+            progressItems[_index] = pi;
+            lstProgress.ItemsSource = null;
+            lstProgress.ItemsSource = progressItems;
         }
 
         /// <summary>
