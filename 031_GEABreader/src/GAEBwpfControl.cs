@@ -281,7 +281,7 @@ namespace GEABreader
             foreach (object item in items.Items)
             {
                 childControl = items.ItemContainerGenerator.ContainerFromItem(item) as ItemsControl;
-                if (childControl != null)
+                if (childControl != null && childControl.Items.Count > 0)
                 {
                     childTreeNode = childControl as TreeViewItem;
                     // The level is read from the node's first child and decides whether to expand
