@@ -277,7 +277,7 @@ namespace IniHandling
         public void INIWriteKey(String Section, String Key, String Val)
         {
             // Kommentartrennzeichen
-            char[] Separator = { Convert.ToChar(_CommentSeparator.Substring(0, 1)) };
+            char[] Separator = string.IsNullOrEmpty(_CommentSeparator) ? new char[0] : new char[] { Convert.ToChar(_CommentSeparator.Substring(0, 1)) };
             if (!string.IsNullOrEmpty(_FileName) && File.Exists(_FileName))
             {
                 if (!Section.Equals("") && !Key.Equals(""))
