@@ -39,9 +39,9 @@ namespace calteRia
             //ACAD-5001:409
             try
             {
-                key = key.OpenSubKey("SOFTWARE", true);
-                key = key.OpenSubKey("Autodesk", true);
-                key = key.OpenSubKey("AutoCAD", true);
+                key = key.OpenSubKey("SOFTWARE");
+                key = key.OpenSubKey("Autodesk");
+                key = key.OpenSubKey("AutoCAD");
                 if (Register_DalmeRix.GetSubKeyNamesToUpper(key).Contains(Version.ToString()))
                 {
                     key = key.OpenSubKey(Version.ToString());
