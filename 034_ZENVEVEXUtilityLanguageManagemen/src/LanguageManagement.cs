@@ -130,7 +130,7 @@ namespace ZENVEVEX.Utility.LanguageManagement
 
             string basePath = getTranslatorDBPath();
             //bei der Suche nach der Translator.sdf prüfen ob diese im gleichen Pfad wie die Anwendung liegt
-            if (basePath == "")
+            if (string.IsNullOrEmpty(basePath))
             {
                 // When the registry gives no path, the database is looked for in the "db" folder
                 // next to this assembly.
@@ -550,7 +550,7 @@ namespace ZENVEVEX.Utility.LanguageManagement
                     {
                         string msg = "Die Sprache '{0}' wird nicht unterstützt!";
                         string[] pramters = { lang };
-                        showMessage(msg, pramters, trEn);
+                        showMessage(msg, pramters, trEn, _baseLang);
                     }
                     else
                     {
@@ -593,8 +593,15 @@ namespace ZENVEVEX.Utility.LanguageManagement
             catch (Exception exp)
             {
                 // On any other error the result stays null, and callers have to cope with a null
-                // text.
-                showError(exp, exp.Message, trEn);
+                // text. Texts needed by showMessage and showError fall back to the key itself.
+                if (isErrorMessage)
+                {
+                    _return = key;
+                }
+                else
+                {
+                    showError(exp, exp.Message, trEn);
+                }
             }
 
             return _return;
@@ -808,7 +815,7 @@ namespace ZENVEVEX.Utility.LanguageManagement
                     }
 
                     //ToolStrip mit Inhalt
-                    if (type == typeof(ToolStrip))
+                    if (control is ToolStrip)
                     {
                         translateToolStrip((ToolStrip)(object)control, lang);
                     }
