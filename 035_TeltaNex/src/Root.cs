@@ -115,7 +115,7 @@ namespace TeltaNex
                 FileStream FLTest = null;
                 bool OK = false;
                 // Keeps retrying until the file can be opened for writing, showing each error. If
-                // the file never becomes writable, this loop does not end.
+                // the user cancels at an error, false is returned.
                 while (!OK)
                 {
                     try
@@ -125,7 +125,8 @@ namespace TeltaNex
                     }
                     catch (Exception Ex)
                     {
-                        MessageBox.Show(Ex.Message);
+                        if (MessageBox.Show(Ex.Message, "", MessageBoxButtons.RetryCancel) == DialogResult.Cancel)
+                            return false;
                         OK = false;
                     }
 
