@@ -30,18 +30,18 @@ namespace pxHelper
 
             while (!_bpipeObject)
             {
-                // On cancel no object is opened. The flag stays false, so the user is prompted
+                // Unless the pick is OK no object is opened. The flag stays false, so the user is prompted
                 // again instead of leaving the loop.
-                if (_per.Status != PromptStatus.Cancel)
+                if (_per.Status == PromptStatus.OK)
                 {
                     BlockReference _bRef = (BlockReference)_tr.GetObject(_per.ObjectId, OpenMode.ForRead);
+                    BlockTableRecord _btr = (BlockTableRecord)_tr.GetObject(_bRef.DynamicBlockTableRecord, OpenMode.ForRead);
 
-                    if (pxObjectNames.IsPipeObjectName(_bRef.Name))
+                    if (pxObjectNames.IsPipeObjectName(_btr.Name))
                     {
                         _bpipeObject = true;
                     }
                     // The object came from the caller's transaction, which still owns it.
-                    _bRef.Close();
                 }
 
                 if (_bpipeObject ==false)
