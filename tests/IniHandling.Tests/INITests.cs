@@ -26,5 +26,16 @@ namespace IniHandling.Tests
             Assert.Equal(new[] { "Rahmen", "Text" }, ini.INIGetKeys("Farben"));
             Assert.Equal(new[] { "Pfade", "Farben", "Neu" }, ini.INIGetSections());
         }
+
+        [Fact]
+        public void WritesKeysWithoutCommentSeparator()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "IniHandlingNoSeparator.ini");
+            File.WriteAllText(file, "[Pfade]\r\nPlot=A3\r\n");
+            var ini = new INI { FileName = file };
+
+            ini.INIWriteKey("Pfade", "Plot", "A1");
+            Assert.Contains("Plot=A1", File.ReadAllText(file));
+        }
     }
 }
