@@ -58,9 +58,9 @@ namespace calteRia
             try
             {
                 //---prüfen ob es die AutoCAD-Version zum Registrieren gibt
-                RegistryKey _currAutoCADRegPath = _rootKey.OpenSubKey(@"SOFTWARE", true);
-                _currAutoCADRegPath = _currAutoCADRegPath.OpenSubKey(@"Autodesk", true);
-                _currAutoCADRegPath = _currAutoCADRegPath.OpenSubKey(@"AutoCAD", true);
+                RegistryKey _currAutoCADRegPath = _rootKey.OpenSubKey(@"SOFTWARE");
+                _currAutoCADRegPath = _currAutoCADRegPath.OpenSubKey(@"Autodesk");
+                _currAutoCADRegPath = _currAutoCADRegPath.OpenSubKey(@"AutoCAD");
 
                 //---prüft ob AutoCAD-Version existiert--------------------
                 if (Register_DalmeRix.GetSubKeyNamesToUpper(_currAutoCADRegPath).Contains(Version.ToString()))
