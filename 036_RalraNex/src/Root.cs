@@ -132,7 +132,9 @@ namespace RalraNex
 
                 FileStream File = null;
                 bool TryOpenFile = false;
-                while (TryOpenFile == false && System.IO.File.Exists(NewFileName))
+                int Tries = 0;
+                //wartet bis zu 5 s, danach schlägt das Schreiben fehl
+                while (TryOpenFile == false && System.IO.File.Exists(NewFileName) && Tries++ < 50)
                 {
                     try
                     {
@@ -142,6 +144,7 @@ namespace RalraNex
                     catch (Exception)
                     {
                         TryOpenFile = false;
+                        System.Threading.Thread.Sleep(100);
                     }
                 }
 
