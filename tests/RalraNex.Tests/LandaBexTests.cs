@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
@@ -52,5 +53,34 @@ public class LandaBexTests
         File.Delete(file);
         Assert.True(root.SetObjectToXML(file, root));
         Assert.Contains("<KPB>" + kpb + "</KPB>", File.ReadAllText(file));
+    }
+
+    [Fact]
+    public void Saving_to_a_file_that_cannot_be_written_ends_with_false()
+    {
+        string file = Path.GetTempFileName();
+        using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.None))
+        {
+            var save = System.Threading.Tasks.Task.Run(() => new Root().SetObjectToXML(file, new Root()));
+            Assert.True(save.Wait(30000));
+            Assert.False(save.Result);
+        }
+
+        // the client asks at each error; Cancel ends the save (after three OKs the folder is made)
+        string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+        int shown = 0;
+        var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (s, e) =>
+        {
+            var box = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().LastOrDefault();
+            if (box == null) return;
+            var buttons = box.Controls.OfType<System.Windows.Forms.Button>();
+            if (buttons.Any(b => b.Text.Contains("Cancel"))) buttons.First(b => b.Text.Contains("Cancel")).PerformClick();
+            else { if (++shown == 3) Directory.CreateDirectory(folder); buttons.First().PerformClick(); }
+        };
+        timer.Start();
+        bool saved = new TeltaNex.Root().SetObjectToXML(Path.Combine(folder, "kredits.xml"), new TeltaNex.Root());
+        timer.Stop();
+        Assert.False(saved);
     }
 }
