@@ -51,44 +51,7 @@ namespace SYDEFEN.LinkedObjects
             }
             else if (typeof(Entity).IsAssignableFrom(_ObjectType))
             {
-                Extents3d _ext = ((Entity)_dimObject).GeometricExtents;
-
-                //Rectangle
-
-                Point3d _ptMin = _ext.MinPoint;
-                // The two derived corners take Z = 0, while the min and max corners keep the
-                // extents' Z, so the polygon is flat only when the extents lie at Z = 0.
-                Point3d _ptMax = new Point3d(_ext.MaxPoint.X, _ext.MinPoint.Y, 0);
-                Point3d _ptMax1 = _ext.MaxPoint;
-                Point3d _ptMin1 = new Point3d(_ext.MinPoint.X, _ext.MaxPoint.Y, 0);
-
-                Point3dCollection p = new Point3dCollection();
-                p.Add(_ptMin);
-                p.Add(_ptMax);
-                p.Add(_ptMax1);
-                p.Add(_ptMin1);
-
-                wd.SubEntityTraits.FillType = FillType.FillAlways;
-                wd.Geometry.Polygon(p);
-
-                wd.SubEntityTraits.Color = this.TextColor;
-
-                //Centered Text
-
-                Point3d _txtPos = AcObjectExtensions._Point.dtGetMidPointTo(_ptMin, _ptMax1);
-                // Y axis scaled to half the text height; for a size of 2.5 the text moves up 1.25
-                // from the centre.
-                Vector3d v = Vector3d.XAxis.RotateBy(Math.PI / 2.0, Vector3d.ZAxis).MultiplyBy(_txtSize / 2);
-                _txtPos = _txtPos.Add(v);
-
-                wd.Geometry.Text(_txtPos, Vector3d.ZAxis, Vector3d.XAxis, _ozValue,
-                                  false, _normal);
-
-                // Restores the highlight colour so geometry drawn after this call does not inherit
-                // the text colour.
-                wd.SubEntityTraits.Color = _UseHighlightColor;
-
-                return false;
+                return base.OtherEnts(_ObjectType, wd, _dimObject, _txtSize, _ozValue, _normal, _UseHighlightColor, drawable);
             }
             else
             {
