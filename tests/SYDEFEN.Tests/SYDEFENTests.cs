@@ -188,7 +188,7 @@ namespace SYDEFEN.Tests
             GenericGaebItem pos = Assigned(doc);
             OverrulingFunktions.SetMarkierung(new List<string> { pos.ID }, new Dictionary<string, int> { { pos.ID, 5 } });
             string drawn = string.Join("\n", WorldDraw.Draw(Ent(doc, 0x31)).Drawn);
-            Assert.Matches("^7 filled polygon .*\n7 text .* 01.0010\n5 Line ", drawn);
+            Assert.Matches("^5 filled polygon .*\n7 text .* 01.0010\n5 Line ", drawn);
             Assert.DoesNotContain("filled", WorldDraw.Draw(Ent(doc, 0x33)).Drawn.Single());
 
             OverrulingFunktions.SetMarkierung(new List<string>());
@@ -196,6 +196,19 @@ namespace SYDEFEN.Tests
             OverrulingFunktions.SetMarkierung(new List<string> { pos.ID });
             OverrulingFunktions.ResetMarkierung();
             Assert.DoesNotContain("filled", WorldDraw.Draw(Ent(doc, 0x31)).Drawn.Single());
+        }
+
+        [Fact]
+        public void AMarkedBlockReferenceIsDrawnBelowItsMarking()
+        {
+            Document doc = Open();
+            GenericGaebItem pos = Bill(doc).Items[1].Items[0];
+            Type("#33");
+            Assert.True(LinkedObject.AddLinkedObjectToLVPosition(pos, true));
+            OverrulingFunktions.SetMarkierung(new List<string> { pos.ID }, new Dictionary<string, int> { { pos.ID, 5 } });
+            string drawn = string.Join("\n", WorldDraw.Draw(Ent(doc, 0x33)).Drawn);
+            OverrulingFunktions.ResetMarkierung();
+            Assert.Matches("^5 filled polygon .*\n7 text .* 02.0010\n5 BlockReference ", drawn);
         }
 
         [Fact]
