@@ -170,6 +170,18 @@ namespace SYDEFEN.Tests
         }
 
         [Fact]
+        public void AnObjectWithoutFactorAddsItsPlainLengthInACommaCulture()
+        {
+            Document doc = Open();
+            GenericGaebItem pos = Bill(doc).Items[0].Items[0];
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try { EntityHelpers.SetItemCountAndMeasure(doc.Database, pos, new ObjectIdCollection { Ent(doc, 0x32).ObjectId }, true); }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
+            Assert.Equal(25, double.Parse(pos.Items[0].TotalAssignedUnits));
+        }
+
+        [Fact]
         public void UnassignStripsTheLinkAndSubtractsFromTheTotals()
         {
             Document doc = Open();
