@@ -633,8 +633,8 @@ namespace DTInsertAttribute.Tools.SUBs
       Hashtable _headers = new Hashtable();
       int _cellVon;
       int _cellBis;
-      // Row and column indexes here are relative to UsedRange, not to the sheet. If the used area
-      // starts at C5, index [1, 1] is C5.
+      // Row and column indexes here are sheet rows and columns; UsedRange only gives the last used
+      // column.
       Microsoft.Office.Interop.Excel.Range useRange = _ws.UsedRange;
       if (useRange.Rows.Count > 0)
       {
@@ -649,8 +649,8 @@ namespace DTInsertAttribute.Tools.SUBs
 
         if (_ColumnsBis == null)
         {
-          // The default upper bound is the used width, counted from the used range's first column.
-          _cellBis = useRange.Columns.Count;
+          // The default upper bound is the last used column.
+          _cellBis = useRange.Column + useRange.Columns.Count - 1;
         }
         else
         {
@@ -659,7 +659,7 @@ namespace DTInsertAttribute.Tools.SUBs
 
         for (int _cell = _cellVon; _cell <= _cellBis; _cell++)
         {
-          Microsoft.Office.Interop.Excel.Range _r = (Microsoft.Office.Interop.Excel.Range)useRange[_row, _cell]; //Excel: erste Zeile, alle Spalten
+          Microsoft.Office.Interop.Excel.Range _r = (Microsoft.Office.Interop.Excel.Range)_ws.Cells[_row, _cell]; //Excel: erste Zeile, alle Spalten
           // Text is the cell's displayed, formatted text, not its underlying value.
           _headers.Add(_cell, _r.Text);
         }
@@ -680,7 +680,7 @@ namespace DTInsertAttribute.Tools.SUBs
       Microsoft.Office.Interop.Excel.Range useRange = _ws.UsedRange;
       // The loop ends at the used height; setting the loop variable past that height ends it
       // early.
-      for (int _row = _startRow; _row <= useRange.Rows.Count; _row++)
+      for (int _row = _startRow; _row <= useRange.Row + useRange.Rows.Count - 1; _row++)
       {
         Hashtable _columns = new Hashtable();
         if (_ColumnsVon == null)
@@ -694,7 +694,7 @@ namespace DTInsertAttribute.Tools.SUBs
 
         if (_ColumnsBis == null)
         {
-          _cellBis = useRange.Columns.Count;
+          _cellBis = useRange.Column + useRange.Columns.Count - 1;
         }
         else
         {
@@ -703,7 +703,7 @@ namespace DTInsertAttribute.Tools.SUBs
 
         for (int _col = _cellVon; _col <= _cellBis; _col++)
         {
-          Microsoft.Office.Interop.Excel.Range _r = (Microsoft.Office.Interop.Excel.Range)useRange[_row, _col];
+          Microsoft.Office.Interop.Excel.Range _r = (Microsoft.Office.Interop.Excel.Range)_ws.Cells[_row, _col];
           _columns.Add(_col, _r.Text);
         }
 
@@ -722,10 +722,10 @@ namespace DTInsertAttribute.Tools.SUBs
           _emptyCount = 0;
         }
         // Consecutive empty rows are counted, and a non-empty row resets the count. Example:
-        // MaxEmptyRows 2 with rows 7 and 8 empty stops after row 8.
-        if (_emptyCount == MaxEmptyRows)
+        // MaxEmptyRows 2 with rows 7 and 8 empty stops after row 8; 0 or less reads every used row.
+        if (MaxEmptyRows > 0 && _emptyCount == MaxEmptyRows)
         {
-          _row = useRange.Rows.Count + 1;
+          _row = useRange.Row + useRange.Rows.Count;
         }
       }
       return _lines;
@@ -812,6 +812,7 @@ namespace DTInsertAttribute.Tools.SUBs
               if (System.IO.File.Exists(_filename) == true)
               {
                 WriteExcelMappe = this.OpenXLS(this._CurrentWB.Application, _filename);
+                if (WriteExcelMappe == null) WriteExcelMappe = this._xlApp.Workbooks.Add("");
               }
               else
               {
