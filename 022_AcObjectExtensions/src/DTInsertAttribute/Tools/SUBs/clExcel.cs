@@ -557,7 +557,7 @@ namespace DTInsertAttribute.Tools.SUBs
 
                 if (_ColumnsBis == null)
                 {
-                    _columnBis = _tempRange.Columns.Count;
+                    _columnBis = _tempRange.Column + _tempRange.Columns.Count - 1;
                 }
                 else
                 {
@@ -567,9 +567,8 @@ namespace DTInsertAttribute.Tools.SUBs
                 MicrosoftExcel.Range _c;
                 for (int _col = _columnVon; _col <= _columnBis; _col++)
                 {
-                    _c = _tempRange[_row, _col];
-                    // Header keys are column numbers relative to the used range. Values are the
-                    // displayed cell text.
+                    _c = _ws.Cells[_row, _col];
+                    // Header keys are sheet column numbers. Values are the displayed cell text.
                     _headers.Add(_col, _c.Text);
                 }
             }
@@ -583,10 +582,9 @@ namespace DTInsertAttribute.Tools.SUBs
             int _columnVon, _columnBis;
             MicrosoftExcel.Range _tempRange = _ws.UsedRange;
 
-            // Row and column indices are relative to UsedRange, not to the sheet. If the used
-            // range does not start at A1, row 1 here is the first used row. The loop bound is
-            // re-read from UsedRange on every pass.
-            for (int _row = _startRow; _row <= _tempRange.Rows.Count; _row++)
+            // Row and column indices are sheet rows and columns; UsedRange gives the last used row
+            // and column.
+            for (int _row = _startRow; _row <= _tempRange.Row + _tempRange.Rows.Count - 1; _row++)
             {
                 Hashtable _Row = new Hashtable();
                 if (_ColumnsVon == null)
@@ -600,7 +598,7 @@ namespace DTInsertAttribute.Tools.SUBs
 
                 if (_ColumnsBis == null)
                 {
-                    _columnBis = _tempRange.Columns.Count;
+                    _columnBis = _tempRange.Column + _tempRange.Columns.Count - 1;
                 }
                 else
                 {
@@ -610,14 +608,14 @@ namespace DTInsertAttribute.Tools.SUBs
                 MicrosoftExcel.Range _c;
                 for (int _col = _columnVon; _col <= _columnBis; _col++)
                 {
-                    _c = _tempRange[_row, _col];
+                    _c = _ws.Cells[_row, _col];
                     _Row.Add(_col, _c.Text);
                 } 
                 if(RowEmpty(_Row, _columnVon, _columnBis))
                 {
                     _emptyRowCount++;
                     // Empty rows count toward the stop limit even when they are not returned. The
-                    // keys of returned rows are the range-relative row numbers, so gaps remain
+                    // keys of returned rows are the sheet row numbers, so gaps remain
                     // where empty rows were skipped.
                     if (ReturnEmptyRows) { _TabDaten.Add(_row, _Row); }
                 }
@@ -627,13 +625,13 @@ namespace DTInsertAttribute.Tools.SUBs
                     _emptyRowCount = 0;
                 }
                 // Reading stops once exactly MaxEmptyRows consecutive empty rows have been seen,
-                // because a non-empty row resets the counter. With MaxEmptyRows of 0 or less the
-                // equality never holds after an increment, so every used row is scanned.
-                if (_emptyRowCount == MaxEmptyRows)
+                // because a non-empty row resets the counter. With MaxEmptyRows of 0 or less every
+                // used row is scanned.
+                if (MaxEmptyRows > 0 && _emptyRowCount == MaxEmptyRows)
                 {
                     // The loop is ended by pushing _row past the last used row rather than by
                     // break.
-                    _row = _tempRange.Rows.Count + 1;
+                    _row = _tempRange.Row + _tempRange.Rows.Count;
                 }
             }
             return _TabDaten;
@@ -717,6 +715,7 @@ namespace DTInsertAttribute.Tools.SUBs
 								// OpenXLS also makes the opened workbook the current one for later
 								// calls.
 								_wb = OpenXLS(_CurrentWB.Application, _targetDateiname);
+								if (_wb == null) _wb = _xlApp.Workbooks.Add("");
 							}
 							else
 							{
