@@ -24,9 +24,7 @@ namespace AcObjectExtensions
             {
                 Database _db = _oid.Database;
                 Transaction _oTransaction = _db.TransactionManager.TopTransaction;
-                // The using block disposes the caller's top transaction when the read finishes, so
-                // the caller can't commit through it afterwards.
-                using (_oTransaction)
+                // Works in the caller's top transaction and leaves it open.
                 {
                     DBObject _dbo = _oTransaction.GetObject(_oid, OpenMode.ForRead);
                     if (_dbo.ExtensionDictionary != ObjectId.Null)
@@ -67,7 +65,6 @@ namespace AcObjectExtensions
             {
                 Database _db = _oid.Database;
                 Transaction _oTransaction = _db.TransactionManager.TopTransaction;
-                using (_oTransaction)
                 {
                     DBObject _dbo = _oTransaction.GetObject(_oid, OpenMode.ForWrite);
 
@@ -105,7 +102,6 @@ namespace AcObjectExtensions
         {
             Database _db = _oid.Database;
             Transaction _oTransaction = _db.TransactionManager.TopTransaction;
-            using (_oTransaction)
             {
 
                 DBObject _dbo = _oTransaction.GetObject(_oid, OpenMode.ForWrite);
@@ -129,7 +125,6 @@ namespace AcObjectExtensions
         {
             Database _db = _oid.Database;
             Transaction _oTransaction = _db.TransactionManager.TopTransaction;
-            using (_oTransaction)
             {
 
                 DBObject _dbo = _oTransaction.GetObject(_oid, OpenMode.ForWrite);
