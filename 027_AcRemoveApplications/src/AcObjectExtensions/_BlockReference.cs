@@ -108,7 +108,6 @@ namespace AcObjectExtensions
                         // text shows the reference's values, not the definition defaults.
                         if (obj.GetType() != typeof(AttributeDefinition))
                         {
-                            obj.UpgradeOpen();
                             // A clone is transformed so the block definition itself stays
                             // unchanged. BlockTransform moves it from block coordinates to the
                             // owner's coordinates.
@@ -491,7 +490,7 @@ namespace AcObjectExtensions
         /// <returns></returns>
         internal static Dictionary<string, object> dtGetAttributes(this BlockReference _br, Transaction _tr, bool _AsObjectId)
         {
-            return _br.AttributeCollection.dtGetAttributes(_tr, true);
+            return _br.AttributeCollection.dtGetAttributes(_tr, _AsObjectId);
         }
 
         /// <summary>
@@ -615,7 +614,7 @@ namespace AcObjectExtensions
 
                         // Restoring the saved text keeps the user's value after the definition
                         // settings have been applied.
-                        attref.TextString = attValue;
+                        if (!attref.IsErased) attref.TextString = attValue;
                     }
                 }
             }
