@@ -115,7 +115,6 @@ namespace AcObjectExtensions
                         // definitions as well would place their default texts twice.
                         if (dbObj.GetType() != typeof(AttributeDefinition))
                         {
-                            dbObj.UpgradeOpen();
                             Entity entClone = (Entity)dbObj.Clone();
                             if (entClone.Visible)
                             {
@@ -544,7 +543,7 @@ namespace AcObjectExtensions
         internal static Dictionary<string, object> dtGetAttributes(this BlockReference _br, Transaction _tr, bool _AsObjectId)
         {
             // Hilfsfunktion aufrufen
-            return _br.AttributeCollection.dtGetAttributes(_tr, true);
+            return _br.AttributeCollection.dtGetAttributes(_tr, _AsObjectId);
         }
 
         /// <summary>
