@@ -100,7 +100,6 @@ namespace AcObjectExtensions
                         // values are turned into text further down instead.
                         if (_dbo.GetType() != typeof(AttributeDefinition))
                         {
-                            _dbo.UpgradeOpen();
                             Entity _e = (Entity)_dbo.Clone();
                             if (_e.Visible)
                             {
@@ -467,7 +466,7 @@ namespace AcObjectExtensions
         // Methode - Liefert die Attribute eines Blocks als Dictionary - statt Feldnamen wird die ObjectId genutzt
         internal static Dictionary<string, object> dtGetAttributes(this BlockReference _br, Transaction _tr, bool _AsObjectId)
         {
-            return _br.AttributeCollection.dtGetAttributes(_tr, true);
+            return _br.AttributeCollection.dtGetAttributes(_tr, _AsObjectId);
         }
         
         //*************************************************************************************
