@@ -114,7 +114,6 @@ namespace AcObjectExtensions
                         // Fall:    Kein Attribut vorhandne
                         if (oObject.GetType() != typeof(AttributeDefinition))
                         {
-                            oObject.UpgradeOpen();
                             Entity oNewEntity = (Entity)oObject.Clone();
                             // Current Entity auf sichtbarkeit prüfen
                             // Sichtbar
@@ -580,7 +579,7 @@ namespace AcObjectExtensions
         {
             Dictionary<string, object> retVal = null;
             // Attribut-Collection
-            retVal = _br.AttributeCollection.dtGetAttributes(_tr, true);
+            retVal = _br.AttributeCollection.dtGetAttributes(_tr, _AsObjectId);
             // Rückgabe
             return retVal;
         }
