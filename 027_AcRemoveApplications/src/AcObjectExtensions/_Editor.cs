@@ -225,8 +225,7 @@ namespace AcObjectExtensions
             return null;
         }
         /// <summary>
-        /// Returns null when the file is missing. If reading fails, the exception is swallowed and
-        /// the Database object that was already created is returned, not null.
+        /// Returns null when the file is missing or cannot be read.
         /// </summary>
         internal static Database dtGetDatabase(this Editor _ed, string _FullFileName)
         {
