@@ -106,5 +106,19 @@ DBDictionary
 
             Assert.Equal("ACAD ACAD_PSEXT AEC_PROPS | ACAD_GROUP ACAD_LAYOUT ACAD_PLOTSETTINGS ACAD_PLOTSTYLENAME ACDB_RECOMPOSE_DATA AEC_VARS ASE_INDEX | ACAD,kept - - AEC_PROPS,b ACAD_PSEXT,c - | True", State(db));
         }
+
+        [Fact]
+        public void AecVariant_OnASideDrawing_LeavesTheActiveDrawingAlone()
+        {
+            Database active = OpenActive();
+            string before = State(active);
+            Database side = new Database(false, true);
+            side.ReadDwgFile(Write("AcRemoveApplicationsAecSide.dwg"), FileShare.Read, true, "");
+
+            AcRemoveApplicationsAEC.Tool.RunTool(side);
+
+            Assert.Equal(before, State(active));
+            Assert.Equal("ACAD ACAD_PSEXT AEC_PROPS | ACAD_GROUP ACAD_LAYOUT ACAD_PLOTSETTINGS ACAD_PLOTSTYLENAME ACDB_RECOMPOSE_DATA AEC_VARS ASE_INDEX | ACAD,kept - - AEC_PROPS,b ACAD_PSEXT,c - | True", State(side));
+        }
     }
 }
