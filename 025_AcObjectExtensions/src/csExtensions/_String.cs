@@ -70,8 +70,9 @@ namespace csExtensions
             {
                 if (!_ZahlenChar.Contains(_c[_i]))
                 {
-                    // A minus sign is accepted only at index 0, so "-12" passes and "1-2" fails.
-                    if (_i != 0 || (_i == 0 && _c[_i] != '-'))
+                    // A minus sign is accepted only at index 0 and not alone, so "-12" passes and
+                    // "1-2" and "-" fail.
+                    if (_i != 0 || (_i == 0 && (_c[_i] != '-' || _c.Length == 1)))
                     {
                         _b = false;
                         break;
@@ -109,8 +110,8 @@ namespace csExtensions
                 if (!_ZahlenChar.Contains(_c[_i]))
                 {
                     // The separator is accepted anywhere except index 0. A minus sign is accepted
-                    // only at index 0.
-                    if ((_i != 0 && _c[_i] != _DezimalTrennzeichen) || (_i == 0 && _c[_i] != '-'))
+                    // only at index 0 and not alone.
+                    if ((_i != 0 && _c[_i] != _DezimalTrennzeichen) || (_i == 0 && (_c[_i] != '-' || _c.Length == 1)))
                     {
                         _b = false;
                         break;
