@@ -87,7 +87,7 @@ namespace csExtensions
             {
                 if (!_ZahlenChar.Contains(cs[i]))
                 {
-                    if (i != 0 || cs[i] != '-')
+                    if (i != 0 || cs[i] != '-' || cs.Length == 1)
                     {
                         b = false;
                         break;
@@ -145,7 +145,7 @@ namespace csExtensions
                 {
                     if (i == 0)
                     {
-                        if(cs[i] != '-')
+                        if(cs[i] != '-' || cs.Length == 1)
                         {
                             b = false;
                             break;
