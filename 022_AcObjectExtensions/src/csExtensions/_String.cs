@@ -66,9 +66,9 @@ namespace csExtensions
             {
                 if (!_String._ZahlenChar.Contains(characters[i]))
                 {
-                    // A minus sign is allowed only at index 0, so "-" alone and "" count as
-                    // integers unless _EmptyStringIsFalse is set.
-                    if (!(i == 0 && characters[i] == '-'))
+                    // A minus sign is allowed only at index 0 and not alone; "" counts as an
+                    // integer unless _EmptyStringIsFalse is set.
+                    if (!(i == 0 && characters[i] == '-' && characters.Length > 1))
                     {
                         retVal = false;
                         break;
@@ -107,10 +107,10 @@ namespace csExtensions
             {
                 if (!_String._ZahlenChar.Contains(characters[i]))
                 {
-                    // Index 0 may only be '-' and later non-digits only the separator, so ",5" is
-                    // false but "-5," is true.
+                    // Index 0 may only be '-' (not alone) and later non-digits only the separator,
+                    // so ",5" and "-" are false but "-5," is true.
                     if (!(
-                        i == 0 ? characters[i] == '-'
+                        i == 0 ? characters[i] == '-' && characters.Length > 1
                         : characters[i] == _DezimalTrennzeichen)
                     )
                     {
