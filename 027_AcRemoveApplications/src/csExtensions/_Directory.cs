@@ -504,15 +504,17 @@ namespace csExtensions
 
             if ( !Directory.Exists(_filepath) )
             {
-                // RemoveEmptyEntries drops the empty pieces from doubled separators. A UNC path
-                // therefore loses its leading "\\" and is handled like a drive path.
+                // RemoveEmptyEntries drops the empty pieces from doubled separators. For a UNC
+                // path the leading "\\", server and share are put back as the starting folder.
                 string[] dirParts = _filepath.Split(new string[] { @"\" }, System.StringSplitOptions.RemoveEmptyEntries);
+                bool     isUnc    = _filepath.StartsWith(@"\\");
 
                 if (dirParts.Length > 1)
                 {
-                    DirectoryInfo di = new System.IO.DirectoryInfo(dirParts[0] + @"\");
+                    DirectoryInfo di = new System.IO.DirectoryInfo(isUnc ? @"\\" + dirParts[0] + @"\" + dirParts[1] + @"\"
+                                                                         : dirParts[0] + @"\");
                     
-                    for (int i = 1; i < dirParts.Length; i++)
+                    for (int i = isUnc ? 2 : 1; i < dirParts.Length; i++)
                     {
                         try
                         {
