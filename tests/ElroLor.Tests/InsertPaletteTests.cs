@@ -124,5 +124,23 @@ BlockTable
             Assert.Equal("Stuhl", added.Name);
             Assert.Single(added.AttributeCollection);
         }
+
+        [Fact]
+        public void Palette_ExportsAValueOfALoneMinusSignToExcelAsText()
+        {
+            Open(Drawing.Replace("\"Holz\" Position=20", "\"-\" Position=20"));
+            BlockListe palette = new BlockListe();
+            T Field<T>(string name) => (T)typeof(BlockListe).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(palette);
+            Field<ComboBox>("com_Trennzeichen").SelectedIndex = 1;
+            Field<CheckBox>("chk_XLS").Checked = true;
+            Field<CheckedListBox>("clst_Blocks").Items.Add("Stuhl", true);
+            typeof(BlockListe).GetMethod("cmd_export_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(palette, new object[] { null, null });
+            Microsoft.Office.Interop.Excel.Workbook book = new Microsoft.Office.Interop.Excel.ApplicationClass().ActiveWorkbook;
+            try
+            {
+                Assert.Equal("-", ((Microsoft.Office.Interop.Excel.Worksheet)book.ActiveSheet).Cells[3, 2].Value2);
+            }
+            finally { book.Close(false, Type.Missing, Type.Missing); }
+        }
     }
 }
