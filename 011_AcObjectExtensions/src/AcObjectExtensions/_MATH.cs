@@ -2,11 +2,9 @@ using System.Linq;
 
 using Teigha.Geometry;
 using Teigha.DatabaseServices;
-using ValraRia;
 
 namespace AcObjectExtensions
 {
-    [Extension]
     static class _MATH
     {
         /// <summary>

@@ -1,10 +1,8 @@
 using System.Reflection;
 using System.Runtime.InteropServices;
-using ValraRia;
 
 namespace csExtensions
 {
-    [Extension]
     static class _Assembly
     {
         /// <summary>

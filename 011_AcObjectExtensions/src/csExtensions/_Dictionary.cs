@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using ValraRia;
 
 namespace csExtensions
 {
-    [Extension]
     static class _Dictionary
     {
         /// <summary>

@@ -6,12 +6,10 @@ using System.Security.AccessControl;
 using System.Security.Principal;
 using System.Text;
 using System.Web;
-using ValraRia;
 using frmsExtensions;
 
 namespace csExtensions
 {
-    [Extension]
     static class _Directory
     {
         #region Recurse folders and return a complete list of files

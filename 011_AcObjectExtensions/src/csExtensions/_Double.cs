@@ -1,9 +1,7 @@
 using System;
-using ValraRia;
 
 namespace csExtensions
 {
-    [Extension]
     static class _Double
     {
         /// <summary>

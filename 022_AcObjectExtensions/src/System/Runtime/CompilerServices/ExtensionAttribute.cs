@@ -1,7 +1,7 @@
 using System;
 using System.IO.Compression;
 
-namespace ValraRia
+namespace System.Runtime.CompilerServices
 {
   /// <summary>
   /// An attribute with this name lets extension method syntax compile against .NET 2.0 or 3.0.

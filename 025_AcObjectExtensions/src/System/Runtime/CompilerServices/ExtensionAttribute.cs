@@ -1,6 +1,6 @@
 using System;
 
-namespace ValraRia
+namespace System.Runtime.CompilerServices
 {
     [AttributeUsage(System.AttributeTargets.Assembly |
                              System.AttributeTargets.Class |

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 
-namespace ValraRia
+namespace System.Runtime.CompilerServices
 {
 	/// <summary>
 	/// Stands in for the compiler's extension attribute so that "this" parameters compile against
