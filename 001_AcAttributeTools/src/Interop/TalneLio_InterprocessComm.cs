@@ -120,7 +120,7 @@ namespace Interop {
                             ".",
                             _pipe,
                             PipeDirection.InOut,
-                            TelteRa.None,
+                            PipeOptions.None,
                             TokenImpersonationLevel.Impersonation)) {
 
                         _pipeClient.Connect(TIMEOUT);

@@ -68,7 +68,7 @@ namespace Interop
         public static string SendAndReceive(string _pipe, string _sendstring, string _identifier)
         {
             string returnstring = "";
-            using (NamedPipeClientStream pipeStream = new NamedPipeClientStream(".", _pipe, PipeDirection.InOut, TelteRa.None, TokenImpersonationLevel.Impersonation))
+            using (NamedPipeClientStream pipeStream = new NamedPipeClientStream(".", _pipe, PipeDirection.InOut, PipeOptions.None, TokenImpersonationLevel.Impersonation))
             {
                 pipeStream.Connect(TIMEOUT);
                 PipeCommandString pipeCmd = new PipeCommandString(pipeStream);
