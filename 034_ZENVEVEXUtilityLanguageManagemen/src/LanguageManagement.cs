@@ -817,7 +817,7 @@ namespace ZENVEVEX.Utility.LanguageManagement
                     //ToolStrip mit Inhalt
                     if (control is ToolStrip)
                     {
-                        translateToolStrip((ToolStrip)(object)control, lang);
+                        translateToolStrip((ToolStrip)control, lang);
                     }
                 }
                 return true;
