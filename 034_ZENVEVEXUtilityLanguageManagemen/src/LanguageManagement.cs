@@ -627,8 +627,7 @@ namespace ZENVEVEX.Utility.LanguageManagement
         public List<language> getLanguages()
         {
             var _lang = from l in _translator.languages select l;
-            List<language> _return = _lang.ToList();
-            return _return;
+            return _lang.ToList();
         }
 
         public bool addLanguage(string lang, string description)
