@@ -56,8 +56,7 @@ namespace RalraNex
         /// <returns></returns>
         public object Clone()
         {
-            object myNode = new KNode(_tool_name, _befehl_name, _kpb);
-            return myNode;
+            return new KNode(_tool_name, _befehl_name, _kpb);
         }
         #endregion
     }

@@ -86,9 +86,7 @@ namespace RalraNex
                     nodes.Add(node == null ? null : (KNode)node.Clone());
                 }
             }
-            object newRoot = new Root(nodes);
-
-            return newRoot;
+            return new Root(nodes);
         }
 
 
