@@ -300,13 +300,13 @@ namespace DTInsertAttribute.Tools.Ringleitung
         private bool StringIsZahl(string _CheckString)
         {
             // This list holds the only characters accepted; any other character fails the check.
-            List<char> _notAllowed = new List<char>() { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '.', ',' };
+            List<char> _allowed = new List<char>() { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '.', ',' };
             bool my = true;
             char[] my2 = _CheckString.ToCharArray();
 
             foreach (char s in my2)
             {
-                if (!_notAllowed.Contains(s))
+                if (!_allowed.Contains(s))
                 {
                     return false;
                 }
