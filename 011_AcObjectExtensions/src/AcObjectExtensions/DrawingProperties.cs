@@ -18,10 +18,10 @@ namespace AcObjectExtensions
         {
             Dictionary<string, string> _Properties = new Dictionary<string, string>();
 
-            System.Collections.IDictionaryEnumerator _Eii = _db.SummaryInfo.CustomProperties;
-            while (_Eii.MoveNext())
+            System.Collections.IDictionaryEnumerator _Enumerator = _db.SummaryInfo.CustomProperties;
+            while (_Enumerator.MoveNext())
             {
-                _Properties.Add(_Eii.Key.ToString(), _Eii.Value.ToString());
+                _Properties.Add(_Enumerator.Key.ToString(), _Enumerator.Value.ToString());
             }
 
             return _Properties;
@@ -39,11 +39,11 @@ namespace AcObjectExtensions
 
             Dictionary<string, string> _Properties = new Dictionary<string, string>();
 
-            System.Collections.IDictionaryEnumerator _Eii = _db.SummaryInfo.CustomProperties;
-            while (_Eii.MoveNext())
+            System.Collections.IDictionaryEnumerator _Enumerator = _db.SummaryInfo.CustomProperties;
+            while (_Enumerator.MoveNext())
             {
-                _NamenZuordnung.Add(_Eii.Key.ToString().ToUpper(), _Eii.Key.ToString());
-                _Properties.Add(_Eii.Key.ToString(), _Eii.Value.ToString());
+                _NamenZuordnung.Add(_Enumerator.Key.ToString().ToUpper(), _Enumerator.Key.ToString());
+                _Properties.Add(_Enumerator.Key.ToString(), _Enumerator.Value.ToString());
             }
 
             return _Properties;
@@ -101,13 +101,13 @@ namespace AcObjectExtensions
 
             if (!_Namen.ContainsKey(_Key.ToUpper()) ||  !_Properties.ContainsKey(_Namen[_Key.ToUpper()]))
             {
-                DatabaseSummaryInfoBuilder dacV = new DatabaseSummaryInfoBuilder(_db.SummaryInfo);
-                dacV.CustomPropertyTable.Add(_Key, _Value);
+                DatabaseSummaryInfoBuilder _InfoBuilder = new DatabaseSummaryInfoBuilder(_db.SummaryInfo);
+                _InfoBuilder.CustomPropertyTable.Add(_Key, _Value);
                 try
                 {
                     // A failure while adding a new property is ignored, so the property is simply
                     // not set. The overwrite path has no such guard.
-                    _db.SummaryInfo = dacV.ToDatabaseSummaryInfo();
+                    _db.SummaryInfo = _InfoBuilder.ToDatabaseSummaryInfo();
                 }
                 catch 
                 {
@@ -116,12 +116,12 @@ namespace AcObjectExtensions
             }
             else if (_Overwrite)
             {
-                DatabaseSummaryInfoBuilder dacV = new DatabaseSummaryInfoBuilder(_db.SummaryInfo);
+                DatabaseSummaryInfoBuilder _InfoBuilder = new DatabaseSummaryInfoBuilder(_db.SummaryInfo);
                 // The builder table is a dictionary, so the old entry is removed before the new
                 // value is added under the same name.
-                dacV.CustomPropertyTable.Remove(_Namen[_Key.ToUpper()]);
-                dacV.CustomPropertyTable.Add(_Namen[_Key.ToUpper()], _Value);
-                _db.SummaryInfo = dacV.ToDatabaseSummaryInfo();
+                _InfoBuilder.CustomPropertyTable.Remove(_Namen[_Key.ToUpper()]);
+                _InfoBuilder.CustomPropertyTable.Add(_Namen[_Key.ToUpper()], _Value);
+                _db.SummaryInfo = _InfoBuilder.ToDatabaseSummaryInfo();
             }
         }
 
@@ -136,9 +136,9 @@ namespace AcObjectExtensions
             Dictionary<string, string> _Properties = dtGetCostumProperties(_db, out _Namen);
             if (_Namen.ContainsKey(_Key.ToUpper()) && _Properties.ContainsKey(_Namen[_Key.ToUpper()]))
             {
-                DatabaseSummaryInfoBuilder dacV = new DatabaseSummaryInfoBuilder(_db.SummaryInfo);
-                dacV.CustomPropertyTable.Remove(_Namen[_Key.ToUpper()]);
-                _db.SummaryInfo = dacV.ToDatabaseSummaryInfo();
+                DatabaseSummaryInfoBuilder _InfoBuilder = new DatabaseSummaryInfoBuilder(_db.SummaryInfo);
+                _InfoBuilder.CustomPropertyTable.Remove(_Namen[_Key.ToUpper()]);
+                _db.SummaryInfo = _InfoBuilder.ToDatabaseSummaryInfo();
             }
         }
 
