@@ -41,8 +41,8 @@ namespace AcObjectExtensions
                         ObjectId _xid = _edb.ExtensionDictionary;
                         // The false argument refuses erased dictionaries, so GetObject throws when
                         // the extension dictionary is erased.
-                        DBObject _okf = _ctx.GetObject(_xid, OpenMode.ForRead, false);
-                        DBDictionary _xdict = _okf as DBDictionary;
+                        DBObject _xdictObj = _ctx.GetObject(_xid, OpenMode.ForRead, false);
+                        DBDictionary _xdict = _xdictObj as DBDictionary;
 
                         // nach passendem Eintrag im Erweiterungsdictionary suchen, falls gefunden, wird später erst die Liste in den AutoCAD-Datentyp umgewandelt.
                         if (_xdict.Contains(_ApplicationNameDisplayed))
@@ -103,8 +103,8 @@ namespace AcObjectExtensions
                     ObjectId _xid = _edb.ExtensionDictionary;
                     // The false argument refuses erased dictionaries, so GetObject throws when the
                     // extension dictionary is erased.
-                    DBObject _okf = _ctx.GetObject(_xid, OpenMode.ForWrite, false);
-                    DBDictionary _xdict = _okf as DBDictionary;
+                    DBObject _xdictObj = _ctx.GetObject(_xid, OpenMode.ForWrite, false);
+                    DBDictionary _xdict = _xdictObj as DBDictionary;
 
 
 
@@ -139,8 +139,8 @@ namespace AcObjectExtensions
                 Xrecord _hrec = MakeXRecord(_Datas);
                 _edb.CreateExtensionDictionary();
                 ObjectId _xid = _edb.ExtensionDictionary;
-                DBObject _okf = _ctx.GetObject(_xid, OpenMode.ForWrite, false);
-                DBDictionary _xdict = _okf as DBDictionary;
+                DBObject _xdictObj = _ctx.GetObject(_xid, OpenMode.ForWrite, false);
+                DBDictionary _xdict = _xdictObj as DBDictionary;
 
 
 
@@ -170,8 +170,8 @@ namespace AcObjectExtensions
                 Xrecord _hrec = MakeXRecord(_Datas);
                 _edb.CreateExtensionDictionary();
                 ObjectId _xid = _edb.ExtensionDictionary;
-                DBObject _okf = _ctx.GetObject(_xid, OpenMode.ForWrite, false);
-                DBDictionary _xdict = _okf as DBDictionary;
+                DBObject _xdictObj = _ctx.GetObject(_xid, OpenMode.ForWrite, false);
+                DBDictionary _xdict = _xdictObj as DBDictionary;
 
 
 
