@@ -338,13 +338,13 @@ namespace AcObjectExtensions
         {
             try
             {
-                Database _dbterminstr = HostApplicationServices.WorkingDatabase;
+                Database _db = HostApplicationServices.WorkingDatabase;
                 // Parses the handle as base-16; for example "1F4" becomes 500.
                 Int64 _HEXnummer = Convert.ToInt64(_handleStr, 16);
                 Handle _myhandle = new Handle(_HEXnummer);
                 // Looks only in the working database, so a handle taken from another drawing can
                 // resolve to an unrelated object or fail.
-                ObjectId _moid = _dbterminstr.GetObjectId(false, _myhandle, 0);
+                ObjectId _moid = _db.GetObjectId(false, _myhandle, 0);
                 return _moid;
             }
             catch { }
