@@ -524,21 +524,21 @@ namespace AcObjectExtensions
                 // Get the angle between v and v1
 
                 float c = 0;
-                Vector3d widerheriiz = new Vector3d();
+                Vector3d nextRotated = new Vector3d();
                 if (i + 1 == vectors.Count)
                 {
                     c = (float)vectors[0].GetNormal().AngleOnPlane(plane);
 
-                    widerheriiz = vectors[0].RotateBy(-1 * a, new Vector3d(0, 0, 1));
+                    nextRotated = vectors[0].RotateBy(-1 * a, new Vector3d(0, 0, 1));
                 }
                 else
                 {
                     c = (float)vectors[i + 1].GetNormal().AngleOnPlane(plane);
 
-                    widerheriiz = vectors[i + 1].RotateBy(-1 * a, new Vector3d(0, 0, 1));
+                    nextRotated = vectors[i + 1].RotateBy(-1 * a, new Vector3d(0, 0, 1));
                 }
 
-                float d = (float)widerheriiz.GetNormal().AngleOnPlane(plane);
+                float d = (float)nextRotated.GetNormal().AngleOnPlane(plane);
 
 
 
@@ -546,7 +546,7 @@ namespace AcObjectExtensions
 
 
                 // diff is only stored in angle, and angle is never read for the result.
-                float diff = (float)(RADIANS - widerheriiz.AngleOnPlane(plane));
+                float diff = (float)(RADIANS - nextRotated.AngleOnPlane(plane));
 
 
                 // Find angle from v to v1
@@ -669,28 +669,28 @@ namespace AcObjectExtensions
                 // Get the angle between v and v1
 
                 double c = 0;
-                Vector3d widerheriiz = new Vector3d();
+                Vector3d nextRotated = new Vector3d();
                 if (i + 1 == vectors.Count)
                 {
                     c = vectors[0].GetNormal().AngleOnPlane(plane);
 
-                    widerheriiz = vectors[0].RotateBy(-1 * a, new Vector3d(0, 0, 1));
+                    nextRotated = vectors[0].RotateBy(-1 * a, new Vector3d(0, 0, 1));
                 }
                 else
                 {
                     c = vectors[i + 1].GetNormal().AngleOnPlane(plane);
 
-                    widerheriiz = vectors[i + 1].RotateBy(-1 * a, new Vector3d(0, 0, 1));
+                    nextRotated = vectors[i + 1].RotateBy(-1 * a, new Vector3d(0, 0, 1));
                 }
 
-                double d = widerheriiz.GetNormal().AngleOnPlane(plane);
+                double d = nextRotated.GetNormal().AngleOnPlane(plane);
 
 
 
 
 
 
-                double diff = RADIANS - widerheriiz.AngleOnPlane(plane);
+                double diff = RADIANS - nextRotated.AngleOnPlane(plane);
 
 
                 // Find angle from v to v1
