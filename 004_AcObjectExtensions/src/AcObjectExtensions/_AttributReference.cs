@@ -69,20 +69,20 @@ namespace AcObjectExtensions {
 
             // Matching is case-insensitive by name, and only the first matching source property is
             // used for each target property.
-            foreach (PropertyInfo connect in destProps) {
+            foreach (PropertyInfo destProp in destProps) {
 
                 foreach (PropertyInfo _srcP in src) {
 
-                    if ((_srcP.CanRead) && (_srcP.Name.ToUpper() == connect.Name.ToUpper())) {
+                    if ((_srcP.CanRead) && (_srcP.Name.ToUpper() == destProp.Name.ToUpper())) {
 
                         // A read-only target property is skipped entirely, without looking for
                         // other source matches.
-                        if (!connect.CanWrite) break;
+                        if (!destProp.CanWrite) break;
 
                         // Any property whose getter or setter throws, such as one invalid on a
                         // non-database-resident text, is silently left at its default.
                         try {
-                            connect.SetValue(_entTarget, _srcP.GetValue(_entSource, null), null);
+                            destProp.SetValue(_entTarget, _srcP.GetValue(_entSource, null), null);
                         }
                         catch { }
 
