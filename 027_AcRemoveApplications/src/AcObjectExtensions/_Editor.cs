@@ -104,10 +104,10 @@ namespace AcObjectExtensions
             // Status.
             while (selId == ObjectId.Null)
             {
-                PromptNestedEntityOptions pnWrd = new PromptNestedEntityOptions(_Message);
+                PromptNestedEntityOptions peo = new PromptNestedEntityOptions(_Message);
                 string rejectMessage = "\nKein " + _AddAllowedClass.Name + " gewählt. Erneut versuchen!";
 
-                pnr = _ed.GetNestedEntity(pnWrd);
+                pnr = _ed.GetNestedEntity(peo);
 
                 if (pnr.Status == PromptStatus.OK)
                 {
