@@ -63,7 +63,7 @@ namespace AcObjectExtensions
             if (_AcColor.ColorMethod == Colors.ColorMethod.ByAci)
             { return _AcColor.ColorIndex; }
             else if (_AcColor.ColorMethod == Colors.ColorMethod.ByBlock)
-            { return (int)0; }
+            { return 0; }
             else if (_AcColor.ColorMethod == Colors.ColorMethod.ByLayer)
             { return 256; }
             else return _AcColor.dtConvertToSystemColor().ToArgb();

@@ -87,7 +87,7 @@ namespace AcObjectExtensions
             }
             else
             {
-                return (int)dtConvertToSystemColor(_AcColor).ToArgb();
+                return dtConvertToSystemColor(_AcColor).ToArgb();
             }
         }
 
