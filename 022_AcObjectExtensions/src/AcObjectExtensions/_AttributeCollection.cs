@@ -151,7 +151,7 @@ namespace AcObjectExtensions
                         {
                             try
                             {
-                                _ret.Add(_sourceref.Tag.ToUpper(), (object)_ItemId);
+                                _ret.Add(_sourceref.Tag.ToUpper(), _ItemId);
                             }
                             catch { }
                         }
@@ -167,7 +167,7 @@ namespace AcObjectExtensions
                         {
                             try
                             {
-                                _ret.Add(_sourceref.Tag.ToUpper(), (object)_sourceref.TextString);
+                                _ret.Add(_sourceref.Tag.ToUpper(), _sourceref.TextString);
                             }
                             catch { }
                         }
