@@ -616,7 +616,7 @@ namespace AcObjectExtensions
                 _VectorURS = _VectorURS.GetNormal();
 
                 // Winkel X-Achse zu Vektor auf Planarität in x-y-Ebene bestimmen. normalerweise passt er nach Drehung sowieso schon
-                double angle2 = (double)_VectorURS.GetNormal().AngleOnPlane(_pl);
+                double angle2 = _VectorURS.GetNormal().AngleOnPlane(_pl);
 
                 // Einzelwinkel direkt ermitteln
                 double Angle1 = 0;
@@ -624,22 +624,22 @@ namespace AcObjectExtensions
 
                 if (i + 1 == Vectors.Count)
                 {
-                    Angle1 = (double)Vectors[0].GetNormal().AngleOnPlane(_pl);
+                    Angle1 = Vectors[0].GetNormal().AngleOnPlane(_pl);
                     vToDeck = Vectors[0].RotateBy((-1 * angle1), new Vector3d(0, 0, 1));
                 }
                 else
                 {
-                    Angle1 = (double)Vectors[i + 1].GetNormal().AngleOnPlane(_pl);
+                    Angle1 = Vectors[i + 1].GetNormal().AngleOnPlane(_pl);
                     vToDeck = Vectors[i + 1].RotateBy((-1 * angle1), new Vector3d(0, 0, 1));
                 }
                 vToDeck = vToDeck.GetNormal();
 
-                double Angle2 = (double)vToDeck.AngleOnPlane(_pl);
+                double Angle2 = vToDeck.AngleOnPlane(_pl);
 
                 // Winkel Vektor zu X-Achse bestimmen
-                double Angle3 = _2pi - (double)vToDeck.AngleOnPlane(_pl);
+                double Angle3 = _2pi - vToDeck.AngleOnPlane(_pl);
 
-                double Angle = (double)Vectors[i].GetAngleTo(Vectors[(i + 1) % vc]);
+                double Angle = Vectors[i].GetAngleTo(Vectors[(i + 1) % vc]);
 
                 Vector3d Vtest = Vectors[i].CrossProduct(Vectors[(i + 1) % vc]);
 
@@ -649,7 +649,7 @@ namespace AcObjectExtensions
                     Angle = -Angle;
                 }
 
-                double grad = (double)(Angle3 * 180.0 / Math.PI);
+                double grad = Angle3 * 180.0 / Math.PI;
 
                 angles.Add(Angle3);
 
@@ -658,7 +658,7 @@ namespace AcObjectExtensions
 
             // Gesamtwinkel auf 2Pi normieren
             _angle = _angle / _2pi;
-            double f1 = (double)Math.Floor(_angle);
+            double f1 = Math.Floor(_angle);
             // Much tighter than the 0.005 used in the float variant, so rounding noise in nearly
             // collinear edges can flip the result to false.
             double f2 = 0.000001;
