@@ -20,8 +20,7 @@ namespace ControlBuilder.UI
             // copied as null.
             if (_obj == null)
                 throw new ArgumentNullException("Object ist Null");
-            object _tmp = (object)_obj;
-            return (T)process(_tmp);
+            return (T)process(_obj);
 
         }
 
