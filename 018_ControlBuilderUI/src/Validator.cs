@@ -116,10 +116,10 @@ namespace ControlBuilder.UI
             return true;
         }
         /// <summary>
-        /// Returns true when the text parses as a date, despite the name; culture rules of
+        /// Returns true when the text parses as a date; culture rules of
         /// Convert.ToDateTime apply.
         /// </summary>
-        private bool isNotDate(string _str)
+        private bool isDate(string _str)
         {
             try
             {
@@ -200,7 +200,7 @@ namespace ControlBuilder.UI
         public bool validateDateInput(Control _c, string _errorName = null)
         {
             _errorName = _errorName != null ? _errorName : "ErrInputNoDate";
-            return validate(_c, isNotDate, _errorName);
+            return validate(_c, isDate, _errorName);
         }
 
         public bool validateEmptyInputNew(Control _c, string _errorName = null)
