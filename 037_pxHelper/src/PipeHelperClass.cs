@@ -23,7 +23,7 @@ namespace pxHelper
             // These three markers are reused for every pair. The dotted-pair marker closes each
             // pair after its value, so each pair reads ListBegin, Text, Double, DottedPair.
             TypedValue start = new TypedValue((int)LispDataType.ListBegin);
-            TypedValue stringValue = new TypedValue((int)LispDataType.DottedPair);
+            TypedValue dottedPair = new TypedValue((int)LispDataType.DottedPair);
             TypedValue end = new TypedValue((int)LispDataType.ListEnd);
             // This outer ListBegin is closed by the final ListEnd after the loop. Both are needed
             // so the whole result stays one list, even when there are no pairs.
@@ -33,7 +33,7 @@ namespace pxHelper
                 myXData.Add(start);
                 myXData.Add(new TypedValue((int)LispDataType.Text, key));
                 myXData.Add(new TypedValue((int)LispDataType.Double, Convert.ToDouble(_Daten[key])));
-                myXData.Add(stringValue);
+                myXData.Add(dottedPair);
             }
             myXData.Add(end);
             return myXData;
