@@ -67,14 +67,14 @@ namespace frmsExtensions.ProgressViewer
                 pw.ModifyItem(index, pw.busy, "");
                 pw.ShowProgress(index, -1, progress);
             }
-            if (progress == -2)
+            if (progress == (int)state.error)
             {
                 pw.ModifyItem(index, pw.error, "");
                 // An error resets the bar to zero of zero.
                 pw.ShowProgress(index, 0, 0);
             }
 
-            if (progress == -1)
+            if (progress == (int)state.done)
             {
                 pw.ModifyItem(index, pw.done, "");
                 pw.ShowProgress(index, -1, progress);
