@@ -247,7 +247,7 @@ namespace IniHandling
                     // The buffer holds 255 characters, so longer values come back cut short. A
                     // missing key returns "" because of the empty default.
                     StringBuilder retVal = new StringBuilder(255);
-                    int oof = GetPrivateProfileString(Section, Key, "", retVal, 255, _FileName);
+                    GetPrivateProfileString(Section, Key, "", retVal, 255, _FileName);
                     // Only the first character of CommentSeparator counts. With ';', "5 ;note"
                     // gives "5 ". Trailing spaces before the separator are kept. CommentSeparator
                     // must be non-empty, or the Substring above throws before the file check.
