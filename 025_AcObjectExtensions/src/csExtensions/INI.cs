@@ -180,7 +180,7 @@ namespace csExtensions
         /// <summary>gibt die Schlüssel der INI_Datei für eine bestimmte Sektion als Array zurück</summary>
         public string[] INIGetKeys(String Section)
         {
-            bool _Licence = false;
+            bool _SectionFound = false;
             char[] _pChar = new char[] { '=' };
             List<string> _EntrieS = new List<string>();
             if (!string.IsNullOrEmpty(_FileName) && File.Exists(_FileName))
@@ -197,9 +197,9 @@ namespace csExtensions
                             {
                                 // Section names are matched case-sensitively, whereas key names
                                 // are matched case-insensitively.
-                                if (line.Replace("[", "").Replace("]", "") == Section) _Licence = true; else _Licence = false;
+                                if (line.Replace("[", "").Replace("]", "") == Section) _SectionFound = true; else _SectionFound = false;
                             }
-                            else if (_Licence && !line.StartsWith(";") && line.Trim() != "")
+                            else if (_SectionFound && !line.StartsWith(";") && line.Trim() != "")
                             {
                                 _EntrieS.Add(line.Split(_pChar)[0]);
                             }
@@ -224,7 +224,7 @@ namespace csExtensions
         public string INIReadKey(String Section, String Key)
         {
             int _i = 0;
-            bool _Licence = false;
+            bool _SectionFound = false;
             char[] _pChar = new char[] { '=' };
 
             List<string> _SecStr = new List<string>();
@@ -244,7 +244,7 @@ namespace csExtensions
 
                             if (line.StartsWith("[") && line.EndsWith("]"))
                             {
-                                if (line.Replace("[", "").Replace("]", "") == Section) _Licence = true; else _Licence = false;
+                                if (line.Replace("[", "").Replace("]", "") == Section) _SectionFound = true; else _SectionFound = false;
 
                                 _SecStr.Add(line.Replace("[", "").Replace("]", ""));
                                 if (_i > 0)
@@ -255,7 +255,7 @@ namespace csExtensions
                                 _i++;
 
                             }
-                            else if (_Licence && !line.StartsWith(";"))
+                            else if (_SectionFound && !line.StartsWith(";"))
                             {
                                 // Lines of every section with the matching name are collected, so
                                 // when a section appears twice the first matching key wins.
