@@ -114,12 +114,12 @@ namespace frmsExtensions
 		internal static string dtGetStringEditBox(this Form _this, string _title, string _prompt, string _default, int _MaxStringLength)
 		{
 			string _result = null;
-			GetString _gInt = new GetString(_title, _prompt, _default, _MaxStringLength);
-			if (_gInt.ShowDialog(_this) == DialogResult.OK)
+			GetString _gString = new GetString(_title, _prompt, _default, _MaxStringLength);
+			if (_gString.ShowDialog(_this) == DialogResult.OK)
 			{
-				_result = _gInt.Result;
+				_result = _gString.Result;
 			}
-			_gInt.Dispose();
+			_gString.Dispose();
 			return _result;
 		}
 
