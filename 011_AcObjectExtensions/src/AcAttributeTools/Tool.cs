@@ -50,8 +50,7 @@ namespace AcAttributeTools
                 System.Windows.Forms.MessageBox.Show(Resources.Res.edNoSelectAttributs);
                 return null;
             }
-            Config _cfg = new Config { MovingUnits = _MovingUnits };
-            return _cfg;
+            return new Config { MovingUnits = _MovingUnits };
         }
 
         /// <summary>
