@@ -250,16 +250,16 @@ namespace AcAttributeTools
                 }
 
                 
-                foreach (ObjectId _textId in _attsIds)
+                foreach (ObjectId _attId in _attsIds)
                 {
-                    using (AttributeReference _textMoved = (AttributeReference)_Trans.GetObject(_textId, OpenMode.ForWrite))
+                    using (AttributeReference _attMoved = (AttributeReference)_Trans.GetObject(_attId, OpenMode.ForWrite))
                     {
                         Matrix3d _mxMove = Matrix3d.Displacement(_mov);
-                        _textMoved.TransformBy(_mxMove);
+                        _attMoved.TransformBy(_mxMove);
                         // The first attribute's offset is applied to every real attribute as well,
                         // matching the preview. Example: drag (5,0) with offset (-2,-3) moves each
                         // attribute by (3,-3).
-                        _textMoved.TransformBy(_mxBlockInsert);
+                        _attMoved.TransformBy(_mxBlockInsert);
                     }
                 }
                 _Trans.Commit();  
