@@ -39,10 +39,10 @@ namespace AcAttributeTools {
 
                         List<AttributeDefinition> _SourceAttdefObjects = new List<AttributeDefinition>();
                         // Füge die Block-Attributdefinitionen in _source ein - wenn der gewählte Befehl eine Block-Referenz ist.
-                        ObjectId _SourceBtrId = ObjectId.Null;
+                        ObjectId _TargetBtrId = ObjectId.Null;
                         using (Transaction tr = _db.TransactionManager.StartTransaction()) {
                                 using (BlockReference _targetBlockreference = (BlockReference)tr.GetObject(_TargetBlockReferenceId, OpenMode.ForRead)) {
-                                        _SourceBtrId = _targetBlockreference.BlockTableRecord;
+                                        _TargetBtrId = _targetBlockreference.BlockTableRecord;
                                 }
 
                                 using (DBObject _object = tr.GetObject(per.ObjectId, OpenMode.ForRead)) {
@@ -66,7 +66,7 @@ namespace AcAttributeTools {
                                 }
                         }
 
-                        AddAttributes(_SourceBtrId, _SourceAttdefObjects);
+                        AddAttributes(_TargetBtrId, _SourceAttdefObjects);
                 }
 
                 private static void AddAttributes(ObjectId _AppendToBtr, List<AttributeDefinition> _AttdefObjects) {
