@@ -300,10 +300,10 @@ namespace AcAttributeTools
                             }
 
                             //die Inserts selbst werden nicht gelöscht, nur deren Attribute
-                            foreach (ObjectId inwo in (ObjectIdCollection)keepData[btrOId])
+                            foreach (ObjectId brId in (ObjectIdCollection)keepData[btrOId])
                             {
                                 // Only attributes of each insert are erased; the insert remains.
-                                using (BlockReference br = (BlockReference)trans.GetObject(inwo, OpenMode.ForWrite))
+                                using (BlockReference br = (BlockReference)trans.GetObject(brId, OpenMode.ForWrite))
                                 {
                                     // Text copies go into the record that owns the insert, for
                                     // example model space or a layout, not into the block
