@@ -48,10 +48,10 @@ namespace AcAttributeTools.AttributesOrder
                         // Name is read by reflection. If the property is absent or the read
                         // throws, _BlockName stays empty and the finally block falls back to the
                         // name of the block table record.
-                        var _BlockReference = _br.GetType().GetProperty("Name");
-                        if (_BlockReference != null)
+                        var _piName = _br.GetType().GetProperty("Name");
+                        if (_piName != null)
                         {
-                            _BlockName = (String)(_BlockReference.GetValue(_br, null));
+                            _BlockName = (String)(_piName.GetValue(_br, null));
                         }
                     } 
                     catch
@@ -133,10 +133,10 @@ namespace AcAttributeTools.AttributesOrder
                                         {
                                             try
                                             {
-                                                var _BlockReference = _br.GetType().GetProperty("Name");
-                                                if (_BlockReference != null)
+                                                var _piName = _br.GetType().GetProperty("Name");
+                                                if (_piName != null)
                                                 {
-                                                    _BName = (String)(_BlockReference.GetValue(_br, null));
+                                                    _BName = (String)(_piName.GetValue(_br, null));
                                                 }
                                             }
                                             catch
