@@ -164,7 +164,7 @@ namespace AcAttributeTools
                    foreach (string attdef in myNotAppliedAttdef.Keys)
                    {
                        AttributeDefinition newAttDef = null;
-                       ObjectIdCollection btrIds = new ObjectIdCollection();
+                       ObjectIdCollection refIds = new ObjectIdCollection();
                        using (BlockTableRecord myBlock = (BlockTableRecord)myTrans.GetObject(_AppendToBtr, OpenMode.ForWrite))
                        {
                            // A fresh clone per tag is appended, so the caller's clone never
@@ -172,25 +172,25 @@ namespace AcAttributeTools
                            newAttDef = (AttributeDefinition)((Entity)myNotAppliedAttdef[attdef]).Clone();
                            myBlock.AppendEntity(newAttDef);
                            myTrans.AddNewlyCreatedDBObject(newAttDef, true);
-                           btrIds = myBlock.GetBlockReferenceIds(true, true);
+                           refIds = myBlock.GetBlockReferenceIds(true, true);
                        }
 
-                       foreach (ObjectId id in btrIds)
+                       foreach (ObjectId id in refIds)
                        {
                            // A reference that fails is skipped and the remaining references are
                            // still processed.
                            try
                            {
-                               using (BlockReference btr = (BlockReference)myTrans.GetObject(id, OpenMode.ForWrite))
+                               using (BlockReference br = (BlockReference)myTrans.GetObject(id, OpenMode.ForWrite))
                                {
                                    using (AttributeReference newAttref = new AttributeReference())
                                    {
-                                       newAttref.SetAttributeFromBlock(newAttDef, btr.BlockTransform);
+                                       newAttref.SetAttributeFromBlock(newAttDef, br.BlockTransform);
                                        // The definition position is in block coordinates. The
                                        // reference transform moves it to its place in the drawing.
-                                       newAttref.Position = newAttDef.Position.TransformBy(btr.BlockTransform);
+                                       newAttref.Position = newAttDef.Position.TransformBy(br.BlockTransform);
 
-                                       btr.AttributeCollection.AppendAttribute(newAttref);
+                                       br.AttributeCollection.AppendAttribute(newAttref);
                                        myTrans.AddNewlyCreatedDBObject(newAttref, true);
                                    }
                                }
