@@ -66,7 +66,7 @@ namespace AcConvertToStaticBlock
                     // A side database built without defaults, so ReadDwgFile can fill it without
                     // loading the drawing in the editor.
                     Database _selectedDB = new Database(false, false);
-                    bool _PanelOK = false;
+                    bool _IsStepError = false;
                     bool _ReadOK = false;
 
                     try
@@ -77,9 +77,9 @@ namespace AcConvertToStaticBlock
                         _ReadOK = true;
 
                         try { BatchWork(_selectedDB, dwgFullPath); }
-                        catch (System.Exception _ex) { _LogEntry = _LogEntry + "\t" + "*ERROR*[002]: " + _ex.Message; _PanelOK = true; }
+                        catch (System.Exception _ex) { _LogEntry = _LogEntry + "\t" + "*ERROR*[002]: " + _ex.Message; _IsStepError = true; }
                     }
-                    catch (System.Exception _ex) { _LogEntry = _LogEntry + "\t" + "*ERROR*[001]: " + _ex.Message; _PanelOK = true; }
+                    catch (System.Exception _ex) { _LogEntry = _LogEntry + "\t" + "*ERROR*[001]: " + _ex.Message; _IsStepError = true; }
                     finally
                     {
                         // Saving runs in finally, so a drawing that was read is written back even
@@ -87,7 +87,7 @@ namespace AcConvertToStaticBlock
                         if (_SAVEDRAWING && _ReadOK)
                         {
                             try { _selectedDB.SaveAs(dwgFullPath, DwgVersion.Current); }
-                            catch (System.Exception _ex) { _LogEntry = _LogEntry + "\t" + "*ERROR*[003]: " + _ex.Message; _PanelOK = true; }
+                            catch (System.Exception _ex) { _LogEntry = _LogEntry + "\t" + "*ERROR*[003]: " + _ex.Message; _IsStepError = true; }
                         }
 
                         // CloseInput releases the file handle before the next drawing is opened;
@@ -99,7 +99,7 @@ namespace AcConvertToStaticBlock
                     }
 
                     // True marks the drawing as failed in the status dialog.
-                    SD_PerformStep(_PanelOK);
+                    SD_PerformStep(_IsStepError);
                 }
 
                 // StatusDialog
@@ -116,12 +116,12 @@ namespace AcConvertToStaticBlock
         /// </summary>
         private static bool BatchWork(Database _selectedDB, string _dwgFullPath)
         {
-            bool _PanelOK = false;
+            bool _IsStepError = false;
 
             try { Tool.RunTool(_selectedDB, false); }
-            catch (System.Exception _ex) { _LogEntry = _LogEntry + "\t" + "*ERROR*[W01]: " + _ex.Message; _PanelOK = true; }
+            catch (System.Exception _ex) { _LogEntry = _LogEntry + "\t" + "*ERROR*[W01]: " + _ex.Message; _IsStepError = true; }
 
-            return _PanelOK;
+            return _IsStepError;
         }
 
         #endregion
@@ -160,7 +160,7 @@ namespace AcConvertToStaticBlock
 
                 foreach (string dwgFullPath in dwgFiles)
                 {
-                    bool _PanelOK = false;
+                    bool _IsStepError = false;
 
                     try
                     {
@@ -180,9 +180,9 @@ namespace AcConvertToStaticBlock
                                 else _doc.SendStringToExecute("(Command \"_.CLOSE\") ", false, true, true);
                             }
                     }
-                    catch { _PanelOK = true; }
+                    catch { _IsStepError = true; }
 
-                    SD_PerformStep(_PanelOK);
+                    SD_PerformStep(_IsStepError);
                 }
 
                 // Unsubscribing with a new delegate of the same method removes the handler added
