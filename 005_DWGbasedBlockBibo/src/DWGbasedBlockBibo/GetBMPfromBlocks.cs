@@ -205,7 +205,7 @@ namespace DWGbasedBlockBibo
             catch { }
 
             // Collect the named block definitions of the source drawing
-            ObjectIdCollection xRefList = new ObjectIdCollection();
+            ObjectIdCollection blockList = new ObjectIdCollection();
 
             // Dictionary of anonymous blocks and their target names
             Dictionary<ObjectId, string> dictXrefAnonymous = new Dictionary<ObjectId, string>();
@@ -223,7 +223,7 @@ namespace DWGbasedBlockBibo
                         // NOT Anonymous, NOT erased, NOT from an external reference, NOT a layout
                         if (!btr.IsAnonymous && !btr.IsErased && !btr.IsFromExternalReference && !btr.IsFromOverlayReference && !btr.IsLayout)
                         {
-                            xRefList.Add(id);
+                            blockList.Add(id);
                         }
                     }
                 }
@@ -250,7 +250,7 @@ namespace DWGbasedBlockBibo
             }
 
             // Merge each block definition into the target database
-            foreach (ObjectId id in xRefList)
+            foreach (ObjectId id in blockList)
             {
                 // One definition per clone call, so a block that fails to clone does not stop the
                 // others.
