@@ -279,12 +279,12 @@ namespace DWGbasedBlockBibo
                 //Traverse block Table
                 foreach (ObjectId btrID in bt)
                 {
-                    using (BlockTableRecord btWrite = (BlockTableRecord)btrID.Open(OpenMode.ForRead))
+                    using (BlockTableRecord btr = (BlockTableRecord)btrID.Open(OpenMode.ForRead))
                     {
-                        string name = btWrite.Name;
+                        string name = btr.Name;
                         // Only the name is kept. The record is closed before rendering, so
                         // dtBmpFromBlockSaveAs gets no open object.
-                        btWrite.Close();
+                        btr.Close();
                         try
                         {
                             _ScreenShot.dtBmpFromBlockSaveAs(_tempdoc, _dbtarget, name, (_BMPdir + name + ".bmp"), 512, 512, _showMessage);
