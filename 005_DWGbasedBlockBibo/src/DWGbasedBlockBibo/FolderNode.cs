@@ -42,17 +42,17 @@ namespace DWGbasedBlockBibo
         private void GetNextTreeFolders(string _folder, TreeNode _parentNode, bool _DoRefresh)
         {
             
-            string[] temp = Directory.GetDirectories(_folder);
-            for (int i = 0; i < temp.Length; i++)
+            string[] dirs = Directory.GetDirectories(_folder);
+            for (int i = 0; i < dirs.Length; i++)
             {
                 // Splits on the path separators, so the last piece is the folder's own name, e.g.
                 // "C:\Lib\Doors" gives "Doors".
-                string[] names = temp[i].Split(new char[] { '\\', '/' });
+                string[] names = dirs[i].Split(new char[] { '\\', '/' });
                 // adding non-bmp directories as tree nodes
                 if (!names[names.Length - 1].EndsWith("_bmp"))
                 {
                     TreeNode childNode = _parentNode.Nodes.Add(names[names.Length - 1]);
-                    childNode.Tag = new FolderNode(temp[i]);
+                    childNode.Tag = new FolderNode(dirs[i]);
                 }
             }
 
@@ -66,8 +66,8 @@ namespace DWGbasedBlockBibo
                 // The extension check ignores case, so both "x.dwg" and "x.DWG" are listed.
                 if (_fileNameExtension.ToUpper() == "DWG")
                 {
-                    TreeNode childNode1 = _parentNode.Nodes.Add(_fileName);
-                    childNode1.Tag = new DwgNode(file);
+                    TreeNode fileNode = _parentNode.Nodes.Add(_fileName);
+                    fileNode.Tag = new DwgNode(file);
                 }
             }
         }
