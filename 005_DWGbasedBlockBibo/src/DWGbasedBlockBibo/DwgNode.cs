@@ -225,9 +225,9 @@ namespace DWGbasedBlockBibo
             dwgBMP = dwgPath + GetFileNameBase(_DWGname) + "_bmp" + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(dwgPath + dwgName + "_bmp");
 
-            GetBMPFromBlocks obj2 = new GetBMPFromBlocks(_DWGname, dwgBMP, _BMP_WorkDrawing, _ModelSpace, _showMessage);
-            _BMP_WorkDrawing = obj2.WorkingDrawing;
-            _ModelSpace      = obj2.Ms;
+            GetBMPFromBlocks blockBmps = new GetBMPFromBlocks(_DWGname, dwgBMP, _BMP_WorkDrawing, _ModelSpace, _showMessage);
+            _BMP_WorkDrawing = blockBmps.WorkingDrawing;
+            _ModelSpace      = blockBmps.Ms;
         }
 
         /// <summary>
@@ -249,9 +249,9 @@ namespace DWGbasedBlockBibo
             dwgBMP = dwgPath + GetFileNameBase(_DWGname) + "_bmp" + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(dwgPath + dwgName + "_bmp");
             
-            GetBMPFromBlocks obj2 = new GetBMPFromBlocks(_DWGname, dwgBMP, _BMP_WorkDrawing, _ModelSpace, ImageSize, _showMessage);
-            _BMP_WorkDrawing = obj2.WorkingDrawing;
-            _ModelSpace      = obj2.Ms;
+            GetBMPFromBlocks blockBmps = new GetBMPFromBlocks(_DWGname, dwgBMP, _BMP_WorkDrawing, _ModelSpace, ImageSize, _showMessage);
+            _BMP_WorkDrawing = blockBmps.WorkingDrawing;
+            _ModelSpace      = blockBmps.Ms;
         }
 
         /// <summary>
