@@ -346,8 +346,8 @@ namespace AcImageInsertAsOLE
             //Verkleinern des Bildes um die Image<->OLE Konvertierzeit zu verkürzen
             while (_newSize > 250000)
             {
-                _neuHeight = _neuHeight - (int)(_neuHeight / 10);
-                _neuWidth = _neuWidth - (int)(_neuWidth / 10);
+                _neuHeight = _neuHeight - (_neuHeight / 10);
+                _neuWidth = _neuWidth - (_neuWidth / 10);
                 _newSize = _neuHeight * _neuWidth;
             }
             acMain.acMain._myInit();
