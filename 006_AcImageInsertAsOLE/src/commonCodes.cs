@@ -130,19 +130,19 @@ namespace AcImageInsertAsOLE
                 // _AddedObjects. It is unsubscribed in PasteClippedImageHandling once every path
                 // is handled.
                 mInitialize._db.ObjectAppended += new ObjectEventHandler(_db_ObjectAppended);
-                foreach (string _tmp in _ImageTargetDatas.Keys)
+                foreach (string _imagePath in _ImageTargetDatas.Keys)
                 {
                     //jedes einzelne Bild in Datei speichern, kopieren und einfügen
                     string _cmd = "";
                     // Backslashes are doubled because the path is embedded in a LISP string
                     // literal, where a single backslash starts an escape.
-                    _cmd += "(CopyImageToClipBoard \"" + _tmp.Replace("\\", @"\\") + "\")";
+                    _cmd += "(CopyImageToClipBoard \"" + _imagePath.Replace("\\", @"\\") + "\")";
                     // Pasted at the origin; PasteClippedImageHandling moves and scales each copy
                     // afterwards.
                     _cmd += "(command \"_.pasteclip\" '(0.0 0.0 0.0))";
                     // Receives the same doubled-backslash path, which LISP reads back to the
                     // original, so it matches the dictionary key.
-                    _cmd += "(PasteClippedImageHandling \"" + _tmp.Replace("\\", @"\\") + "\")";
+                    _cmd += "(PasteClippedImageHandling \"" + _imagePath.Replace("\\", @"\\") + "\")";
                     mInitialize._doc.SendStringToExecute(_cmd + " ", true, false, false);
                 }
             }
