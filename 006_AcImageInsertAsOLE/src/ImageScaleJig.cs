@@ -73,7 +73,7 @@ namespace AcImageInsertAsOLE
         /// </summary>
         public Entity GetEntity()
         {
-            return ((Entity)this.Entity);
+            return (this.Entity);
         }
 
         protected override bool Update()
