@@ -84,9 +84,9 @@ namespace AcImageInsertAsOLE
                 //hier wird der kritische Teil gehandhabt, der bei schnellen Bewegungen über Bildschirm zu
                 //RXObjects-Fehlern und Abbruch des Programms AutoCAD führt
                 //mCenterPt = BlockReference -Position
-                double mDeg = mCenterPt.DistanceTo(mActualPoint);
+                double scale = mCenterPt.DistanceTo(mActualPoint);
                 //Update des EntityJig - Einbindung von Centerpt in Entity
-                ((BlockReference)this.Entity).ScaleFactors = new Scale3d(mDeg);
+                ((BlockReference)this.Entity).ScaleFactors = new Scale3d(scale);
             }
             catch (System.Exception)
             {
