@@ -309,9 +309,9 @@ namespace AcRemoveApplications
                                 bool isAppName = false;
 
                                 ResultBuffer newRb = new ResultBuffer();
-                                ResultBuffer aRbbb = symTblRcd.XData;
+                                ResultBuffer oldRb = symTblRcd.XData;
 
-                                ResultBufferEnumerator xBufObjs = aRbbb.GetEnumerator();
+                                ResultBufferEnumerator xBufObjs = oldRb.GetEnumerator();
                                 while (xBufObjs.MoveNext())
                                 {
                                     TypedValue tVal = xBufObjs.Current;
@@ -349,9 +349,9 @@ namespace AcRemoveApplications
                             bool isAppName = false;
 
                             ResultBuffer newRb = new ResultBuffer();
-                            ResultBuffer aRbbb = symTbl.XData;
+                            ResultBuffer oldRb = symTbl.XData;
 
-                            ResultBufferEnumerator xBufObjs = aRbbb.GetEnumerator();
+                            ResultBufferEnumerator xBufObjs = oldRb.GetEnumerator();
                             while (xBufObjs.MoveNext())
                             {
                                 TypedValue tVal = xBufObjs.Current;
