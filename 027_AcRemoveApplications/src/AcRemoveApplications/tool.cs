@@ -280,7 +280,7 @@ namespace AcRemoveApplications
                         {
                             bool removethis = false;
                             ResultBuffer newrb = new ResultBuffer();
-                            ResultBuffer symrecordXData = (ResultBuffer)table.XData;
+                            ResultBuffer symrecordXData = table.XData;
                             foreach (TypedValue tval in symrecordXData)
                             {
                                 if (!removethis && tval.TypeCode == 1001 && tval.Value.ToString() == appForRemove)
