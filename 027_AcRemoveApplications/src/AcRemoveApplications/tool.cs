@@ -280,8 +280,8 @@ namespace AcRemoveApplications
                         {
                             bool removethis = false;
                             ResultBuffer newrb = new ResultBuffer();
-                            ResultBuffer symrecordXData = table.XData;
-                            foreach (TypedValue tval in symrecordXData)
+                            ResultBuffer rb = table.XData;
+                            foreach (TypedValue tval in rb)
                             {
                                 if (!removethis && tval.TypeCode == 1001 && tval.Value.ToString() == appForRemove)
                                 {
