@@ -412,7 +412,7 @@ namespace AcRemoveApplicationsAEC
         /// </summary>
         private static List<str> LayerUnlockAll(Database _cdb, Transaction _tr)
         {
-            List<str> _skipList = new List<str>();
+            List<str> _UnlockedLayers = new List<str>();
 
             Dictionary<str, ObjectId> _dt = GetLayers(_cdb, _tr);
 
@@ -427,13 +427,13 @@ namespace AcRemoveApplicationsAEC
                     // The layer is opened for read and upgraded only when it is locked, so
                     // unlocked layers are never opened for write.
                     _ltr.IsLocked = false;
-                    _skipList.Add(_s);
+                    _UnlockedLayers.Add(_s);
                 }
 
                 _ltr.Close();
             }
 
-            return _skipList;
+            return _UnlockedLayers;
         }
         /// <summary>
         /// A name containing "|" is treated as an external reference layer. With the default
