@@ -24,19 +24,19 @@ namespace AcElreVexTools
             PromptKeywordOptions _pko = new PromptKeywordOptions("Bereinigungsmodus angeben");
             _pko.Keywords.Add("Länge");
             _pko.Keywords.Add("Diagonale");
-            PromptResult _pr2 = mInitialize._ed.GetKeywords(_pko);
-            if (_pr2.Status == PromptStatus.OK)
+            PromptResult _pr = mInitialize._ed.GetKeywords(_pko);
+            if (_pr.Status == PromptStatus.OK)
             {
-                PromptDoubleResult _doubleMinLength = mInitialize._ed.GetDouble("Minimal zulässige " + _pr2.StringResult + " angeben");
+                PromptDoubleResult _doubleMinLength = mInitialize._ed.GetDouble("Minimal zulässige " + _pr.StringResult + " angeben");
                 if (_doubleMinLength.Status == PromptStatus.OK)
                 {
                     //select entities which are smaller than this value
-                    if (_pr2.StringResult == "Länge")
+                    if (_pr.StringResult == "Länge")
                     {
                         _deletedObjects = DeleteNearNullObjects(_doubleMinLength.Value, true);
                     }
                     // Only one branch can match; if neither matches, the count stays 0.
-                    if (_pr2.StringResult == "Diagonale")
+                    if (_pr.StringResult == "Diagonale")
                     {
                         _deletedObjects = DeleteNearNullObjects(_doubleMinLength.Value, false);
                     }
