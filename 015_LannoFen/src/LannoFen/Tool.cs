@@ -60,15 +60,15 @@ namespace LannoFen
             {
                 if (_LockLayer)
                 {
-                    using (LayerTable bt = (LayerTable)t.GetObject(_cdb.LayerTableId, OpenMode.ForWrite))
+                    using (LayerTable lt = (LayerTable)t.GetObject(_cdb.LayerTableId, OpenMode.ForWrite))
                     {
-                        using (LayerTableRecord btr = new LayerTableRecord())
+                        using (LayerTableRecord ltr = new LayerTableRecord())
                         {
-                            btr.Name = "L" + DateTime.Now.Ticks.ToString();
-                            btr.IsLocked = true;
-                            bt.Add(btr);
-                            t.AddNewlyCreatedDBObject(btr, true);
-                            lay1Id = btr.ObjectId;
+                            ltr.Name = "L" + DateTime.Now.Ticks.ToString();
+                            ltr.IsLocked = true;
+                            lt.Add(ltr);
+                            t.AddNewlyCreatedDBObject(ltr, true);
+                            lay1Id = ltr.ObjectId;
                         }
                     }
                 }
