@@ -57,7 +57,7 @@ namespace DT_ACSTD_Controls
         {
             int colorValue;
             Autodesk.AutoCAD.Colors.ColorMethod method = Autodesk.AutoCAD.Colors.ColorMethod.ByAci;
-            Autodesk.AutoCAD.Colors.Color colornew = Autodesk.AutoCAD.Colors.Color.FromColorIndex(method, (short)ColorIndexNr);
+            Autodesk.AutoCAD.Colors.Color colornew = Autodesk.AutoCAD.Colors.Color.FromColorIndex(method, ColorIndexNr);
             colorValue = colornew.ColorValue.ToArgb();
             InitializeComponent();
             if (colorValue >= 0)
