@@ -47,8 +47,7 @@ namespace ElroLor.Tools.AttribByLayer
                 return;
             }
 
-            BenutzerAbfragen.JaNeinAbbruch _abfrFar =
-              (BenutzerAbfragen.JaNeinAbbruch)_abfrEig;
+            BenutzerAbfragen.JaNeinAbbruch _abfrFar = _abfrEig;
 
 
             // Abfrage wegen Linientyp
@@ -78,8 +77,7 @@ namespace ElroLor.Tools.AttribByLayer
                 return;
             }
 
-            BenutzerAbfragen.JaNeinAbbruch _abfrDef =
-              (BenutzerAbfragen.JaNeinAbbruch)_abfrEig;
+            BenutzerAbfragen.JaNeinAbbruch _abfrDef = _abfrEig;
 
             // All four answers are gathered before the transaction opens, so a cancel at any
             // prompt leaves the drawing untouched.
