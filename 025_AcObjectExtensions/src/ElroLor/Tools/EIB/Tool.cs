@@ -657,7 +657,7 @@ namespace ElroLor.Tools.EIB
 
                         using (DBText _t = new DBText())
                         {
-                            _t.TextString = ((Verteiler)_verteiler).Nummer;
+                            _t.TextString = _verteiler.Nummer;
 
                             _t.Justify = AttachmentPoint.TopLeft;
                             _t.Height = _SymSize / 2;
