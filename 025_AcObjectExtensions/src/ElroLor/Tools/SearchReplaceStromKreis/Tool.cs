@@ -465,7 +465,7 @@ namespace ElroLor.Tools.SearchReplaceStromKreis
                             // from the boundary while that boundary still exists.
                             _newHatch.EvaluateHatch(true);
 
-                            ((Entity)_newHatch).ColorIndex = 1;
+                            _newHatch.ColorIndex = 1;
 
                             _newHatch.Close();
                             // The boundary is erased after evaluation, which leaves only the red
