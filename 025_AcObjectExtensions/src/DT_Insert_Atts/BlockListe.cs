@@ -2867,7 +2867,7 @@ namespace DT_Insert_Atts
                                 _returnHS[BCountName] = _anonymous;
                     // The recursion uses the parent's name as stored in the block table, and the
                     // parent's own parents are collected under that name.
-                    _returnHS = BlockAround(_bt, (string) _grab, _returnHS);
+                    _returnHS = BlockAround(_bt, _grab, _returnHS);
                                 }
 
                 _dbObj.Close();
