@@ -59,7 +59,7 @@ namespace DT_LispExtension
             return (false);
         }
 
-        public static bool IsWritDTle(string filename)
+        public static bool IsWritable(string filename)
         {
             WindowsIdentity identity = WindowsIdentity.GetCurrent();
 
