@@ -23,40 +23,40 @@ namespace ElroLor.Tools.SUBs
         {
             this.Properties = new PropertieList();
 
-            Propertie xxx;
+            Propertie prop;
             //[VerbindungLayer]
-            xxx = new Propertie("VerbindungLayer", "0");
-            this.Properties.Add(xxx);
+            prop = new Propertie("VerbindungLayer", "0");
+            this.Properties.Add(prop);
             //[VerbindungLayerFarbe]
-            xxx = new Propertie("VerbindungLayerFarbe", 1);
-            this.Properties.Add(xxx);
+            prop = new Propertie("VerbindungLayerFarbe", 1);
+            this.Properties.Add(prop);
             //[TextLayer]
-            xxx = new Propertie("TextLayer", "0");
-            this.Properties.Add(xxx);
+            prop = new Propertie("TextLayer", "0");
+            this.Properties.Add(prop);
             //[TextLayerFarbe]
-            xxx = new Propertie("TextLayerFarbe", 1);
-            this.Properties.Add(xxx);
+            prop = new Propertie("TextLayerFarbe", 1);
+            this.Properties.Add(prop);
             //[SymbolGröße]
-            xxx = new Propertie("SymbolGröße", 6.0);
-            this.Properties.Add(xxx);
+            prop = new Propertie("SymbolGröße", 6.0);
+            this.Properties.Add(prop);
             //[SymbolAbstand]
-            xxx = new Propertie("SymbolAbstand", 10.0);
-            this.Properties.Add(xxx);
+            prop = new Propertie("SymbolAbstand", 10.0);
+            this.Properties.Add(prop);
             //[SymbolAbstandVertikal]
-            xxx = new Propertie("SymbolAbstandVertikal", 15.0);
-            this.Properties.Add(xxx);
+            prop = new Propertie("SymbolAbstandVertikal", 15.0);
+            this.Properties.Add(prop);
             //[SymbolAnzahlinReihe]
-            xxx = new Propertie("SymbolAnzahlinReihe", 5);
-            this.Properties.Add(xxx);
+            prop = new Propertie("SymbolAnzahlinReihe", 5);
+            this.Properties.Add(prop);
             //[SymbolVorlage]
-            xxx = new Propertie("SymbolVorlage", "D:\\#Jobs\\PELVAVEL\\05 ExcelRingleitung\\PELVAVEL-Ringleitung\\TestDaten\\BIBO_LAYOUT.dwg");
-            this.Properties.Add(xxx);
+            prop = new Propertie("SymbolVorlage", "D:\\#Jobs\\PELVAVEL\\05 ExcelRingleitung\\PELVAVEL-Ringleitung\\TestDaten\\BIBO_LAYOUT.dwg");
+            this.Properties.Add(prop);
             //[AttributSatz]
-            xxx = new Propertie("AttributSatz", "D:\\#Jobs\\PELVAVEL\\05 ExcelRingleitung\\PELVAVEL-Ringleitung\\TestDaten\\RingLeitung_Attribute.dwg");
-            this.Properties.Add(xxx);
+            prop = new Propertie("AttributSatz", "D:\\#Jobs\\PELVAVEL\\05 ExcelRingleitung\\PELVAVEL-Ringleitung\\TestDaten\\RingLeitung_Attribute.dwg");
+            this.Properties.Add(prop);
             //[DatenAbZeile]
-            xxx = new Propertie("DatenAbZeile", 3);
-            this.Properties.Add(xxx);
+            prop = new Propertie("DatenAbZeile", 3);
+            this.Properties.Add(prop);
 
         }
     }
@@ -79,9 +79,9 @@ namespace ElroLor.Tools.SUBs
 
             if (this.Properties != null)
             {
-                foreach (Propertie xX in this.Properties)
+                foreach (Propertie prop in this.Properties)
                 {
-                    result.Add(xX.PropertieName);
+                    result.Add(prop.PropertieName);
                 }
             }
 
