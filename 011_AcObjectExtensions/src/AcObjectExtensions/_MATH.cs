@@ -265,102 +265,100 @@ namespace AcObjectExtensions
 
             Point3d p = new Point3d();
 
-            // The names are swapped against their meaning: the "x..." variables hold Y values and
-            // the "y..." variables hold X values, so every slope below is dY/dX along the X axis.
-            double xMINline01 = _p1y;
-            double yMINline01 = _p1x;
-            double xMAXline01 = _p2y;
-            double yMAXline01 = _p2x;
+            double yMINline01 = _p1y;
+            double xMINline01 = _p1x;
+            double yMAXline01 = _p2y;
+            double xMAXline01 = _p2x;
 
             #region Determine the coordinates of the first element
             // Orders the first segment's endpoints by X so the MIN pair is always the left end,
             // e.g. (5,1)-(2,4) gives MIN (2,4) and MAX (5,1).
             if (_p1x <= _p2x)
             {
-                xMINline01 = _p1y;
-                yMINline01 = _p1x;
+                yMINline01 = _p1y;
+                xMINline01 = _p1x;
             }
             else
             {
-                xMINline01 = _p2y;
-                yMINline01 = _p2x;
+                yMINline01 = _p2y;
+                xMINline01 = _p2x;
             }
             #endregion
             #region Determine the coordinates of the second element
             if (_p1x <= _p2x)
             {
-                xMAXline01 = _p2y;
-                yMAXline01 = _p2x;
+                yMAXline01 = _p2y;
+                xMAXline01 = _p2x;
             }
             else
             {
-                xMAXline01 = _p1y;
-                yMAXline01 = _p1x;
+                yMAXline01 = _p1y;
+                xMAXline01 = _p1x;
             }
             #endregion
 
             // Same ordering as above for the second segment, so both segments run left to right
             // before slopes are taken.
-            double xMINline02 = _p3y;
-            double yMINline02 = _p3x;
-            double xMAXline02 = _p4y;
-            double yMAXline02 = _p4x;
+            double yMINline02 = _p3y;
+            double xMINline02 = _p3x;
+            double yMAXline02 = _p4y;
+            double xMAXline02 = _p4x;
 
             #region Determine the coordinates of the first element
             if (_p3x <= _p4x)
             {
-                xMINline02 = _p3y;
-                yMINline02 = _p3x;
+                yMINline02 = _p3y;
+                xMINline02 = _p3x;
             }
             else
             {
-                xMINline02 = _p4y;
-                yMINline02 = _p4x;
+                yMINline02 = _p4y;
+                xMINline02 = _p4x;
             }
             #endregion
             #region Determine the coordinates of the second element
             if (_p3x <= _p4x)
             {
-                xMAXline02 = _p4y;
-                yMAXline02 = _p4x;
+                yMAXline02 = _p4y;
+                xMAXline02 = _p4x;
             }
             else
             {
-                xMAXline02 = _p3y;
-                yMAXline02 = _p3x;
+                yMAXline02 = _p3y;
+                xMAXline02 = _p3x;
             }
             #endregion
 
-            double windowleft01 = 0;
-            double windowleft02 = 0;
+            double slope01 = 0;
+            double slope02 = 0;
 
             #region Calculate the increase for axis AL 
             // A vertical segment, where the X span is zero, gets double.MinValue as a marker
             // instead of a slope, so the division below never divides by zero.
-            if ((yMAXline01 - yMINline01) > 0)
-                windowleft01 = (xMAXline01 - xMINline01) / (yMAXline01 - yMINline01);
+            if ((xMAXline01 - xMINline01) > 0)
+                slope01 = (yMAXline01 - yMINline01) / (xMAXline01 - xMINline01);
             else
-                windowleft01 = double.MinValue;
+                slope01 = double.MinValue;
             #endregion
             #region Calculate the increase for axis AL 
-            if ((yMAXline02 - yMINline02) > 0)
-                windowleft02 = (xMAXline02 - xMINline02) / (yMAXline02 - yMINline02);
+            if ((xMAXline02 - xMINline02) > 0)
+                slope02 = (yMAXline02 - yMINline02) / (xMAXline02 - xMINline02);
             else
-                windowleft02 = double.MinValue;
+                slope02 = double.MinValue;
             #endregion
 
             // These hold the Y values at the left ends of the two segments; they act as the
             // anchors for the line equations below.
-            double xvor = xMINline01;
-            double yvor = xMINline02;
+            double yLeft01 = yMINline01;
+            double yLeft02 = yMINline02;
 
             double bErg = 0;
 
             // Equal finite slopes mean parallel or collinear lines: the flag is set and the
             // returned point stays at the origin. Two vertical segments at different X positions
             // take this branch as well.
-            if ((windowleft01 == double.MinValue && windowleft02 == double.MinValue && yMINline01 != yMINline02) ||
-                (windowleft01 != double.MinValue && windowleft02 != double.MinValue && (windowleft01 - windowleft02) == 0))
+            if ((slope01 == double.MinValue && slope02 == double.MinValue && xMINline01 != xMINline02) ||
+                (slope01 != double.MinValue && slope02 != double.MinValue && (slope01 - slope02) == 0))
             {
                 _isParallel = true;
             }
@@ -369,31 +367,31 @@ namespace AcObjectExtensions
                 // bErg is the X of the intersection. If one segment is vertical, its X is used
                 // directly. Otherwise it solves y1 + m1(x - x1) = y2 + m2(x - x2). For example,
                 // (0,0)-(2,2) and (0,2)-(2,0) give (2 - 0 + 0 - 0) / (1 - (-1)) = 1.
-                if (windowleft01 == double.MinValue)
-                    bErg = yMINline01;
-                else if (windowleft02 == double.MinValue)
-                    bErg = yMINline02;
+                if (slope01 == double.MinValue)
+                    bErg = xMINline01;
+                else if (slope02 == double.MinValue)
+                    bErg = xMINline02;
                 else
-                    bErg = (yvor - xvor + windowleft01 * yMINline01 - windowleft02 * yMINline02) / (windowleft01 - windowleft02);
+                    bErg = (yLeft02 - yLeft01 + slope01 * xMINline01 - slope02 * xMINline02) / (slope01 - slope02);
 
                 // When both segments are vertical, the result is the first segment's X paired with
                 // the second segment's left-end Y.
-                if (windowleft01 == double.MinValue && windowleft02 == double.MinValue)
+                if (slope01 == double.MinValue && slope02 == double.MinValue)
                 {
-                    p = new Point3d(yMINline01, yvor, 0);
+                    p = new Point3d(xMINline01, yLeft02, 0);
                 }
-                else if (windowleft01 == double.MinValue)
+                else if (slope01 == double.MinValue)
                 {
                     // When the first segment is vertical, Y is read off the second line at that X.
-                    p = new Point3d(bErg, yvor + (bErg - yMINline02) * windowleft02, 0);
+                    p = new Point3d(bErg, yLeft02 + (bErg - xMINline02) * slope02, 0);
                 }
-                else if (windowleft02 == double.MinValue)
+                else if (slope02 == double.MinValue)
                 {
-                    p = new Point3d(bErg, xvor + (bErg - yMINline01) * windowleft01, 0);
+                    p = new Point3d(bErg, yLeft01 + (bErg - xMINline01) * slope01, 0);
                 }
                 else
                 {
-                    p = new Point3d(bErg, xvor + (bErg - yMINline01) * windowleft01, 0);
+                    p = new Point3d(bErg, yLeft01 + (bErg - xMINline01) * slope01, 0);
                 }
 
                 // The bounds test only runs when Stretch is false, on X, and on Y for a vertical
@@ -401,15 +399,15 @@ namespace AcObjectExtensions
                 // range, that is, when the point is not on both segments.
                 if (!Stretch)
                 {
-                    if (!(yMINline01 <= bErg && bErg <= yMAXline01 && yMINline02 <= bErg && bErg <= yMAXline02))
+                    if (!(xMINline01 <= bErg && bErg <= xMAXline01 && xMINline02 <= bErg && bErg <= xMAXline02))
                     {
                         _IsOnStretch = true;
                     }
-                    if (windowleft01 == double.MinValue && (xMINline01 - p.Y) * (xMAXline01 - p.Y) > 0)
+                    if (slope01 == double.MinValue && (yMINline01 - p.Y) * (yMAXline01 - p.Y) > 0)
                     {
                         _IsOnStretch = true;
                     }
-                    if (windowleft02 == double.MinValue && (xMINline02 - p.Y) * (xMAXline02 - p.Y) > 0)
+                    if (slope02 == double.MinValue && (yMINline02 - p.Y) * (yMAXline02 - p.Y) > 0)
                     {
                         _IsOnStretch = true;
                     }
