@@ -24,10 +24,10 @@ namespace ControlBuilder.UI
 
                 switch (_str)
                 {
-                    case "CLASS":
-                    // "BASISCLASS" maps to NormalClass, never to BsisClass, so isBasisClass
-                    // returns false for every value this constructor sets.
                     case "BASISCLASS":
+                        _validClassType = ValidClassType.BsisClass;
+                        break;
+                    case "CLASS":
                     case "SUBCLASS":
                     case "NORMALCLASS":
                     case "INTERFACE":

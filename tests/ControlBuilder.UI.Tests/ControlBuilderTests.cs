@@ -104,4 +104,11 @@ public class ControlBuilderTests
         Assert.True("Ab12!x".ValidatePassword());
         Assert.False("abcdef".ValidatePassword());
     }
+
+    [Fact]
+    public void ClassTypeKnowsABasisClass()
+    {
+        Assert.True(new ClassType("BasisClass").isBasisClass());
+        Assert.False(new ClassType("Class").isBasisClass());
+    }
 }
