@@ -5,7 +5,7 @@ using Xunit;
 
 namespace AcAttributeTools.Tests
 {
-    /// <summary>The geometry helpers of the AcObjectExtensions library: hatch and region conversion, polyline clean-up, winding.</summary>
+    /// <summary>The geometry helpers of the AcObjectExtensions library: hatch and region conversion, polyline clean-up, winding; MText clean-up.</summary>
     public class GeometryTests
     {
         static Point2dCollection Square(double x, double y, double size) =>
@@ -76,6 +76,17 @@ namespace AcAttributeTools.Tests
             // Counter-clockwise, the last point 5e-7 beside the first.
             Point3dCollection ccw = new Point3dCollection(new[] { new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 10, 0), new Point3d(0, 10, 0), new Point3d(5e-7, 0, 0) });
             Assert.False(_PointCollection.dtIsClockwise(ccw));
+        }
+
+        [Fact]
+        public void RemoveFormatsTakesTheBackgroundOnlyWhenAsked()
+        {
+            MText text = new MText { Contents = @"{\fArial;Wand}", BackgroundFill = true };
+            text.dtRemoveFormats(false);
+            Assert.Equal("Wand", text.Contents);
+            Assert.True(text.BackgroundFill);
+            text.dtRemoveFormats(true);
+            Assert.False(text.BackgroundFill);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace AcObjectExtensions
         {
             // Rewrites Contents from the plain Text, so every inline formatting code is lost.
             _mText.Contents = dtGetTextSting(_mText, true);
-            dtRemoveBackground(_mText);
+            if (_IncludeBackground) dtRemoveBackground(_mText);
         }
 
         internal static void dtRemoveBackground(this MText _mText)

@@ -28,14 +28,14 @@ namespace AcObjectExtensions
         }
 
         /// <summary>
-        /// Resets contents to plain text, dropping inline formatting. The background is always
-        /// removed regardless of the flag.
+        /// Resets contents to plain text, dropping inline formatting, and the background when
+        /// the flag is set.
         /// </summary>
         public static void dtRemoveFormats(this MText _mText, bool _IncludeBackground)
         {
             _mText.Contents = _mText.dtGetTextSting(true);
 
-            dtRemoveBackground(_mText);
+            if (_IncludeBackground) dtRemoveBackground(_mText);
         }
 
         public static void dtRemoveBackground(this MText _mText)

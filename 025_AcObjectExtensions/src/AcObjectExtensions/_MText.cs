@@ -29,14 +29,14 @@ namespace AcObjectExtensions
             return nString;
         }
         /// <summary>
-        /// The flag is ignored; the background is always removed along with all formatting.
+        /// Removes all formatting, and the background when the flag is set.
         /// </summary>
         internal static void dtRemoveFormats(this MText _mText, bool _IncludeBackground)
         {
             // Contents are rebuilt from the plain text, dropping every inline format code but
             // keeping line breaks.
             _mText.Contents = dtGetTextSting(_mText, true);
-            _mText.dtRemoveBackground();
+            if (_IncludeBackground) _mText.dtRemoveBackground();
 
         }
         internal static void dtRemoveBackground(this MText _mText)
