@@ -100,7 +100,7 @@ public class ControlBuilderTests
         Assert.True("24.12.2013".dtToDate('.', out DateTime d) && d == new DateTime(2013, 12, 24));
         Assert.Equal("900150983CD24FB0D6963F7D28E17F72", md5.ToMD5("abc", true));
         Assert.Equal("geheim", "geheim".dtSHA1Encrypt().dtSHA1Decrypt());
-        Assert.Equal("geheim", RijndaelCrypt.Encrypt(RijndaelCrypt.Decrypt("geheim", "pw"), "pw"));
+        Assert.Equal("geheim", RijndaelCrypt.Decrypt(RijndaelCrypt.Encrypt("geheim", "pw"), "pw"));
         Assert.True("Ab12!x".ValidatePassword());
         Assert.False("abcdef".ValidatePassword());
     }

@@ -303,9 +303,9 @@ namespace AcLockDrawing
             if (_id != ObjectId.Null)
             {
                 DBDictionary _da = (DBDictionary)_t.GetObject(_id, OpenMode.ForWrite, false);
-                String _orgname = csExtensions.Security.RijndaelCrypt.Decrypt(_origName, _pass);
+                String _orgname = csExtensions.Security.RijndaelCrypt.Encrypt(_origName, _pass);
                 Xrecord _xr = AcObjectExtensions.Helper.MakeXRecord(new object[] { _orgname });
-                _da.SetAt(csExtensions.Security.RijndaelCrypt.Decrypt(_UnnamendName, _pass), _xr);
+                _da.SetAt(csExtensions.Security.RijndaelCrypt.Encrypt(_UnnamendName, _pass), _xr);
                 _xr.Close();
                 _da.Close();
             }
@@ -328,7 +328,7 @@ namespace AcLockDrawing
                 DBDictionary _da = (DBDictionary)_t.GetObject(_id, OpenMode.ForRead, false);
                 foreach (DBDictionaryEntry de in _da)
                 {
-                    string _key = csExtensions.Security.RijndaelCrypt.Encrypt(de.Key, _pass);
+                    string _key = csExtensions.Security.RijndaelCrypt.Decrypt(de.Key, _pass);
                     ObjectId _oId = de.Value;
                     Xrecord _xr = (Xrecord)_t.GetObject(_oId, OpenMode.ForRead, false);
                    
@@ -337,7 +337,7 @@ namespace AcLockDrawing
                     {
                         if (tv.TypeCode == (int)DxfCode.Text)
                         {
-                            _val = csExtensions.Security.RijndaelCrypt.Encrypt((String)tv.Value, _pass);
+                            _val = csExtensions.Security.RijndaelCrypt.Decrypt((String)tv.Value, _pass);
                         }
                     }
 

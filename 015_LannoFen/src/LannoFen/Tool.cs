@@ -262,10 +262,10 @@ namespace LannoFen
             {
                 using (DBDictionary dict = (DBDictionary)_t.GetObject(idDict, OpenMode.ForWrite))
                 {
-                    object[] rbItems = { RijndaelCrypt.Decrypt(_origName, _pass) };
+                    object[] rbItems = { RijndaelCrypt.Encrypt(_origName, _pass) };
                     using (Xrecord xrec = Helper.MakeXRecord(rbItems))
                     {
-                        dict.SetAt(RijndaelCrypt.Decrypt(_UnnamendName, _pass), xrec);
+                        dict.SetAt(RijndaelCrypt.Encrypt(_UnnamendName, _pass), xrec);
                     }
                 }
             }
@@ -281,7 +281,7 @@ namespace LannoFen
                 {
                     foreach (DBDictionaryEntry item in dict) //Dictionary-Records
                     {
-                        string _dictEntryKey = RijndaelCrypt.Encrypt(item.Key, _pass);
+                        string _dictEntryKey = RijndaelCrypt.Decrypt(item.Key, _pass);
                         ObjectId _xRecObjId = item.Value;
                         string _dictEntryOldValue = "";
                         using (Xrecord _xRec = (Xrecord)_t.GetObject(_xRecObjId, OpenMode.ForRead))
@@ -290,7 +290,7 @@ namespace LannoFen
                             {
                                 if (tval.TypeCode == (int)LispDataTypeXRecord.String)
                                 {
-                                    _dictEntryOldValue = RijndaelCrypt.Encrypt((string)tval.Value, _pass);
+                                    _dictEntryOldValue = RijndaelCrypt.Decrypt((string)tval.Value, _pass);
                                 }
                             }
                         }

@@ -269,12 +269,12 @@ namespace csExtensions
             private const string _iv = "IV_PLACEHOLDER16", _sv = "SALT_PLACEHOLDER", _ha = "SHA1";
 
             /// <summary>
-            /// Entschlüsselt einen String mit dem angegebenen Passwort.
+            /// Verschlüsselt einen String mit dem angegebenen Passwort.
             /// </summary>
-            /// <param name="_Text">Der String, der entschlüsselt werden soll.</param>
+            /// <param name="_Text">Der String, der verschlüsselt werden soll.</param>
             /// <param name="_pass">Das Passwort.</param>
-            /// <returns>Der entschlüsselte String.</returns>
-            public static string Decrypt(string _Text, string _pass)
+            /// <returns>Der verschlüsselte String.</returns>
+            public static string Encrypt(string _Text, string _pass)
             {
                 string Retval = _Text;
                 try
@@ -298,12 +298,12 @@ namespace csExtensions
             }
 
             /// <summary>
-            /// Verschlüsselt einen String mit dem angegebenen Passwort.
+            /// Entschlüsselt einen String mit dem angegebenen Passwort.
             /// </summary>
-            /// <param name="_Text">Der String, der verschlüsselt werden soll.</param>
+            /// <param name="_Text">Der String, der entschlüsselt werden soll.</param>
             /// <param name="_pass">Das Passwort.</param>
-            /// <returns>Der verschlüsselte String.</returns>
-            public static string Encrypt(string _Text, string _pass)
+            /// <returns>Der entschlüsselte String.</returns>
+            public static string Decrypt(string _Text, string _pass)
             {
                 string Retval = _Text;
                 try

@@ -7,13 +7,13 @@ namespace csExtensions.Security
 {
     public class Crypt
     {
-        public static String Decrypt(String str, String keyCrypt)
+        public static String Encrypt(String str, String keyCrypt)
         {
             Byte[] getbytes = UTF8Encoding.UTF8.GetBytes(str);
             return Convert.ToBase64String(Encrypt(getbytes,keyCrypt));
         }
 
-        public static String Encrypt(String str, String keyCrypt)
+        public static String Decrypt(String str, String keyCrypt)
         {
             String output;
             try

@@ -12,7 +12,7 @@ namespace csExtensions.Security
         private const string _sv = "SALT_PLACEHOLDER";
         private const string _ha = "SHA1";
 
-        internal static string Decrypt(string _Text, string _pass)
+        internal static string Encrypt(string _Text, string _pass)
         {
             string outStr = _Text;                       // Return original text if error
 
@@ -41,7 +41,7 @@ namespace csExtensions.Security
             return outStr;
         }
 
-        internal static string Encrypt(string _Text, string _pass)
+        internal static string Decrypt(string _Text, string _pass)
         {
             string outStr = _Text;                      // Return the same string if error
 

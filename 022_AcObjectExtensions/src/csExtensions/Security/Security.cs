@@ -271,7 +271,7 @@ namespace csExtensions.Security
         private const string _ha = "SHA1";
 
 
-        public static string Decrypt(string _Text, string _pass)
+        public static string Encrypt(string _Text, string _pass)
         {
             string retval=_Text;
             try
@@ -293,7 +293,7 @@ namespace csExtensions.Security
             catch { }
             return retval;
         }
-        public static string Encrypt(string _Text, string _pass)
+        public static string Decrypt(string _Text, string _pass)
         {
             string retval = _Text;
             try

@@ -208,7 +208,7 @@ namespace csExtensions.Security
         private const string _ha = "SHA1"; // MD5  SHA512  SHA256 SHA385 SHA1
 
 
-        internal static string Decrypt(string _Text, string _pass)
+        internal static string Encrypt(string _Text, string _pass)
         {
             string returnValue = _Text;
 
@@ -235,7 +235,7 @@ namespace csExtensions.Security
             return returnValue;
         }
 
-        internal static string Encrypt(string _Text, string _pass)
+        internal static string Decrypt(string _Text, string _pass)
         {
             string returnValue = _Text;
 
@@ -372,17 +372,17 @@ namespace csExtensions.Security
     public class Crypt
     {
         /// <summary>
-        /// Entschlüsseln des Strings
+        /// Verschlüsseln des Strings
         /// </summary>
-        public static string Decrypt(string str, string keyCrypt)
+        public static string Encrypt(string str, string keyCrypt)
         {
             return Convert.ToBase64String(Encrypt(System.Text.Encoding.UTF8.GetBytes(str), keyCrypt));
         }
 
         /// <summary>
-        /// Verschlüsseln des Strings
+        /// Entschlüsseln des Strings
         /// </summary>
-        public static string Encrypt(string str, string keyCrypt)
+        public static string Decrypt(string str, string keyCrypt)
         {
             string encryptedText;
             try
