@@ -130,6 +130,30 @@ namespace AcLockDrawing.Tests
             Assert.Equal(before, Content(db));
         }
 
+        // A drawing without named blocks, and entities and a reference on a locked layer.
+        [Fact]
+        public void LockAndUnlockTakeADrawingWithoutBlocksAndEntitiesOnALockedLayer()
+        {
+            foreach (bool blocks in new[] { false, true })
+            {
+                string file = Path.Combine(Path.GetTempPath(), "AcLockDrawing.Tests.dwg");
+                File.WriteAllLines(file, new[] { "AcadStub drawing 1", "LayerTable", "  LayerTableRecord Name=Walls IsLocked=true", "BlockTable" }
+                    .Concat(blocks ? new[] { "  BlockTableRecord #20 Name=Door", "    Line StartPoint=0,0,0 EndPoint=1,0,0 Layer=Walls" } : new string[0])
+                    .Concat(new[] { "  BlockTableRecord Name=*Model_Space", "    Line StartPoint=0,0,0 EndPoint=10,0,0 Layer=Walls", "    Circle Center=5,5,0 Radius=2" })
+                    .Concat(blocks ? new[] { "    BlockReference Position=2,0,0 BlockTableRecord=#20 Layer=Walls" } : new string[0]));
+                Application.DocumentManager.MdiActiveDocument.CloseAndDiscard();
+                Database db = Application.DocumentManager.Open(file).Database;
+                string[] before = Content(db);
+                AcadStub.CommandLine.Push(new[] { "Ja", "geheim" });
+                Run("Tool", "LockDrawing");
+                Assert.StartsWith("MInsertBlock *X", Content(db).Single());
+                db = Reopen(db);
+                AcadStub.CommandLine.Push(new[] { "geheim" });
+                Run("Tool", "UnlockDrawing");
+                Assert.Equal(before, Content(db));
+            }
+        }
+
         [Fact]
         public void UnlockWithAWrongKeyShowsItsMessageAndChangesNothing()
         {

@@ -85,6 +85,7 @@ namespace AcLockDrawing
                 {
                     CloneBtrToUnnamendBtr(_btrId, _CryptKey, _pwd);
                 }
+                if (_ubtrIdColl.Count == 0) SaveToConvertTable(_cdb, tr1, "?", "*?", _CryptKey, _pwd);
                 tr1.Commit();
             }
 
@@ -96,7 +97,7 @@ namespace AcLockDrawing
                 List<Entity> _listEnts = new List<Entity>();
                 foreach (ObjectId _id in _ms)
                 {
-                    Entity _ent = (Entity)tr2.GetObject(_id, OpenMode.ForWrite);
+                    Entity _ent = (Entity)tr2.GetObject(_id, OpenMode.ForWrite, false, true);
                     _listEnts.Add((Entity)_ent.Clone());
                     _ent.Erase(true);
                     _ent.Close();
@@ -221,7 +222,7 @@ namespace AcLockDrawing
                 String _origName = _btr.Name;
                 foreach (ObjectId _objId in _btr)
                 {
-                    Entity _ent = (Entity)_t.GetObject(_objId, OpenMode.ForWrite);
+                    Entity _ent = (Entity)_t.GetObject(_objId, OpenMode.ForWrite, false, true);
                     Entity _entclone = (Entity)_ent.Clone();
                     _listEnts.Add(_entclone);
                     _ent.Close();
@@ -237,7 +238,7 @@ namespace AcLockDrawing
                     //change Blockreferences
                     foreach (ObjectId _br in _oIdColle)
                     {
-                        BlockReference _bref = (BlockReference)_t.GetObject(_br, OpenMode.ForWrite);
+                        BlockReference _bref = (BlockReference)_t.GetObject(_br, OpenMode.ForWrite, false, true);
                         _bref.BlockTableRecord = _ubtrid;
                         _bref.Close();
                     }
@@ -258,7 +259,7 @@ namespace AcLockDrawing
                 {
                     foreach (ObjectId _objId in _ubtr)
                     {
-                        Entity _ent = (Entity)_t.GetObject(_objId, OpenMode.ForWrite);
+                        Entity _ent = (Entity)_t.GetObject(_objId, OpenMode.ForWrite, false, true);
                         Entity _entclone = (Entity)_ent.Clone();
                         _listEnts.Add(_entclone);
                         _ent.Close();
@@ -271,7 +272,7 @@ namespace AcLockDrawing
                         //change Blockreferences
                         foreach (ObjectId _br in _oIdColle)
                         {
-                            BlockReference _bref = (BlockReference)_t.GetObject(_br, OpenMode.ForWrite);
+                            BlockReference _bref = (BlockReference)_t.GetObject(_br, OpenMode.ForWrite, false, true);
                             _bref.BlockTableRecord = _btrid;
                             _bref.Close();
                         }
