@@ -85,6 +85,7 @@ namespace AcLockDrawing
                 {
                     CloneBtrToUnnamendBtr(_btrId, _CryptKey, _pwd);
                 }
+                if (_ubtrIdColl.Count == 0) SaveToConvertTable(_cdb, tr1, "?", "*?", _CryptKey, _pwd);
                 tr1.Commit();
             }
 
@@ -96,7 +97,7 @@ namespace AcLockDrawing
                 List<Entity> _listEnts = new List<Entity>();
                 foreach (ObjectId _id in _ms)
                 {
-                    Entity _ent = (Entity)tr2.GetObject(_id, OpenMode.ForWrite);
+                    Entity _ent = (Entity)tr2.GetObject(_id, OpenMode.ForWrite, false, true);
                     _listEnts.Add((Entity)_ent.Clone());
                     _ent.Erase(true);
                     _ent.Close();
@@ -221,7 +222,7 @@ namespace AcLockDrawing
                 String _origName = _btr.Name;
                 foreach (ObjectId _objId in _btr)
                 {
-                    Entity _ent = (Entity)_t.GetObject(_objId, OpenMode.ForWrite);
+                    Entity _ent = (Entity)_t.GetObject(_objId, OpenMode.ForWrite, false, true);
                     Entity _entclone = (Entity)_ent.Clone();
                     _listEnts.Add(_entclone);
                     _ent.Close();
@@ -237,7 +238,7 @@ namespace AcLockDrawing
                     //change Blockreferences
                     foreach (ObjectId _br in _oIdColle)
                     {
-                        BlockReference _bref = (BlockReference)_t.GetObject(_br, OpenMode.ForWrite);
+                        BlockReference _bref = (BlockReference)_t.GetObject(_br, OpenMode.ForWrite, false, true);
                         _bref.BlockTableRecord = _ubtrid;
                         _bref.Close();
                     }
@@ -258,7 +259,7 @@ namespace AcLockDrawing
                 {
                     foreach (ObjectId _objId in _ubtr)
                     {
-                        Entity _ent = (Entity)_t.GetObject(_objId, OpenMode.ForWrite);
+                        Entity _ent = (Entity)_t.GetObject(_objId, OpenMode.ForWrite, false, true);
                         Entity _entclone = (Entity)_ent.Clone();
                         _listEnts.Add(_entclone);
                         _ent.Close();
@@ -271,7 +272,7 @@ namespace AcLockDrawing
                         //change Blockreferences
                         foreach (ObjectId _br in _oIdColle)
                         {
-                            BlockReference _bref = (BlockReference)_t.GetObject(_br, OpenMode.ForWrite);
+                            BlockReference _bref = (BlockReference)_t.GetObject(_br, OpenMode.ForWrite, false, true);
                             _bref.BlockTableRecord = _btrid;
                             _bref.Close();
                         }
@@ -303,9 +304,9 @@ namespace AcLockDrawing
             if (_id != ObjectId.Null)
             {
                 DBDictionary _da = (DBDictionary)_t.GetObject(_id, OpenMode.ForWrite, false);
-                String _orgname = csExtensions.Security.RijndaelCrypt.Decrypt(_origName, _pass);
+                String _orgname = csExtensions.Security.RijndaelCrypt.Encrypt(_origName, _pass);
                 Xrecord _xr = AcObjectExtensions.Helper.MakeXRecord(new object[] { _orgname });
-                _da.SetAt(csExtensions.Security.RijndaelCrypt.Decrypt(_UnnamendName, _pass), _xr);
+                _da.SetAt(csExtensions.Security.RijndaelCrypt.Encrypt(_UnnamendName, _pass), _xr);
                 _xr.Close();
                 _da.Close();
             }
@@ -328,7 +329,7 @@ namespace AcLockDrawing
                 DBDictionary _da = (DBDictionary)_t.GetObject(_id, OpenMode.ForRead, false);
                 foreach (DBDictionaryEntry de in _da)
                 {
-                    string _key = csExtensions.Security.RijndaelCrypt.Encrypt(de.Key, _pass);
+                    string _key = csExtensions.Security.RijndaelCrypt.Decrypt(de.Key, _pass);
                     ObjectId _oId = de.Value;
                     Xrecord _xr = (Xrecord)_t.GetObject(_oId, OpenMode.ForRead, false);
                    
@@ -337,7 +338,7 @@ namespace AcLockDrawing
                     {
                         if (tv.TypeCode == (int)DxfCode.Text)
                         {
-                            _val = csExtensions.Security.RijndaelCrypt.Encrypt((String)tv.Value, _pass);
+                            _val = csExtensions.Security.RijndaelCrypt.Decrypt((String)tv.Value, _pass);
                         }
                     }
 
