@@ -243,6 +243,14 @@ BlockTable
         }
 
         [Fact]
+        public void ColourSelectKeepsTheIndexItIsGiven()
+        {
+            // Index 10 has the RGB of index 1; index 0 is ByBlock.
+            Assert.Equal(10, new DT_ACSTD_Controls.ACIColorSelect((short)10).ColorIndex);
+            Assert.Equal(0, new DT_ACSTD_Controls.ACIColorSelect((short)0).ColorIndex);
+        }
+
+        [Fact]
         public void PipeHelpersPackPairsReadVersionsConvertColoursAndPickPipeBlocks()
         {
             Database db = Open();

@@ -7,7 +7,7 @@ using CoreApp = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 
 namespace ElroLor.Tests
 {
-    /// <summary>Layers the ElroLor tools create get the colour index they ask for.</summary>
+    /// <summary>Layers the ElroLor tools create and the colour select control get the colour index they ask for.</summary>
     public class LayerColourTests
     {
         private static Color LayerColour(Database db, string name)
@@ -30,6 +30,14 @@ namespace ElroLor.Tests
             Assert.Equal(3, LayerColour(db, "Kabel").ColorIndex);
             Assert.True(lf.SetCurrentLayer("Trasse", true));
             Assert.Equal(ColorMethod.ByAci, LayerColour(db, "Trasse").ColorMethod);
+        }
+
+        [Fact]
+        public void ColourSelectKeepsTheIndexItIsGiven()
+        {
+            // Index 10 has the RGB of index 1; index 0 is ByBlock.
+            Assert.Equal(10, new DT_ACSTD_Controls.ACIColorSelect((short)10).ColorIndex);
+            Assert.Equal(0, new DT_ACSTD_Controls.ACIColorSelect((short)0).ColorIndex);
         }
     }
 }

@@ -83,7 +83,7 @@ namespace DT_ACSTD_Controls
       } 
       else
       {
-        ARGB = argb;
+        ARGB = ColorIndexNr;
 
         ColorIndex = ColorIndexNr;
       }

@@ -50,8 +50,8 @@ namespace DT_ACSTD_Controls
         }
 
         /// <summary>
-        /// Looks up the index's colour before the controls exist. The resulting ARGB, not the index
-        /// itself, then drives SetColorByArgb.
+        /// Looks up the index's colour before the controls exist. For an opaque colour the index
+        /// itself is passed to SetColorByArgb, which keeps it (0 ByBlock, 256 ByLayer).
         /// </summary>
         public ACIColorSelect(short ColorIndexNr)
         {
@@ -74,7 +74,7 @@ namespace DT_ACSTD_Controls
             }
             else
             {
-                ARGB = colorValue;
+                ARGB = ColorIndexNr;
                 ColorIndex = ColorIndexNr;
             }
             SetColorByArgb();
