@@ -966,7 +966,17 @@ namespace ControlBuilder.UI
                         _p.SetValue(_data, _l, null);
                     }
                     else
-                        _p.SetValue(_data, _oValue, null);
+                    if (_oValue is List<object> && !_p.PropertyType.IsInstanceOfType(_oValue))
+                    {
+                        // The checked items of a list view are copied into a list of the property's type.
+                        IList _l = (IList)Activator.CreateInstance(_p.PropertyType);
+                        foreach (object _o in (List<object>)_oValue)
+                            _l.Add(_o);
+                        _p.SetValue(_data, _l, null);
+                    }
+                    else
+                        // Text is converted to the property's type (for example DateTime or double) with the current culture.
+                        _p.SetValue(_data, _oValue is string ? Convert.ChangeType(_oValue, _p.PropertyType) : _oValue, null);
                 }
             }
             return _data;

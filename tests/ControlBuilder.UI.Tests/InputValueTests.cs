@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
 using System.Windows.Forms;
@@ -18,6 +20,14 @@ public class Bend
     public string Name { get; set; }
     [AttOrder(1), Dependency("Name"), ControlConfig("Winkel", CSamplesKey.SimpleText, false, 1, 2)]
     public int Angle { get; set; }
+}
+
+public class Survey
+{
+    [AttOrder(0), ControlConfig("Datum", CSamplesKey.SimpleText, false, 1, 1)]
+    public DateTime Date { get; set; }
+    [AttOrder(1), ControlConfig("Rohre", CSamplesKey.SimpleListView, false, 1, 2)]
+    public List<Pipe> Pipes { get; set; }
 }
 
 public class InputValueTests
@@ -45,5 +55,29 @@ public class InputValueTests
         {
             Thread.CurrentThread.CurrentCulture = culture;
         }
+    }
+
+    [Fact]
+    public void DateInputIsStoredAsDate()
+    {
+        var survey = new Survey();
+        var inputs = new Panel();
+        inputs.Controls.Add(new TextBox { Name = "Date", Text = new DateTime(2024, 3, 5).ToString() });
+        ClBuilder.updateSimpleDataFromInputs(inputs, typeof(Survey).GetProperty("Date"), survey);
+        Assert.Equal(new DateTime(2024, 3, 5), survey.Date);
+    }
+
+    [Fact]
+    public void CheckedListItemsAreStoredInTheTypedList()
+    {
+        var pipe = new Pipe { Name = "Rohr" };
+        var survey = new Survey();
+        var inputs = new Panel();
+        var list = new ListView { Name = "Pipes", CheckBoxes = true };
+        list.Items.Add(new ListViewItem("Rohr") { Tag = pipe, Checked = true });
+        list.Items.Add(new ListViewItem("Bogen") { Tag = new Pipe { Name = "Bogen" } });
+        inputs.Controls.Add(list);
+        ClBuilder.updateSimpleDataFromInputs(inputs, typeof(Survey).GetProperty("Pipes"), survey);
+        Assert.Equal(new[] { pipe }, survey.Pipes);
     }
 }
