@@ -5,7 +5,7 @@ using Xunit;
 
 namespace AcAttributeTools.Tests
 {
-    /// <summary>The geometry helpers of the AcObjectExtensions library: hatch and region conversion, polyline clean-up, winding; MText clean-up.</summary>
+    /// <summary>The geometry helpers of the AcObjectExtensions library: hatch and region conversion, polyline clean-up, winding; MText clean-up; dictionary copy.</summary>
     public class GeometryTests
     {
         static Point2dCollection Square(double x, double y, double size) =>
@@ -87,6 +87,25 @@ namespace AcAttributeTools.Tests
             Assert.True(text.BackgroundFill);
             text.dtRemoveFormats(true);
             Assert.False(text.BackgroundFill);
+        }
+
+        [Fact]
+        public void DictionaryClone_ReturnsTheDictionaryHoldingTheCopies()
+        {
+            Database db = new Database(true, true);
+            using (Transaction tr = db.TransactionManager.StartTransaction())
+            {
+                DBDictionary nod = (DBDictionary)tr.GetObject(db.NamedObjectsDictionaryId, OpenMode.ForWrite);
+                DBDictionary source = new DBDictionary(), target = new DBDictionary();
+                nod.SetAt("Quelle", source);
+                nod.SetAt("Ziel", target);
+                source.SetAt("Eintrag", new Xrecord());
+
+                DBDictionary copy = source.dtClone(tr, target);
+
+                Assert.True(copy.Contains("Eintrag"));
+                Assert.NotEqual(source.GetAt("Eintrag"), copy.GetAt("Eintrag"));
+            }
         }
     }
 }

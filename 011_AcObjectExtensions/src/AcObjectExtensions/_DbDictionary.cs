@@ -51,13 +51,11 @@ namespace AcObjectExtensions
         }
 
         /// <summary>
-        /// Copies the entries of _dbdict into _OwnerDictionary. The returned clone is never filled
-        /// or added to the transaction, so callers rely on _OwnerDictionary, not on the return
-        /// value.
+        /// Copies the entries of _dbdict into _OwnerDictionary and returns it.
         /// </summary>
         internal static DBDictionary dtClone(this DBDictionary _dbdict, Transaction _tr, DBDictionary _OwnerDictionary)
         {
-            DBDictionary retD = (DBDictionary)_dbdict.Clone();
+            DBDictionary retD = _OwnerDictionary;
 
             foreach (DBDictionaryEntry newde in _dbdict)
             {

@@ -63,9 +63,8 @@ namespace AcObjectExtensions
         /// <returns></returns>
         public static DBDictionary dtClone(this DBDictionary _dbdict, Autodesk.AutoCAD.DatabaseServices.Transaction _tr, DBDictionary _OwnerDictionary)
         {
-            // The returned dictionary is a bare Clone of the source, and the loop below never adds
-            // to it. The copied entries go into _OwnerDictionary instead.
-            DBDictionary rdict = (DBDictionary)_dbdict.Clone();
+            // The copied entries go into _OwnerDictionary, which is returned.
+            DBDictionary rdict = _OwnerDictionary;
             foreach (DBDictionaryEntry DictObj in _dbdict)
             {
                 string strKey = DictObj.Key;

@@ -53,9 +53,8 @@ namespace AcObjectExtensions
         /// </summary>
         internal static DBDictionary dtClone(this DBDictionary _dbdict, Transaction _tr, DBDictionary _OwnerDictionary)
         {
-            // This clone is only returned; the entries below are written into _OwnerDictionary,
-            // not into it.
-            DBDictionary dictclone = (DBDictionary)_dbdict.Clone();
+            // The entries below are written into _OwnerDictionary, which is returned.
+            DBDictionary dictclone = _OwnerDictionary;
             foreach (DBDictionaryEntry DictEntry in _dbdict)
             {
                 string DictKey = DictEntry.Key;
