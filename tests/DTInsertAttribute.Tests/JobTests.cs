@@ -230,6 +230,23 @@ BlockTable
         }
 
         [Fact]
+        public void IniFunctionsGiveEmptyListsForAMissingFile()
+        {
+            string ini = Path.Combine(Path.GetTempPath(), "DTInsertAttribute.Tests.Fehlt.ini");
+            File.Delete(ini);
+            // The warning box on the missing file is closed.
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) => System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.GetType().Name.Contains("MessageBox"))?.Close();
+            timer.Start();
+            try
+            {
+                Assert.Equal("( )", Lisp(DTInsertPanelAtts.DT_INI_ReadSections(Args(ini))));
+                Assert.Equal("( )", Lisp(DTInsertPanelAtts.DT_INI_ReadKeys(Args(ini, "Allgemein"))));
+            }
+            finally { timer.Stop(); }
+        }
+
+        [Fact]
         public void XRefLayerFromMasterStatusDialogRunsFromItsCalls()
         {
             Type sd = Type.GetType("AcObjectExtensions.StatusDialogByLisp, AcXRefLayerFromMaster");

@@ -43,6 +43,23 @@ namespace ElroLor.Tests
         }
 
         [Fact]
+        public void IniFunctionsGiveEmptyListsForAMissingFile()
+        {
+            string ini = Path.Combine(Path.GetTempPath(), "ElroLorTest.Fehlt.ini");
+            File.Delete(ini);
+            // The warning box on the missing file is closed.
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().LastOrDefault(f => f.GetType().Name.Contains("MessageBox"))?.Close();
+            timer.Start();
+            try
+            {
+                Assert.Equal("( )", InsertPaletteTests.Lisp(DTInsertPanelAtts.DT_INI_ReadSections(Args(ini))));
+                Assert.Equal("( )", InsertPaletteTests.Lisp(DTInsertPanelAtts.DT_INI_ReadKeys(Args(ini, "Allgemein"))));
+            }
+            finally { timer.Stop(); }
+        }
+
+        [Fact]
         public void SystemFunctionsAndHddInfo()
         {
             InsertPaletteTests.Open(InsertPaletteTests.Drawing);

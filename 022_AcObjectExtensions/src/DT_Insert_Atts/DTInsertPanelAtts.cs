@@ -307,8 +307,7 @@ namespace DT_Insert_Atts
             tv = (TypedValue)a.GetValue(0);
             string _File = Convert.ToString(tv.Value);
 
-            // INIGetSections returns null when the file is missing or unreadable, and the loop
-            // below then throws.
+            // INIGetSections returns an empty list when the file is missing or unreadable.
             List<string> data = INIGetSections(_File);
             var array = data.ToArray();
 
@@ -827,21 +826,19 @@ namespace DT_Insert_Atts
                                 _sec.Add(line.Replace("[", "").Replace("]", ""));
                             }
                         }
-                        // The missing-file and read-error paths return null rather than an empty
-                        // list.
                         return _sec;
                     }
                 }
                 catch (System.Exception e) {
                     MessageBox.Show("Datei konnte nicht gelesen werden!" + "\r" + "Fehler: " + e.Message, "D-Tools",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    return null;
+                    return new List<string>();
                 }
 
             }
             MessageBox.Show("INI-Datei nicht gefunden!", "D-Tools",
             MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            return null;
+            return new List<string>();
 
         }
 
@@ -885,13 +882,13 @@ namespace DT_Insert_Atts
                 catch (System.Exception e) {
                     MessageBox.Show("Datei konnte nicht gelesen werden!" + "\r" + "Fehler: " + e.Message, "D-Tools",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    return null;
+                    return new List<string>();
                 }
 
             }
             MessageBox.Show("INI-Datei nicht gefunden!", "D-Tools",
             MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            return null;
+            return new List<string>();
 
         }
 

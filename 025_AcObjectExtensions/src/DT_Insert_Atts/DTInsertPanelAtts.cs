@@ -825,13 +825,13 @@ namespace DT_Insert_Atts
                 }
                 catch (System.Exception Ex)
                 {
-                    MessageBox.Show("Datei konnte nicht gelesen werden!" + "\r" + "Fehler: " + Ex.Message, "D-Tools", MessageBoxButtons.OK, MessageBoxIcon.Warning); return null;
+                    MessageBox.Show("Datei konnte nicht gelesen werden!" + "\r" + "Fehler: " + Ex.Message, "D-Tools", MessageBoxButtons.OK, MessageBoxIcon.Warning); return new List<String>();
                 }
             }
             else
             {
                 MessageBox.Show("INI-Datei nicht gefunden!", "D-Tools", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return null;
+                return new List<String>();
             }
         }
         //##----INI-Schlüssel-einlesen
@@ -879,13 +879,13 @@ namespace DT_Insert_Atts
                 }
                 catch (System.Exception Ex)
                 {
-                    MessageBox.Show("Datei konnte nicht gelesen werden!" + "\r" + "Fehler: " + Ex.Message, "D-Tools", MessageBoxButtons.OK, MessageBoxIcon.Warning); return null;
+                    MessageBox.Show("Datei konnte nicht gelesen werden!" + "\r" + "Fehler: " + Ex.Message, "D-Tools", MessageBoxButtons.OK, MessageBoxIcon.Warning); return new List<string>();
                 }
             }
             else
             {
                 MessageBox.Show("INI-Datei nicht gefunden!", "D-Tools", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return null;
+                return new List<string>();
             }
         }
         //##----Inhalt eines bestimmten Schlüssels einlesen
