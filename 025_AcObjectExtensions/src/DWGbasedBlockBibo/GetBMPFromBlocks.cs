@@ -322,8 +322,6 @@ namespace DWGbasedBlockBibo
 
             _db.CloseInput(true);
             _db.Dispose();
-            _dbtarget.CloseInput(true);
-            _dbtarget.Dispose();
         }//End Method CreateThumbnailFromBlock
 
 
@@ -398,8 +396,6 @@ namespace DWGbasedBlockBibo
 
                 _db.CloseInput(true);
                 _db.Dispose();
-                _dbtarget.CloseInput(true);
-                _dbtarget.Dispose();
             }
         }//End Method CreateThumbnailFromBlocks
 
