@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -63,6 +64,26 @@ LayerTable
 
             Assert.Equal("All(Leer,Moebel[1],Waende(Rot))", Tree(db.LayerFilters.Root));
             Assert.Equal("(command \"_.audit\" \"_y\")", AcadStub.CommandLine.ReadLine());
+        }
+
+        [Fact]
+        public void FilterDelete_WithNestedFilters_RemovesTheWholeBranch()
+        {
+            Database db = CoreApp.DocumentManager.Open(Write("LayerFilterSource.dwg", Source)).Database;
+
+            db.dtLayerFilterByNameDelete("Waende", true);
+
+            Assert.Equal("All(Leer,Moebel[2])", Tree(db.LayerFilters.Root));
+        }
+
+        [Fact]
+        public void FilterAdd_UnderAMissingParentPath_AddsNothing()
+        {
+            Database db = CoreApp.DocumentManager.Open(Write("LayerFilterSource.dwg", Source)).Database;
+
+            db.dtLayerFilterByNameAdd("Neu", new List<string> { "Fehlt" }, new List<string> { "N*" });
+
+            Assert.Equal("All(Leer,Moebel[2],Waende(Rot))", Tree(db.LayerFilters.Root));
         }
 
         [Fact]
