@@ -36,5 +36,24 @@ namespace ElroLor.Tests
                 foreach (Workbook b in new ApplicationClass().Workbooks) if (b.FullName == Path.GetFullPath(file)) b.Close(false, Type.Missing, Type.Missing);
             }
         }
+
+        [Fact]
+        public void WriteDaten_PutsRowsAndCellsInKeyOrderUnderTheirHeaders()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "ElroLorWrite.xlsx");
+            new ApplicationClass().Workbooks.Add(Type.Missing).Close(true, file, Type.Missing);
+            try
+            {
+                var excel = new ElroLor.Tools.SUBs.clExcel(file);
+                Hashtable data = new Hashtable { { 2, new Hashtable { { 1, "0.01" }, { 2, "RM" } } }, { 3, new Hashtable { { 1, "0.02" }, { 2, "SD" } } }, { 4, new Hashtable { { 1, "0.03" }, { 2, "TV" } } } };
+                excel.WriteDatenFromHashTable(null, "Liste", new Hashtable { { "HEADER", new Hashtable { { 1, "Raum" }, { 2, "Symbol" } } }, { "DATA", data } }, 1, 1, null);
+                Hashtable rows = (Hashtable)((Hashtable)excel.GetDatenAsHashTable("Liste", false, 0, false)["Liste"])["DATA"];
+                Assert.Equal(new[] { "Raum|Symbol", "0.01|RM", "0.02|SD", "0.03|TV" }, new[] { 1, 2, 3, 4 }.Select(r => ((Hashtable)rows[r])[1] + "|" + ((Hashtable)rows[r])[2]));
+            }
+            finally
+            {
+                foreach (Workbook b in new ApplicationClass().Workbooks) if (b.FullName == Path.GetFullPath(file)) b.Close(false, Type.Missing, Type.Missing);
+            }
+        }
     }
 }

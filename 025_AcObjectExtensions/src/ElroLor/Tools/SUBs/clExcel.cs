@@ -951,9 +951,8 @@ namespace ElroLor.Tools.SUBs
             }
         }
         /// <summary>
-        /// Writes the rows of _daten one after another from _StartRow, in Hashtable enumeration
-        /// order, not by row key. Gaps in the row numbers are closed and the order of rows is not
-        /// guaranteed.
+        /// Writes the rows of _daten one after another from _StartRow, in sorted row key order.
+        /// Gaps in the row numbers are closed.
         /// </summary>
         private void WriteDatenInRow(Excel.Worksheet _ws, Hashtable _daten, Hashtable _SortHeader, int _StartRow, int _StartColumn )
         {
@@ -961,6 +960,12 @@ namespace ElroLor.Tools.SUBs
             Excel.Range ws = _ws.Cells;
             ArrayList tabletemp = new ArrayList();
             tabletemp.AddRange(_daten.Keys);
+            tabletemp.Sort();
+            int _minColumn = int.MaxValue;
+            foreach (object v in _SortHeader.Values)
+            {
+                if ((int)v < _minColumn) { _minColumn = (int)v; }
+            }
 
             int _column = 0;
             for (int i = _StartRow; i < _StartRow + _anzZeile; i++)
@@ -968,20 +973,21 @@ namespace ElroLor.Tools.SUBs
                 Hashtable rowData = (Hashtable)_daten[tabletemp[i - _StartRow]];
                 ArrayList ktemp = new ArrayList();
                 ktemp.AddRange(rowData.Keys);
+                ktemp.Sort();
                 int j = 0;
                 foreach (object k in ktemp)
                 {   
 
                     if (_SortHeader.Count > 0 && _SortHeader.ContainsKey(k.ToString()))
                     {
-                        // A key found in _SortHeader gets the column stored there. For example,
-                        // header column 2 with _StartColumn 1 writes to sheet column 3.
-                        _column = (int)_SortHeader[k.ToString()];
+                        // A key found in _SortHeader gets the column stored there, counted from
+                        // the lowest header column. For example, header column 2 with headers from
+                        // column 1 and _StartColumn 1 writes to sheet column 2.
+                        _column = (int)_SortHeader[k.ToString()] - _minColumn;
                     }
                     else
                     {
-                        // Keys without a header use their position in the row's key list, in hash
-                        // order, which can fall on a column already used by a header.
+                        // Keys without a header use their position in the row's sorted key list.
                         _column = j;
                     }
                     Excel.Range oRg = (Excel.Range)ws[i, _column + _StartColumn];
