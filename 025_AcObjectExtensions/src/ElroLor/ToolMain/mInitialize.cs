@@ -35,9 +35,8 @@ namespace ElroLor.ToolMain
         public void Initialize()
         {
             AssemblyInfo.AssemblyInfo ai = new AssemblyInfo.AssemblyInfo();
-            // Writes the demand-load entries from the static name, location and command lists.
-            // Nothing in this method fills them before this call, so they still hold their initial
-            // values here.
+            // Writes the demand-load entries from the static name, location and command lists,
+            // which the AssemblyInfo constructor above fills from this assembly.
             RegistryUpdate.CreateDemandLoadingEntries(ApplicationName, ApplicationLocation + ApplicationFilenBaseName + ".dll", CommandsGlobal, CommandsLocal, CommandGroups, 2, true);
 
             // The licence check runs before the update check, because it replaces _ToolLizenzId
