@@ -141,6 +141,13 @@ namespace SYDEFEN.Tests
         }
 
         [Fact]
+        public void OpeningALinkedDrawingLeavesItsBillFileFree()
+        {
+            Open();
+            File.Open("Strassenbau.X86", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+        }
+
+        [Fact]
         public void AnUnreadableBillLeavesTheDrawingUnlinked()
         {
             File.WriteAllText("Defekt.X86", "<GAEB xmlns=\"http://www.gaeb.de/GAEB_DA_XML/200407\"><Award>");

@@ -139,6 +139,10 @@ namespace SYDEFEN
             {
                 System.Windows.Forms.MessageBox.Show(ex.Message, "FEHLER");
             }
+            finally
+            {
+                file.Close();
+            }
         }
 
         public void Dispose()
