@@ -287,6 +287,42 @@ namespace SYDEFEN.Tests
             Assert.Equal("I_0010", XData(doc, 0x31, "CIVILPLUSGEABEXTENSION"));
         }
 
+        /// <summary>Links 02.0010 to the block reference #33 besides <see cref="Assigned"/> and runs the theme plan dialog for both positions with the block name "Plan".</summary>
+        static void ThemePlanForTwoPositions(Document doc, bool asBlock)
+        {
+            GenericGaebItem pos = Assigned(doc), other = Bill(doc).Items[1].Items[0];
+            Type("#33");
+            Assert.True(LinkedObject.AddLinkedObjectToLVPosition(other, true));
+            OnDialog<UI_ExportThemenplan>(f =>
+            {
+                f.Controls[0].Controls.OfType<RadioButton>().Last().Checked = asBlock;
+                f.Controls[0].Controls.OfType<TextBox>().Last().Text = "Plan";
+                f.AcceptButton.PerformClick();
+            });
+            LinkedObject.CreateThemePlanDialogHandler(new List<GenericGaebItem> { Bill(doc), pos, other });
+        }
+
+        [Fact]
+        public void ThemePlanForSeveralPositionsAsBlocksNamesTheNextAfterTheirPosition()
+        {
+            Document doc = Open();
+            ThemePlanForTwoPositions(doc, true);
+            using (Transaction tr = doc.Database.TransactionManager.StartTransaction())
+            {
+                var blocks = (BlockTable)tr.GetObject(doc.Database.BlockTableId, OpenMode.ForRead);
+                Assert.True(blocks.Has("Plan") && blocks.Has("02.0010"));
+            }
+        }
+
+        [Fact]
+        public void ThemePlanForSeveralPositionsAsDrawingsWritesOneFilePerPosition()
+        {
+            File.Delete("Strasse_01.0010.dwg");
+            File.Delete("Strasse_02.0010.dwg");
+            ThemePlanForTwoPositions(Open(), false);
+            Assert.True(File.Exists("Strasse_01.0010.dwg") && File.Exists("Strasse_02.0010.dwg"));
+        }
+
         class Alignment : Autodesk.Civil.DatabaseServices.Entity { }
 
         [Fact]

@@ -91,12 +91,12 @@ namespace SYDEFEN.LinkedObjects
                     {
                         if (tGaebLV.Level == GenericGaebItem.LevelType.Position)
                         {
-                            // In the multi dialog all items get the same block name. A name that
-                            // is not "<AUTO>" is used as given for each item.
+                            // In the multi dialog all items get the same block name; once it is
+                            // taken, the next items are named after their OZ, as drawings are.
                             Blocknames.Add(CreateThemePlanForLVPosition(
                                 tGaebLV, 
                                 (tUIxThP.Export == UI_ExportThemenplan.ExportTarget.Block),
-                                tUIxThP.Blockname, 
+                                (tUIxThP.Export == UI_ExportThemenplan.ExportTarget.Block) ? tUIxThP.Blockname : "<AUTO>", 
                                 tUIxThP.ExportData,
                                  tUIxThP.ExportLayer,
                                  tUIxThP.ColorLayerLV,
@@ -204,10 +204,10 @@ namespace SYDEFEN.LinkedObjects
 
                         #region BlockName bestimmen und ggf anpassen
                         string tBlockName = _TargetName;
-                        // An automatic name, or any export to a file, uses the OZ as the block
-                        // name. A number is added until the name is free, for example "01.02",
+                        // An automatic or taken name, or any export to a file, uses the OZ as the
+                        // block name. A number is added until the name is free, for example "01.02",
                         // then "01.02(1)", "01.02(2)".
-                        if (_TargetName.ToUpper() == "<AUTO>" || !_CreateBlockInDrawing)
+                        if (_TargetName.ToUpper() == "<AUTO>" || !_CreateBlockInDrawing || tDB.dtBlockExist(tEditor, _TargetName, false))
                         {//im vorhinein checken ob name besetzt ist OR ob in Drawing geschrieben werden soll
                             tBlockName = tColorLayerName;
                             int nameCounter = 0;
