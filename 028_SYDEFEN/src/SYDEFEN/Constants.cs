@@ -50,11 +50,10 @@ namespace SYDEFEN
         public ConfigStore(string _filename, Color _highlightColor, Color _textColor, double _width, double _size, bool _ask, bool _elementFilter, bool _useColors, int _ColorMaskWidth, string _RibbonTabName, string _RibbonGroupName, int _MengenNachkommastellen, bool _UseFaktorTolerance)
         {
             filename = _filename;
-            // Colors are stored as ARGB integers, but AttachConfig narrows them to short.
-            // Color.White gives -1 as ARGB, which becomes -1 as a short, not a colour index such
-            // as 7.
-            highlightColor = _highlightColor.ToArgb();
-            textColor = _textColor.ToArgb();
+            // Colors are stored as the nearest colour index, as AttachConfig reads them; Color.White
+            // gives 7.
+            highlightColor = AcObjectExtensions._Color.dtConvertToAcColor(_highlightColor).ColorIndex;
+            textColor = AcObjectExtensions._Color.dtConvertToAcColor(_textColor).ColorIndex;
             width = _width;
             size = _size;
             askForLinkNewDocuments = _ask;
