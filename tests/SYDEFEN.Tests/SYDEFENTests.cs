@@ -134,6 +134,16 @@ namespace SYDEFEN.Tests
         }
 
         [Fact]
+        public void ABrokenSettingsFileFallsBackToTheDefaultsThatAreSavedOverIt()
+        {
+            File.WriteAllText(Path.Combine(Constants.CODfilePath, "Default.xml"), "<ConfigStore>");
+            Constants.LoadConfig("Default");
+            Constants.SaveConfig();
+            Constants.UseElementSelectionFilter = Constants.UseFaktorTolerance = true;
+            Assert.Contains("<highlightColor>7<", File.ReadAllText(Path.Combine(Constants.CODfilePath, "Default.xml")));
+        }
+
+        [Fact]
         public void OpeningALinkedDrawingLoadsItsBill()
         {
             GenericGaebItem root = Bill(Open());

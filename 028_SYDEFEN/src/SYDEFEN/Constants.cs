@@ -187,10 +187,9 @@ namespace SYDEFEN
             try
             {
                 // Any failure, such as a missing file, bad XML or a read error, falls back to the
-                // defaults below. The reader is not disposed when Deserialize throws.
-                StreamReader _reader = new StreamReader(CODfilePath + currentConfigFile + @".xml");
-                _currentConfig = (ConfigStore)_formatter.Deserialize(_reader);
-                _reader.Close();
+                // defaults below. The reader is closed in either case.
+                using (StreamReader _reader = new StreamReader(CODfilePath + currentConfigFile + @".xml"))
+                    _currentConfig = (ConfigStore)_formatter.Deserialize(_reader);
             }
             catch
             {
