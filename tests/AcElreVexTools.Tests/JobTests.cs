@@ -145,6 +145,17 @@ namespace AcElreVexTools.Tests
             Assert.DoesNotContain("filled", Read(db, 0x50, o => string.Join("|", WorldDraw.Draw((Drawable)o).Drawn)));
         }
 
+        [Fact]
+        public void StampsWithoutSharedLinksKeepTheOverrulingOfOtherOverrules()
+        {
+            Open();
+            Overrule.Overruling = true;
+            Assert.True(Commands.CheckDuplexFieldLinks(new ResultBuffer(new[] { "50", "51", "40", "53", "54", "41" }.Select(h => new TypedValue((int)LispDataType.Text, h)).ToArray())));
+            bool overruling = Overrule.Overruling;
+            Overrule.Overruling = false;
+            Assert.True(overruling);
+        }
+
         // Stamp 50 copied with both its fields: it shares the line #30 with 53 and the polyline #40 with 56.
         [Fact]
         public void AStampSharingTwoLinksKeepsItsFirstMark()

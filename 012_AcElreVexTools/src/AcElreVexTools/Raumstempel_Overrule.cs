@@ -155,11 +155,11 @@ namespace AcElreVexTools
         public void ResetBlocks()
         {
             Editor ed = acApp.DocumentManager.MdiActiveDocument.Editor;
-            // Restores the global overruling flag before the overrule is removed.
-            Overrule.Overruling = mOldOverruleValue;
 
             if (mRegistered)
             {
+                // Restores the global overruling flag before the overrule is removed.
+                Overrule.Overruling = mOldOverruleValue;
                 Overrule.RemoveOverrule(RXClass.GetClass(typeof(BlockReference)), this);
                 this.mRegistered = false;
                 ed.Regen();
