@@ -230,6 +230,23 @@ BlockTable
         }
 
         [Fact]
+        public void IniFunctionsGiveEmptyListsForAMissingFile()
+        {
+            string ini = Path.Combine(Path.GetTempPath(), "DTInsertAttribute.Tests.Fehlt.ini");
+            File.Delete(ini);
+            // The warning box on the missing file is closed.
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) => System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.GetType().Name.Contains("MessageBox"))?.Close();
+            timer.Start();
+            try
+            {
+                Assert.Equal("( )", Lisp(DTInsertPanelAtts.DT_INI_ReadSections(Args(ini))));
+                Assert.Equal("( )", Lisp(DTInsertPanelAtts.DT_INI_ReadKeys(Args(ini, "Allgemein"))));
+            }
+            finally { timer.Stop(); }
+        }
+
+        [Fact]
         public void XRefLayerFromMasterStatusDialogRunsFromItsCalls()
         {
             Type sd = Type.GetType("AcObjectExtensions.StatusDialogByLisp, AcXRefLayerFromMaster");
@@ -240,6 +257,14 @@ BlockTable
             Assert.True(call("SD_PerformStep", new object[] { false }));
             Assert.True(call("SD_Close", new object[] { true }));
             Assert.False(call("SD_PerformStep", new object[] { false }));
+        }
+
+        [Fact]
+        public void ColourSelectKeepsTheIndexItIsGiven()
+        {
+            // Index 10 has the RGB of index 1; index 0 is ByBlock.
+            Assert.Equal(10, new DT_ACSTD_Controls.ACIColorSelect((short)10).ColorIndex);
+            Assert.Equal(0, new DT_ACSTD_Controls.ACIColorSelect((short)0).ColorIndex);
         }
 
         [Fact]
