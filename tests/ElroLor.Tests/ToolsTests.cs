@@ -167,6 +167,8 @@ BlockTable
             File.WriteAllText(dwg, "AcadStub drawing 1\nBlockTable\n  BlockTableRecord #20 Name=Plankopf\n    AttributeDefinition Tag=TITEL Position=0,0,0\n  BlockTableRecord Name=*Model_Space\n    BlockReference #50 Position=0,0,0 BlockTableRecord=#20\n      AttributeReference #51 Tag=TITEL TextString=alt Position=0,0,0\n");
             CoreApp.DocumentManager.Open(dwg);
             Answer("50");
+            // The set-up folder stays in the user's registry; one from an earlier run may be gone.
+            Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"SOFTWARE\ZENVEVEX\Planlistenkopf", true)?.DeleteValue("InstallPath", false);
             var form = new AcPlanliste.PlanlistenConfig();
             var lists = form.Controls.OfType<System.Windows.Forms.ListView>().ToList();
             ListViewItemMove(lists[0], lists[1]);
