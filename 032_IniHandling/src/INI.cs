@@ -203,10 +203,9 @@ namespace IniHandling
                             else
                             {
                                 // Prüfen, ob die Zeile gültig ist.
-                                if (SectionFound && !line.StartsWith(";"))
+                                if (SectionFound && !line.StartsWith(";") && line != "")
                                 {
-                                    // Only ';' lines are skipped. A blank line inside the section
-                                    // adds "" as a key.
+                                    // ';' lines and blank lines are skipped.
                                     LstKeys.Add(line.Split(Separator)[0]);
                                 }
                             }

@@ -220,7 +220,7 @@ BlockTable
         public void IniFunctionsReadWriteAndReadAllAsDottedPairs()
         {
             string ini = Path.Combine(Path.GetTempPath(), "DTInsertAttribute.Tests.ini");
-            File.WriteAllText(ini, "[Allgemein]\nName=Mustermann\nOrt=Berlin;Kommentar\n[Pfade]\n");
+            File.WriteAllText(ini, "[Allgemein]\nName=Mustermann\n\nOrt=Berlin;Kommentar\n[Pfade]\n");
             Assert.Equal("( Allgemein Pfade )", Lisp(DTInsertPanelAtts.DT_INI_ReadSections(Args(ini))));
             Assert.Equal("( Name Ort )", Lisp(DTInsertPanelAtts.DT_INI_ReadKeys(Args(ini, "Allgemein"))));
             Assert.Equal("Berlin", DTInsertPanelAtts.DT_INI_ReadKey(Args(ini, "Allgemein", "Ort")));

@@ -34,7 +34,7 @@ namespace ElroLor.Tests
         public void IniFunctionsReadAndWrite()
         {
             string ini = Path.Combine(Path.GetTempPath(), "ElroLorTest.ini");
-            File.WriteAllText(ini, "[Allgemein]\nName=Mustermann\nOrt=Berlin;Kommentar\n[Pfade]\n");
+            File.WriteAllText(ini, "[Allgemein]\nName=Mustermann\n\nOrt=Berlin;Kommentar\n[Pfade]\n");
             Assert.Equal(new[] { "Allgemein", "Pfade" }, Texts(DTInsertPanelAtts.DT_INI_ReadSections(Args(ini))));
             Assert.Equal(new[] { "Name", "Ort" }, Texts(DTInsertPanelAtts.DT_INI_ReadKeys(Args(ini, "Allgemein"))));
             Assert.Equal("Berlin", DTInsertPanelAtts.DT_INI_ReadKey(Args(ini, "Allgemein", "Ort")));

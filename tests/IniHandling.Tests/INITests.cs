@@ -16,6 +16,7 @@ namespace IniHandling.Tests
             Assert.Equal(new[] { "Pfade", "Farben" }, ini.INIGetSections());
             Assert.Equal(new[] { "Pfade", "Farben" }, (string[])((Array[][])ini.INIGetAll())[0][0]);
             Assert.Equal(new[] { "Rahmen" }, ini.INIGetKeys("Farben"));
+            Assert.Equal(new[] { "Vorlage ", "Plot" }, ini.INIGetKeys("Pfade"));
             Assert.Equal("C:\\Vorlagen ", ini.INIReadKey("pfade", "VORLAGE"));
             Assert.Equal("", ini.INIReadKey("Pfade", "Fehlt"));
 

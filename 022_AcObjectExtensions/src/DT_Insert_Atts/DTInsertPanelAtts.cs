@@ -866,11 +866,10 @@ namespace DT_Insert_Atts
                             else {
                                 // Only lines inside the requested section count. The section name
                                 // comparison is exact and case-sensitive. Lines starting with ';'
-                                // are skipped.
+                                // and blank lines are skipped.
                                 if (_sec){
-                                if (!line.StartsWith(";")) { 
-                                    // The key is the text before the first '='. A blank line
-                                    // inside the section therefore adds an empty key.
+                                if (!line.StartsWith(";") && line.Trim() != "") { 
+                                    // The key is the text before the first '='.
                                     _sec1.Add(line.Split(delimiterChar)[0]);
                                         }
                                 }

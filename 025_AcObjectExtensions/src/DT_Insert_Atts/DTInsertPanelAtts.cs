@@ -864,9 +864,9 @@ namespace DT_Insert_Atts
                             }
                             else
                             {
-                                // Lines starting with ';' are skipped as comments, but empty lines
-                                // still add an empty key.
-                                if (_CanRead && !_Line.StartsWith(";"))
+                                // Lines starting with ';' are skipped as comments, and blank lines
+                                // too.
+                                if (_CanRead && !_Line.StartsWith(";") && _Line.Trim() != "")
                                 {
                                     // The key is everything before the first '='; a line without
                                     // '=' is returned whole as a key.
