@@ -244,5 +244,19 @@ BlockTable
             Assert.Equal(new Point3d(100, 0, 0), room.StartPoint);
             Assert.Contains(ModelSpace(db).OfType<BlockReference>(), b => b.Name == "00_RST");
         }
+
+        [Fact]
+        public void RoomColourSetUp_DoubleClickOnTheEmptyNewRowLeavesTheColoursAlone()
+        {
+            using (var dialog = new AcRaumdatenZuBauteil.AcRaumBauteilCFG_Dialog(Path.Combine(Dir, "raum-neu.xml")))
+            {
+                dialog.Show();
+                var grid = (System.Windows.Forms.DataGridView)dialog.Controls.Find("dgv_Farbe", true).Single();
+                var newRow = grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Single(r => r.IsNewRow);
+                typeof(System.Windows.Forms.DataGridView).GetMethod("OnCellMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid,
+                    new object[] { new System.Windows.Forms.DataGridViewCellMouseEventArgs(1, newRow.Index, 0, 0, new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 2, 0, 0, 0)) });
+                Assert.Equal(new object[] { -517345, -15536867, -16380172 }, ((System.Data.DataTable)grid.DataSource).Rows.Cast<System.Data.DataRow>().Select(r => r["Nummer"]));
+            }
+        }
     }
 }

@@ -685,9 +685,9 @@ namespace AcRaumdatenZuBauteil
         /// <param name="e"></param>
         private void dgv_Farbe_CellMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            // RowIndex -1 is the column header row. Column 1 is the Nummer cell that the colour
-            // dialog edits.
-            if (e.RowIndex >= 0)
+            // RowIndex -1 is the column header row, and the empty new row has no colour yet.
+            // Column 1 is the Nummer cell that the colour dialog edits.
+            if (e.RowIndex >= 0 && !dgv_Farbe.Rows[e.RowIndex].IsNewRow)
             {
                 _CurrentCell = dgv_Farbe[1, e.RowIndex];
                 farbeÄndernToolStripMenuItem_Click(null, null);
