@@ -2380,6 +2380,7 @@ namespace AcObjectExtensions
             // The layer is looked up by name and opened within the transaction, for write where
             // possible.
             LayerTableRecord layer = _db.dtGetLayerTableRecord(_tr, _vonLayer);
+            if (layer == null) return;
             layer.dtLayerMergeTo(_tr, _nachLayer, _EntityIdsForChangeLayer);
             layer.Close();
         }

@@ -1921,6 +1921,7 @@ namespace AcObjectExtensions
         /// <param name="_EntityIdsForChangeLayer">Die Objekte die zu verschieben sind</param>
         public static void dtMergeLayer(this Database _db, Transaction _tr, string _vonLayer, string _nachLayer, ObjectIdCollection _EntityIdsForChangeLayer) {
             LayerTableRecord _VonLayer = _db.dtGetLayerTableRecord(_tr, _vonLayer);
+            if (_VonLayer == null) return;
             // Moving the entities and deleting the source layer is left to dtLayerMergeTo. By
             // default all entity ids of the database are passed, including attribute references.
             _VonLayer.dtLayerMergeTo(_tr, _nachLayer, _EntityIdsForChangeLayer);
