@@ -60,7 +60,7 @@ namespace AcRemoveApplicationsAEC
                     foreach (DBDictionaryEntry de in _dbd)
                     {
                         mInitialize._ed.WriteMessage("\n" + de.Key);
-                        str _key = de.m_key;
+                        str _key = de.Key;
 
                         bool _rem = false;
 
@@ -72,7 +72,7 @@ namespace AcRemoveApplicationsAEC
                         // Only keys that match none of the prefixes in _AcadAppNames are collected
                         // for removal. The removal itself happens after the enumeration ends,
                         // because the dictionary is being iterated here.
-                        if (!_rem) _removeKeys.Add(de.m_key);
+                        if (!_rem) _removeKeys.Add(de.Key);
 
                     }
                     foreach (var k in _removeKeys)

@@ -55,7 +55,7 @@ namespace AcRemoveApplications
                     foreach (DBDictionaryEntry appdict in nod)
                     {
                         ToolMain.mInitialize._ed.WriteMessage("\n" + appdict.Key);
-                        string app_name_part = appdict.m_key;
+                        string app_name_part = appdict.Key;
                         bool is_acad_app = false;
                         foreach (string acadappname in _AcadAppNames)
                         {
@@ -71,7 +71,7 @@ namespace AcRemoveApplications
                         {
                             // Keys are collected first, because removing entries while enumerating
                             // the dictionary would break the enumeration.
-                            _remove_keys.Add(appdict.m_key);
+                            _remove_keys.Add(appdict.Key);
                         }
                     }
                     foreach (string remove_me in _remove_keys)

@@ -1,15 +1,10 @@
 // Stand-in for the AutoCAD .NET API: the members AcRemoveApplications calls that the core stand-in lacks —
-// DBDictionaryEntry.m_key, Database.ObjectContextManager with its context collections, and objects of classes
+// Database.ObjectContextManager with its context collections, and objects of classes
 // whose application is not loaded (AutoCAD's zombie objects; written as ZombieObject in a stand-in drawing).
 using System;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    public partial struct DBDictionaryEntry
-    {
-        public string m_key => Key;
-    }
-
     /// <summary>An object of a class no loaded application defines; its runtime class is AcDbZombieObject.</summary>
     public partial class ZombieObject : DBObject { }
 
